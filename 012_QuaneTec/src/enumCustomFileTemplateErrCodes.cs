@@ -1,0 +1,30 @@
+namespace QuaneTec {
+    /// <summary>
+    /// Zero means the template passed; every failure code sits in the contiguous range 120 to 140,
+    /// so a range check can tell template errors apart from other codes.
+    /// </summary>
+    public enum enumCustomFileTemplateErrCodes {
+        FNG_NO_ERROR = 0,
+        FNG_ERROR_TEMPLATE_IS_TOO_LONG = 120,
+        FNG_ERROR_TEMPLATE_IS_TOO_SHORT = 121,
+        FNG_ERROR_TOO_MANY_SEPARATORS = 122,
+        FNG_ERROR_TOO_FEW_SEPARATORS = 123,
+        FNG_ERROR_TOO_FEW_SEPARATORS_PREVIOUS_DOT = 124,
+        FNG_ERROR_TOO_MANY_SEPARATORS_PREVIOUS_DOT = 125,
+        FNG_ERROR_INVALID_SEPARATORS_USING = 126,
+        FNG_ERROR_MISSING_DOT_OF_EXTENSION = 127,
+        FNG_ERROR_TOO_LONG_EXTENSION = 128,
+        FNG_ERROR_FORBIDDEN_CHAR_IN_EXTENSION = 129,
+        FNG_ERROR_EXTENSION_CONTAINS_DOT = 130,
+        FNG_ERROR_TOO_LONG_PREFIX = 131,
+        FNG_ERROR_FORBIDDEN_CHAR_IN_PREFIX = 132,
+        FNG_ERROR_EMPTY_OPTIONALFIELD1 = 133,
+        FNG_ERROR_INVALID_OPTIONALFIELD1 = 134,
+        FNG_ERROR_EMPTY_OPTIONALFIELD2 = 135,
+        FNG_ERROR_INVALID_OPTIONALFIELD2 = 136,
+        FNG_ERROR_TOO_LONG_CUSTOMFIELD = 137,
+        FNG_ERROR_FORBIDDEN_CHAR_IN_CUSTOMFIELD = 138,
+        FNG_ERROR_EMPTY_FILENAME_TEMPLATE = 139,
+        FNG_ERROR_START_WITH_WHITE_SPACE = 140
+    }
+}

@@ -1,0 +1,11 @@
+namespace DallaZo
+{
+    public enum RecognizerType
+    {
+        /// <summary>
+        /// PenReader is value zero, so it is the default when unset.
+        /// </summary>
+        PenReader,
+        WindowsInk
+    }
+}

@@ -1,0 +1,9 @@
+namespace Interact.Design  {
+	/// <summary>
+	/// hollow is zero and so the default value.
+	/// </summary>
+	public enum VolumeTypes {
+		hollow=0,
+		filled
+	}
+}

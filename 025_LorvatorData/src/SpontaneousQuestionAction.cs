@@ -1,0 +1,11 @@
+namespace Lorvator.Data
+{
+	/// <summary>
+	/// Whether a spontaneous question is created or only announced.
+	/// </summary>
+	public enum SpontaneousQuestionAction
+	{
+		Create					= 0,
+		Notify					= 1
+	}
+}

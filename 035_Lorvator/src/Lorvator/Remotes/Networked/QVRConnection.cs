@@ -1,0 +1,7 @@
+namespace Lorvator.Remotes.Networked
+{
+	/// <summary>
+	/// Passes the QVRConnection itself instead of an EventArgs object.
+	/// </summary>
+	public delegate void QVRConnectEventHandler(object sender, QVRConnection connection);
+}

@@ -1,0 +1,7 @@
+namespace BravaTor.DTO
+{
+    public class OnlineDeactivateResult
+    {
+        public ActivationStatus Status { get; set; }
+    }
+}
