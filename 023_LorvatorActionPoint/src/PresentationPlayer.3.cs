@@ -23,6 +23,7 @@ using Lorvator.Flash.ExternalInterface;
 using Lorvator.Remotes;
 using Lorvator.Shared;
 using Lorvator.Utility;
+using QuestionType = Lorvator.Shared.QuestionType;
 
 using Telerik.WinControls;
 
