@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Lorvator.WizTeach.DBCore;
+using Xunit;
+
+namespace Tests.WizTeachDBCore
+{
+    public class DBAccessTests
+    {
+        static readonly string ConnectionFile = Path.Combine(Path.GetTempPath(), "WizTeachAccessDB.txt");
+
+        // A closed loopback port; the short timeout keeps each failed open under a second.
+        const string Server = "127.0.0.1,1;Connect Timeout=1";
+
+        // The connection file's fixed place is C:\ (a drive Mono has not): point each DBAccess at a temp file.
+        static DBAccess NewDB()
+        {
+            var db = new DBAccess();
+            typeof(DBAccess).GetField("_WizTeachAccessDBFile", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(db, ConnectionFile);
+            return db;
+        }
+
+        [Fact]
+        public void SavedConnectionFileIsReadBackIntoConnectionStrings()
+        {
+            try
+            {
+                NewDB().SaveRegKey(true, Server, "WizTeach", "", "", "00-11");
+                Assert.DoesNotContain("WizTeach", File.ReadAllText(ConnectionFile));
+                var db = NewDB();
+                Assert.Equal("OK", db.StartRegKey());
+                Assert.Equal("Server=" + Server + ";Database=WizTeach;Integrated Security=True;", db.getSQLConn());
+
+                NewDB().SaveRegKey(false, Server, "WizTeach", "sa", "pw", "00-11");
+                db = NewDB();
+                Assert.Equal("OK", db.StartRegKey());
+                Assert.Equal("data source=" + Server + ";initial catalog=WizTeach;persist security info=False;user id=sa;Password=pw", db.getSQLConn());
+
+                Assert.StartsWith("Message: ", db.TestConnection(false, Server, "WizTeach", "sa", "pw"));
+                Assert.Throws<ApplicationException>(() => db.GetDateOption("ABCD-EFGH"));
+            }
+            finally
+            {
+                File.Delete(ConnectionFile);
+            }
+        }
+    }
+}
