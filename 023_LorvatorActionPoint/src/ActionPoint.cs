@@ -1227,116 +1227,116 @@ namespace Lorvator.ActionPoint
         public static string MapQuestionTagToHumanString(string tag, out QuestionType type)
         {
             type = QuestionType.None;
-            string toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.NoQuestionType];
+            string toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.None];
 
             switch (tag.ToUpper())
             {
                 case "YESNO":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_03];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.YesDashNo];
                     type = QuestionType.YesNo;
                     break;
                 case "TRUEFALSE":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_02];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.TrueDashFalse];
                     type = QuestionType.TrueFalse;
                     break;
                 case "NUMERIC":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_17];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Numeric];
                     type = QuestionType.Numeric;
                     break;
                 case "SIMPLESEQUENCE2":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_07] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_135];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Sequence] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.TwoChoice];
                     type = QuestionType.Sequence_2;
                     break;
                 case "SIMPLESEQUENCE3":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_07] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_134];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Sequence] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.ThreeChoice];
                     type = QuestionType.Sequence_3;
                     break;
                 case "SIMPLESEQUENCE4":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_07] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_136];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Sequence] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FourChoice];
                     type = QuestionType.Sequence_4;
                     break;
                 case "SIMPLESEQUENCE5":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_07] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_137];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Sequence] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FiveChoice];
                     type = QuestionType.Sequence_5;
                     break;
                 case "SIMPLESEQUENCE6":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_07] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_140];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Sequence] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.SixChoice];
                     type = QuestionType.Sequence_6;
                     break;
                 case "SIMPLESEQUENCE7":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_07] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Sequence_7];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Sequence] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.SevenChoice];
                     type = QuestionType.Sequence_7;
                     break;
                 case "SIMPLESEQUENCE8":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_07] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_28];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Sequence] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.EightChoice];
                     type = QuestionType.Sequence_8;
                     break;
                 case "MULTIPLECHOICECAPITALSTWO":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_14] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_135];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.TwoChoice];
                     type = QuestionType.MultipleChoice_2;
                     break;
                 case "MULTIPLECHOICECAPITALSTHREE":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_14] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_134];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.ThreeChoice];
                     type = QuestionType.MultipleChoice_3;
                     break;
                 case "MULTIPLECHOICECAPITALSFOUR":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_14] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_136];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FourChoice];
                     type = QuestionType.MultipleChoice_4;
                     break;
                 case "MULTIPLECHOICECAPITALSFIVE":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_14] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_137];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FiveChoice];
                     type = QuestionType.MultipleChoice_5;
                     break;
                 case "MULTIPLECHOICECAPITALSSIX":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_14] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_140];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.SixChoice];
                     type = QuestionType.MultipleChoice_6;
                     break;
                 case "MULTIPLEMARKCAPITALSTWO":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_15] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_135];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.TwoChoice];
                     type = QuestionType.MultipleMark_2;
                     break;
                 case "MULTIPLEMARKCAPITALSTHREE":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_15] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_134];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.ThreeChoice];
                     type = QuestionType.MultipleMark_3;
                     break;
                 case "MULTIPLEMARKCAPITALSFOUR":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_15] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_136];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FourChoice];
                     type = QuestionType.MultipleMark_4;
                     break;
                 case "MULTIPLEMARKCAPITALSFIVE":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_15] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_137];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FiveChoice];
                     type = QuestionType.MultipleMark_5;
                     break;
                 case "MULTIPLEMARKCAPITALSSIX":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_15] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_140];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.SixChoice];
                     type = QuestionType.MultipleMark_6;
                     break;
                 case "RATINGSCALEMIN5TOPLUS5":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_22] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.RatingScaleMinus5ToPlus5];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.RatingScale] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Min5To5];
                     type = QuestionType.MinToPlus5;
                     break;
                 case "RATINGSCALEMIN3TOPLUS3":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_22] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_71];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.RatingScale] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Min3To3];
                     type = QuestionType.MinToPlus3;
                     break;
                 case "RATINGSCALE1TO5":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_22] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_99];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.RatingScale] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.OneTo5];
                     type = QuestionType._1To5;
                     break;
                 case "RATINGSCALE1TO7":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_22] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_100];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.RatingScale] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.OneTo7];
                     type = QuestionType._1To7;
                     break;
                 case "RATINGSCALE1TO10":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_22] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_89];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.RatingScale] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.OneTo10];
                     type = QuestionType._1To10;
                     break;
                 case "SHORTANSWER30CHARS":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_19];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.ShortAnswer];
                     type = QuestionType.ShortAnswer;
                     break;
                 case "EQUATION":
-                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.QuestionTag_20];
+                    toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Equation];
                     type = QuestionType.Equation;
                     break;
                 case "LONGANSWER":

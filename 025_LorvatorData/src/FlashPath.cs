@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 using System.Diagnostics;
 
 namespace Lorvator.Data

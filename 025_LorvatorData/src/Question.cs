@@ -931,12 +931,12 @@ namespace Lorvator.Data
 			{
 				// The stored answer may be the letter or the localized word, but the response must
 				// be exactly "Y" or "N".
-				if (this.answer.ToUpper() == "Y" || this.answer.ToUpper() == Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.YES].ToUpper())
+				if (this.answer.ToUpper() == "Y" || this.answer.ToUpper() == Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.Yes].ToUpper())
 				{
 					if (remoteAnswer == "Y")
 						check = true;
 				}
-				if (this.answer.ToUpper() == "N" || this.answer.ToUpper() == Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.NO].ToUpper())
+				if (this.answer.ToUpper() == "N" || this.answer.ToUpper() == Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.No].ToUpper())
 				{
 					if (remoteAnswer == "N")
 						check = true;
@@ -1110,12 +1110,12 @@ namespace Lorvator.Data
 					{
 						if (type == QuestionType.YesNo)
 						{
-							if (s.ToUpper() == "Y" || s.ToUpper() == Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.YES].ToUpper())
+							if (s.ToUpper() == "Y" || s.ToUpper() == Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.Yes].ToUpper())
 							{
 								if (remoteAnswer == "Y")
 									check = true;
 							}
-							if (s.ToUpper() == "N" || s.ToUpper() == Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.NO].ToUpper())
+							if (s.ToUpper() == "N" || s.ToUpper() == Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Label.No].ToUpper())
 							{
 								if (remoteAnswer == "N")
 									check = true;

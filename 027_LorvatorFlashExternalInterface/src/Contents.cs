@@ -5,7 +5,7 @@ using System.Net.NetworkInformation;
 using System.Net;
 using System.IO;
 using System.Threading;
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 
 namespace Lorvator.Flash.ExternalInterface
 {

@@ -7,7 +7,7 @@ using System.IO;
 using System.Xml.Serialization;
 
 using Lorvator.Data;
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 
 namespace Lorvator.Flash.ExternalInterface
 {

@@ -1,5 +1,5 @@
 using System.Xml;
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 using System.IO;
 using System.Text;
 namespace Lorvator.Flash.ExternalInterface

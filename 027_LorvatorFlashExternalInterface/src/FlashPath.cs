@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 
 namespace Lorvator.Flash.ExternalInterface
 {

@@ -103,6 +103,11 @@ namespace Lorvator.Languages
             EndSession=753,
             DeleteErrorState=754,
             AutoSave=779,
+            AC_HARDWARE_AUDIO_FEEDBACK = 1151,
+            Assigning = 1152,
+            ChooseTemplate = 1153,
+            RemoveAll = 1154,
+            STOP_QUESTION = 1155,
         }
 
         public enum AdvancedOptions
@@ -206,7 +211,15 @@ namespace Lorvator.Languages
             ParticipantIDTooLong = 762,
             ParticipantIDEmpty = 763,
             ParticipantIDNegative = 764,
-            ParticipantIDNonNumeric = 765 }
+            ParticipantIDNonNumeric = 765,
+            ER_APO_TITLE = 1156,
+            FileNotFoundErrorMessage = 1157,
+            Invalid = 1158,
+            InvalidPath = 1159,
+            NotEmptyOrLastGroup = 1160,
+            errorDuplicate = 1161,
+            errorUnspecified = 1162
+        }
 
         public enum FileTypes
         {
@@ -280,6 +293,7 @@ namespace Lorvator.Languages
             TopicNumber = 538,
             QuandaryConfig = 539,
             UseQPLTeams=789,
+            GAME_TEAMS = 1163,
         }
 
         public enum HTMLLabel
@@ -637,7 +651,15 @@ namespace Lorvator.Languages
             WebSessionKey=784,
             ServerName=785,
             ServerPort=786,
-            QVRStream=787
+            QVRStream=787,
+            ChartBackground = 1164,
+            DISABLED = 1165,
+            DeleteRowLabel = 1166,
+            LB_VIRTUAL_OFF = 1167,
+            LB_VIRTUAL_ON = 1168,
+            NOANSWER = 1169,
+            PRESENTATIONTYPE = 1170,
+            SuggestGroups = 1171
         }
 
         public enum Options
@@ -685,7 +707,12 @@ namespace Lorvator.Languages
             AutoSaveMarkup = 692,
             ShowParticipantsAndTimer=713,
             EnableLocalQVR=782,
-            EnableWebQVR=783
+            EnableWebQVR=783,
+            OY_AUTO_DISP = 1172,
+            OY_EVIDENCE_BROWSER = 1173,
+            START_SHOW_GAME = 1174,
+            ShowCountDownTimer = 1175,
+            ShowStopWatchTimer = 1176
         }
 
         public enum Property { Address1=19, Address2=20, Age=22, City=59, Company=61, Corporate=66,
@@ -727,7 +754,8 @@ namespace Lorvator.Languages
             Equation=643, 
             NumericRange=644, 
             SevenChoice=645, 
-            EightChoice=646
+            EightChoice=646,
+            LongAnswer = 1177
         }
 
         public enum Reporting
@@ -814,7 +842,8 @@ namespace Lorvator.Languages
             ConfirmEndSession=760,
             ConfirmCancelSession=761,
             ConfirmDeleteParticipantError=766,
-            SelectSessionKey=788
+            SelectSessionKey=788,
+            RQ_ANONYMOUS_16K_ACCUMULATOR_WARNING = 1178
         }
 
         public enum Warning
@@ -823,5 +852,33 @@ namespace Lorvator.Languages
             Warning=278,
             GroupStartNumber=285
         }
+
+        // Ids of the soft-key action names TabletProcessing passes to GetStringID.
+        public const int ActionPointTabletProcessing_OpenApplication = 1179;
+        public const int ActionPointTabletProcessing_OpenFile = 1180;
+        public const int ActionPointTabletProcessing_OpenWebsite = 1181;
+        public const int ActionPointTabletProcessing_Keystroke = 1182;
+        public const int ActionPointTabletProcessing_Keystroke_ALT = 1183;
+        public const int ActionPointTabletProcessing_Keystroke_ALT_SHIFT = 1184;
+        public const int ActionPointTabletProcessing_ListOfActions = 1185;
+        public const int ActionPointTabletProcessing_RemoteFunction = 1186;
+        public const int ActionPointTabletProcessing_ToolPen = 1187;
+        public const int ActionPointTabletProcessing_ToolHighlight = 1188;
+        public const int ActionPointTabletProcessing_ToolLine = 1189;
+        public const int ActionPointTabletProcessing_ToolText = 1190;
+        public const int ActionPointTabletProcessing_ToolMedia = 1191;
+        public const int ActionPointTabletProcessing_WindowBlind = 1192;
+        public const int ActionPointTabletProcessing_LaserPointer = 1193;
+        public const int ActionPointTabletProcessing_Select = 1194;
+        public const int ActionPointTabletProcessing_Mouse = 1195;
+        public const int ActionPointTabletProcessing_KeyBoard = 1196;
+        public const int ActionPointTabletProcessing_Function = 1197;
+        public const int ActionPointTabletProcessing_Play = 1198;
+        public const int ActionPointTabletProcessing_Show = 1199;
+        public const int ActionPointTabletProcessing_Pose = 1200;
+        public const int ActionPointTabletProcessing_Timer = 1201;
+        public const int ActionPointTabletProcessing_PrivateGraph = 1202;
+        public const int ActionPointTabletProcessing_PublicGraph = 1203;
+        public const int ActionPointTabletProcessing_ShowTrayMenu = 1204;
     }
 }

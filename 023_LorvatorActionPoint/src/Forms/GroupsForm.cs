@@ -100,7 +100,7 @@ namespace Lorvator.ActionPoint.Forms
                         // Placeholder entry with Guid.Empty and no click handler, so picking it
                         // never sets the button Tag through ParticipantsMenuItem_Click.
                         Lorvator.Global.ResultsFile nullResult = new Lorvator.Global.ResultsFile();
-                        nullResult.FilePath = ReadCsv.SharedLocalizer[Strings.Error.LoopsError];
+                        nullResult.FilePath = ReadCsv.SharedLocalizer[Strings.Error.NoResultsForParticipants];
                         nullResult.ID = Guid.Empty;
                         Telerik.WinControls.UI.RadMenuItem newItem = new Telerik.WinControls.UI.RadMenuItem(nullResult.FilePath, nullResult);
                         radDropDownButton1.Items.Add(newItem);
@@ -175,16 +175,16 @@ namespace Lorvator.ActionPoint.Forms
         public void Localize()
         {
 
-            this.Text = ReadCsv.SharedLocalizer.Translate(this.Text, Strings.Label.GroupFormCaption);
-            radGroupBoxGroups.Text = ReadCsv.SharedLocalizer.Translate(radGroupBoxGroups.Text, Strings.Label.TeamCaption);
-            radGroupBoxAssign.Text = ReadCsv.SharedLocalizer.Translate(radGroupBoxAssign.Text, Strings.Label.GroupingTipsText);
-            radGroupBoxGroupAction.Text = ReadCsv.SharedLocalizer.Translate(radGroupBoxGroupAction.Text, Strings.Label.TeamActionCaption);
-            radRadioButtonGroupBalance.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonGroupBalance.Text, Strings.Label.UseTeamBalancing);
+            this.Text = ReadCsv.SharedLocalizer.Translate(this.Text, Strings.Label.GroupManagement);
+            radGroupBoxGroups.Text = ReadCsv.SharedLocalizer.Translate(radGroupBoxGroups.Text, Strings.Label.Groups);
+            radGroupBoxAssign.Text = ReadCsv.SharedLocalizer.Translate(radGroupBoxAssign.Text, Strings.Label.AssignMembersOn);
+            radGroupBoxGroupAction.Text = ReadCsv.SharedLocalizer.Translate(radGroupBoxGroupAction.Text, Strings.Label.GroupingAction);
+            radRadioButtonGroupBalance.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonGroupBalance.Text, Strings.Label.Balance);
             radRadioButtonGroupSimilar.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonGroupSimilar.Text, Strings.Label.GroupSimilar);
-            radRadioButtonGroupRandom.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonGroupRandom.Text, Strings.Label.RandomGroup);
+            radRadioButtonGroupRandom.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonGroupRandom.Text, Strings.Label.Random);
             radLabelGroupSize.Text = ReadCsv.SharedLocalizer.Translate(radLabelGroupSize.Text, Strings.Label.GroupSize);
-            radRadioButtonActivityScore.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonActivityScore.Text, Strings.Label.ResultActivityScore);
-            radRadioButtonAbility.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonAbility.Text, Strings.Label.AbilityRatings);
+            radRadioButtonActivityScore.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonActivityScore.Text, Strings.Label.ActivityScore);
+            radRadioButtonAbility.Text = ReadCsv.SharedLocalizer.Translate(radRadioButtonAbility.Text, Strings.Label.AbilityRating);
             radButtonOK.Text = ReadCsv.SharedLocalizer.Translate(radButtonOK.Text, Strings.Action.OK);
             radButtonCancel.Text = ReadCsv.SharedLocalizer.Translate(radButtonCancel.Text, Strings.Action.Cancel);
             radButtonGenerate.Text = ReadCsv.SharedLocalizer.Translate(radButtonGenerate.Text, Strings.Label.SuggestGroups);
@@ -231,7 +231,7 @@ namespace Lorvator.ActionPoint.Forms
                 // refused with a message.
                 if (node.Parent == root)
                 {
-                    MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.NotEmptyOrLastGroup], ReadCsv.SharedLocalizer[Strings.Error.Title]);
+                    MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.NotEmptyOrLastGroup], ReadCsv.SharedLocalizer[Strings.Error.Error]);
                     return;
                 }
                 node.Remove();
@@ -306,7 +306,7 @@ namespace Lorvator.ActionPoint.Forms
             // Sizes outside 1..255 are rejected before any groups are cleared, so a bad entry
             // keeps the current tree.
             if (!(uint.TryParse(radTextBoxGroupSize.Text, out groupSize)) || groupSize == 0 || groupSize > 255)
-                MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.GroupBadSize], ReadCsv.SharedLocalizer[Strings.Error.Title]);
+                MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.GroupSize], ReadCsv.SharedLocalizer[Strings.Error.Error]);
             else
             {
                 // clear old groups
@@ -336,7 +336,7 @@ namespace Lorvator.ActionPoint.Forms
                         // results files were found; generating from it is refused.
                         if ((radDropDownButton1.Tag as Lorvator.Global.ResultsFile).ID == Guid.Empty)
                         {
-                            MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.LoopsError], ReadCsv.SharedLocalizer[Strings.Error.Title]);
+                            MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.NoResultsForParticipants], ReadCsv.SharedLocalizer[Strings.Error.Error]);
                             return;
                         }
                     }
@@ -358,7 +358,7 @@ namespace Lorvator.ActionPoint.Forms
             {
                 // Filter text is paired with the *.QRX pattern, in the description|pattern form
                 // OpenFileDialog expects.
-                dialog.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.QuizzingReportFiles] + "|*.QRX" + "||";
+                dialog.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.QRX] + "|*.QRX" + "||";
                 if (System.Windows.Forms.DialogResult.OK == dialog.ShowDialog())
                 {
                     Lorvator.Global.QPLFile selectedFile = new Lorvator.Global.QPLFile();
@@ -379,7 +379,7 @@ namespace Lorvator.ActionPoint.Forms
             {
                 // New groups always start at "Team 1", regardless of names the user has given
                 // earlier.
-                string groupName = ReadCsv.SharedLocalizer[Strings.Label.Team] + " " + i.ToString();
+                string groupName = ReadCsv.SharedLocalizer[Strings.Games.Team] + " " + i.ToString();
                 Telerik.WinControls.UI.RadTreeNode groupNode = new Telerik.WinControls.UI.RadTreeNode(groupName);
                 groupNode.Image = ((System.Drawing.Image)(resources.GetObject("radTreeNode3.Image")));
                 groupNode.ImageIndex = 1;
@@ -434,7 +434,7 @@ namespace Lorvator.ActionPoint.Forms
                     Lorvator.Global.ResultsFile resultFile = radDropDownButton1.Tag as Lorvator.Global.ResultsFile;
                     if (resultFile == null || !System.IO.File.Exists( resultFile.FilePath ))
                     {
-                        MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.FailedOpenResultFile], ReadCsv.SharedLocalizer[Strings.Error.Title]);
+                        MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.ResultsFile], ReadCsv.SharedLocalizer[Strings.Error.Error]);
                         return;
                     }
                     // resultsFile is a field, so a file loaded on an earlier Generate stays in use
@@ -646,7 +646,7 @@ namespace Lorvator.ActionPoint.Forms
                 {
                     if (other.Text == name && other != node)
                     {
-                        MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.GroupNameInUse], ReadCsv.SharedLocalizer[Strings.Error.Title]);
+                        MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.GroupDuplicate], ReadCsv.SharedLocalizer[Strings.Error.Error]);
                         node.BeginEdit();
                         break;
                     }

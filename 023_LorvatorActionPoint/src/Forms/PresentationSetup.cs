@@ -1639,7 +1639,7 @@ namespace Lorvator.ActionPoint.Forms
                 comboBoxVirtualRemotes.Enabled = false;
                 PresentationSettings.SessionSettings.PresentationType = PresentationType.AssessmentPaced;
             }
-            else if (key == SharedLocalizer[Strings.Options.PresentationTypeGC])
+            else if (key == SharedLocalizer[StringID.PresentationTypeGC])
             {
                 // The GC entry leaves PresentationType as FillPresentationTypes set it.
                 checkBoxUseVirtualRemotes.Checked = false;

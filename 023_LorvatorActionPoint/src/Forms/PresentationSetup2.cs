@@ -237,7 +237,7 @@ namespace Lorvator.ActionPoint.Forms
 				if (Lorvator.Utility.Settings.NetworkMode == 8)
 					this.radLabelHostMode.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.HostModeRoaming];
 				else
-					this.radLabelHostMode.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.HostModeFixed];
+					this.radLabelHostMode.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.HostModeFixedToHost];
 
 				if (ActionPoint.IsConnect())
 				{
@@ -602,7 +602,7 @@ namespace Lorvator.ActionPoint.Forms
 				}
 				else
 				{
-					radMenuItemPresentNormal = new RadMenuItem(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Options.Normal]);
+					radMenuItemPresentNormal = new RadMenuItem(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Action.PresentNormal]);
 					radMenuItemPresentNormal.Click += radMenuItemPresentationType_Click;
 					radDropDownButtonPresentationType.Items.Add(radMenuItemPresentNormal);
 					if (this.PresentationSettings.SessionSettings.PresentationType != PresentationType.Survey)
@@ -1315,7 +1315,7 @@ namespace Lorvator.ActionPoint.Forms
             this.radButtonOK.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.OK];
 
             this.radPageViewPagePresentationSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.PresentationSettings];
-            this.radPageViewPageChartSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.ChartOptions.ChartSettings1];
+            this.radPageViewPageChartSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.ChartOptions.ChartSettings];
             this.radPageViewPageLogin.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Login];
             this.radPageViewPageDeviceSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(964);
             // The localized text can contain "<br>", which a tab title cannot show.
@@ -1325,32 +1325,32 @@ namespace Lorvator.ActionPoint.Forms
             this.radLabelParticipantList.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.ParticipantList];
             this.radMenuItemParticipantsAnonymous.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Anonymous];
             this.radMenuItemParticipantsBrowse.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.Browse];
-            this.radMenuItemParticipantsSelfForming.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.SelfFormFromQVRLogin];
+            this.radMenuItemParticipantsSelfForming.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.SelfFormingList];
 
-            this.radLabelSaveAs.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.SaveAs];
+            this.radLabelSaveAs.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.SaveAs];
             this.radMenuItemResultsDoNotSave.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.DoNotSave];
             this.radMenuItemResultsSaveAs.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.SaveAs];
-            this.radMenuItemResultsAutoSave.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.AutoSaveLocation];
-            this.radMenuItemResultsContentManager.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.ReportInContentManager];
+            this.radMenuItemResultsAutoSave.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.AutoSavePath];
+            this.radMenuItemResultsContentManager.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.AutoSaveManager];
 
             this.radLabelPresentAs.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.PresentAs];
-            this.radCheckBoxUseFeedback.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.UseFeedback];
-            this.radCheckBoxAllowChangedAnswers.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.AllowChangedAnswers];
-            this.radCheckBoxGlobalPoints.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.SingleGlobalPointValue];
+            this.radCheckBoxUseFeedback.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.RightWrongFeedback];
+            this.radCheckBoxAllowChangedAnswers.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.AllowChangeAnswers];
+            this.radCheckBoxGlobalPoints.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.UseGlobalPoints];
             this.radLabelPoints.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Points];
             this.radCheckBoxSelfPacedShowAnswers.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(942);
             this.radCheckBoxRandomizeQuestions.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(956);
 
-            this.radMenuItemTimerGlobal.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.TimerPerSession];
+            this.radMenuItemTimerGlobal.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.UseGlobalTimer];
             this.radMenuItemTimerNone.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.NoTimer];            
-            this.radMenuItemTimerSlide.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.TimerPerSlide];
+            this.radMenuItemTimerSlide.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.UseTimeFromSlides];
             this.radLabelTimerSeconds.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Seconds];
 
             this.radGroupBoxLogonSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Login];
-            this.radCheckBoxUseLogin.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.UseIDforTracking];
-            this.radCheckBoxAddAndAllow.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.AddandAllow];
-            this.radCheckBoxShowLoginScreen.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.ShowStudentLoginScreens];
-            this.radCheckBoxDenyLoginTimeout.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.DenyAccessIfIdleFor];
+            this.radCheckBoxUseLogin.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.UseLogin];
+            this.radCheckBoxAddAndAllow.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.AddAndAllow];
+            this.radCheckBoxShowLoginScreen.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.ShowLoginScreen];
+            this.radCheckBoxDenyLoginTimeout.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.DenyLogin];
             this.radLabelDenyTimeMinutes.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Minutes];
 
             this.linkLabelAdvancedSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Advanced];
@@ -1358,7 +1358,7 @@ namespace Lorvator.ActionPoint.Forms
             this.radGroupBoxLocalQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(967);
             this.radCheckBoxUseCollaboration.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(971);
             this.radButtonConfigureCollaboration.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(881) + "...";
-            this.radCheckBoxLocalQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.QVRBaseStationsUSBOrON];
+            this.radCheckBoxLocalQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.EnableLocalQVR];
             this.radCheckBoxWebQVREnabled.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(965);
 
             if (!Lorvator.Languages.ReadCsv.CultureName.StartsWith("en"))
@@ -1368,22 +1368,22 @@ namespace Lorvator.ActionPoint.Forms
                 this.radLabelWebSessionKey.Text = answer;
             }
 
-            this.radLabelServerName.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.QVRServerName];
-            this.radLabelServerPort.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.QVRServerPort];
-            this.radCheckBoxQVRStreaming.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.QVRStreaming];
-            this.radButtonConnectOnlineLogin.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.LogIn] + "...";
+            this.radLabelServerName.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.ServerName];
+            this.radLabelServerPort.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.ServerPort];
+            this.radCheckBoxQVRStreaming.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.QVRStream];
+            this.radButtonConnectOnlineLogin.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Login] + "...";
 
             if (!Lorvator.Languages.ReadCsv.IsEnglish)
                 this.radLabel1.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.HostMode];
 
-            this.radGridViewHosts.Columns["columnHostName"].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.HostName];
+            this.radGridViewHosts.Columns["columnHostName"].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Host];
             this.radGridViewHosts.Columns["columnHostSession"].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.HostSession];
             this.radGridViewHosts.Columns["columnUserSession"].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.UserSession];
             this.radGridViewHosts.Columns["columnVersion"].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Version];
             this.radGridViewHosts.Columns["columnChannel"].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(992);
 			
-			this.radGroupBoxChart.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.HTMLLabel.ChartOptions];
-			this.radCheckBoxChartShowAnswers.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.ShowAnswersOnChart];
+			this.radGroupBoxChart.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.HTMLLabel.ChartSettings];
+			this.radCheckBoxChartShowAnswers.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.ShowAnswerOnChart];
 			this.radDropDownButtonChartBackground.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.None];
 			this.radMenuItemChartBackgroundNone.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.None];
 			this.radMenuItemChartBackgroundBrowse.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(943);
@@ -1418,7 +1418,7 @@ namespace Lorvator.ActionPoint.Forms
 				}
 				else if (radDropDownButtonParticipants.Tag == radMenuItemParticipantsSelfForming)
 				{
-					string name = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.SelfFormFromQVRLogin];
+					string name = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.SelfFormingList];
 					// Drops any bracketed part and all whitespace from the self-forming label.
 					// "Self Form (QVR)" becomes "SelfForm".
 					System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("\\(.*\\)");
@@ -1565,7 +1565,7 @@ namespace Lorvator.ActionPoint.Forms
 	            {
 	                sfd.CheckPathExists = true;
 	                sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-	                sfd.Filter = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.FileTypes.FileTypeQRX] + "|*.QRX||";
+	                sfd.Filter = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.FileTypes.QRX] + "|*.QRX||";
 
 	                DialogResult dr = sfd.ShowDialog();
 	                if (DialogResult.OK == dr)
@@ -1586,7 +1586,7 @@ namespace Lorvator.ActionPoint.Forms
 				using (FolderBrowserDialog fbd = new FolderBrowserDialog())
 	            {
 	                fbd.ShowNewFolderButton = true;
-	                fbd.Description = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.SelectResultsSaveLocation];
+	                fbd.Description = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.SelectResultsFolder];
 
 	                DialogResult dr = fbd.ShowDialog();
 	                if (DialogResult.OK == dr)
@@ -2293,7 +2293,7 @@ namespace Lorvator.ActionPoint.Forms
             	{
             		ofd.CheckFileExists = true;
             		ofd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            		ofd.Filter = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.FileTypes.FileTypeQPL] + "|*.QPL||";
+            		ofd.Filter = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.FileTypes.QPL] + "|*.QPL||";
 					if (DialogResult.OK == ofd.ShowDialog())
 					{
 						this.loadAction = ParticipantListType.LocalFile;
@@ -2373,15 +2373,15 @@ namespace Lorvator.ActionPoint.Forms
             bool isValidHost = this.radCheckBoxWebQVREnabled.Checked || this.radCheckBoxLocalQVR.Checked || this.radCheckBoxUseCollaboration.Checked;
             if (this.radGridViewHosts.RowCount == 0 && !Lorvator.Utility.Settings.NoRemotes && !isValidHost)
             {
-                MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.NoHostsAvailableForPresentation], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
+                MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.NoHostFound], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
             }
             else if (this.radGridViewHosts.RowCount == 1 && ((string)this.radGridViewHosts.Rows[0].Cells[1].Value).ToString() == "QVR" && !Lorvator.Utility.Settings.NoRemotes && !isValidHost)
             {
-                MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.NoHostsAvailableForPresentation], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
+                MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.NoHostFound], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
             }            
             else if (this.loadAction == ParticipantListType.LocalFile && this.radDropDownButtonParticipants.Text.Length == 0 && !this.radCheckBoxAddAndAllow.Checked)
             {
-                MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.PleaseSelectAnOption], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);                
+                MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.ParticipantList], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);                
             }
             else if (this.loadAction == ParticipantListType.LocalFile && this.radDropDownButtonParticipants.Text.Length > 0 && !System.IO.File.Exists(radDropDownButtonParticipants.Text))
             {
@@ -2401,13 +2401,13 @@ namespace Lorvator.ActionPoint.Forms
             				string dirName = System.IO.Path.GetDirectoryName(filePath);
 	            			if (!System.IO.Directory.Exists(dirName))
 	            			{
-	            				MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.PleaseEnterAValidPathToSaveToFile], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
+	            				MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.ValidSaveLocation], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
 	            				return;
 	            			}
 			            }
 			            catch (Exception)
 			            {
-            				MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.PleaseEnterAValidPathToSaveToFile], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
+            				MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.ValidSaveLocation], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
 	            			return;
 			            }
 						
@@ -2418,7 +2418,7 @@ namespace Lorvator.ActionPoint.Forms
 					{
 						if (this.radDropDownButtonResults.Tag == null)
 						{
-				            MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.PleaseEnterAValidPathToSaveToFile], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
+				            MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.ValidSaveLocation], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
 				            return;
 						}
 						studentSavePath = this.radDropDownButtonResults.Tag.ToString();
@@ -2440,7 +2440,7 @@ namespace Lorvator.ActionPoint.Forms
 					}
 					if (this.saveAction != ResultsFileType.Temp && System.IO.File.Exists(studentSavePath))
 					{
-						if (DialogResult.Cancel == MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Warning.FileAlreadyExistsMessage], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Warning.Warning], MessageBoxButtons.OKCancel, MessageBoxIcon.Warning))
+						if (DialogResult.Cancel == MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Warning.OverwriteResult], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Warning.Warning], MessageBoxButtons.OKCancel, MessageBoxIcon.Warning))
 							return;
 					}
 				}

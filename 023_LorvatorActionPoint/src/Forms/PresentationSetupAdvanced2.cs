@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 
 #endregion
 
@@ -105,24 +105,24 @@ namespace Lorvator.ActionPoint.Forms
         {
             // The window title and the group box caption use the same string code.
             Text = SharedLocalizer.GetStringID(
-                (int) Lorvator.Languages.StringsCodes.presentationAdvancedTitle);
+                (int) Lorvator.Languages.Strings.Label.AdvancedSettings);
             radButtonOK.Text = SharedLocalizer[Lorvator.Languages.Strings.Action.Save];
             radButtonCancel.Text = SharedLocalizer[
-                Lorvator.Languages.Strings.Action.cancel];
+                Lorvator.Languages.Strings.Action.Cancel];
             radGroupBox1.Text = SharedLocalizer.GetStringID(
-                (int) Lorvator.Languages.StringsCodes.presentationAdvancedTitle);
+                (int) Lorvator.Languages.Strings.Label.AdvancedSettings);
             radCheckBoxSkipQuestions.Text = SharedLocalizer.GetStringID(
-                (int) Lorvator.Languages.StringsCodes.AllowTeacherSkipQ);
+                (int) Lorvator.Languages.Strings.Options.SkipQuestions);
             radCheckBoxConfirmUserID.Text = SharedLocalizer.GetStringID(
-                (int) Lorvator.Languages.StringsCodes.confirmUserId);
+                (int) Lorvator.Languages.Strings.Options.ConfirmUserID);
             radCheckBoxNoSend.Text = SharedLocalizer.GetStringID(
-                (int) Lorvator.Languages.StringsCodes.sendNotReqrd);
+                (int) Lorvator.Languages.Strings.AdvancedOptions.NoSendOnSingleKey);
             radCheckBoxShowScore.Text = SharedLocalizer.GetStringID(
-                (int) Lorvator.Languages.StringsCodes.showPercentOnRemote);
+                (int) Lorvator.Languages.Strings.AdvancedOptions.ShowScore);
             radCheckBoxNoShowQ2.Text = SharedLocalizer.GetStringID(
-                (int) Lorvator.Languages.StringsCodes.disableQ2KeyFeedback);
+                (int) Lorvator.Languages.Strings.AdvancedOptions.Q2NoShow);
             radCheckBoxTurnOffRemotes.Text = SharedLocalizer.GetStringID(
-                (int) Lorvator.Languages.StringsCodes.turnOffRemotes);
+                (int) Lorvator.Languages.Strings.AdvancedOptions.TurnOffRemotes);
         }
 
         #region Presentation Setup Advanced Properties

@@ -261,18 +261,18 @@ namespace Lorvator.ActionPoint.Forms
 
 			// These three items are compared by reference in
 			// radComboBoxAutoSave_SelectedIndexChanged to set saveAction.
-			AutoSaveFolder = new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.OY_FOLDER));
+			AutoSaveFolder = new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Action.SaveAutoFolder));
 			radComboBoxAutoSave.Items.Add(AutoSaveFolder);
 			// The manager auto-save option and the connect participant list exist only in connect
 			// mode. The markup option is added only when connect mode has no remotes.
 			if (ActionPoint.IsConnect())
 			{ 
-				AutoSaveManager = new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.OY_MANAGER));
+				AutoSaveManager = new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.AutoSaveManager));
 				radComboBoxAutoSave.Items.Add(AutoSaveManager);
 
 			    if (Settings.NoRemotes)
 			    {
-                    AutoSaveMarkup = new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.OY_MARKUP));
+                    AutoSaveMarkup = new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.AutoSaveMarkup));
                     radComboBoxAutoSave.Items.Add(AutoSaveMarkup);
 			    }
 			}
@@ -478,9 +478,9 @@ namespace Lorvator.ActionPoint.Forms
 			get 
 			{
 				if (radRadioButtonParticipantsAnonymous.ToggleState == ToggleState.On)
-					return ReadCsv.SharedLocalizer.GetStringID((int)Strings.Label.PST_ANONYMOUS_TITLE);
+					return ReadCsv.SharedLocalizer.GetStringID((int)Strings.Label.Anonymous);
 				else if (radRadioButtonParticipantsSelfForming.ToggleState == ToggleState.On)
-					return ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.AOP_SELF_FORMING_LIST);
+					return ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.SelfFormingList);
                 else if (radRadioButtonParticipantsLorvatorConnect.ToggleState == ToggleState.On)
                     return radComboBoxLorvatorConnect.Text;
 		        else
@@ -836,7 +836,7 @@ namespace Lorvator.ActionPoint.Forms
 			{
 				// The game title is the selected item's text without the localized game prefix.
 				string tag = radComboBoxPresentationType.SelectedItem.Text;
-				string prefix = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.OY_GAME_PRESENTATION) + ": ";
+				string prefix = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.Game) + ": ";
 				tag = tag.Replace(prefix, "");
 				presentationSettings.GameSettings.GameTitle = tag;
 			}
@@ -1044,108 +1044,108 @@ namespace Lorvator.ActionPoint.Forms
                 this.Width += 50;
             }
 			
-			this.Text = ReadCsv.SharedLocalizer.GetStringID((int)Strings.Label.LB_PST_WINDOW);
+			this.Text = ReadCsv.SharedLocalizer.GetStringID((int)Strings.Label.PresentationSetup);
 
-		    this.radButtonCancel.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.AC_CANCEL];
-			this.radButtonOK.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.AC_OK];
+		    this.radButtonCancel.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.Cancel];
+			this.radButtonOK.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.OK];
 			
-			radPageViewPage1.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_PPT_HEADER]; 
-			radPageViewPage2.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_GENERAL_HTML_HEADER];
-			radPageViewPage3.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_VIDEO_HTML_HEADER];
+			radPageViewPage1.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.PresentationSettings]; 
+			radPageViewPage2.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.GenericSettings];
+			radPageViewPage3.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.ChartSettings];
 
-			this.radButtonGeneralSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_PPT_HEADER];
-			this.radButtonGeneralSessionSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_PPT_SESSION_HTML_HEADER];
-			this.radButtonGameSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_PPT_GAME_HTML_HEADER];
+			this.radButtonGeneralSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.PresentationSettings];
+			this.radButtonGeneralSessionSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.SessionSettings];
+			this.radButtonGameSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.GameSettings];
 			
 			// Participants
-			this.radGroupBoxParticipantSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_PST_PARTICIPANTS];
-			this.radRadioButtonParticipantsAnonymous.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.PST_ANONYMOUS_TITLE];
-			this.radRadioButtonParticipantsSelfForming.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_SELF_FORMING_LIST];
-			this.radRadioButtonParticipantsBrowse.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.AC_BROWSE];
+			this.radGroupBoxParticipantSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.ParticipantSettings];
+			this.radRadioButtonParticipantsAnonymous.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.Anonymous];
+			this.radRadioButtonParticipantsSelfForming.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.SelfFormingList];
+			this.radRadioButtonParticipantsBrowse.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.Browse];
 			
 			// Results
-			this.radGroupBoxResultSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_PST_RESULTS];
-			this.radRadioButtonSaveNone.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.LB_PST_RESULTS_NONE];
-			this.radRadioButtonSaveQPL.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.AC_SAVE_AS];
-			this.radRadioButtonSaveAuto.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.AC_AUTO_SAVE];
+			this.radGroupBoxResultSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.ResultsSettings];
+			this.radRadioButtonSaveNone.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.SaveDoNot];
+			this.radRadioButtonSaveQPL.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.SaveAs];
+			this.radRadioButtonSaveAuto.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.AutoSave];
 
 			// Hardware
-			this.radGroupBox2.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_PST_HARDWARE];
+			this.radGroupBox2.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.HardwareSettings];
 
 			// Timer
-			this.radGroupBoxSessionSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_PST_SETTINGS];
-			this.radCheckBoxUseFeedback.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_ALLOW_VISUAL_RESPONSE];
-			this.radCheckBoxAllowChangeAnswer.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_ALLOW_CHANGED_ANSWER];
+			this.radGroupBoxSessionSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.SessionSettings];
+			this.radCheckBoxUseFeedback.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.RightWrongFeedback];
+			this.radCheckBoxAllowChangeAnswer.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AllowChangeAnswers];
 
-			this.radGroupBoxTimer.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_PST_TIMER];
-			this.radRadioButtonTimerGlobal.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_TIMER_GLOBAL];
-			this.radRadioButtonTimerNone.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_TIMER_NONE];
-			this.radRadioButtonTimerSlide.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_TIMER_SLIDE];
-			this.radLabelTimerSeconds.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_SECONDS];
+			this.radGroupBoxTimer.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.Timer];
+			this.radRadioButtonTimerGlobal.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.UseGlobalTimer];
+			this.radRadioButtonTimerNone.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.NoTimer];
+			this.radRadioButtonTimerSlide.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.UseTimeFromSlides];
+			this.radLabelTimerSeconds.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.Seconds];
 
 			// Game
 
-			this.radGroupBoxGameQuandaryTopics.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_TOPICS];
-			this.radGroupBoxGameScoring.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_SCORING];
+			this.radGroupBoxGameQuandaryTopics.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.QuandaryTopics];
+			this.radGroupBoxGameScoring.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.ScoringOption];
 			this.radGroupBoxGamesTeams.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_TEAMS];
-			this.radRadioButtonFirstCorrectWins.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_SCORING_FIRST_CORRECT];
-			this.radRadioButtonPointsBasedOnPercentage.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_SCORING_BASED_ON_PERCENT];
-			this.radCheckBoxUseQPLTeams.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_USE_QPL_TEAMS];
-			this.radLabelNumberOfTeams.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_TEAMS_NUMBER];
+			this.radRadioButtonFirstCorrectWins.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.FirstResponseWins];
+			this.radRadioButtonPointsBasedOnPercentage.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.PointsBased];
+			this.radCheckBoxUseQPLTeams.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.UseQPLTeams];
+			this.radLabelNumberOfTeams.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.NumberTeams];
 
-			this.radGridViewGameQuandaryTopics.Columns[0].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_TOPICS_DESCRIPTION];
-			this.radGridViewGameQuandaryTopics.Columns[1].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.GAME_TOPICS_QUESTION_LIST];
+			this.radGridViewGameQuandaryTopics.Columns[0].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.TopicName];
+			this.radGridViewGameQuandaryTopics.Columns[1].HeaderText = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Games.SlideRange];
 
 			// Session Logon
-			this.radButtonSessionLogonSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_PPT_LOGON_HTML_HEADER];
+			this.radButtonSessionLogonSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.LogonSettings];
 			
-            this.radButtonSessionAdvancedSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_PPT_ADVANCED_HTML_HEADER];
-            this.radButtonQVRSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_PPT_REMOTE_HTML_HEADER];
-			this.radGroupBoxLogonSettings.Text = ReadCsv.SharedLocalizer[Strings.Label.LB_LOGON_SETTINGS];
+            this.radButtonSessionAdvancedSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.AdvancedSettings];
+            this.radButtonQVRSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.RemoteSettings];
+			this.radGroupBoxLogonSettings.Text = ReadCsv.SharedLocalizer[Strings.Label.LoginSettings];
 
-			this.radGroupBoxHardwareSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_HARDWARE];
+			this.radGroupBoxHardwareSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.HardwareSettings];
 
-			this.radCheckBoxUseLogin.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_PROMPT_FOR_USER_ID];
-			this.radCheckBoxAddAndAllow.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_ADD_TO_LIST];
-			this.radCheckBoxShowLoginScreen.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_SHOW_LOGIN_SCREEN];
-			this.radCheckBoxDenyLoginTimeout.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_PST_DENY_LOGIN];
-			this.radLabelDenyTimeMinutes.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_DENY_TIME_MIN];
+			this.radCheckBoxUseLogin.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.UseLogin];
+			this.radCheckBoxAddAndAllow.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AddAndAllow];
+			this.radCheckBoxShowLoginScreen.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.ShowLoginScreen];
+			this.radCheckBoxDenyLoginTimeout.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.DenyLogin];
+			this.radLabelDenyTimeMinutes.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.Minutes];
 			
-			this.radGroupBoxAdvancedSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.PST_ADVANCED_SETTINGS_HEADER];
-			this.radGroupBoxAdvancedHardwareSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.PST_ADVANCED_HARDWARE_SETTINGS_HEADER];
-			this.radCheckBoxAllowPreviousSlide.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_ALLOW_PREVIOUS_SLIDE];
-			this.radCheckBoxResetComPort.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_RESET_COM_PORT];
-			this.radCheckBoxConfirmUserID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_CONFIRM_USER_ID];
+			this.radGroupBoxAdvancedSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.AdvancedSettings];
+			this.radGroupBoxAdvancedHardwareSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.AdvancedHWSettings];
+			this.radCheckBoxAllowPreviousSlide.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.GoBack];
+			this.radCheckBoxResetComPort.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.Reset];
+			this.radCheckBoxConfirmUserID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.ConfirmUserID];
 			this.radCheckBoxAudioFeedback.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Action.AC_HARDWARE_AUDIO_FEEDBACK];
 
-			this.radCheckBoxNoSend.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ADV_PST_NO_SEND];
-			this.radCheckBoxLoginSessionID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ADV_PST_LOGIN_SESSION_ID];
-			this.radCheckBoxLoginUserID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ADV_PST_LOGIN_USER_ID];
-			this.radCheckBoxSessionSessionID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ADV_PST_SESSION_SESSION_ID];
-			this.radCheckBoxSessionUserID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ADV_PST_SESSION_USER_ID];
-			this.radCheckBoxQ2HideKey.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ADV_PST_HIDE_Q2KEY];
-			this.radCheckBoxTurnOffRemotes.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ADV_PST_TURN_OFF_REMOTES];
-			this.radCheckBoxShowScore.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ADV_PST_SHOW_SELF_PACED_SCORE];
-			this.radCheckBoxAllowSkippedQuestions.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_ALLOW_SKIP_QUESTIONS];
+			this.radCheckBoxNoSend.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.NoSendOnSingleKey];
+			this.radCheckBoxLoginSessionID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.SessionIDLogin];
+			this.radCheckBoxLoginUserID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.UserIDLogin];
+			this.radCheckBoxSessionSessionID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.SessionIDSession];
+			this.radCheckBoxSessionUserID.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.UserIDSession];
+			this.radCheckBoxQ2HideKey.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.Q2NoShow];
+			this.radCheckBoxTurnOffRemotes.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.TurnOffRemotes];
+			this.radCheckBoxShowScore.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.AdvancedOptions.ShowScore];
+			this.radCheckBoxAllowSkippedQuestions.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.SkipQuestions];
 
-			this.radGroupBoxLocalQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_LOCAL_QVR_SETTINGS];
-            this.radGroupBoxWebQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_WEB_QVR_SETTINGS];
-			this.radCheckBoxLocalQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.LB_ENABLE_QVR];
-			this.radCheckBoxWebQVREnabled.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.LB_ENABLE_QVR_ON_WEB];
-			this.radLabelWebSessionKey.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_WEB_QVR_SESSION_KEY];
-			this.radLabelServerName.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_QVR_SERVER_NAME];
-			this.radLabelServerPort.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_QVR_SERVER_PORT];
-			this.radCheckBoxQVRStreaming.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_QVR_STREAMING];
-			this.radDropDownButtonSessionKey.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Request.RQ_CLICK_TO_SELECT];
+			this.radGroupBoxLocalQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LocalQVRSettings];
+            this.radGroupBoxWebQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.WebQVRSettings];
+			this.radCheckBoxLocalQVR.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.EnableLocalQVR];
+			this.radCheckBoxWebQVREnabled.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.EnableWebQVR];
+			this.radLabelWebSessionKey.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.WebSessionKey];
+			this.radLabelServerName.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.ServerName];
+			this.radLabelServerPort.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.ServerPort];
+			this.radCheckBoxQVRStreaming.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.QVRStream];
+			this.radDropDownButtonSessionKey.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Request.SelectSessionKey];
 		
 
-			this.radButtonChartSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_VIDEO_HTML_HEADER];
-			this.radButtonChartLayout.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.HL_PPT_LAYOUTS_HTML_HEADER];
+			this.radButtonChartSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.ChartSettings];
+			this.radButtonChartLayout.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.ChartLayout];
 			
-			this.radGroupBoxChartSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.ChartOptions.COP_CHART_OPTIONS_SETTINGS];
-			this.radCheckBoxShowAnswerInChart.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.AOP_SHOW_ANSWERS_IN_CHART];
-			this.radCheckBoxChartBackground.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.LB_CHART_BACKGROUND];
-			this.radGroupBoxChartLayout.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.ChartOptions.COP_CHART_OPTIONS_LAYOUT];
+			this.radGroupBoxChartSettings.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.ChartOptions.ChartSettings];
+			this.radCheckBoxShowAnswerInChart.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Options.ShowAnswerOnChart];
+			this.radCheckBoxChartBackground.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.Label.ChartBackground];
+			this.radGroupBoxChartLayout.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.HTMLLabel.ChartLayout];
 		}
 
 
@@ -1163,7 +1163,7 @@ namespace Lorvator.ActionPoint.Forms
 			{
 				dialog.CheckFileExists = true;				
 				dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-				dialog.Filter = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.FileTypes.FT_PRESENTATION_LIST] 
+				dialog.Filter = Lorvator.Languages.ReadCsv.SharedLocalizer[Strings.FileTypes.QPL] 
 					+ "|*.QPL||";
 
 				if (DialogResult.OK == dialog.ShowDialog())
@@ -1193,7 +1193,7 @@ namespace Lorvator.ActionPoint.Forms
 			{
 				dialog.CheckPathExists = true;				
 				dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-				dialog.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.FT_PRESENTATION_RESULTS] + "|*.QRX||";
+				dialog.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.QRX] + "|*.QRX||";
 				if (DialogResult.OK == dialog.ShowDialog())
 				{
 					radTextBoxSavePath.Text = dialog.FileName;
@@ -1213,7 +1213,7 @@ namespace Lorvator.ActionPoint.Forms
 			using (FolderBrowserDialog dialog = new FolderBrowserDialog())
 			{
 				dialog.ShowNewFolderButton = true;			
-				dialog.Description = ReadCsv.SharedLocalizer[Strings.Request.RQ_AUTOSAVE_FOLDER];
+				dialog.Description = ReadCsv.SharedLocalizer[Strings.Request.SelectResultsFolder];
 				if (DialogResult.OK == dialog.ShowDialog())
 				{
 					SetAutoSaveLocation(dialog.SelectedPath);
@@ -1483,9 +1483,9 @@ namespace Lorvator.ActionPoint.Forms
 
             if (selected == ReadCsv.SharedLocalizer[Strings.Options.OY_AUTO_DISP])
                 PresentationSettings.SessionSettings.PresentationType = PresentationType.AUTO_DISPLAY;
-            else if (selected == ReadCsv.SharedLocalizer[Strings.Options.OY_AUTOPILOT])
+            else if (selected == ReadCsv.SharedLocalizer[Strings.Options.AutoPilot])
                 PresentationSettings.SessionSettings.PresentationType = PresentationType.AUTOPILOT;
-            else if (selected == ReadCsv.SharedLocalizer[Strings.Options.OY_MANUAL])
+            else if (selected == ReadCsv.SharedLocalizer[Strings.Options.NormalPresentation])
             {
                 this.radCheckBoxWebQVREnabled.Checked = false;
                 this.radCheckBoxWebQVREnabled.Enabled = false;
@@ -1498,12 +1498,12 @@ namespace Lorvator.ActionPoint.Forms
                 this.radCheckBoxWebQVREnabled.Checked = false;
                 this.radCheckBoxWebQVREnabled.Enabled = false;
             }
-            else if (selected.StartsWith(ReadCsv.SharedLocalizer[Strings.Options.OY_GAME_PRESENTATION] + ": "))
+            else if (selected.StartsWith(ReadCsv.SharedLocalizer[Strings.Options.Game] + ": "))
             {
                 PresentationSettings.SessionSettings.PresentationType = PresentationType.GAME;
                 // Game items have the text "<localized game label>: <game name>", so the game name
                 // is what follows the prefix.
-                int prefixLength = (ReadCsv.SharedLocalizer[Strings.Options.OY_GAME_PRESENTATION] + ": ").Length;
+                int prefixLength = (ReadCsv.SharedLocalizer[Strings.Options.Game] + ": ").Length;
                 gameName = selected.Substring(prefixLength);
             }
             else
@@ -1884,7 +1884,7 @@ namespace Lorvator.ActionPoint.Forms
 
 			if (radRadioButtonParticipantsLorvatorConnect.ToggleState == ToggleState.On && radComboBoxLorvatorConnect.Tag == null)
 			{
-				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.ER_MATCH_FILE_NOT_FOUND], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.FileNotFoundErrorMessage], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 				return;
 			}
 
@@ -1893,12 +1893,12 @@ namespace Lorvator.ActionPoint.Forms
 			if (this.radRadioButtonSaveAuto.ToggleState == ToggleState.On &&
 				radLabelAutoSavePath.Tag != null && radLabelAutoSavePath.Tag.ToString().ToLower().Contains("browse"))
 			{
-				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.RQ_ENTER_VALID_QRX_FILENAME], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.ValidSaveLocation], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 				return;
 			}
 			else if (this.radGridViewHosts.RowCount == 0 && !Settings.NoRemotes && !this.radCheckBoxWebQVREnabled.Checked)
 			{
-				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.ER_NO_REMOTE_BOXES_FOUND], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.NoHostFound], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 				return;
 			}
 
@@ -1919,13 +1919,13 @@ namespace Lorvator.ActionPoint.Forms
 			// session.
 			if ( this.radRadioButtonParticipantsBrowse.ToggleState == ToggleState.On && this.radTextBoxQPLPath.Text.Length == 0 && !this.radCheckBoxAddAndAllow.Checked)
 			{
-				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.RQ_NO_QPL_SELECTED], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.ParticipantList], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 				return;
 			}
 			
 			else if(this.radRadioButtonParticipantsBrowse.ToggleState == ToggleState.On && this.radTextBoxQPLPath.Text.Length > 0 && !System.IO.File.Exists(this.radTextBoxQPLPath.Text))
 			{
-				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.ER_MATCH_FILE_NOT_FOUND], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.FileNotFoundErrorMessage], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
                 return;
 			}
 
@@ -1939,13 +1939,13 @@ namespace Lorvator.ActionPoint.Forms
 						string dirFullPath = Path.GetDirectoryName(dir);
 						if(!Directory.Exists(dirFullPath))
 						{
-							MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.RQ_ENTER_VALID_QRX_FILENAME], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+							MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.ValidSaveLocation], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 							return;
 						}
 					}
 					catch(Exception)
 					{
-						MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.RQ_ENTER_VALID_QRX_FILENAME], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+						MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.ValidSaveLocation], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 						return;
 					}
 				}
@@ -1958,7 +1958,7 @@ namespace Lorvator.ActionPoint.Forms
 				{
 					if (this.radLabelAutoSavePath.Tag == null)
 					{
-						MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.RQ_ENTER_VALID_QRX_FILENAME], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+						MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.ValidSaveLocation], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 						return;
 					}
 					
@@ -1972,7 +1972,7 @@ namespace Lorvator.ActionPoint.Forms
 				}
 				catch(Exception)
 				{
-					MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.ER_FOLDER_PATH_NOT_FOUND], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+					MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.InvalidPath], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 					return;
 				}
 
@@ -1980,14 +1980,14 @@ namespace Lorvator.ActionPoint.Forms
 				// overwriting.
 				if (this.saveAction != ResultsFileType.MARKUP && !Directory.Exists(directory))
 				{
-					MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.ER_FOLDER_PATH_NOT_FOUND], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+					MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.InvalidPath], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 					return;
 				}
 				
 				if (this.saveAction != ResultsFileType.MARKUP && File.Exists(lrn))
 				{
 					// Cancelling the overwrite warning keeps the dialog open without saving.
-					if(DialogResult.Cancel == MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Warning.WA_OVERWRITE_LOG_FILE], ReadCsv.SharedLocalizer[Strings.Warning.WA_TITLE], MessageBoxButtons.OKCancel, MessageBoxIcon.Warning)) 
+					if(DialogResult.Cancel == MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Warning.OverwriteResult], ReadCsv.SharedLocalizer[Strings.Warning.Warning], MessageBoxButtons.OKCancel, MessageBoxIcon.Warning)) 
 						return;
 				}
 			}
@@ -2080,7 +2080,7 @@ namespace Lorvator.ActionPoint.Forms
             // Online book presentations offer only manual mode.
             if (PresentationSettings.SessionSettings.PresentationType == PresentationType.THINQ_BOOK_ONLINE)
             {
-                radComboBoxPresentationType.Items.Add(new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.OY_MANUAL)));
+                radComboBoxPresentationType.Items.Add(new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.NormalPresentation)));
                 this.radCheckBoxWebQVREnabled.Checked = false;
                 this.radCheckBoxWebQVREnabled.Enabled = false;
                 this.radCheckBoxShowAnswerInChart.Checked = false;
@@ -2109,14 +2109,14 @@ namespace Lorvator.ActionPoint.Forms
                     if ((PresentationSettings.SessionSettings.PresentationType != PresentationType.INFUSE_GAME) &&
                         (PresentationSettings.SessionSettings.PresentationType != PresentationType.QUANDARY_GAME)
                         )
-                            radComboBoxPresentationType.Items.Add(new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.OY_AUTOPILOT)));
+                            radComboBoxPresentationType.Items.Add(new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.AutoPilot)));
 
                     if ((PresentationSettings.SessionSettings.PresentationType != PresentationType.SELF_PACED) && 
                         (PresentationSettings.SessionSettings.PresentationType != PresentationType.LIVE_QUIZ) &&
                         (PresentationSettings.SessionSettings.PresentationType != PresentationType.QUANDARY_GAME)
                         )
                     {
-                        radComboBoxPresentationType.Items.Add(new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.OY_MANUAL)));
+                        radComboBoxPresentationType.Items.Add(new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.NormalPresentation)));
                     }
 
 				    if (PresentationSettings.SessionSettings.PresentationType != PresentationType.QUANDARY_SELF_PACED && 
@@ -2140,7 +2140,7 @@ namespace Lorvator.ActionPoint.Forms
                                     continue;
                                 }
 
-                                radComboBoxPresentationType.Items.Add(new Telerik.WinControls.UI.RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.OY_GAME_PRESENTATION) + ": " + gamelist[i].ToString()));
+                                radComboBoxPresentationType.Items.Add(new Telerik.WinControls.UI.RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.Game) + ": " + gamelist[i].ToString()));
                             }
                         }
 				    }

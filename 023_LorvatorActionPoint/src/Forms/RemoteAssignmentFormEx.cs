@@ -57,7 +57,7 @@ namespace Lorvator.ActionPoint.Forms
         {
             radButtonDone.Text = ReadCsv.SharedLocalizer[Strings.Action.Done];
             radToggleButtonAssign.Text = ReadCsv.SharedLocalizer[Strings.Action.Assign]; 
-            radGroupBox1.Text = ReadCsv.SharedLocalizer[Strings.Label.AssignRemoteNumbers];
+            radGroupBox1.Text = ReadCsv.SharedLocalizer[Strings.Label.RemoteAssignment];
             // The window title mirrors the group box caption.
             this.Text = radGroupBox1.Text;
             radLabelSessionID.Text = ReadCsv.SharedLocalizer[Strings.Label.SessionID]; 

@@ -22,7 +22,7 @@ namespace Lorvator.ActionPoint.Forms
 
         public void Localize()
         {
-            Text = ReadCsv.SharedLocalizer[Strings.Label.MergeResults];
+            Text = ReadCsv.SharedLocalizer[Strings.Label.ResultsMerger];
             radButtonBrowseFile1.Text = ReadCsv.SharedLocalizer[Strings.Action.Browse];
             radButtonBrowseFile2.Text = ReadCsv.SharedLocalizer[Strings.Action.Browse];
             radButtonBrowseOutput.Text = ReadCsv.SharedLocalizer[Strings.Action.Browse];
@@ -31,10 +31,10 @@ namespace Lorvator.ActionPoint.Forms
             // string-table entry.
             radLabelFile1.Text = ReadCsv.SharedLocalizer[Strings.Label.File] + " 1";
             radLabelFile2.Text = ReadCsv.SharedLocalizer[Strings.Label.File] + " 2";
-            radButtonDone.Text = ReadCsv.SharedLocalizer[Strings.Action.cDone];
+            radButtonDone.Text = ReadCsv.SharedLocalizer[Strings.Action.Done];
             radButtonMerge.Text = ReadCsv.SharedLocalizer[Strings.Action.Merge];
             radGroupBoxTarget.Text = ReadCsv.SharedLocalizer[Strings.Action.ChooseTemplate];
-            radGroupBoxSource.Text = ReadCsv.SharedLocalizer[Strings.Label.Source];
+            radGroupBoxSource.Text = ReadCsv.SharedLocalizer[Strings.Label.FilesToMerge];
         }
 
         private void radButtonBrowseFile1_Click(object sender, EventArgs e)
@@ -43,7 +43,7 @@ namespace Lorvator.ActionPoint.Forms
             {
                 // The description comes from the string table, but the pattern is fixed to the
                 // results extension.
-                fd.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.Results] + "|*.QRX||";
+                fd.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.QRX] + "|*.QRX||";
                 if (DialogResult.OK == fd.ShowDialog()) radTextBoxFile1.Text = fd.FileName;
             }
         }
@@ -52,7 +52,7 @@ namespace Lorvator.ActionPoint.Forms
         {
             using (OpenFileDialog fd = new OpenFileDialog())
             {
-                fd.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.Results] + "|*.QRX||";
+                fd.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.QRX] + "|*.QRX||";
                 if (DialogResult.OK == fd.ShowDialog()) radTextBoxFile2.Text = fd.FileName;
             }
         }
@@ -61,7 +61,7 @@ namespace Lorvator.ActionPoint.Forms
         {
             using (SaveFileDialog fd = new SaveFileDialog())
             {
-                fd.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.Results] + "|*.QRX||";
+                fd.Filter = ReadCsv.SharedLocalizer[Strings.FileTypes.QRX] + "|*.QRX||";
                 if (DialogResult.OK == fd.ShowDialog()) radTextBoxOutputFile.Text = fd.FileName;
             }
         }
@@ -88,9 +88,9 @@ namespace Lorvator.ActionPoint.Forms
                 if (merged)
                 {
                     pl1.Save(radTextBoxOutputFile.Text);
-                    MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Label.TheFilesHaveBeenMergedSuccessfully], Text);
+                    MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Label.MergeCompleted], Text);
                 }
-                else MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.AnErrorHasOccurredWhileMergingTheResultsFiles], Text);
+                else MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.MergeError], Text);
             }        
         }
 

@@ -1,4 +1,4 @@
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 using System;
 using System.Diagnostics;
 using System.Drawing;
@@ -36,10 +36,10 @@ namespace Lorvator.ActionPoint.Forms
             InitializeComponent();
 
             // Replaces the English tooltips set in InitializeComponent with localized text.
-            toolTip1.SetToolTip(buttonChart, SharedLocalizer.GetStringID(SHARED_STRINGS.BackchannelForm_buttonChart) /*"Show Response Graph"*/);
-            toolTip1.SetToolTip(buttonPickStudent, SharedLocalizer.GetStringID(SHARED_STRINGS.BackchannelForm_buttonPickStudent) /*"Pick a Random Student"*/);
-            toolTip1.SetToolTip(buttonRecord, SharedLocalizer.GetStringID(SHARED_STRINGS.BackchannelForm_buttonRecord) /*"Re-Pose this Question to the Remotes"*/);
-            toolTip1.SetToolTip(buttonShowGame, SharedLocalizer.GetStringID(SHARED_STRINGS.GameLauncher_Text) /*"Show Game"*/);
+            toolTip1.SetToolTip(buttonChart, SharedLocalizer.GetStringID((int)Lorvator.Languages.Strings.Options.ShowGraph) /*"Show Response Graph"*/);
+            toolTip1.SetToolTip(buttonPickStudent, SharedLocalizer.GetStringID((int)Lorvator.Languages.Strings.Label.PickParticipant) /*"Pick a Random Student"*/);
+            toolTip1.SetToolTip(buttonRecord, SharedLocalizer.GetStringID((int)Lorvator.Languages.Strings.Action.Repose) /*"Re-Pose this Question to the Remotes"*/);
+            toolTip1.SetToolTip(buttonShowGame, SharedLocalizer.GetStringID((int)Lorvator.Languages.Strings.Options.START_SHOW_GAME) /*"Show Game"*/);
 
             // Runs after InitializeComponent so the stored position overrides the designer's
             // default location.

@@ -482,9 +482,9 @@ namespace Lorvator.ActionPoint.Participants
                     item.Tag = field.Replace(" ", "");
 
                     if (item.Tag as string == "RemoteID")
-                        item.Text = localizer[Lorvator.Languages.Strings.Label.idPluginsRemoteID];
+                        item.Text = localizer[Lorvator.Languages.Strings.Label.RemoteID];
                     else if (item.Tag as string == "Ability")
-                        item.Text = localizer[Lorvator.Languages.Strings.Label.idAbility];
+                        item.Text = localizer[Lorvator.Languages.Strings.Label.AbilityRating];
                     else if (item.Tag as string == "PickChance")
                         item.Text = localizer[960];
                     else

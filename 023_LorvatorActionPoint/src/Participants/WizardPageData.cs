@@ -84,8 +84,8 @@ namespace Lorvator.ActionPoint.Participants {
             ExecutingPath = ActionPoint.AssemblyDirectory;
 
             if (localizer != null) {
-                menuOptions.Text = localizer.GetStringID((int)Strings.Label.OptionLabel);
-                menuAutonumberRemotes.Text = localizer.GetStringID((int)Strings.Label.AutoNumberRemoteIDsLabel);
+                menuOptions.Text = localizer.GetStringID((int)Strings.Label.Options);
+                menuAutonumberRemotes.Text = localizer.GetStringID((int)Strings.Label.AutoNumber);
                 // In English the delete label keeps its text from the form's resources.
                 if (!ReadCsv.IsEnglish) {
                     deleteRowToolStripMenuItem.Text = localizer.GetStringID((int)Strings.Label.DeleteRowLabel);
@@ -143,7 +143,7 @@ namespace Lorvator.ActionPoint.Participants {
                             }
                             else {
                                 if (gcol.Name == "RemoteID")
-                                    gcol.HeaderText = localizer[Strings.Property.RESPONDER];
+                                    gcol.HeaderText = localizer[Strings.Property.RemoteNumber];
                                 else
                                     gcol.HeaderText = localizer.GetString(gcol.Name);
                             }
@@ -157,7 +157,7 @@ namespace Lorvator.ActionPoint.Participants {
                         // does not advance.
                         Visible = false;
                         bReturn = false;
-                        MessageBox.Show(this, ex.Message, ReadCsv.SharedLocalizer[Strings.Error.ERR_101]);
+                        MessageBox.Show(this, ex.Message, ReadCsv.SharedLocalizer[Strings.Error.Error]);
                         System.Diagnostics.Trace.WriteLine(ex.ToString());
                     }
                 }
@@ -274,13 +274,13 @@ namespace Lorvator.ActionPoint.Participants {
                                 return true;
                             }
                             catch (Exception ex) {
-                                MessageBox.Show(localizer.GetStringID((int)Strings.Error.ERR_264), localizer.GetStringID((int)Strings.Error.ERR_101));
+                                MessageBox.Show(localizer.GetStringID((int)Strings.Error.SaveClass), localizer.GetStringID((int)Strings.Error.Error));
                                 System.Diagnostics.Trace.WriteLine(ex.ToString());
                                 return false;
                             }
                         }
                         else {
-                            MessageBox.Show(localizer.GetStringID((int)Strings.Error.errorNOSAVEFILE), localizer.GetStringID((int)Strings.Error.ERR_101));
+                            MessageBox.Show(localizer.GetStringID((int)Strings.Error.MissingFileName), localizer.GetStringID((int)Strings.Error.Error));
                             return false;
                         }
                     }
@@ -483,7 +483,7 @@ namespace Lorvator.ActionPoint.Participants {
             dt.Columns.Add("ParticipantID", typeof(System.String));
             dt.Columns["ParticipantID"].Unique = true;
             dt.Columns["ParticipantID"].AllowDBNull = false;
-            dt.Columns["ParticipantID"].Caption = ReadCsv.SharedLocalizer[Strings.Label.ParticipantIDLabel];
+            dt.Columns["ParticipantID"].Caption = ReadCsv.SharedLocalizer[Strings.Label.ParticipantID];
 
             // User ID
             dt.Columns.Add("RemoteID", typeof(System.Int16));
@@ -492,19 +492,19 @@ namespace Lorvator.ActionPoint.Participants {
             dt.Columns["RemoteID"].AutoIncrementSeed = 1;
             dt.Columns["RemoteID"].AutoIncrementStep = 1;
             dt.Columns["RemoteID"].Unique = true;
-            dt.Columns["RemoteID"].Caption = ReadCsv.SharedLocalizer[Strings.Label.UserIdLabel];
+            dt.Columns["RemoteID"].Caption = ReadCsv.SharedLocalizer[Strings.Label.RemoteID];
 
             // FirstName
             dt.Columns.Add("FirstName", typeof(System.String));
-            dt.Columns["FirstName"].Caption = ReadCsv.SharedLocalizer[Strings.Property.P_FirstName];
+            dt.Columns["FirstName"].Caption = ReadCsv.SharedLocalizer[Strings.Property.FirstName];
 
             // LastName
             dt.Columns.Add("LastName", typeof(System.String));
-            dt.Columns["LastName"].Caption = ReadCsv.SharedLocalizer[Strings.Property.P_LastName];
+            dt.Columns["LastName"].Caption = ReadCsv.SharedLocalizer[Strings.Property.LastName];
 
             // Ability
             dt.Columns.Add("Ability", typeof(System.UInt32));
-            dt.Columns["Ability"].Caption = ReadCsv.SharedLocalizer[Strings.Label.AbilityLabel];
+            dt.Columns["Ability"].Caption = ReadCsv.SharedLocalizer[Strings.Label.AbilityRating];
             // defaults
             dt.Columns["Ability"].DefaultValue = 1;
 
@@ -570,14 +570,14 @@ namespace Lorvator.ActionPoint.Participants {
             // say "unique" for the duplicate message to show.
             if (e.Exception.Message.Contains("\'ParticipantID\'")) {
                 if (e.Exception.Message.Contains("unique")) {
-                    MessageBox.Show(localizer.GetStringID((int)Strings.Error.errorDuplicate), localizer[Strings.Error.ERR_101], MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    MessageBox.Show(localizer.GetStringID((int)Strings.Error.errorDuplicate), localizer[Strings.Error.Error], MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 }
                 else {
-                    MessageBox.Show(localizer[Strings.Error.errorInvalidParticipantId], localizer[Strings.Error.ERR_101], MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    MessageBox.Show(localizer[Strings.Error.ParticipantIDNonNumeric], localizer[Strings.Error.Error], MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 }
             }
             else
-                MessageBox.Show(localizer.GetStringID((int)Strings.Error.errorUnspecified), localizer.GetStringID((int)Strings.Error.ERR_101), MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                MessageBox.Show(localizer.GetStringID((int)Strings.Error.errorUnspecified), localizer.GetStringID((int)Strings.Error.Error), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 
             // Cancelling keeps the cell in edit so the bad value can be corrected.
             e.Cancel = true;
@@ -632,7 +632,7 @@ namespace Lorvator.ActionPoint.Participants {
                 // value.
                 if (e.FormattedValue == null || !Regex.IsMatch(e.FormattedValue.ToString(), @"^[0-9a-zA-Z]*$")) {
                     if (!ReadCsv.CultureName.ToUpper().StartsWith("EN"))
-                        dataGridView1.Rows[e.RowIndex].ErrorText = localizer[Strings.Error.errorInvalidParticipantId];
+                        dataGridView1.Rows[e.RowIndex].ErrorText = localizer[Strings.Error.ParticipantIDNonNumeric];
                     else
                         dataGridView1.Rows[e.RowIndex].ErrorText = "The Participant ID can only contain letters and numbers.";
                     // Cancelling keeps focus on the cell until the value passes. CellEndEdit then

@@ -210,7 +210,7 @@ namespace Lorvator.ActionPoint.Participants
 						else if (item == predefs[1]) lvi.Text = localizer[Strings.Label.RemoteID];
 						else if (item == predefs[2]) lvi.Text = localizer[Strings.Property.FirstName];
 						else if (item == predefs[3]) lvi.Text = localizer[Strings.Property.LastName];
-						else if (item == predefs[4]) lvi.Text = localizer[Strings.Label.Ability];
+						else if (item == predefs[4]) lvi.Text = localizer[Strings.Label.AbilityRating];
 						else if (item == predefs[5]) lvi.Text = localizer[960];
 						lvi.Tag = item;
 						ListUsed.Items.Add(lvi);

@@ -324,12 +324,12 @@ namespace Lorvator.ActionPoint.Tablet {
 					case LorvatorActions.KeyBoard: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_KeyBoard);// "Keyboard Tool";
 					case LorvatorActions.Function: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_Function);// "Function Select";
 					case LorvatorActions.Play: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_Play);// "Media Control";
-					case LorvatorActions.Pick: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_Pick);// "Pick Participant";
+					case LorvatorActions.Pick: return ReadCsv.SharedLocalizer.GetStringID((int)Strings.Label.PickParticipant);// "Pick Participant";
 					case LorvatorActions.Show: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_Show);// "Show Presentation";
-					case LorvatorActions.Insert: return ReadCsv.SharedLocalizer.GetStringID(Strings.PreloadControl_lblInsertSlideQuestion); // "Insert Slide";
+					case LorvatorActions.Insert: return ReadCsv.SharedLocalizer.GetStringID((int)Strings.Action.InsertSlide); // "Insert Slide";
 					case LorvatorActions.Pose: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_Pose);// "Pose Question";
 					case LorvatorActions.Timer: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_Timer);// "Add Time";
-					case LorvatorActions.Stop: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_Stop);// "Stop Question";
+					case LorvatorActions.Stop: return ReadCsv.SharedLocalizer.GetStringID((int)Strings.Action.STOP_QUESTION);// "Stop Question";
 					case LorvatorActions.PrivateGraph: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_PrivateGraph);// "Private Graph";
 					case LorvatorActions.PublicGraph: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_PublicGraph);// "Public Graph";
 					case LorvatorActions.ShowTrayMenu: return ReadCsv.SharedLocalizer.GetStringID(Strings.ActionPointTabletProcessing_ShowTrayMenu);// "Show Tray Menu";

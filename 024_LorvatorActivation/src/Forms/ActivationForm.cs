@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Lorvator.Activation.Services;
 using Lorvator.Languages;
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
 

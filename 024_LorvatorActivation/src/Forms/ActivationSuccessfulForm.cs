@@ -1,5 +1,5 @@
 using Lorvator.Languages;
-using Lorvator.Languages.ReadCsv;
+using static Lorvator.Languages.ReadCsv;
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;

@@ -23,7 +23,7 @@ namespace Lorvator.ActionPoint.Forms.Collaboration
         {
             base.CreateChildElements();
 
-            buttonRemove.Text = ReadCsv.SharedLocalizer[Strings.Action.ACTION_REMOVE];
+            buttonRemove.Text = ReadCsv.SharedLocalizer[Strings.Action.Remove];
             buttonRemove.Click += new System.EventHandler(buttonRemove_Click);
             // Inserting at the label's index places the button before the name.
             int index = stack.Children.IndexOf(labelParticipantName);

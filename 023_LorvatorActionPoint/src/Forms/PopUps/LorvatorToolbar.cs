@@ -108,8 +108,8 @@ namespace Lorvator.ActionPoint.Forms.PopUps
             this.MouseMove += new MouseEventHandler(LorvatorToolbar_MouseMove);
 
             // set comment on each panel
-            this.toolTip1.SetToolTip(this.buttonChart, Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.START_SHOW_CURRENT_CHART]);
-            this.toolTip1.SetToolTip(this.buttonPickStudent, Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.PICK_PARTICIPANT]);
+            this.toolTip1.SetToolTip(this.buttonChart, Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.ShowGraph]);
+            this.toolTip1.SetToolTip(this.buttonPickStudent, Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.PickParticipant]);
             this.toolTip1.SetToolTip(this.buttonStartStop, Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.STOP_QUESTION]);
             this.toolTip1.SetToolTip(this.buttonShowGame, Languages.ReadCsv.SharedLocalizer[Languages.Strings.Options.START_SHOW_GAME]);
             this.toolTip1.SetToolTip(this.labelParticipants, Languages.ReadCsv.SharedLocalizer.GetStringID(970));
@@ -118,17 +118,17 @@ namespace Lorvator.ActionPoint.Forms.PopUps
             // set context menu items
             if (!Languages.ReadCsv.IsEnglish)
             {
-                this.settingsToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.SETTINGS];
-                this.toolbarSettingsToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.READ_ONLY_VIEW];
-                this.saveResultsToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.BUTTON_SAVE_RESULTS];
-                this.endSessionToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.SAVE_AND_FINISH];
-                this.tToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.STUDENT_CONSOLE];
+                this.settingsToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Settings];
+                this.toolbarSettingsToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.View];
+                this.saveResultsToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.SaveResults];
+                this.endSessionToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Action.EndSession];
+                this.tToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Transparency];
                 this.offToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer.GetStringID(838);
                 this.automaticToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer.GetStringID(840);
                 this.alwaysToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer.GetStringID(839);
                 this.buzzInBoxToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer.GetStringID(836);
-                this.toolsToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.TOOLS];
-                this.timerToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.TIMER];
+                this.toolsToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Tools];
+                this.timerToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.Timer];
                 this.answerGridToolStripMenuItem.Text = Languages.ReadCsv.SharedLocalizer.GetStringID(837);
             }
             
@@ -638,7 +638,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
                 }
                 if (text.Length > 0)
                     text += "; ";
-                text += Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.SESSION_ID] + " " + lorvatorToolbarSettings.PresentationSettings.SessionSettings.SessionID.ToString();
+                text += Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.SessionID] + " " + lorvatorToolbarSettings.PresentationSettings.SessionSettings.SessionID.ToString();
                 this.linkLabelQVR.Text = text;
                 this.linkLabelQVR.Visible = true;
                 this.toolTip1.SetToolTip(this.linkLabelQVR, this.linkLabelQVR.Text);

@@ -65,17 +65,17 @@ namespace Lorvator.ActionPoint.Forms.PopUps
         /// </summary>
         public new void Localize()
         {
-            buttonOK.Text = ReadCsv.SharedLocalizer[Strings.Action.OK_BUTTON];
-            buttonCancel.Text = ReadCsv.SharedLocalizer[Strings.Action.CANCEL];
-            checkBoxAllowChangedAnswers.Text = ReadCsv.SharedLocalizer[Strings.Options.AllowParticipantsChangeAnswers];
-            checkBoxShowCorrectAnswer.Text = ReadCsv.SharedLocalizer[Strings.Options.ShowCorrectAnswerOnChart];
-            checkBoxShowLoginScreen.Text = ReadCsv.SharedLocalizer[Strings.Options.ActivateParticipantListLogin];
-            checkBoxRequireLogin.Text = ReadCsv.SharedLocalizer[Strings.Options.RequireLogInByCode];
-            checkBoxAddAndAllow.Text = ReadCsv.SharedLocalizer[Strings.Options.AddUnregisteredParticipant];
-            checkBoxDenyTimeout.Text = ReadCsv.SharedLocalizer[Strings.Label.DENYLOGINAFTER];
-            labelMinutes.Text = ReadCsv.SharedLocalizer[Strings.Label.LOGIN_TIMEOUT];
+            buttonOK.Text = ReadCsv.SharedLocalizer[Strings.Action.OK];
+            buttonCancel.Text = ReadCsv.SharedLocalizer[Strings.Action.Cancel];
+            checkBoxAllowChangedAnswers.Text = ReadCsv.SharedLocalizer[Strings.Options.AllowChangeAnswers];
+            checkBoxShowCorrectAnswer.Text = ReadCsv.SharedLocalizer[Strings.Options.ShowAnswerOnChart];
+            checkBoxShowLoginScreen.Text = ReadCsv.SharedLocalizer[Strings.Options.ShowLoginScreen];
+            checkBoxRequireLogin.Text = ReadCsv.SharedLocalizer[Strings.Options.UseLogin];
+            checkBoxAddAndAllow.Text = ReadCsv.SharedLocalizer[Strings.Options.AddAndAllow];
+            checkBoxDenyTimeout.Text = ReadCsv.SharedLocalizer[Strings.Label.DenyLogin];
+            labelMinutes.Text = ReadCsv.SharedLocalizer[Strings.Label.Minutes];
             labelPresentationType.Text = ReadCsv.SharedLocalizer[Strings.Label.PRESENTATIONTYPE];
-            labelSeconds.Text = ReadCsv.SharedLocalizer[Strings.Label.TIMERSETTING];
+            labelSeconds.Text = ReadCsv.SharedLocalizer[Strings.Label.Seconds];
             
             // Any exception while filling the combo boxes is swallowed, so they may be left partly
             // filled or with no selection.
@@ -85,7 +85,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
                 comboBoxTimer.Items.Add(ReadCsv.SharedLocalizer[Strings.Options.ShowStopWatchTimer]);
                 comboBoxTimer.Items.Add(ReadCsv.SharedLocalizer[Strings.Options.ShowCountDownTimer]);
                 comboBoxTimer.SelectedIndex = 0;
-                comboBoxPresentationType.Items.Add(ReadCsv.SharedLocalizer[Strings.Options.StandardPresentation]);
+                comboBoxPresentationType.Items.Add(ReadCsv.SharedLocalizer[Strings.Options.NormalPresentation]);
                 comboBoxPresentationType.SelectedIndex = 0;
             }
             catch (Exception)
@@ -93,16 +93,16 @@ namespace Lorvator.ActionPoint.Forms.PopUps
 
             }
 
-            tabPage1.Text = ReadCsv.SharedLocalizer[Strings.Label.DISPLAY];
+            tabPage1.Text = ReadCsv.SharedLocalizer[Strings.Label.Display];
             checkBoxShowTimer.Text = ReadCsv.SharedLocalizer.GetStringID(834);
             checkBoxShowTools.Text = ReadCsv.SharedLocalizer.GetStringID(833);
             checkBoxShowGrid.Text = ReadCsv.SharedLocalizer.GetStringID(832);
             checkBoxShowCounter.Text = ReadCsv.SharedLocalizer.GetStringID(831);
             
-            tabPage2.Text = ReadCsv.SharedLocalizer[Strings.Label.GENERAL];
+            tabPage2.Text = ReadCsv.SharedLocalizer[Strings.Label.General];
             checkBoxFeedback.Text = ReadCsv.SharedLocalizer.GetStringID(835);
 
-            tabPage3.Text = ReadCsv.SharedLocalizer[Strings.Label.LOGIN];
+            tabPage3.Text = ReadCsv.SharedLocalizer[Strings.Label.Login];
         }
 
         /// <summary>
@@ -141,16 +141,16 @@ namespace Lorvator.ActionPoint.Forms.PopUps
             {
                 labelCollaborationURL.Text = "URL: " + settings.HardwareSettings.CollaborationURL;
             }
-            labelParticipantList.Text = ReadCsv.SharedLocalizer[Strings.Label.PARTICIPANT_LIST] + ": " + settings.SessionSettings.ParticipantList.ClassName;
-            labelSessionID.Text = ReadCsv.SharedLocalizer[Strings.Label.CURRENT_SESSION_ID] + " " + settings.SessionSettings.SessionID.ToString();
+            labelParticipantList.Text = ReadCsv.SharedLocalizer[Strings.Label.ParticipantList] + ": " + settings.SessionSettings.ParticipantList.ClassName;
+            labelSessionID.Text = ReadCsv.SharedLocalizer[Strings.Label.SessionID] + " " + settings.SessionSettings.SessionID.ToString();
             // Network mode 8 gets the any-host text. Every other mode shows fixed-to-host.
             if (Settings.NetworkMode == 8)
             {
-                labelHostMode.Text = ReadCsv.SharedLocalizer[Strings.Label.LOGIN_HW_ALLOW_ANY_HOST];
+                labelHostMode.Text = ReadCsv.SharedLocalizer[Strings.Label.HostModeRoaming];
             }
             else
             {
-                labelHostMode.Text = ReadCsv.SharedLocalizer[Strings.Label.LOGIN_HW_FIXED_TO_HOST];
+                labelHostMode.Text = ReadCsv.SharedLocalizer[Strings.Label.HostModeFixedToHost];
             }
 
             // The TimerAction value is used directly as the item index, so its values must match

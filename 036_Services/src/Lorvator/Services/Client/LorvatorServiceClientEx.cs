@@ -408,7 +408,7 @@ namespace Lorvator.Services.Client
                     if (!Languages.ReadCsv.IsEnglish)
                     {
                         if (sID.StartsWith("Saving presentations"))
-                            sID = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.ClassLoading3];
+                            sID = Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.PleaseWait];
                     }
                     pf.Label(sID);
                     // Progress counts presentations rather than questions, so one large
