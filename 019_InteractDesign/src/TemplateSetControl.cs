@@ -617,7 +617,7 @@ namespace Interact.Design
 			
 			// Only the second button ("Delete") goes on; Cancel or closing the dialog leaves
 			// everything as it was.
-			if(result != ASK_RESPONSE.BUTTON2)
+			if(result != ASK_RESPONSE.RESP_2)
 			{
 				return;
 			}

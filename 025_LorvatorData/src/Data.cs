@@ -376,80 +376,14 @@ namespace Lorvator.Data
             return ConvertImageToBase64String(pBitmap, format, -1);
         }
 
-        /// <summary>
-        /// Returns an empty string for a null image and for any failure while saving or encoding.
-        /// Exceptions are only traced.
-        /// </summary>
         public static string ConvertImageToBase64String(Image pBitmap, ImageFormat format, int quality)
         {
-            string sBase64 = string.Empty;
-
-            if (pBitmap == null)
-                return sBase64;
-
-            try
-            {
-                using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
-                {
-                    Lorvator.Utility.ImageUtilities.SaveImage(pBitmap, ms, format, quality);                 
-                    Byte[] byteImage = new Byte[(int)ms.Length];
-                    // Rewind so the read starts at the first written byte, whatever position
-                    // SaveImage left the stream at.
-                    ms.Seek(0, System.IO.SeekOrigin.Begin);
-                    long iRead = ms.Read(byteImage, 0, (int)ms.Length);
-                    ms.Close();
-                    sBase64 = System.Convert.ToBase64String(byteImage, 0, byteImage.Length);
-                }
-            }
-            catch (Exception ex)
-            {
-                Trace.WriteLine(ex.ToString());
-            }
-
-            return sBase64;
+            return Interact.Design.Utility.ConvertImageToBase64String(pBitmap, format, quality);
         }
 
-        /// <summary>
-        /// Returns null for null or empty input, for invalid Base64 and for bytes that do not load
-        /// as an image.
-        /// </summary>
         public static Image ConvertBase64ToImage(string base64String)
         {
-            if (base64String == null || base64String.Length == 0)
-                return null;
-
-            // Convert Base64 String to byte[]
-            byte[] imageBytes;
-            try
-            {
-                imageBytes = Convert.FromBase64String(base64String);
-            }
-            catch (ArgumentNullException ex)
-            {
-                Trace.WriteLine(ex.ToString());
-                return null;
-            }
-            catch (FormatException fe)
-            {
-                Trace.WriteLine(fe.ToString());
-                return null;
-            }
-            System.IO.MemoryStream ms = new System.IO.MemoryStream(imageBytes);
-            Image im = null;
-            try
-            {
-                // An image from Image.FromStream needs its stream kept open for its whole
-                // lifetime. Copying it into a new Bitmap lets the stream be closed below.
-                im = new Bitmap(Image.FromStream(ms));
-            }
-            catch (Exception ex)
-            {
-                Trace.WriteLine(ex.ToString());
-            }
-            ms.Close();
-            ms.Dispose();
-
-            return im;
+            return Interact.Design.Utility.ConvertBase64ToImage(base64String);
         }
 
         /// <summary>

@@ -94,7 +94,9 @@ namespace Lorvator.Utility.Dialogs
 		Step,
 		Text,
 		Heading,
-		Complete
+		Complete,
+		/// <summary>The job runs on with no step count.</summary>
+		JOB_INTERMEDIATE
 	}
 
 	/// <summary>

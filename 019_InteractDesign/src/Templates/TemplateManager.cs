@@ -105,7 +105,7 @@ namespace Interact.Design.Templates
 
             // JOB_COMPLETE is raised even when the worker failed, after the error has been shown,
             // so listeners can always close the progress UI.
-            OnProgressEvent(new ProgressEventArgs() { Type = ProgressEventType.JOB_COMPLETE });
+            OnProgressEvent(new ProgressEventArgs() { Type = ProgressEventType.Complete });
         }
 
         static void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
@@ -152,7 +152,7 @@ namespace Interact.Design.Templates
 
 			int total = Templates.Count;
           
-            ProgressEventArgs pea = new ProgressEventArgs() { Min = 0, Max = total, Value = 0, Type = ProgressEventType.JOB_BEGIN };
+            ProgressEventArgs pea = new ProgressEventArgs() { Min = 0, Max = total, Value = 0, Type = ProgressEventType.MinMax };
             OnProgressEvent(pea);
 
             ZipOutputStream zipStream = new ZipOutputStream(File.Create((string)e.Argument));
@@ -181,7 +181,7 @@ namespace Interact.Design.Templates
         {
             ProgressEventArgs pea = new ProgressEventArgs();
             pea.Text = template.Name;
-            pea.Type = ProgressEventType.ITEM_BEGIN;
+            pea.Type = ProgressEventType.Text;
             OnProgressEvent(pea);
             
 
@@ -200,7 +200,7 @@ namespace Interact.Design.Templates
 
                 AddTemplateThumbsToZip(zos, template);
             }
-            pea.Type = ProgressEventType.ITEM_END;
+            pea.Type = ProgressEventType.Step;
             OnProgressEvent(pea);
         }
 
@@ -278,7 +278,7 @@ namespace Interact.Design.Templates
             pea.Max = total;
             pea.Value = 0;
             pea.Text = "Importing Templates...";
-            pea.Type = ProgressEventType.JOB_BEGIN;
+            pea.Type = ProgressEventType.MinMax;
 
             OnProgressEvent(pea);
             
@@ -293,7 +293,7 @@ namespace Interact.Design.Templates
             pea.Min = 0;
             pea.Max = total;
             pea.Value = 0;
-            pea.Type = ProgressEventType.JOB_COMPLETE;
+            pea.Type = ProgressEventType.Complete;
             OnProgressEvent(pea);
         }
 

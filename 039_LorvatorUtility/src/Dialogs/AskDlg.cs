@@ -9,7 +9,9 @@ namespace Lorvator.Utility.Dialogs
 	{
 		RESP_DEFAULT,
 		RESP_2,
-		RESP_3
+		RESP_3,
+		/// <summary>No answer asked for or given yet.</summary>
+		NO_RESPONSE
 	}
 
 	public class AskDlg : System.Windows.Forms.Form
