@@ -12,11 +12,7 @@ using Lorvator.ActionPoint;
 using Lorvator.ActionPoint.Forms.PopUps;
 using Lorvator.ActionPoint.Communication;
 using Lorvator.Utility;
-using Lorvator.Utility.Config;
-using Lorvator.Utility.Config.Remote;
-using Lorvator.Utility.Logging;
 using Telerik.WinControls;
-using Lorvator.Utility.Reports;
 using Lorvator.Tool;
 using System.Runtime.Serialization;
 using Lorvator.ActionPoint.Forms.PopUps.Result.Graph;
@@ -377,7 +373,7 @@ namespace Lorvator.ActionPoint
     /// <summary>
     /// Settings provider that reports this app's product name.
     /// </summary>
-    public class ActionPointSettingsProvider :  CustomSettingsProvider
+    public class ActionPointSettingsProvider :  Lorvator.Utility.CustomSettingsProvider
 	{
         protected override string ProductName  
         {

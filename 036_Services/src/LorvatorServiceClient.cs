@@ -8,7 +8,6 @@ using Lorvator.Services;
 using System.CodeDom.Compiler;
 using Lorvator.ActionPoint.Presentation.ManualPresentation;
 using Lorvator.Languages;
-using Lorvator.Utility.CommonTypes;
 using Lorvator.ActionPoint.Forms.PopUps;
 using Lorvator.Shared;
 using Lorvator.ActionPoint.Presentation;

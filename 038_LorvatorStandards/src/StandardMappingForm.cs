@@ -9,7 +9,6 @@ using System.Xml;
 using System.Xml.Linq;
 using Lorvator.Standards.AcademicBenchmarkService;
 using Lorvator.Standards;
-using Lorvator.Utility.Controls;
 using Lorvator.Utility;
 
 namespace Lorvator.Standards

@@ -71,7 +71,7 @@ namespace Interact.Design.ScreenObjects
             if (this.screenObject != null)
             {
                 if (!this.screenObject.Bounds.IsEmpty)
-                    size = Lorvator.Utility.RoundRectangle(this.screenObject.DeviceBounds).Size;    
+                    size = Utility.RoundRectangle(this.screenObject.DeviceBounds).Size;    
             }
 
             // The host reads the movie from the stream, which is closed once the form has been

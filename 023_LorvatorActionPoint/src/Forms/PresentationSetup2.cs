@@ -193,7 +193,7 @@ namespace Lorvator.ActionPoint.Forms
 
     	private void PresentationSetup2_Load(object sender, EventArgs e)
         {
-			Lorvator.Utility.Settings.Reload();
+			Lorvator.ActionPoint.Settings.Reload();
 
 			// A Class list with neither a loaded list nor a file name to find it by cannot be
 			// restored, so it falls back to Anonymous.
@@ -234,7 +234,7 @@ namespace Lorvator.ActionPoint.Forms
             {
 				this.radCheckBoxUseLogin_ToggleStateChanged(this, null);
 
-				if (Lorvator.Utility.Settings.NetworkMode == 8)
+				if (Lorvator.ActionPoint.Settings.NetworkMode == 8)
 					this.radLabelHostMode.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.HostModeRoaming];
 				else
 					this.radLabelHostMode.Text = Lorvator.Languages.ReadCsv.SharedLocalizer[Languages.Strings.Label.HostModeFixed];
@@ -2061,7 +2061,7 @@ namespace Lorvator.ActionPoint.Forms
 			presentationSettings.HardwareSettings.DisableSessionUserIDMenu = false;
             // Bit 0x02 of NetworkMode marks fixed mode. Other modes always need login, so it is
             // locked on.
-            this.isFixed = (Lorvator.Utility.Settings.NetworkMode & 0x02) == 0x02;
+            this.isFixed = (Lorvator.ActionPoint.Settings.NetworkMode & 0x02) == 0x02;
 			
 			if (!this.isFixed)
 			{
@@ -2371,11 +2371,11 @@ namespace Lorvator.ActionPoint.Forms
             // A grid holding only hosts, or only the virtual QVR row, is rejected unless some
             // virtual or collaboration source is on or the NoRemotes setting is set.
             bool isValidHost = this.radCheckBoxWebQVREnabled.Checked || this.radCheckBoxLocalQVR.Checked || this.radCheckBoxUseCollaboration.Checked;
-            if (this.radGridViewHosts.RowCount == 0 && !Lorvator.Utility.Settings.NoRemotes && !isValidHost)
+            if (this.radGridViewHosts.RowCount == 0 && !Lorvator.ActionPoint.Settings.NoRemotes && !isValidHost)
             {
                 MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.NoHostsAvailableForPresentation], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
             }
-            else if (this.radGridViewHosts.RowCount == 1 && ((string)this.radGridViewHosts.Rows[0].Cells[1].Value).ToString() == "QVR" && !Lorvator.Utility.Settings.NoRemotes && !isValidHost)
+            else if (this.radGridViewHosts.RowCount == 1 && ((string)this.radGridViewHosts.Rows[0].Cells[1].Value).ToString() == "QVR" && !Lorvator.ActionPoint.Settings.NoRemotes && !isValidHost)
             {
                 MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.NoHostsAvailableForPresentation], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
             }            
