@@ -44,7 +44,7 @@ namespace LorleRo
 		private const int LorvatorHIDBootloaderProductID = 0x001;
 		private const int RFHostHIDProductID = 0x002;
 		private const int RFTabletHIDProductID = 0x003;
-		private const int LorvatorUSBVendorID = 0x1EAE;
+		private const int LorvatorUSBVendorID = 0x1EBE;
 		private const int MAX_ERRORS = 0x005;
 		/// <summary>
 		/// Milliseconds. The timer fires once per Start because AutoReset is false.

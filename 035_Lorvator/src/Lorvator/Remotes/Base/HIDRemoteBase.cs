@@ -2652,7 +2652,7 @@ namespace Lorvator.Remotes.Base
 			testArgs.TestNumber = testNumber;
 			testArgs.ActivityID = (byte) activityID;
 			TestModeAnswerResponse response = new TestModeAnswerResponse();
-			response.QuestionNumber = questionNum;
+			response.QuestionNumber = (short)questionNum;
 			response.Type = (QuestionType)questionTypeValue;
 			response.Answer = answer;
 			response.IsLongAnswer = false;
@@ -2747,7 +2747,7 @@ namespace Lorvator.Remotes.Base
             testArgs.TestNumber = testNumber;
             testArgs.ActivityID = (byte)activityID;
             TestModeAnswerResponse response = new TestModeAnswerResponse();
-            response.QuestionNumber = questionNumber;
+            response.QuestionNumber = (short)questionNumber;
             response.Type = (QuestionType)questionTypeValue;
             response.Answer = answer;
             response.IsLongAnswer = true;

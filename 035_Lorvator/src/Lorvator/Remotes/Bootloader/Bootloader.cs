@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading;
-using QwizHidLib;
 using Lorvator.Remotes.Base;
 
 namespace Lorvator.Remotes.Bootloader

@@ -5,3 +5,11 @@ namespace Lorvator.Remotes.Networked
 	/// </summary>
 	public delegate void QVRConnectEventHandler(object sender, QVRConnection connection);
 }
+
+namespace Lorvator.Remotes.Networked
+{
+	/// <summary>A networked (QVR) remote's connection, as passed to QVRConnectEventHandler.</summary>
+	public class QVRConnection
+	{
+	}
+}
