@@ -33,7 +33,7 @@ namespace Interact.Design
 			// into the 'worker'function and will be called on InstructorCommands
 
 			//The students' devices use RemoteEvents to interact with InteractCapture					
-			if (e.Type == RemoteEventType.InstructorCommand)
+			if (e.Type == RemoteEventType.Instructor)
 			{
 				//If this is not a student, IE in a presentation
 				if (((PresentationSettings.SessionSettings.PresentationType == PresentationType.Stage) ||
@@ -52,7 +52,7 @@ namespace Interact.Design
 
 			//Some InstructorCommands force a new question from the instructor...
 			// This case does not cover questions that are displayed right when a slide is shown.
-			if (e.Type == RemoteEventType.AnswerReceived && e.Remote == 0)
+			if (e.Type == RemoteEventType.Question && e.Remote == 0)
 			{
 				RemoteAnswer answer = (RemoteAnswer)e.Value;
 				if (answer.Type != QuestionType.FlashGame)
@@ -100,14 +100,14 @@ namespace Interact.Design
 
 			switch (C.KeyPress)
 			{
-				case (KeyPress.Left):
+				case (KeyPress.KeyLeft):
 					((InteractPresentation)CurrentPresentation).PreviousSlide();
 					isHandled = true;
 					break;
-				case (KeyPress.Center):
+				case (KeyPress.KeyEnter):
 					((InteractPresentation)CurrentPresentation).Repose();
 					break;
-				case (KeyPress.Right):
+				case (KeyPress.KeyRight):
 					((InteractPresentation)CurrentPresentation).NextSlide();
 					isHandled = true;
 					break;

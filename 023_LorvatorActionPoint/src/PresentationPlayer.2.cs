@@ -318,7 +318,7 @@ namespace Lorvator.ActionPoint
         {
             RemoteEventArgs reArgs = new RemoteEventArgs();
             if (p.Serial != null) reArgs.RemoteSerial = p.Serial.Value;
-            reArgs.Type = RemoteEventType.TestEvent;
+            reArgs.Type = RemoteEventType.Test;
             reArgs.Remote = p.RemoteID;
 
             TestEventArgs testArgs = new TestEventArgs();

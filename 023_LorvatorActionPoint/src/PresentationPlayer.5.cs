@@ -58,7 +58,7 @@ namespace Lorvator.ActionPoint
                     hidBase = (Lorvator.Remotes.IRemoteBase3)Base;
                 
 
-                if (e.Type == RemoteEventType.Login)
+                if (e.Type == RemoteEventType.NetworkLogin)
                 {                    
                     
                     RemoteLogin login = (RemoteLogin)e.Value;
@@ -343,7 +343,7 @@ namespace Lorvator.ActionPoint
                     }
 
                 }
-                else if (e.Type == RemoteEventType.Answer)
+                else if (e.Type == RemoteEventType.Question)
                 {
                     RemoteAnswer answer = (RemoteAnswer)e.Value;
                     if (e.Remote == 0) // instructor remote
@@ -541,7 +541,7 @@ namespace Lorvator.ActionPoint
                         #endregion
                     }
                 }
-                else if (e.Type == RemoteEventType.PollLastAnswer)
+                else if (e.Type == RemoteEventType.DataAnswerDataRequest)
                 {
                     int remote1 = e.Remote;
 
@@ -644,7 +644,7 @@ namespace Lorvator.ActionPoint
                     }
                 }
                 ///////////////////////////////////Q2//////////// Start ///////////////////////////////////
-                else if (e.Type == RemoteEventType.LongPollLastAnswer)
+                else if (e.Type == RemoteEventType.DataLongAnswerDataRequest)
                 {
                     int remote1 = e.Remote;
 
@@ -694,7 +694,7 @@ namespace Lorvator.ActionPoint
                     }
                 }
 
-                else if (e.Type == RemoteEventType.RequestQuestionInfo)
+                else if (e.Type == RemoteEventType.DataQuestionTextInfoRequest)
                 {
                     short _remote = e.Remote;
 
@@ -726,7 +726,7 @@ namespace Lorvator.ActionPoint
                         hidBase.SendDataQuestionTextInfo(_remote, _applyQuestionID, _LineCnt, _numLines, _TextType);
                     }
                 }
-                else if (e.Type == RemoteEventType.RequestQuestionText)
+                else if (e.Type == RemoteEventType.DataQuestionTextDataRequest)
                 {
                     short _remote = e.Remote;
 
@@ -759,7 +759,7 @@ namespace Lorvator.ActionPoint
                     }                        
                 }
                 //////////Q2 ///////////////////////////////// End ////////////////////////////////////////
-                else if (e.Type == RemoteEventType.TestMode)
+                else if (e.Type == RemoteEventType.Test)
                 {
                     TestEventArgs args = e.Value as TestEventArgs;
                     if (args != null)
@@ -1033,7 +1033,7 @@ namespace Lorvator.ActionPoint
                         OnRemoteEvent(e);
                     }
                 }
-                else if (e.Type == RemoteEventType.KeyPress && 
+                else if (e.Type == RemoteEventType.Instructor && 
                     (presentationSettings.SessionSettings.PresentationType == PresentationType.Normal ||
                      presentationSettings.SessionSettings.PresentationType == PresentationType._None ||
                      presentationSettings.SessionSettings.PresentationType == PresentationType.AddHoc))
@@ -1670,7 +1670,7 @@ namespace Lorvator.ActionPoint
                     }
 
                 }
-                else if (e.Type == RemoteEventType.PollLastName)
+                else if (e.Type == RemoteEventType.DataNameRequest)
                 {
                     string ret = string.Empty;
                     // Only names of remotes currently asking for help are returned; other remotes
@@ -1679,7 +1679,7 @@ namespace Lorvator.ActionPoint
                         ret = HelpRemotes[e.Remote].ToString();
                     Base.SendDataParticipantName(e.Remote, ret);
                 }
-                else if (e.Type == RemoteEventType.PollHelpNames)
+                else if (e.Type == RemoteEventType.DataHelpRequest)
                 {
                     System.Threading.Monitor.Enter(HelpRemotes);
                     // The help IDs are copied under the lock so the list cannot change while it is
@@ -1695,7 +1695,7 @@ namespace Lorvator.ActionPoint
                     System.Threading.Monitor.Exit(HelpRemotes);
                     Base.SendDataHelpUpdate(ref kp);
                 }
-                else if (e.Type == RemoteEventType.PollGraph)
+                else if (e.Type == RemoteEventType.DataChartRequest)
                 {
                     if (CurrentQuestion != null && CurrentQuestion.Type != QuestionType.InformationSlide)
                     {
@@ -1712,12 +1712,12 @@ namespace Lorvator.ActionPoint
                         Base.SendDataGraph(g);
                     }
                 }
-                else if (e.Type == RemoteEventType.VirtualKeyPress) // key received from instructor unit in teaching
+                else if (e.Type == RemoteEventType.VirtualKey) // key received from instructor unit in teaching
                 {
                     VirtualKeyPress vk = e.Value as VirtualKeyPress;
                     ProcessVirtualKey(vk, Base);
                 }
-                else if (e.Type == RemoteEventType.RemoteHostScan)
+                else if (e.Type == RemoteEventType.ChannelConflict)
                 {
                     int RXCount = e.Remote;
                     int HostSerialID = e.RemoteSerial;
@@ -1734,13 +1734,13 @@ namespace Lorvator.ActionPoint
                         MessageBox.Show("Host found on same channel");                        
                     }
                 }
-                else if (e.Type == RemoteEventType.RemoteTabletExit)
+                else if (e.Type == RemoteEventType.TabletModeExit)
                 {
                     // Leaving tablet mode hands control back to the base with value 0.
                     Base.SetTabletMode(TabletMode.InControl, 0);
                     Trace.WriteLine("TabletModeExit -> Base.SetTabletMode(TabletMode.InControl,0)");
                 }
-                else if (e.Type == RemoteEventType.RemoteSoftkeyScroll)
+                else if (e.Type == RemoteEventType.TabletRequestListInfo)
                 {
                     byte[] recvdData = (byte[])e.Value;
                     ListType type = (ListType)recvdData[0];                           //SofKey Label Type                    
@@ -1766,7 +1766,7 @@ namespace Lorvator.ActionPoint
                     if (count == 0) count = -1; // set to -1 so it will go into the not loaded part of the cache
                     Base.MenuShowList(type, count, true);
                 }
-                else if (e.Type == RemoteEventType.RemoteSoftkeySelect)
+                else if (e.Type == RemoteEventType.TabletListItemSelected)
                 {
                     int where = Convert.ToInt32(e.Value);
                     
@@ -1813,7 +1813,7 @@ namespace Lorvator.ActionPoint
                             Base.MenuShowList(ListManager.CurrentListType, 0);
                     }
                 }
-                else if (e.Type == RemoteEventType.RemoteSoftkeyPollAllItems)
+                else if (e.Type == RemoteEventType.InstructorRequestExtendedListData)
                 {
                     byte[] recvdData = (byte[])e.Value;
                     ListType type = (ListType)recvdData[0];                    
@@ -1857,7 +1857,7 @@ namespace Lorvator.ActionPoint
                     else
                         Base.MenuSendExtendedItemData(where, (byte)0, ' ', false, "No Item");                    
                 }
-                else if (e.Type == RemoteEventType.RemoteSoftkeyPollItem)
+                else if (e.Type == RemoteEventType.TabletRequestListData)
                 {
                     byte[] recvdData = (byte[])e.Value;
                     ListType type = (ListType)recvdData[0];                    
@@ -1879,7 +1879,7 @@ namespace Lorvator.ActionPoint
                     else
                         Base.MenuSendItemData(where, subItemIndicator, "No Item");           
                 }
-                else if (e.Type == RemoteEventType.RemoteSoftkeyPress)
+                else if (e.Type == RemoteEventType.TabletSoftKey)
                 {
                     //RemoteSerial is RemoteData;
                     //RemoteValue is SoftKeyIndex;

@@ -589,7 +589,7 @@ namespace Lorvator.ActionPoint.Forms
                 }
 
             }
-            else if (e.Type == RemoteEventType.System)
+            else if (e.Type == RemoteEventType.ParticipantID)
             {
                 FindDelegate d = new FindDelegate(listView1.Find);
                 // Column 2 holds the remote number, so an existing row for this handset is looked

@@ -187,7 +187,7 @@ namespace Lorvator.ActionPoint.Forms
                 // Uses the raising host, shadowing the field.
                 IRemoteBase host = sender as IRemoteBase;
                 // Only login events are answered; other event types are ignored.
-                if (e.Type == RemoteEventType.Login)
+                if (e.Type == RemoteEventType.NetworkLogin)
                 {
                     RemoteLogin login = (RemoteLogin)e.Value;
                     if (e.Remote == 0)

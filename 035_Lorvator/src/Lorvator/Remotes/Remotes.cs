@@ -275,6 +275,10 @@ namespace Lorvator.Remotes
 		DataPickSpecial = 28,
 		DataTotalRemotes = 29,
 		InstructorRequestExtendedListData = 30,
+		/// <summary>
+		/// Raised by the session engine itself: Value is the participant ID a remote was given.
+		/// </summary>
+		ParticipantID = 31,
 		BootloaderConnect = 0x00FC,
 		BootloaderDisconnect = 0x00FD,
 		HIDHostConnect = 0x00FE,
