@@ -511,7 +511,7 @@ namespace BravaTor
                     XmlAttribute tsAttr = licNode.Attributes["TimeStamp"];
                     if (tsAttr != null)
                     {
-                        date = Helpers.ParseDateTime(tsAttr.Value);
+                        date = Lorvator.Utility.Helpers.ParseDateTime(tsAttr.Value);
                     }
                     else
                     {
@@ -542,7 +542,7 @@ namespace BravaTor
                     XmlAttribute tsAttr = licNode.Attributes["SyncDate"];
                     if (tsAttr != null)
                     {
-                        date = Helpers.ParseDateTime(tsAttr.Value);
+                        date = Lorvator.Utility.Helpers.ParseDateTime(tsAttr.Value);
                     }
                 }
                 catch (Exception e)
@@ -766,7 +766,7 @@ namespace BravaTor
 
                 DateTime apowsExpDate;
                 try
-                { apowsExpDate = Helpers.ParseDateTime(strExpDate); }
+                { apowsExpDate = Lorvator.Utility.Helpers.ParseDateTime(strExpDate); }
                 catch (Exception)
                 {
                     Trace.WriteLine("Bad expiration date from online: " + strExpDate);
@@ -892,7 +892,7 @@ namespace BravaTor
         void CheckForNewerLocalProductsXML()
         {
             int localVersion = ProductsListVersion(products);
-            string startupProductsPath = Path.Combine(Helpers.GetInstallPath(), "Products.qdt");
+            string startupProductsPath = Path.Combine(Lorvator.Utility.Helpers.GetInstallPath(), "Products.qdt");
             XmlDocument productsStartup = null;
 
             if (startupPathProductsXmlVersion == 0)
