@@ -57,7 +57,7 @@ namespace Lorvator.ActionPoint.Forms
         {
             radButtonDone.Text = ReadCsv.SharedLocalizer[Strings.Action.Done];
             radToggleButtonAssign.Text = ReadCsv.SharedLocalizer[Strings.Action.Assign]; 
-            radGroupBox1.Text = ReadCsv.SharedLocalizer[Strings.Label.AssignRemoteNumbers];
+            radGroupBox1.Text = ReadCsv.SharedLocalizer[Strings.Label.RemoteAssignment];
             // The window title mirrors the group box caption.
             this.Text = radGroupBox1.Text;
             radLabelSessionID.Text = ReadCsv.SharedLocalizer[Strings.Label.SessionID]; 
@@ -187,7 +187,7 @@ namespace Lorvator.ActionPoint.Forms
                 // Uses the raising host, shadowing the field.
                 IRemoteBase host = sender as IRemoteBase;
                 // Only login events are answered; other event types are ignored.
-                if (e.Type == RemoteEventType.Login)
+                if (e.Type == RemoteEventType.NetworkLogin)
                 {
                     RemoteLogin login = (RemoteLogin)e.Value;
                     if (e.Remote == 0)
