@@ -61,7 +61,7 @@ namespace Lorvator.Utility
 		}
 
 		/// <summary>
-		/// The district of the user's licence, when it names one.
+		/// The district of the user's (demo) licence, when one is saved.
 		/// </summary>
 		public static Guid? DistrictOnlineID
 		{
@@ -70,7 +70,6 @@ namespace Lorvator.Utility
 				Guid id;
 				return Guid.TryParse(GetValue("DistrictOnlineID"), out id) ? id : (Guid?)null;
 			}
-			set { SetValue("DistrictOnlineID", value.HasValue ? value.Value.ToString() : null); }
 		}
 
 		public static bool HasDistrictInfo
