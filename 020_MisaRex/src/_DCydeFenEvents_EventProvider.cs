@@ -27,7 +27,7 @@ namespace MisaRex
 
         public void Dispose()
         {
-            this.Finalize();
+            typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(this, null);
             // Keeps the runtime from running finalization a second time after Dispose.
             GC.SuppressFinalize(this);
         }

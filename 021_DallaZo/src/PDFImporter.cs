@@ -184,8 +184,11 @@ namespace DallaZo
                 try
                 {
                     // Copies into a new Bitmap, because an image loaded from a stream needs that
-                    // stream to stay open. Returns null if the bytes cannot be decoded.
-                    image = new Bitmap(Image.FromStream(ms));
+                    // stream to stay open. Returns null if the bytes cannot be decoded. The copy
+                    // takes the decoded resolution, which a new Bitmap lacks under Mono.
+                    Image source = Image.FromStream(ms);
+                    image = new Bitmap(source);
+                    ((Bitmap)image).SetResolution(source.HorizontalResolution, source.VerticalResolution);
                 }
                 catch (Exception e)
                 {
@@ -357,6 +360,7 @@ namespace DallaZo
         {
             if (!disposedValue)
             {
+                disposedValue = true;
                 if (disposing)
                 {
                     quateVioPrintDriverMessageCaptureForm.ImageReceived -= new QuateVioPrintDriverMessageCaptureForm.ImageReceivedEventHandler(QuateVioPrintDriverMessageCaptureForm_ImageReceived);
@@ -368,8 +372,6 @@ namespace DallaZo
                         quateVioPrintConverter.Dispose();
                     }
                 }
-
-                disposedValue = true;
             }
         }
 

@@ -193,7 +193,7 @@ namespace DallaZo
                         // LParam carries a second global block holding the encoded page image.
                         // That block is copied out, then unlocked and freed here, after the
                         // handlers have run.
-                        if (message.LParam.ToInt32() > 0 && bufferPtr.ToInt32() > 0)
+                        if (message.LParam.ToInt64() > 0 && bufferPtr.ToInt64() > 0)
                         {
                             IntPtr imagePtr = UnsafeNativeMethods.GlobalLock(message.LParam);
                             int imageSize = (int)UnsafeNativeMethods.GlobalSize(message.LParam);
