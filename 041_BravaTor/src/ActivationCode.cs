@@ -239,7 +239,7 @@ namespace BravaTor
             }
 
             string dateString = String.Format("{0} {1} {2}", day.ToString(CultureInfo.InvariantCulture), monthString, year);
-            DateTime dt = Convert.ToDateTime(dateString);
+            DateTime dt = Convert.ToDateTime(dateString, CultureInfo.InvariantCulture);
             return dt;
         } 
         #endregion

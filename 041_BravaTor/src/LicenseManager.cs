@@ -88,8 +88,8 @@ namespace BravaTor
             }
 
             // decrypt keys first
-            var ack = _activationCode.DecryptActivationCode(new ActivationCode() {ActivationCodeKey = context.ActivationKey});
-            var sn = _serialNumber.DecryptSerialNumber(new SerialNumber() {SerialNumberKey = context.SerialNumber});
+            var ack = _activationCode.DecryptActivationCode(new DTO.ActivationCode() {ActivationCodeKey = context.ActivationKey});
+            var sn = _serialNumber.DecryptSerialNumber(new DTO.SerialNumber() {SerialNumberKey = context.SerialNumber});
 
             // compare checjksum of serialnumber and activationcode
             if (ack.SerialNumberChecksum != sn.CheckSum)
@@ -147,12 +147,12 @@ namespace BravaTor
                 throw new InvalidDataException("LicenseCode is invalid.");
             }
 
-            var ack = _activationCode.DecryptActivationCode(new ActivationCode() { ActivationCodeKey = licenseCodes.ActivationCode });
+            var ack = _activationCode.DecryptActivationCode(new DTO.ActivationCode() { ActivationCodeKey = licenseCodes.ActivationCode });
             if (ack == null)
             {
                 throw new InvalidDataException("Activation code is invalid.");
             }
-            var sn = _serialNumber.DecryptSerialNumber(new SerialNumber() { SerialNumberKey = licenseCodes.SerialNumber });
+            var sn = _serialNumber.DecryptSerialNumber(new DTO.SerialNumber() { SerialNumberKey = licenseCodes.SerialNumber });
             if (sn == null)
             {
                 throw new InvalidDataException("Serial number is invalid.");
