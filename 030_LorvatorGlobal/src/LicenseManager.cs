@@ -12,9 +12,9 @@ namespace Lorvator.Global
     /// </summary>
     public class LicenseManager
     {
-        public static BravaTor.LicenseManager Manager
+        public static BravaTor.Legacy.LicenseManager Manager
         {
-            get { return BravaTor.LicenseManager.SharedLicenseManager; }
+            get { return BravaTor.Legacy.LicenseManager.SharedLicenseManager; }
         }
 
         /// <summary>

@@ -12,8 +12,9 @@ using Lorvator.IO;
 using System.Security.Cryptography;
 using Interact.WebServices;
 using Interact.WebServices.APOWS;
+using Helpers = Lorvator.Utility.Helpers;
 
-namespace BravaTor
+namespace BravaTor.Legacy
 {
     public class LicenseManager
     {

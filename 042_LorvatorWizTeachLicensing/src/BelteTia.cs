@@ -1319,7 +1319,7 @@ namespace Lorvator.WizTeach.Licensing
                 return true;
             }
             
-            var oldLicenseManager = BravaTor.LicenseManager.SharedLicenseManager;
+            var oldLicenseManager = BravaTor.Legacy.LicenseManager.SharedLicenseManager;
             bool legacyIsValidLicense = true;
             foreach (var productCode in docProductCodes)
             {

@@ -8,6 +8,7 @@ using System.Security.Principal;
 using BravaTor;
 using BravaTor.DTO;
 using BravaTor.Interfaces;
+using SerialNumber = BravaTor.DTO.SerialNumber;
 
 namespace Lorvator.Activation.Services
 {
