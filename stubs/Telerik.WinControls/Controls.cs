@@ -263,6 +263,14 @@ namespace Telerik.WinControls.UI
 
         public RadElement GetChildAt(int index) { return RootElement.GetChildAt(index); }
 
+        public event EventHandler SelectedPageChanged;
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            SelectedPageChanged?.Invoke(this, e);
+        }
+
         void ISupportInitialize.BeginInit() { }
         void ISupportInitialize.EndInit() { }
     }

@@ -281,21 +281,21 @@ namespace Lorvator.Activation.Forms
 
 					switch ( Result.Status )
 					{
-						case BravaTor.DTO.ActivationStatus.Activated:
+						case BravaTor.DTO.ActivationStatus.Success:
 
 							LicenseWriter licenseWriter = new LicenseWriter();
 							licenseWriter.WriteLicense( this._serialNumber, this.Result.ActivationKey, string.Empty, "gix/abOZIWMyO95sbCkR9CsqVK/puv53czJs0Tm+Uc4=" );
 
 							break;
-						case BravaTor.DTO.ActivationStatus.LorvatorServerLimitedReached:
+						case BravaTor.DTO.ActivationStatus.ExceededMax:
 							this.radLabelErrorMessage.Text = SharedLocalizer.GetStringID( ( int )StringId.USSD_ActivationForm_FailedExceededMaxActivations );
 							this.radLabelErrorMessage.Visible = true;
 							break;
-						case BravaTor.DTO.ActivationStatus.KeyInUseOrInvalid:
+						case BravaTor.DTO.ActivationStatus.NotValid:
 							this.radLabelErrorMessage.Text = SharedLocalizer.GetStringID( ( int )StringId.USSD_ActivationForm_Error_invalid_key );
 							this.radLabelErrorMessage.Visible = true;
 							break;
-						case BravaTor.DTO.ActivationStatus.UnknownError:
+						case BravaTor.DTO.ActivationStatus.Failure:
 							System.Diagnostics.Trace.WriteLine( "Unknown error" );
 							this.activationResult = ActivationResult.OnlineActivationFailed;
 							break;
