@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Globalization;
 using Lorvator.WizTeach.Logging;
+using Lorvator.Activation.Services;
 
 namespace Lorvator.WizTeach.Licensing
 {
