@@ -31,22 +31,10 @@ namespace Lorvator.WizTeach.MultiInput
         private EloHidExdApi.MY_HID_DEVICE hidDevice = new EloHidExdApi.MY_HID_DEVICE();
         private EloHidExdApi.VENDOR_BUFFER rawPointBuffer;
         /// <summary>
-        /// The list is created with capacity 11 but holds ten default packets, and this class never
-        /// changes them.
+        /// One packet per pen number, made when a pen number is first used. Pen numbers come from
+        /// MellaVia's counter that all device types share, so they can pass any fixed count.
         /// </summary>
-        private ReadOnlyCollection<EloHidExdApi.MY_POINT_PACKET> currentPoints = new ReadOnlyCollection<EloHidExdApi.MY_POINT_PACKET>(new List<EloHidExdApi.MY_POINT_PACKET>(11)
-        {
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET(),
-            new EloHidExdApi.MY_POINT_PACKET()
-        });
+        private PointPackets currentPoints = new PointPackets();
         private int rawPointResolution;
         private IntPtr hPCAPNotify = IntPtr.Zero;
         private IntPtr hPCAPPointer = IntPtr.Zero;
@@ -69,7 +57,7 @@ namespace Lorvator.WizTeach.MultiInput
         }
 
         public bool Enabled { get => enabled; set => enabled = value; }
-        public ReadOnlyCollection<EloHidExdApi.MY_POINT_PACKET> CurrentPoints { get => currentPoints; }
+        public PointPackets CurrentPoints { get => currentPoints; }
         public int RawPointResolution { get => rawPointResolution; set => rawPointResolution = value; }
 
         public bool Enable()

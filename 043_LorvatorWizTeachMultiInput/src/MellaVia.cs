@@ -81,11 +81,9 @@ namespace Lorvator.WizTeach.MultiInput
 
         //import these user32 functions to get window class names
 
-        [DllImport("user32.dll", CharSet = CharSet.Auto)]
-        public static extern int GetClassName(IntPtr hWnd, StringBuilder lpClassName, int nMaxCount);
+        public static int GetClassName(IntPtr hWnd, StringBuilder lpClassName, int nMaxCount) => Win32.WindowClass.GetClassName(hWnd, lpClassName, nMaxCount);
 
-        [DllImport("user32.dll")]
-        private static extern uint RealGetWindowClass(IntPtr hwnd, [Out] System.Text.StringBuilder pszType, uint cchType);
+        private static uint RealGetWindowClass(IntPtr hwnd, [Out] System.Text.StringBuilder pszType, uint cchType) => Win32.WindowClass.RealGetWindowClass(hwnd, pszType, cchType);
 
         public static string GetWindowClassName(IntPtr hWnd)
         {
@@ -519,15 +517,15 @@ namespace Lorvator.WizTeach.MultiInput
             uint penNumber = penNumberMap[penSyncEvent.PenID];
             ushort buttonState = 0;
 
-            if (penSyncEvent.Type == PenSyncEventType.PenPress)
+            if (penSyncEvent.Type == PenSyncEventType.PensyncEventPenLDown)
             {
                 buttonState = Constants.MouseBtnDown;
             }
-            else if (penSyncEvent.Type == PenSyncEventType.PenDrag)
+            else if (penSyncEvent.Type == PenSyncEventType.PensyncEventPenMove)
             {
                 buttonState = Constants.MouseDefault;
             }
-            else if (penSyncEvent.Type == PenSyncEventType.PenRelease)
+            else if (penSyncEvent.Type == PenSyncEventType.PensyncEventPenLUp)
             {
                 buttonState = Constants.MouseBtnUp;
             }
@@ -682,8 +680,7 @@ namespace Lorvator.WizTeach.MultiInput
                 // The low bit of State marks the contact as down.
                 if ((contact.State & 0x1) == 1) // state down
                 {
-                    // CurrentPoints is indexed by pen number, not raw id, so it must be longer
-                    // than the highest pen number handed out across all device types.
+                    // CurrentPoints is indexed by pen number, not raw id.
                     if (elo.CurrentPoints[deviceID].bValid == 0)
                     {
                         eventParams.EventType = InputEventType.MouseDown;
