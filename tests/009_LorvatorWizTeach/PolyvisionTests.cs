@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using Lorvator.WizTeach.Polyvision;
+using PVServer;
+using Xunit;
+
+namespace Tests.WizTeachPolyvision
+{
+    public class PolyvisionTests
+    {
+        static void WaitFor(Func<bool> done)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 5000)
+                Thread.Sleep(10);
+        }
+
+        [Fact]
+        public void ApiListsTheDriversBoardsAndRaisesPointEventsForItsInk()
+        {
+            var responses = new List<ResponseEventArgs>();
+            var points = new List<APIPoint>();
+            using (var server = new PolyvisionServer(0, 3, new PolyvisionServer.Board { Handle = 11, Type = (short)BoardType.WNT, Width = 60000, Height = 45000 },
+                new PolyvisionServer.Board { Handle = 12, Type = (short)BoardType.IP17, Width = 48000, Height = 36000 }))
+            {
+                var api = new API(server.Port);
+                api.responseEvent += (sender, e) => { lock (responses) responses.Add(e); };
+                api.pointEvent += (sender, e) => { lock (points) points.Add(e.point); };
+
+                api.getBoardList();
+                WaitFor(() => responses.Count == 1);
+                var boards = api.getBoards();
+                Assert.Equal(new[] { 11, 12 }, boards.ConvertAll(b => b.handle));
+                Assert.Equal(BoardType.IP17, boards[1].type);
+                Assert.Equal(45000, boards[0].height);
+
+                api.openBoard(boards[0], false);
+                WaitFor(() => responses.Count == 2);
+                api.receivePointData(boards[0]);
+                WaitFor(() => responses.Count == 3);
+                Assert.Equal(ErrorCode.OK, responses[2].error);
+
+                server.SendInk(11, 1, 120, 340, 25, false);
+                server.SendInk(11, 1, 130, 350, 0, true);
+                WaitFor(() => points.Count == 2);
+                api.stopThread();
+            }
+
+            Assert.Equal(new[] { 120, 340, 25 }, new[] { points[0].x, points[0].y, points[0].pressure });
+            Assert.False(points[0].penUp);
+            Assert.True(points[1].penUp);
+        }
+    }
+}
