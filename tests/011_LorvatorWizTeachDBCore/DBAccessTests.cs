@@ -8,7 +8,7 @@ namespace Tests.WizTeachDBCore
 {
     public class DBAccessTests
     {
-        static readonly string ConnectionFile = Path.Combine(Path.GetTempPath(), "WizTeachAccessDB.txt");
+        static readonly string ConnectionFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
         // A closed loopback port; the short timeout keeps each failed open under a second.
         const string Server = "127.0.0.1,1;Connect Timeout=1";
