@@ -33,9 +33,6 @@ namespace Lorvator.WizTeach.MultiInput
         public event EventHandler<MouseEventArgs> mouseMoved;
         public event EventHandler<MouseEventArgs> deviceRemoved;
 
-        private const int WM_LBUTTONDOWN = 0x0201;
-        private const int WM_MBUTTONDBLCLK = 0x0209;
-
         private readonly Form form;
         private readonly Dictionary<IntPtr, Mouse> mice = new Dictionary<IntPtr, Mouse>();
 
@@ -72,12 +69,17 @@ namespace Lorvator.WizTeach.MultiInput
         }
 
         /// <summary>
-        /// While multipoint runs, clicks come from each mouse's raw input: the system's own button
-        /// messages are held back.
+        /// While multipoint runs, raw input met in the application's message loop is handled here
+        /// and goes no further.
         /// </summary>
         public bool PreFilterMessage(ref Message m)
         {
-            return m.Msg >= WM_LBUTTONDOWN && m.Msg <= WM_MBUTTONDBLCLK;
+            if (m.Msg != RawInput.WM_INPUT)
+            {
+                return false;
+            }
+            ProcessMessage(m);
+            return true;
         }
 
         public void ProcessMessage(Message message)
