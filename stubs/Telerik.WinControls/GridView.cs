@@ -411,6 +411,8 @@ namespace Telerik.WinControls.UI
         public new event GridViewBindingCompleteEventHandler DataBindingComplete;
         public event CommandCellClickEventHandler CommandCellClick;
         public event EventHandler ValueChanged;
+        private IList source;
+        private bool rebindPending;
 
         public RadGridView()
         {
@@ -443,7 +445,10 @@ namespace Telerik.WinControls.UI
         public bool IsInEditMode { get { return IsCurrentCellInEditMode; } }
 
         /// <summary>The rows the filters let through.</summary>
-        public new int RowCount { get { return base.Rows.GetRowCount(DataGridViewElementStates.Visible) - (AllowUserToAddRows ? 1 : 0); } }
+        public new int RowCount
+        {
+            get { return source != null ? FilteredItems().Count : base.Rows.GetRowCount(DataGridViewElementStates.Visible) - (AllowUserToAddRows ? 1 : 0); }
+        }
 
         public new GridViewAutoSizeColumnsMode AutoSizeColumnsMode
         {
@@ -492,55 +497,110 @@ namespace Telerik.WinControls.UI
 
         public void BestFitColumns() { AutoResizeColumns(); }
 
+        private static object PropertyOf(object item, string property)
+        {
+            PropertyDescriptor descriptor = TypeDescriptor.GetProperties(item)[property];
+            return descriptor == null ? null : descriptor.GetValue(item);
+        }
+
         private object ValueOf(DataGridViewRow row, string property)
         {
-            if (row.DataBoundItem != null)
-            {
-                PropertyDescriptor descriptor = TypeDescriptor.GetProperties(row.DataBoundItem)[property];
-                if (descriptor != null) return descriptor.GetValue(row.DataBoundItem);
-            }
+            if (row.DataBoundItem != null) return PropertyOf(row.DataBoundItem, property);
             DataGridViewColumn column = base.Columns[property] ?? base.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.DataPropertyName == property);
             return column == null ? null : row.Cells[column.Index].Value;
         }
 
-        /// <summary>Shows only the rows that every column filter lets through.</summary>
-        internal void ApplyFilters()
+        private List<FilterDescriptor> Filters
         {
-            List<FilterDescriptor> filters = base.Columns.OfType<GridViewColumn>().Select(c => c.FilterDescriptor).Where(f => f != null).ToList();
-            base.CurrentCell = null;
-            foreach (DataGridViewRow row in base.Rows)
+            get { return base.Columns.OfType<GridViewColumn>().Select(c => c.FilterDescriptor).Where(f => f != null).ToList(); }
+        }
+
+        private IEnumerable<SortDescriptor> Sorts
+        {
+            get { return GroupDescriptors.SelectMany(d => d.GroupNames).Concat(SortDescriptors); }
+        }
+
+        /// <summary>The bound items the filters let through, in sort order.</summary>
+        private List<object> FilteredItems()
+        {
+            List<FilterDescriptor> filters = Filters;
+            IEnumerable<object> items = source.Cast<object>().Where(item => filters.All(f => f.Matches(PropertyOf(item, f.PropertyName))));
+            IOrderedEnumerable<object> ordered = null;
+            foreach (SortDescriptor sort in Sorts)
             {
-                if (row.IsNewRow) continue;
-                row.Visible = filters.All(f => f.Matches(ValueOf(row, f.PropertyName)));
+                Func<object, object> key = item => PropertyOf(item, sort.PropertyName);
+                if (ordered == null) ordered = sort.Direction == ListSortDirection.Ascending ? items.OrderBy(key, Comparer<object>.Default) : items.OrderByDescending(key, Comparer<object>.Default);
+                else ordered = sort.Direction == ListSortDirection.Ascending ? ordered.ThenBy(key, Comparer<object>.Default) : ordered.ThenByDescending(key, Comparer<object>.Default);
+            }
+            return (ordered ?? items).ToList();
+        }
+
+        /// <summary>The list the caller bound; the grid shows a filtered, sorted copy of it.</summary>
+        public new object DataSource
+        {
+            get { return source ?? base.DataSource; }
+            set
+            {
+                IBindingList old = source as IBindingList;
+                if (old != null) old.ListChanged -= SourceListChanged;
+                source = value as IList;
+                IBindingList list = value as IBindingList;
+                if (list != null) list.ListChanged += SourceListChanged;
+                if (source == null) base.DataSource = value;
+                else Rebind();
+                DataBindingComplete?.Invoke(this, new GridViewBindingCompleteEventArgs(ListChangedType.Reset));
             }
         }
 
-        /// <summary>Sorts unbound rows (or a list that can sort) by the group, then the sort properties.</summary>
+        private void SourceListChanged(object sender, ListChangedEventArgs e) { ApplyFilters(); }
+
+        private void Rebind()
+        {
+            rebindPending = false;
+            List<object> items = FilteredItems();
+            Array rows = Array.CreateInstance(ListBindingHelper.GetListItemType(source), items.Count);
+            for (int i = 0; i < items.Count; i++) rows.SetValue(items[i], i);
+            base.DataSource = rows;
+        }
+
+        /// <summary>Shows only the rows that every column filter lets through (bound lists are rebound
+        /// once the current event is over).</summary>
+        internal void ApplyFilters()
+        {
+            if (source != null)
+            {
+                if (!IsHandleCreated) Rebind();
+                else if (!rebindPending)
+                {
+                    rebindPending = true;
+                    BeginInvoke(new MethodInvoker(Rebind));
+                }
+                return;
+            }
+            List<FilterDescriptor> filters = Filters;
+            foreach (DataGridViewRow row in base.Rows)
+            {
+                if (!row.IsNewRow) row.Visible = filters.All(f => f.Matches(ValueOf(row, f.PropertyName)));
+            }
+        }
+
+        /// <summary>Sorts unbound rows by the group, then the sort properties.</summary>
         private void ApplySort()
         {
-            SortDescriptor sort = GroupDescriptors.SelectMany(d => d.GroupNames).Concat(SortDescriptors).FirstOrDefault();
-            if (sort == null) return;
-            DataGridViewColumn column = base.Columns[sort.PropertyName] ?? base.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.DataPropertyName == sort.PropertyName);
-            IBindingList list = DataSource as IBindingList;
-            if (column != null && (DataSource == null || (list != null && list.SupportsSorting))) Sort(column, sort.Direction);
+            if (source != null)
+            {
+                ApplyFilters();
+                return;
+            }
+            SortDescriptor sort = Sorts.FirstOrDefault();
+            DataGridViewColumn column = sort == null ? null : base.Columns[sort.PropertyName] ?? base.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.DataPropertyName == sort.PropertyName);
+            if (column != null && base.DataSource == null) Sort(column, sort.Direction);
         }
 
         protected override void OnRowsAdded(DataGridViewRowsAddedEventArgs e)
         {
             base.OnRowsAdded(e);
-            if (GroupDescriptors.Count > 0 && DataSource == null) BeginInvokeSort();
-        }
-
-        private void BeginInvokeSort()
-        {
-            if (IsHandleCreated) BeginInvoke(new MethodInvoker(ApplySort));
-        }
-
-        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
-        {
-            base.OnDataBindingComplete(e);
-            ApplyFilters();
-            DataBindingComplete?.Invoke(this, new GridViewBindingCompleteEventArgs(e.ListChangedType));
+            if (GroupDescriptors.Count > 0 && source == null && IsHandleCreated) BeginInvoke(new MethodInvoker(ApplySort));
         }
 
         protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)

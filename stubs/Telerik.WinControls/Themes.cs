@@ -10,12 +10,12 @@ namespace Telerik.WinControls
 {
     public enum ThemeStorageType { File, Resource, Embedded }
 
-    /// <summary>A registered theme: its name and the style sheets registered for it.</summary>
+    /// <summary>A registered theme: its name and the style sheets and packages registered for it.</summary>
     public class Theme
     {
         public Theme(string name) { Name = name; }
         public string Name { get; private set; }
-        public List<string> StyleSheets { get; } = new List<string>();
+        public List<string> Sources { get; } = new List<string>();
     }
 
     /// <summary>Keeps the registered themes and the application's current theme name.</summary>
@@ -43,14 +43,14 @@ namespace Telerik.WinControls
 
         public static void RegisterThemeFromStorage(ThemeStorageType storageType, string location)
         {
-            Register(RegisteringThemeName).StyleSheets.Add(location);
+            Register(RegisteringThemeName).Sources.Add(location);
         }
 
         /// <summary>Registers the theme package stored under the resource name; the theme is named after
         /// the package file ("X.Y.Name.tssp" gives "Name").</summary>
         public static bool LoadPackageResource(Assembly assembly, string resourcePath)
         {
-            Register(Path.GetExtension(Path.GetFileNameWithoutExtension(resourcePath)).TrimStart('.'));
+            Register(Path.GetExtension(Path.GetFileNameWithoutExtension(resourcePath)).TrimStart('.')).Sources.Add(resourcePath);
             return true;
         }
 

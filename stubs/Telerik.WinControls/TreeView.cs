@@ -150,8 +150,8 @@ namespace Telerik.WinControls.UI
         protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
         {
             base.OnAfterLabelEdit(e);
-            if (e.CancelEdit || e.Label == null) return;
-            e.Node.Text = e.Label;
+            if (e.CancelEdit) return;
+            if (e.Label != null) e.Node.Text = e.Label;
             Edited?.Invoke(this, new TreeNodeEditedEventArgs(e.Node as RadTreeNode));
         }
 
