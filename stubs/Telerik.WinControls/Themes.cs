@@ -25,20 +25,30 @@ namespace Telerik.WinControls
 
         public static string ApplicationThemeName { get; set; } = string.Empty;
 
-        /// <summary>The theme the style sheets registered next go to (set by a theme component).</summary>
-        internal static string RegisteringThemeName { get; set; } = "ControlDefault";
+        /// <summary>The theme the style sheets registered next on this thread go to (set by a theme component).</summary>
+        [ThreadStatic]
+        private static string registeringThemeName;
+
+        internal static string RegisteringThemeName
+        {
+            get { return registeringThemeName ?? "ControlDefault"; }
+            set { registeringThemeName = value; }
+        }
 
         public static Theme GetTheme(string themeName)
         {
             Theme theme;
-            return themeName != null && themes.TryGetValue(themeName, out theme) ? theme : null;
+            lock (themes) return themeName != null && themes.TryGetValue(themeName, out theme) ? theme : null;
         }
 
         internal static Theme Register(string themeName)
         {
-            Theme theme = GetTheme(themeName);
-            if (theme == null) themes[themeName] = theme = new Theme(themeName);
-            return theme;
+            lock (themes)
+            {
+                Theme theme = GetTheme(themeName);
+                if (theme == null) themes[themeName] = theme = new Theme(themeName);
+                return theme;
+            }
         }
 
         public static void RegisterThemeFromStorage(ThemeStorageType storageType, string location)
