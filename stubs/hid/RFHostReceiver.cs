@@ -155,7 +155,8 @@ namespace Hid
 
         /// <summary>
         /// One key press line: "remote login userid", "remote help", or "remote answer" for the
-        /// question on the receiver. Answers count only from remotes whose login was accepted.
+        /// question on the receiver. A remote that has logged in can answer until its login is
+        /// denied; an accepted login gives it the remote ID the software assigned.
         /// </summary>
         private static void Press(string line)
         {
@@ -168,6 +169,7 @@ namespace Hid
                 if (p[1] == "login")
                 {
                     int user = p.Length > 2 ? Int32.Parse(p[2]) : 0;
+                    remotes[remote] = remote;
                     Send('N', 18, (byte)(remote >> 16), (byte)(remote >> 8), (byte)remote, (byte)(remote >> 8), (byte)remote,
                         (byte)(user >> 24), (byte)(user >> 16), (byte)(user >> 8), (byte)user, 0x02, 0x00, 0x00);
                 }
