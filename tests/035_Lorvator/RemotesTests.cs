@@ -95,6 +95,21 @@ namespace Tests.Lorvator
         }
 
         [Fact]
+        public void ProgramDeviceFlashesAnS19FileThroughTheBootloader()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllLines(path, new[] { "S00600004844521B", "S30900004000AABBCCDDA8", "S70500004000BA" });
+            var done = new System.Threading.ManualResetEvent(false);
+            var bootloader = new Bootloader();
+            bootloader.ProgressEvent += (s, e) => { if (e.Progress == 100) done.Set(); };
+
+            bootloader.ProgramDevice(LorvatorDevice.Host, path);
+
+            Assert.True(done.WaitOne(30000));
+            File.Delete(path);
+        }
+
+        [Fact]
         public void S19FileReadsDataRecordsAndRejectsAMalformedChecksum()
         {
             string path = Path.GetTempFileName();
