@@ -55,7 +55,7 @@ namespace Interact.Design
 			if (e.Type == RemoteEventType.Question && e.Remote == 0)
 			{
 				RemoteAnswer answer = (RemoteAnswer)e.Value;
-				if (answer.Type != QuestionType.FlashGame)
+				if (answer.Type != Lorvator.Shared.QuestionType.FlashGame)
 				{
 					IRemoteBase remoteBase = sender as IRemoteBase;
 					try
