@@ -1085,7 +1085,7 @@ namespace Lorvator.ActionPoint
 
                                         if (bPickSpecial)
                                         {
-                                            if (command.KeyPress == KeyPress.Four)
+                                            if (command.KeyPress == KeyPress.Key4)
                                             {
                                                 bFinalScoresConfirmation = true;
                                                 hidBase.MenuShowList(ListType.PickSpecial, 2);
@@ -1152,7 +1152,7 @@ namespace Lorvator.ActionPoint
                             #region flash game on, not is flash content
                             switch (command.KeyPress)
                             {
-                                case KeyPress.Four:
+                                case KeyPress.Key4:
                                     {
                                         if (presentationSettings.GameSettings.GameTitle == "Millionaire")
                                         {
@@ -1174,25 +1174,25 @@ namespace Lorvator.ActionPoint
 
                             if (bExitGameMenu)
                             {
-                                if (command.KeyPress == KeyPress.One)
+                                if (command.KeyPress == KeyPress.Key1)
                                 {
                                     // These remaps turn menu choices into game commands before
                                     // they are forwarded. In the exit menu One becomes Clear. In
                                     // the final-scores menu One becomes Erase and opens the exit
                                     // menu, and Two becomes Gate and closes the confirmation.
-                                    command.KeyPress = KeyPress.Clear;
+                                    command.KeyPress = KeyPress.KeyClear;
                                     bExitGameMenu = false;
                                 }
                             }
                             else if (bFinalScoresConfirmation)
                             {
-                                if (command.KeyPress == KeyPress.One)
+                                if (command.KeyPress == KeyPress.Key1)
                                 {
                                     command.KeyPress = KeyPress.Erase;
                                     bExitGameMenu = true;
                                     hidBase.MenuShowList(ListType.PickSpecial, 2);
                                 }
-                                else if (command.KeyPress == KeyPress.Two)
+                                else if (command.KeyPress == KeyPress.Key2)
                                 {
                                     command.KeyPress = KeyPress.Gate;
                                     bFinalScoresConfirmation = false;
@@ -1212,7 +1212,7 @@ namespace Lorvator.ActionPoint
                                 default:
                                     {
                                         // Seven is not passed to FastTrack or MissionToMars.
-                                        if (command.KeyPress != KeyPress.Seven || (presentationSettings.GameSettings.GameTitle != "FastTrack" && presentationSettings.GameSettings.GameTitle != "MissionToMars"))
+                                        if (command.KeyPress != KeyPress.Key7 || (presentationSettings.GameSettings.GameTitle != "FastTrack" && presentationSettings.GameSettings.GameTitle != "MissionToMars"))
                                         {
                                             KeyPress keyPress = command.KeyPress;
                                             
@@ -1287,22 +1287,22 @@ namespace Lorvator.ActionPoint
                         bPickSpecial = false;
                         switch (command.KeyPress)
                         {
-                            case KeyPress.One:
+                            case KeyPress.Key1:
                                 PickStudent(1, CurrentQuestion);
                                 break;
-                            case KeyPress.Two:
+                            case KeyPress.Key2:
                                 PickStudent(2, CurrentQuestion);
                                 break;
-                            case KeyPress.Three:
+                            case KeyPress.Key3:
                                 PickStudent(3, CurrentQuestion);
                                 break;
-                            case KeyPress.Four:
+                            case KeyPress.Key4:
                                 PickStudent(4, CurrentQuestion);
                                 break;
-                            case KeyPress.Five:
+                            case KeyPress.Key5:
                                 PickStudent(5, CurrentQuestion);
                                 break;
-                            case KeyPress.Six:
+                            case KeyPress.Key6:
                                 bPickSpecific = true;
                                 if (Student_Class.Participants.Count > 0)
                                     Base.MenuShowList(ListType.PickSpecific, Student_Class.Participants.Count, false);
@@ -1324,7 +1324,7 @@ namespace Lorvator.ActionPoint
                         // on the KeyPress values for digit keys matching their character codes
                         // ('1' = 49). Zero is handled separately and means the tenth slot, offset
                         // 9. With page 20, key One selects index 20 and key Zero selects index 29.
-                        if (command.KeyPress == KeyPress.Zero) pickPart = 9; else pickPart = (int)command.KeyPress - 49;
+                        if (command.KeyPress == KeyPress.Key0) pickPart = 9; else pickPart = (int)command.KeyPress - 49;
                         
                         // Pick-specific lists are paged ten entries at a time. lastPickSpecificID
                         // is the last item the keypad polled, 1-based, so this rounds down to the
@@ -1390,7 +1390,7 @@ namespace Lorvator.ActionPoint
                                         if (flashGraphController.IsFlashGraphVisible)
                                             break;
 
-                                        if (command.KeyPress == KeyPress.Clear)
+                                        if (command.KeyPress == KeyPress.KeyClear)
                                         {                                          
                                             isSpontaneousQuestion = false;
                                             CallPresentationNextQuestion();
@@ -1449,7 +1449,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Left:
+                            case KeyPress.KeyLeft:
                                 {
                                     ClearMarkup();
                                     ClearPickForm();
@@ -1464,7 +1464,7 @@ namespace Lorvator.ActionPoint
                                         if (flashGraphController.IsFlashGraphVisible)
                                             break;
 
-                                        if (command.KeyPress == KeyPress.Clear)
+                                        if (command.KeyPress == KeyPress.KeyClear)
                                         {
                                             if (presentationSettings.AdvancedSettings.AllowPreviousSlide)
                                             {
@@ -1480,7 +1480,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Up:
+                            case KeyPress.KeyUp:
                                 {
                                     ClearMarkup();
                                     ClearPickForm();
@@ -1514,7 +1514,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Down:
+                            case KeyPress.KeyDown:
                                 {
                                     ClearMarkup();
                                     
@@ -1545,7 +1545,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Dot:
+                            case KeyPress.KeyDot:
                                 {
                                     ClearMarkup();
                                     if (running)
@@ -1555,7 +1555,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Five:
+                            case KeyPress.Key5:
                                 {
                                     if (!flashGraphController.IsFlashGraphVisible)
                                     {
@@ -1582,7 +1582,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Seven:
+                            case KeyPress.Key7:
                                 {
                                     ClearMarkup();
                                     if (running && presentationSettings.SessionSettings.PresentationType == PresentationType.FlashGame) //for mixed game
@@ -1597,14 +1597,14 @@ namespace Lorvator.ActionPoint
                                             // Seven returns to the question by re-running this
                                             // handler with the key changed to Clear on the same
                                             // event object.
-                                            command.KeyPress = KeyPress.Clear; //is up
+                                            command.KeyPress = KeyPress.KeyClear; //is up
                                             this.RemoteBase_RemoteEvent(sender, e);
                                         }
                                     }
                                     break;
                                 }
 
-                            case KeyPress.Eight:
+                            case KeyPress.Key8:
                                 {                                    
                                     if (running)
                                     {
@@ -1617,7 +1617,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Nine:
+                            case KeyPress.Key9:
                                 {
                                     // Nine toggles between posing and not posing the question.
                                     ProcessStartStopToggle(!IsPosing);
@@ -1641,16 +1641,16 @@ namespace Lorvator.ActionPoint
                                 break;
                             case KeyPress.Max:
                                 break;
-                            case KeyPress.Space:
+                            case KeyPress.KeySpace:
                                 {
                                     RefreshSlideChart();
                                     break;
                                 }
 
-                            case KeyPress.O: //active / idle remotes toggle on toolbar
+                            case KeyPress.KeyQ6MenuOption9: //active / idle remotes toggle on toolbar
                                 break;
 
-                            case KeyPress.P: //manual selection w/password
+                            case KeyPress.KeyQ6MenuOption10: //manual selection w/password
                                 {
                                     // Opens the pick-special menu with six items. The next key
                                     // goes to the pick handling above.
