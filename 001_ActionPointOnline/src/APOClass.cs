@@ -1,3 +1,5 @@
+using APOWS = Interact.WebServices.APOWS;
+
 namespace ActionPointOnline
 {
     public class APOClass

@@ -1,5 +1,5 @@
 using System;
-using APOWS = ActionPointOnline.APOWS;
+using APOWS = Interact.WebServices.APOWS;
 using System.Windows.Forms;
 
 namespace ActionPointOnline
@@ -119,7 +119,7 @@ namespace ActionPointOnline
         public string GetUserLicenses(string teacherID)
         {
             IsLive();
-            return apoWS.GetUserLicenses(teacherID);
+            return apoWS.ws_GetUserLicenses(teacherID);
         }
 
         public APOWS.OnlineLicnese[] GetSiteLicenses(string districtID, string siteID)
