@@ -29,7 +29,7 @@ namespace Lorvator.ActionPoint.Forms
 		private RadMenuItem radMenuItemPresentMultipleSelfPaced;
 		private RadMenuItem radMenuItemPresentAutoPilot;
 		private bool quandaryTopicsChanged;
-		private Interact.WebServices.REST.PelleToAPI.PptImportAccountCourses selectedCourse;
+		private Lorvator.Data.PptImportAccountCourses selectedCourse;
 		private Lorvator.Data.PresentationSettings presentationSettings;
 		private bool serviceStopped;
 
@@ -118,7 +118,7 @@ namespace Lorvator.ActionPoint.Forms
 
 		public List<string> TestNumbers { get; set; }
 
-		public Interact.WebServices.REST.PelleToAPI.PptImportAccountCourses SelectedCourse
+		public Lorvator.Data.PptImportAccountCourses SelectedCourse
 		{
 			get
 			{
