@@ -46,7 +46,7 @@ namespace Lorvator.Data.Answers
                         // for DecodeSymbol.
                         if (doneDecode == true || !(c == (char)MathAnswer.Tokens.Subscript ||
                                                     c == (char)MathAnswer.Tokens.Superscript ||
-                                                    c == (char)MathAnswer.Tokens.Decode ||
+                                                    c == (char)MathAnswer.Tokens.Normal ||
                                                     c == 0x14))
                         {
                             if (doneDecode == true)

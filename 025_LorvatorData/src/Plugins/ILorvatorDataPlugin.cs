@@ -16,10 +16,10 @@ namespace Lorvator.Data.Plugins
 
 		string SelectedFile { get; }
 
-		Lorvator.Remotes.ParticipantList Import();
-		Lorvator.Remotes.ParticipantList Import(string filename);
-		void Export(Lorvator.Remotes.ParticipantList results);
-		void Export(Lorvator.Remotes.ParticipantList results, string filename);
+		ParticipantList Import();
+		ParticipantList Import(string filename);
+		void Export(ParticipantList results);
+		void Export(ParticipantList results, string filename);
 
 		/// <summary>
 		/// Returns a boolean that, if false, the UI should remove that plugin from the list
