@@ -64,7 +64,7 @@ namespace Lorvator.Collaboration
         /// The client we are supposedly responding to, no need to serialize.
         /// </summary>
         public ICommunicationClient Client { get; private set; }
-        public AnswerStatus AnswerStatus { get; set; }
+        public Lorvator.Data.Answers.AnswerStatus AnswerStatus { get; set; }
         public int Points { get; set; }
 
         /// <summary>

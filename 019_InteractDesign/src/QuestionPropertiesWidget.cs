@@ -1006,10 +1006,10 @@ namespace Interact.Design
             {
                 case QuestionType.TrueOrFalse:
                 case QuestionType.YesNo:
-                    type = AnswerType.SimpleAnswer;
+                    type = AnswerType.Simple;
                     break;
                 case QuestionType.Equation:
-                    type = AnswerType.Math;
+                    type = AnswerType.Equation;
                     break;
                 case QuestionType.LongAnswer:
                 case QuestionType.ShortAnswer:
@@ -1042,7 +1042,7 @@ namespace Interact.Design
                 case QuestionType.MultipleMark4:
                 case QuestionType.MultipleMark5:
                 case QuestionType.MultipleMark6:
-                    type = AnswerType.UltraShortAnswer;
+                    type = AnswerType.Multiple;
                     break;
             }
 
@@ -1078,7 +1078,7 @@ namespace Interact.Design
                 IAnswerForm answerForm = null;
                 switch (type)
                 {
-                    case AnswerType.Math:
+                    case AnswerType.Equation:
                         answerForm = new MathAnswerForm();
                         break;
                     case AnswerType.Text:
@@ -1093,10 +1093,10 @@ namespace Interact.Design
                     case AnswerType.Numeric:
                         answerForm = new NumericAnswerForm();
                         break;
-                    case AnswerType.UltraShortAnswer:
+                    case AnswerType.Multiple:
                         answerForm = new AnswerForm();
                         break;
-                    case AnswerType.SimpleAnswer:
+                    case AnswerType.Simple:
                         answerForm = new SimpleAnswerForm();
                         break;
                 }

@@ -17,6 +17,7 @@ using Lorvator.Flash;
 using Lorvator.ActionPoint.VirtualRemote;
 using Lorvator.Activation;
 using Lorvator.Data.Answers;
+using Answer = Lorvator.Data.Answer;
 
 namespace Lorvator.ActionPoint
 {
@@ -161,7 +162,7 @@ namespace Lorvator.ActionPoint
                             string qvrAnswer = ad.UserAnswer;
 
                             IPresentation checkPres = CurrentPresentation;
-                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.Test)
+                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                             {
                                 checkPres = FindPresentation(ad.TestNumber);
                             }
@@ -757,7 +758,7 @@ namespace Lorvator.ActionPoint
                 string qvrAnswer = e.Answer;
 
                 IPresentation checkPres = CurrentPresentation;
-                if (presentationSettings.SessionSettings.PresentationType == PresentationType.Test)
+                if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                 {
                     checkPres = FindPresentation(p.TestNumber);
                 }
@@ -848,7 +849,7 @@ namespace Lorvator.ActionPoint
                         response.AnswerStatus = q.CheckAnswer(qvrAnswer, out points);
                         // tell the client
                         response.Points = points;
-                        bool isCorrect = (response.AnswerStatus == AnswerStatus.Correct);
+                        bool isCorrect = (response.AnswerStatus == Lorvator.Data.Answers.AnswerStatus.Correct);
 
 
                         response.Feedback = isCorrect ? TestFeedback.Correct : TestFeedback.Incorrect;

@@ -646,7 +646,7 @@ namespace Lorvator.ActionPoint
 			// Invoke marshals the call onto the parent's UI thread.
 			if (running)
 			{
-				if (presentationSettings.SessionSettings.PresentationType == PresentationType.FlashPresentation && !flashGameController.IsFlashGameVisible)
+				if (presentationSettings.SessionSettings.PresentationType == PresentationType.Flash && !flashGameController.IsFlashGameVisible)
 				{
 					GenericVoid del = new GenericVoid(ShowFlashGame);
 					parent.Invoke(del);

@@ -366,9 +366,9 @@ namespace Lorvator.ActionPoint
             // The handlers are detached so a later session does not receive events twice.
             flashGameController.FlashGameEvent -= flashGameController_FlashGameEvent;
             flashGameController.FlashGameTraceEvent -= flashGameController_FlashGameTraceEvent;
-            // The presentation type is reset to Trainer, which undoes a game-specific type set for
+            // The presentation type is reset to Normal, which undoes a game-specific type set for
             // this session.
-            presentationSettings.SessionSettings.PresentationType = PresentationType.Trainer; // default back to original
+            presentationSettings.SessionSettings.PresentationType = PresentationType.Normal; // default back to original
 
             PresentationEventArgs args = new PresentationEventArgs();
             args.Command = PresentationCommand.FlashGameOver;
@@ -524,7 +524,7 @@ namespace Lorvator.ActionPoint
             // Cancel means no results file is written, and Abort means results go to the class
             // list. Any other result keeps the current setting.
             if (((Form)sender).DialogResult == DialogResult.Cancel)
-                presentationSettings.SessionSettings.ResultsType = ResultsFileType.Dont;
+                presentationSettings.SessionSettings.ResultsType = ResultsFileType.None;
             else if (((Form)sender).DialogResult == DialogResult.Abort)
                 presentationSettings.SessionSettings.ResultsType = ResultsFileType.ClassList;
 

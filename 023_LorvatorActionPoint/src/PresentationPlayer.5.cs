@@ -466,7 +466,7 @@ namespace Lorvator.ActionPoint
                             }
                             else
                             {
-                                bool iscorrect = CheckAnswer(answer) == Lorvator.Data.Answers.AnswerStatus.Valid;
+                                bool iscorrect = CheckAnswer(answer) == Lorvator.Data.Answers.AnswerStatus.Correct;
 
                                 if (answer.IsLongAnswer && hidBase != null) //Q2
                                 {
@@ -564,7 +564,7 @@ namespace Lorvator.ActionPoint
                         {
                             // In a multi-test session the answer is looked up in the test the
                             // participant is taking, not the one on screen.
-                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                             {
                                 parPres = FindPresentation( parPoll.TestNumber);
                             }
@@ -613,7 +613,7 @@ namespace Lorvator.ActionPoint
                         IPresentation parPresent = CurrentPresentation;
                         if (parPoll != null)
                         {
-                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                             {
                                 parPresent = FindPresentation(parPoll.TestNumber);
                             }
@@ -668,7 +668,7 @@ namespace Lorvator.ActionPoint
                     IPresentation parPres = CurrentPresentation;
                     if (parPoll != null)
                     {
-                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                         {
                             parPres = FindPresentation(parPoll.TestNumber);
                         }
@@ -707,7 +707,7 @@ namespace Lorvator.ActionPoint
                     IPresentation parPres = CurrentPresentation;
                     if (parPoll != null)
                     {
-                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                         {
                             parPres = FindPresentation(parPoll.TestNumber);
                         }
@@ -744,7 +744,7 @@ namespace Lorvator.ActionPoint
                     IPresentation parPres = CurrentPresentation;
                     if (parPoll != null)
                     {
-                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                         {
                             parPres = FindPresentation(parPoll.TestNumber);
                         }
@@ -862,7 +862,7 @@ namespace Lorvator.ActionPoint
                                 if (presentationSettings.SessionSettings.UseFeedback && current.HasAnswer)
                                 {
                                     int res = 0;
-                                    bool ask = current.CheckAnswer(response.Answer, out res) == Lorvator.Data.Answers.AnswerStatus.Valid;
+                                    bool ask = current.CheckAnswer(response.Answer, out res) == Lorvator.Data.Answers.AnswerStatus.Correct;
                                 }
 
                                 //Q2 to prompt Correctness.
@@ -1035,8 +1035,7 @@ namespace Lorvator.ActionPoint
                 }
                 else if (e.Type == RemoteEventType.Instructor && 
                     (presentationSettings.SessionSettings.PresentationType == PresentationType.Normal ||
-                     presentationSettings.SessionSettings.PresentationType == PresentationType._None ||
-                     presentationSettings.SessionSettings.PresentationType == PresentationType.AddHoc))
+                     presentationSettings.SessionSettings.PresentationType == PresentationType.Spontaneous))
                 {
                     InstructorCommand command = e.Value as InstructorCommand;
                     if (command == null) return;
@@ -1585,7 +1584,7 @@ namespace Lorvator.ActionPoint
                             case KeyPress.Seven:
                                 {
                                     ClearMarkup();
-                                    if (running && presentationSettings.SessionSettings.PresentationType == PresentationType.FlashGame) //for mixed game
+                                    if (running && presentationSettings.SessionSettings.PresentationType == PresentationType.Game) //for mixed game
                                     {
                                         if (flashGameController.IsFlashGameOn && !flashGameController.IsFlashGameVisible)
                                         {

@@ -338,14 +338,14 @@ namespace Lorvator.ActionPoint
 
         private IPresentation FindPresentation(int testNumber)
         {
-            // Base, Base_Multiple and Game sessions have no numbered tests, so they always yield
+            // Normal, Base_Multiple and Game sessions have no numbered tests, so they always yield
             // null here.
-            if (!(presentationSettings.SessionSettings.PresentationType == PresentationType.Base ||
+            if (!(presentationSettings.SessionSettings.PresentationType == PresentationType.Normal ||
                 presentationSettings.SessionSettings.PresentationType == PresentationType.Base_Multiple ||
                 presentationSettings.SessionSettings.PresentationType == PresentationType.Game))
             {
                 // An auto-numbered test has a single presentation, so the test number is ignored.
-                if (presentationSettings.SessionSettings.PresentationType == PresentationType.AutoNumberedTest)
+                if (presentationSettings.SessionSettings.PresentationType == PresentationType.SelfPaced)
                     return CurrentPresentation;
 
                 foreach (IPresentation presentation in presentations)
@@ -358,13 +358,13 @@ namespace Lorvator.ActionPoint
 
         private int GetPresentationIndex(IPresentation presentation)
         {
-            if (!(presentationSettings.SessionSettings.PresentationType == PresentationType.Base ||
+            if (!(presentationSettings.SessionSettings.PresentationType == PresentationType.Normal ||
                 presentationSettings.SessionSettings.PresentationType == PresentationType.Base_Multiple ||
                 presentationSettings.SessionSettings.PresentationType == PresentationType.Game))
             {
                 // The index is 1-based: an auto-numbered test is always 1, a listed presentation
                 // is its position plus one, and -1 means not found or not applicable.
-                if (presentationSettings.SessionSettings.PresentationType == PresentationType.AutoNumberedTest)
+                if (presentationSettings.SessionSettings.PresentationType == PresentationType.SelfPaced)
                     return 1;
 
                 for (int i = 0; i < this.Presentations.Count; i++)
@@ -432,7 +432,7 @@ namespace Lorvator.ActionPoint
                 // Every type except Fixed_Multiple uses the first presentation; this throws when
                 // the list is empty. Fixed_Multiple gives null, because each participant's test
                 // picks its own presentation.
-                if (presentationSettings.SessionSettings.PresentationType != PresentationType.Fixed_Multiple)
+                if (presentationSettings.SessionSettings.PresentationType != PresentationType.MultipleSelfPaced)
                     return presentations[0];
 
                 return null;
@@ -600,7 +600,7 @@ namespace Lorvator.ActionPoint
 
             // Need to ensure to set the presentation to the one requested to pose. We look at the participant's testnumber to determine
             if (participant != null)
-                if (presentationSettings.SessionSettings.PresentationType == PresentationType.Fixed_Multiple)
+                if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                     presentation = FindPresentation(participant.TestNumber);
 
             if (presentation != null)

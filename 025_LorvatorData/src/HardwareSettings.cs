@@ -37,6 +37,8 @@ namespace Lorvator.Data
         public bool DisableSessionSessionMenu = false;
         [DataMember]
         public bool DisableSessionUserIDMenu = false;
+        [DataMember]
+        public bool DisableQ2KeyFeedback = false;
 
         [DataMember]
         public bool UseVirtualRemotes = false;

@@ -13,5 +13,6 @@ namespace Lorvator.Data
 		Deny				= 2,
 		AddAndLogin			= 3,
 		Answer				= 4,
+		Remove				= 5,
 	}
 }

@@ -16,6 +16,10 @@ namespace Lorvator.Data
 		MarkupFile				= 4,
 		External				= 5,
 		ResumeLater				= 6,
-		UploadToOnlineCourse	= 7
+		UploadToOnlineCourse	= 7,
+		Temp					= 8,
+		UseRemoteResults		= 9,
+		LiveClassAutoSave		= 10,
+		ClassList				= 11
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
@@ -76,6 +77,6 @@ namespace Lorvator.Data
         [DataMember]
         public string ResultsFile = null;
         [DataMember]
-        public string ResultsPluginID = null;
+        public Guid ResultsPluginID = Guid.Empty;
     }
 }

@@ -6,6 +6,8 @@ namespace Lorvator.Data
 	public enum SpontaneousQuestionAction
 	{
 		Create					= 0,
-		Notify					= 1
+		Notify					= 1,
+		PlusMinus				= 2,
+		AllowedDuringPresentationOnly	= 3
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using Lorvator.Data;
 using Lorvator.Shared;
 using Lorvator.Data.Answers;
-using Lorvator.Data.Randomization;
 using Lorvator.Flash.ExternalInterface;
 
 namespace Lorvator.Flash.Graph.Html

@@ -562,7 +562,7 @@ namespace Lorvator.ActionPoint.Forms
                     int correct = 0;
                     // Status is an image index: 1 when the answer is correct or the question has
                     // no answer key, 2 otherwise.
-                    bool isCorrect = presentation[qIdx].CheckAnswer(r.Answer, out correct) == AnswerStatus.AnsweredCorrect;
+                    bool isCorrect = presentation[qIdx].CheckAnswer(r.Answer, out correct) == Lorvator.Data.Answers.AnswerStatus.Correct;
                     int status = 2;
                     if (isCorrect || !presentation[qIdx].HasAnswer) status = 1;
                     // Default column is the question's position after the fixed columns, e.g.
@@ -703,7 +703,7 @@ namespace Lorvator.ActionPoint.Forms
 
             if (presentations != null)
             {
-                if (type != PresentationType.Poll)
+                if (type != PresentationType.Vote)
                 {
                     if (presentations.Count == 1)
                     {

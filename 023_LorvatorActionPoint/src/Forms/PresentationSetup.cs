@@ -225,11 +225,11 @@ namespace Lorvator.ActionPoint.Forms
                 // click.
                 contextMenuStripParticipants_ItemClicked(this, new ToolStripItemClickedEventArgs(anonymousToolStripMenuItem));
             }
-            else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfFormingList)
+            else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfPopulating)
             {
                 contextMenuStripParticipants_ItemClicked(this, new ToolStripItemClickedEventArgs(selfFormingListRequiresLoginToolStripMenuItem));
             }
-            else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.File)
+            else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.ParticipantList)
             {
                 if (File.Exists(PresentationSettings.SessionSettings.ParticipantListFile))
                 {
@@ -256,7 +256,7 @@ namespace Lorvator.ActionPoint.Forms
             // throwing ArgumentOutOfRangeException.
             if ((int)PresentationSettings.SessionSettings.ResultsType < comboBoxSaveLocation.Items.Count)
                 comboBoxSaveLocation.SelectedIndex = (int)PresentationSettings.SessionSettings.ResultsType;
-            if (PresentationSettings.SessionSettings.ResultsType == ResultsFileType.AutoSave)
+            if (PresentationSettings.SessionSettings.ResultsType == ResultsFileType.AutoName)
             {
                 // A stored file name starting with "Browse" counts as no folder chosen yet, so the
                 // user is asked now.
@@ -280,7 +280,7 @@ namespace Lorvator.ActionPoint.Forms
                 if ((int)PresentationSettings.SessionSettings.ResultsType < comboBoxSaveLocation.Items.Count)
                     comboBoxSaveLocation.SelectedIndex = (int)PresentationSettings.SessionSettings.ResultsType;
             }
-            if (PresentationSettings.SessionSettings.ResultsType == ResultsFileType.Save)
+            if (PresentationSettings.SessionSettings.ResultsType == ResultsFileType.Normal)
                 comboBoxSaveLocation.Text = PresentationSettings.SessionSettings.ResultsFile;
             // UpdateAutoSaveLocation makes the label visible, so it is hidden again unless auto
             // save (index 2) is the choice.
@@ -474,7 +474,7 @@ namespace Lorvator.ActionPoint.Forms
 
             // for auto save
             PresentationSettings.SessionSettings.ResultsType = saveAction;
-            if (saveAction == ResultsFileType.AutoSave || saveAction == ResultsFileType.LiveClassAutoSave)
+            if (saveAction == ResultsFileType.AutoName || saveAction == ResultsFileType.LiveClassAutoSave)
                 PresentationSettings.SessionSettings.ResultsFile = labelAutoSave.Tag.ToString();
             else
                 PresentationSettings.SessionSettings.ResultsFile = comboBoxSaveLocation.Text;
@@ -886,7 +886,7 @@ namespace Lorvator.ActionPoint.Forms
                     return;
 
                 comboBoxSaveLocation.Text = dlg.FileName;
-                saveAction = ResultsFileType.Save;
+                saveAction = ResultsFileType.Normal;
             }
         }
 
@@ -1050,7 +1050,7 @@ namespace Lorvator.ActionPoint.Forms
                     MessageBox.Show(SharedLocalizer.GetStringID(StringID.Setup_FileNotFind), SharedLocalizer.GetStringID(StringID.Error));
                     return;
                 }
-                if (saveAction != ResultsFileType.Off)
+                if (saveAction != ResultsFileType.None)
                 {
                     // check if they selected a path if auto-save is selected.
                     if (labelAutoSave.Tag != null)
@@ -1066,7 +1066,7 @@ namespace Lorvator.ActionPoint.Forms
                                 return;
                             }
 
-                    if (saveAction == ResultsFileType.Save)
+                    if (saveAction == ResultsFileType.Normal)
                     {
                         string file = comboBoxSaveLocation.Text;
                         string dir = Path.GetDirectoryName(file);
@@ -1080,7 +1080,7 @@ namespace Lorvator.ActionPoint.Forms
                     // Save uses the combo text, and the auto save types use the generated path in
                     // labelAutoSave.Tag. UseRemoteResults skips the folder and overwrite checks.
                     string autoSavePath = comboBoxSaveLocation.Text;
-                    if (saveAction == ResultsFileType.AutoSave || saveAction == ResultsFileType.LiveClassAutoSave)
+                    if (saveAction == ResultsFileType.AutoName || saveAction == ResultsFileType.LiveClassAutoSave)
                     {
                         if (labelAutoSave.Tag == null)
                         {
@@ -1108,7 +1108,7 @@ namespace Lorvator.ActionPoint.Forms
                     }
                 }
 
-                if (loadAction == ParticipantListType.InstructorManaged)
+                if (loadAction == ParticipantListType.External)
                 {
                     // For an instructor-managed list the combo Tag holds either a virtual
                     // presentation Class or a QPLFile. The list is rebuilt from whichever is
@@ -1271,7 +1271,7 @@ namespace Lorvator.ActionPoint.Forms
         {
             comboBoxPresentationType.Items.Clear();
             selfFormingListRequiresLoginToolStripMenuItem.Visible = true;
-            if (PresentationSettings.SessionSettings.PresentationType == PresentationType.AssessmentPacedOnly)
+            if (PresentationSettings.SessionSettings.PresentationType == PresentationType.OnlySelfPaced)
             {
                 comboBoxPresentationType.Items.Clear();
                 comboBoxPresentationType.Items.Add(SharedLocalizer.GetStringID(StringID.PresentationTypeEmbedded));
@@ -1279,12 +1279,12 @@ namespace Lorvator.ActionPoint.Forms
                 checkBoxUseVirtualRemotes.Enabled = false;
                 comboBoxVirtualRemotes.Enabled = false;
                 checkBoxShowAnswerInChart.Checked = false;
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.AssessmentPaced;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.SelfPaced;
                 // This type offers no charts, so the chart tab is removed.
                 tabControl1.TabPages.Remove(tabPageChart);
             }
             else
-                if (PresentationSettings.SessionSettings.PresentationType == PresentationType.TeacherPacedOnly)
+                if (PresentationSettings.SessionSettings.PresentationType == PresentationType.OnlyNormal)
                 {
                     comboBoxPresentationType.Items.Clear();
                     comboBoxPresentationType.Items.Add(SharedLocalizer.GetStringID(StringID.PresentationTypeGC));
@@ -1292,7 +1292,7 @@ namespace Lorvator.ActionPoint.Forms
                     checkBoxUseVirtualRemotes.Enabled = false;
                     comboBoxVirtualRemotes.Enabled = false;
                     checkBoxShowAnswerInChart.Checked = false;
-                    PresentationSettings.SessionSettings.PresentationType = PresentationType.TeacherPaced;
+                    PresentationSettings.SessionSettings.PresentationType = PresentationType.Normal;
                     tabControl1.TabPages.Remove(tabPageChart);
                     // Teacher-paced presentations offer no self-forming list.
                     selfFormingListRequiresLoginToolStripMenuItem.Visible = false;
@@ -1304,7 +1304,7 @@ namespace Lorvator.ActionPoint.Forms
                     if (PresentationSettings.SessionSettings.PresentationType != PresentationType.AutoPilotLimited &&
                         PresentationSettings.SessionSettings.PresentationType != PresentationType.Spontaneous)
                     {
-                        if (PresentationSettings.SessionSettings.PresentationType != PresentationType.SelfPacedNoAutoPilot &&
+                        if (PresentationSettings.SessionSettings.PresentationType != PresentationType.NoAutoPilot &&
                             PresentationSettings.SessionSettings.PresentationType != PresentationType.Synaptiqs)
                             comboBoxPresentationType.Items.Add(SharedLocalizer.GetStringID(StringID.PresentationTypeAutoPilot));
                         if (PresentationSettings.SessionSettings.PresentationType != PresentationType.AutoPilot &&
@@ -1313,7 +1313,7 @@ namespace Lorvator.ActionPoint.Forms
                         {
                             comboBoxPresentationType.Items.Add(SharedLocalizer.GetStringID(StringID.PresentationTypeEmbedded));
                         }
-                        if (PresentationSettings.SessionSettings.PresentationType != PresentationType.SelfPacedNoGames &&
+                        if (PresentationSettings.SessionSettings.PresentationType != PresentationType.NoGames &&
                             PresentationSettings.SessionSettings.PresentationType != PresentationType.SelfPacedBasic)
                         {
                             string gameFolder = Path.Combine(Path.GetDirectoryName(this.GetType().Assembly.Location), "games");
@@ -1413,7 +1413,7 @@ namespace Lorvator.ActionPoint.Forms
             else 
                 if (e.ClickedItem == selfFormingListRequiresLoginToolStripMenuItem)
                 {
-                    loadAction = ParticipantListType.SelfFormingList;
+                    loadAction = ParticipantListType.SelfPopulating;
                     checkBoxUseLogin.Checked = true;
                     checkBoxAddParticipants.Checked = true;
                     checkBoxUseLogin.Enabled = false;
@@ -1421,7 +1421,7 @@ namespace Lorvator.ActionPoint.Forms
                     if (comboBoxSaveLocation.SelectedIndex == 2)
                         UpdateAutoSaveLocation();
 
-                    loadAction = ParticipantListType.SelfFormingList;
+                    loadAction = ParticipantListType.SelfPopulating;
                     comboBoxParticipantList.Text = e.ClickedItem.Text;
                     GetSessionKeysForClass(new ParticipantList(presentationSettings.SessionSettings.AnonymousClassSize));
                     if (comboBoxSaveLocation.SelectedIndex == 3)
@@ -1432,16 +1432,16 @@ namespace Lorvator.ActionPoint.Forms
                 else
                     if (e.ClickedItem == browseForFileToolStripMenuItem)
                     {
-                        loadAction = ParticipantListType.File;
+                        loadAction = ParticipantListType.ParticipantList;
                         checkBoxAddParticipants.Enabled = true;
                         checkBoxUseLogin.Enabled = true;
                         buttonBrowseCSV.Enabled = true;
-                        loadAction = ParticipantListType.File;
+                        loadAction = ParticipantListType.ParticipantList;
                         comboBoxParticipantList.Text = e.ClickedItem.Text;
                     }
                     else
                     {
-                        loadAction = ParticipantListType.InstructorManaged;
+                        loadAction = ParticipantListType.External;
                         // Any pick that is not one of the three fixed items is treated as an
                         // instructor-managed class.
                         QPLFile qpl = comboBoxParticipantList.SelectedItem as QPLFile;
@@ -1449,7 +1449,7 @@ namespace Lorvator.ActionPoint.Forms
                         {
                             checkBoxUseLogin.Enabled = true;
                             buttonBrowseCSV.Enabled = false;
-                            loadAction = ParticipantListType.InstructorManaged;
+                            loadAction = ParticipantListType.External;
                             comboBoxParticipantList.Text = e.ClickedItem.Text;
                             comboBoxParticipantList.Tag = e.ClickedItem.Tag;
                             GetSessionKeysForClass(qpl);
@@ -1470,13 +1470,13 @@ namespace Lorvator.ActionPoint.Forms
             if (comboBoxSaveLocation.SelectedIndex == 0 || comboBoxSaveLocation.SelectedIndex == -1)
             {
                 buttonBrowseSave.Enabled = false;
-                saveAction = ResultsFileType.Off;
+                saveAction = ResultsFileType.None;
             }
             else
                 if (comboBoxSaveLocation.SelectedIndex == 1)
                 {
                     buttonBrowseSave.Enabled = true;
-                    saveAction = ResultsFileType.Save;
+                    saveAction = ResultsFileType.Normal;
                 }
                 else
                     if (comboBoxSaveLocation.SelectedIndex == 2)
@@ -1485,7 +1485,7 @@ namespace Lorvator.ActionPoint.Forms
                         // browser closed.
                         if (!DontAutoUpdate)
                             GetAutoSaveLocation();
-                        saveAction = ResultsFileType.AutoSave;
+                        saveAction = ResultsFileType.AutoName;
                     }
                     else
                         if (comboBoxSaveLocation.SelectedIndex == 4)
@@ -1631,13 +1631,13 @@ namespace Lorvator.ActionPoint.Forms
             if (key == SharedLocalizer.GetStringID(StringID.PresentationTypePlain))
                 PresentationSettings.SessionSettings.PresentationType = PresentationType.SelfPaced;
             else if (key == SharedLocalizer.GetStringID(StringID.PresentationTypeAutoPilot))
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.AutoPilotLimitedAnonymous;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.AutoPilot;
             else if (key == SharedLocalizer.GetStringID(StringID.PresentationTypeEmbedded))
             {
                 checkBoxUseVirtualRemotes.Checked = false;
                 checkBoxUseVirtualRemotes.Enabled = false;
                 comboBoxVirtualRemotes.Enabled = false;
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.AssessmentPaced;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.SelfPaced;
             }
             else if (key == SharedLocalizer[StringID.PresentationTypeGC])
             {
@@ -1678,7 +1678,7 @@ namespace Lorvator.ActionPoint.Forms
             // The all-slides box appears only for auto pilot, and only when
             // ShowAutoPilotAllSlidesCheckBox was set before this runs.
             checkBoxShowAllSlides.Visible = PresentationSettings.SessionSettings.PresentationType ==
-                PresentationType.AutoPilotLimitedAnonymous &&
+                PresentationType.AutoPilot &&
                 showAutoPilotAllSlidesCheckBox;
         }
 
@@ -1813,7 +1813,7 @@ namespace Lorvator.ActionPoint.Forms
 
                     checkBoxUseLogin.Enabled = true;
                     buttonBrowseCSV.Enabled = false;
-                    loadAction = ParticipantListType.InstructorManaged;
+                    loadAction = ParticipantListType.External;
                     comboBoxParticipantList.Text = e.ClickedItem.Text;
                     comboBoxParticipantList.Tag = qpl;
                     GetSessionKeysForClass(qpl);

@@ -197,7 +197,7 @@ namespace Lorvator.ActionPoint.Forms
 
 			// A Class list with neither a loaded list nor a file name to find it by cannot be
 			// restored, so it falls back to Anonymous.
-			if (this.presentationSettings.SessionSettings.ParticipantListType == ParticipantListType.Class &&
+			if (this.presentationSettings.SessionSettings.ParticipantListType == ParticipantListType.External &&
 				this.presentationSettings.SessionSettings.ParticipantList == null &&
 				string.IsNullOrEmpty(this.presentationSettings.SessionSettings.ParticipantListFile))
 				this.presentationSettings.SessionSettings.ParticipantListType = ParticipantListType.Anonymous;
@@ -250,7 +250,7 @@ namespace Lorvator.ActionPoint.Forms
 				// int of 0 means an add-in class (see IsAddInClass).
 				if (!this.presentationSettings.AdvancedSettings.ResumePreviousSession)
 				{
-					if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.Class && this.externalID != null)
+					if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.External && this.externalID != null)
 					{
 						if (this.externalID is Guid)
 						{
@@ -362,9 +362,9 @@ namespace Lorvator.ActionPoint.Forms
 			{
 				radDropDownButtonParticipants.Enabled = false;
 				radDropDownButtonParticipants.Text = this.presentationSettings.SessionSettings.ParticipantList.ClassName;
-				if (this.presentationSettings.SessionSettings.ResultsType == ResultsFileType.Path)
+				if (this.presentationSettings.SessionSettings.ResultsType == ResultsFileType.AutoName)
 					this.UpdateAutoSaveLocation();
-				else if (this.presentationSettings.SessionSettings.ResultsType == ResultsFileType.ServicePlugin)
+				else if (this.presentationSettings.SessionSettings.ResultsType == ResultsFileType.External)
 				{
 					radDropDownButtonResults.Enabled = false;
 				}
@@ -379,7 +379,7 @@ namespace Lorvator.ActionPoint.Forms
 
 			this.radCheckBoxUseLogin_ToggleStateChanged(this, null);
 
-			if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfForming)
+			if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfPopulating)
 			{
 				this.radMenuItemParticipants_Click(this.radMenuItemParticipantsSelfForming, null);
 			}
@@ -405,7 +405,7 @@ namespace Lorvator.ActionPoint.Forms
     	bool IsAddInClass()
     	{
     		// True only for a Class list with a loaded list whose external ID is the int 0.
-    		return PresentationSettings.SessionSettings.ParticipantList != null && PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.Class && this.externalID != null && externalID is int && (int)this.externalID == 0;
+    		return PresentationSettings.SessionSettings.ParticipantList != null && PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.External && this.externalID != null && externalID is int && (int)this.externalID == 0;
     	}
     	
 		void pluginItem_Click(object sender, EventArgs e)
@@ -528,7 +528,7 @@ namespace Lorvator.ActionPoint.Forms
 					{
 						radDropDownButtonParticipants.Text += " / " + sSessionName;
 					}
-					this.loadAction = ParticipantListType.Class;
+					this.loadAction = ParticipantListType.External;
 					this.PresentationSettings.SessionSettings.ParticipantList = plist;
 					radDropDownButtonParticipants.Tag = plist;
 					radCheckBoxUseLogin.Enabled = true;
@@ -546,8 +546,8 @@ namespace Lorvator.ActionPoint.Forms
 			if (rmi != null && rmi.Tag is Lorvator.Data.Plugins.ILorvatorServicePlugin)
 			{
 				var plugin = rmi.Tag as Lorvator.Data.Plugins.ILorvatorServicePlugin;
-				this.saveAction = ResultsFileType.ServicePlugin;
-				this.PresentationSettings.SessionSettings.ResultsType = ResultsFileType.ServicePlugin;
+				this.saveAction = ResultsFileType.External;
+				this.PresentationSettings.SessionSettings.ResultsType = ResultsFileType.External;
 				this.presentationSettings.SessionSettings.ResultsPluginID = plugin.PluginID;
 				radDropDownButtonResults.Text = rmi.Text;
 				radDropDownButtonResults.Tag = sender;
@@ -580,32 +580,32 @@ namespace Lorvator.ActionPoint.Forms
 			radDropDownButtonPresentationType.Items.Clear();
 			
 
-			if (this.PresentationSettings.SessionSettings.PresentationType == PresentationType.SelfPacedWithoutFeedback)
+			if (this.PresentationSettings.SessionSettings.PresentationType == PresentationType.OnlySelfPaced)
 			{
 				radMenuItemPresentSelfPaced = new RadMenuItem(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Options.SelfPaced]);
 				radMenuItemPresentSelfPaced.Click += radMenuItemPresentationType_Click;
 				radDropDownButtonPresentationType.Items.Add(radMenuItemPresentSelfPaced);
 
 				this.radCheckBoxChartShowAnswers.Checked = false; // SelfPaced.
-				this.PresentationSettings.SessionSettings.PresentationType = PresentationType.SelfPacedWithFeedback;
+				this.PresentationSettings.SessionSettings.PresentationType = PresentationType.SelfPaced;
 			}
 			else
 			{
-				if (this.PresentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPacedWithoutFeedback)
+				if (this.PresentationSettings.SessionSettings.PresentationType == PresentationType.OnlyMultiple)
 				{
 					radMenuItemPresentMultipleSelfPaced = new RadMenuItem(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Options.MultipleSelfPaced]);
 					radMenuItemPresentMultipleSelfPaced.Click += radMenuItemPresentationType_Click;
 					radDropDownButtonPresentationType.Items.Add(radMenuItemPresentMultipleSelfPaced);
 
 					this.radCheckBoxChartShowAnswers.Checked = false; // SelfPaced.
-					this.PresentationSettings.SessionSettings.PresentationType = PresentationType.MultipleSelfPacedWithFeedback;
+					this.PresentationSettings.SessionSettings.PresentationType = PresentationType.MultipleSelfPaced;
 				}
 				else
 				{
 					radMenuItemPresentNormal = new RadMenuItem(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Action.PresentNormal]);
 					radMenuItemPresentNormal.Click += radMenuItemPresentationType_Click;
 					radDropDownButtonPresentationType.Items.Add(radMenuItemPresentNormal);
-					if (this.PresentationSettings.SessionSettings.PresentationType != PresentationType.Survey)
+					if (this.PresentationSettings.SessionSettings.PresentationType != PresentationType.Vote)
 					{
 						if (this.PresentationSettings.SessionSettings.PresentationType != PresentationType.AutoPilotWithFeedback && 
 							this.PresentationSettings.SessionSettings.PresentationType != PresentationType.SelfPacedScratchCard &&
@@ -639,9 +639,9 @@ namespace Lorvator.ActionPoint.Forms
 			if (sender == radMenuItemPresentNormal)
 				this.presentationSettings.SessionSettings.PresentationType = PresentationType.Normal;
 			else if (sender == radMenuItemPresentSelfPaced)
-				this.presentationSettings.SessionSettings.PresentationType = PresentationType.SelfPacedWithFeedback;
+				this.presentationSettings.SessionSettings.PresentationType = PresentationType.SelfPaced;
 			else if (sender == radMenuItemPresentMultipleSelfPaced)
-				this.presentationSettings.SessionSettings.PresentationType = PresentationType.MultipleSelfPacedWithFeedback;
+				this.presentationSettings.SessionSettings.PresentationType = PresentationType.MultipleSelfPaced;
 			else if (sender == radMenuItemPresentAutoPilot)
 				this.presentationSettings.SessionSettings.PresentationType = PresentationType.AutoPilot;
 			else
@@ -996,7 +996,7 @@ namespace Lorvator.ActionPoint.Forms
 		                radDropDownButtonParticipants.Text = Lorvator.Languages.ReadCsv.SharedLocalizer.GetStringID(1149) + ": " + g.Name.ToString();
 	                }
 	                radDropDownButtonParticipants.Tag = g;
-	                this.loadAction = ParticipantListType.Class;
+	                this.loadAction = ParticipantListType.External;
 	                UpdateAutoSaveLocation();
 	                this.PresentationSettings.SessionSettings.ParticipantListFile = g.ID.ToString();
 	                radCheckBoxAddAndAllow.Checked = false;
@@ -1013,7 +1013,7 @@ namespace Lorvator.ActionPoint.Forms
 	                {
 	                    radCheckBoxAddAndAllowEnabled = true;
 	                }
-	                this.loadAction = ParticipantListType.Class;
+	                this.loadAction = ParticipantListType.External;
 	                if (ActionPoint.IsConnect())
 	                {
 	                	radDropDownButtonParticipants.Text = "Lorvator Connect: " + qpl.ToString();
@@ -1078,11 +1078,11 @@ namespace Lorvator.ActionPoint.Forms
             {
                 sessionKey = vpm.RegisterSessionKey(Lorvator.ActionPoint.QVRService.SessionKeyType.Anonymous, null, this.MergeTestNumbers(null), this.presentationSettings.SessionSettings.AddParticipants, IsSelfPaced());
             }
-            else if (this.loadAction == ParticipantListType.SelfForming)
+            else if (this.loadAction == ParticipantListType.SelfPopulating)
             {
                 sessionKey = vpm.RegisterSessionKey(Lorvator.ActionPoint.QVRService.SessionKeyType.SelfForming, null, this.MergeTestNumbers(null), this.presentationSettings.SessionSettings.AddParticipants, IsSelfPaced());
             }
-            else if (this.loadAction == ParticipantListType.LocalFile)
+            else if (this.loadAction == ParticipantListType.ParticipantList)
             {
                 if (radDropDownButtonParticipants.Tag != null && System.IO.File.Exists(radDropDownButtonParticipants.Tag.ToString()))
                 {
@@ -1091,7 +1091,7 @@ namespace Lorvator.ActionPoint.Forms
                     sessionKey = vpm.RegisterSessionKey(Lorvator.ActionPoint.QVRService.SessionKeyType.LocalClass, null, this.MergeTestNumbers(pListXML), this.presentationSettings.SessionSettings.AddParticipants, IsSelfPaced());
                 }
             }
-            else if (this.loadAction == ParticipantListType.Class)
+            else if (this.loadAction == ParticipantListType.External)
             {
                 Lorvator.ActionPoint.QVRService.Group g = radDropDownButtonParticipants.Tag as Lorvator.ActionPoint.QVRService.Group;
                 QPLFile qpl = radDropDownButtonParticipants.Tag as QPLFile;
@@ -1102,7 +1102,7 @@ namespace Lorvator.ActionPoint.Forms
 	           			sessionKey = vpm.RegisterSessionKey(Lorvator.ActionPoint.QVRService.SessionKeyType.Class, g.ID, this.MergeTestNumbers(null), presentationSettings.SessionSettings.AddParticipants, IsSelfPaced());
 	            	}
    	            }
-                else if (this.presentationSettings.SessionSettings.ParticipantListType == ParticipantListType.Class && this.presentationSettings.SessionSettings.ParticipantList != null)
+                else if (this.presentationSettings.SessionSettings.ParticipantListType == ParticipantListType.External && this.presentationSettings.SessionSettings.ParticipantList != null)
                 {
                 	sessionKey = this.GetSessionKeysForClass(this.PresentationSettings.SessionSettings.ParticipantList);
                 }
@@ -1560,7 +1560,7 @@ namespace Lorvator.ActionPoint.Forms
 			
 			if (sender == radMenuItemResultsSaveAs)
             {
-				saveAction = ResultsFileType.File;
+				saveAction = ResultsFileType.Normal;
 				using (SaveFileDialog sfd = new SaveFileDialog())
 	            {
 	                sfd.CheckPathExists = true;
@@ -1582,7 +1582,7 @@ namespace Lorvator.ActionPoint.Forms
 			
 			if (sender == radMenuItemResultsAutoSave)
 			{
-				saveAction = ResultsFileType.Path;
+				saveAction = ResultsFileType.AutoName;
 				using (FolderBrowserDialog fbd = new FolderBrowserDialog())
 	            {
 	                fbd.ShowNewFolderButton = true;
@@ -1601,7 +1601,7 @@ namespace Lorvator.ActionPoint.Forms
 			
 			if (sender == radMenuItemResultsContentManager)
 			{
-				saveAction = ResultsFileType.Database;
+				saveAction = ResultsFileType.LorvatorManager;
 
 				// may need to recalculate this each time...
 				this.autoSavePath = Lorvator.IO.IO.DefaultResultsFolder;
@@ -1626,7 +1626,7 @@ namespace Lorvator.ActionPoint.Forms
 		{
 			path = System.IO.Path.Combine(path, this.PresentationSettings.SessionSettings.PresentationName + "_" + System.IO.Path.GetFileNameWithoutExtension(this.ParticipantListName) + "_" + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString("D2") + "_" + DateTime.Now.Hour.ToString("D2") + DateTime.Now.Minute.ToString("D2") + ".QRX");
 			toolTip1.SetToolTip(radDropDownButtonResults, path);
-			if (this.saveAction != ResultsFileType.Database && this.saveAction != ResultsFileType.OnlineCourse)
+			if (this.saveAction != ResultsFileType.LorvatorManager && this.saveAction != ResultsFileType.UploadToOnlineCourse)
 				radDropDownButtonResults.Text = path;
 			radDropDownButtonResults.Tag = path;
 		}
@@ -1911,23 +1911,23 @@ namespace Lorvator.ActionPoint.Forms
 		    {
 		    	this.radMenuItemParticipants_Click(this.radMenuItemParticipantsAnonymous, null);
 		    }
-		    else if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfForming)
+		    else if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfPopulating)
 		    {
 		    	this.radMenuItemParticipants_Click(this.radMenuItemParticipantsSelfForming, null);
 		    }
-		    else if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.LocalFile)
+		    else if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.ParticipantList)
 		    {
 		    	if (System.IO.File.Exists(this.PresentationSettings.SessionSettings.ParticipantListFile))
 		    	{
 			    	this.radDropDownButtonParticipants.Tag = this.PresentationSettings.SessionSettings.ParticipantListFile;
 		        	this.radDropDownButtonParticipants.Text = this.PresentationSettings.SessionSettings.ParticipantListFile;
 		        	this.PresentationSettings.SessionSettings.ParticipantList = new ParticipantList(this.PresentationSettings.SessionSettings.ParticipantListFile);
-		        	this.loadAction = ParticipantListType.LocalFile;
+		        	this.loadAction = ParticipantListType.ParticipantList;
 		    	}
 		    }
-            else if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.Class)
+            else if (this.PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.External)
             {
-            	this.loadAction = ParticipantListType.Class;
+            	this.loadAction = ParticipantListType.External;
             	string classFile = this.PresentationSettings.SessionSettings.ParticipantListFile;
             	try
             	{
@@ -1953,12 +1953,12 @@ namespace Lorvator.ActionPoint.Forms
                 case ResultsFileType.None:
 		        	this.radMenuItemResultsDoNotSave_Click(this.radMenuItemResultsDoNotSave, null);
                 	break;
-            	case ResultsFileType.File:
+            	case ResultsFileType.Normal:
 			    	radDropDownButtonResults.Tag = radMenuItemResultsSaveAs;
 			    	radDropDownButtonResults.Text = this.PresentationSettings.SessionSettings.ResultsFile;
-			        this.saveAction = ResultsFileType.File;
+			        this.saveAction = ResultsFileType.Normal;
             		break;
-            	case ResultsFileType.Path:
+            	case ResultsFileType.AutoName:
 		        	radDropDownButtonResults.Tag = radMenuItemResultsAutoSave;
 		        	string path = System.IO.Path.GetDirectoryName(this.PresentationSettings.SessionSettings.ResultsFile);
 		        	if (!string.IsNullOrEmpty(path))
@@ -1966,19 +1966,19 @@ namespace Lorvator.ActionPoint.Forms
 		        		this.autoSavePath = path;
 		        		this.UpdateAutoSaveLocation();
 		        	}
-			        this.saveAction = ResultsFileType.Path;
+			        this.saveAction = ResultsFileType.AutoName;
             		break;
-            	case ResultsFileType.Database:
-            	case ResultsFileType.OnlineCourse:
+            	case ResultsFileType.LorvatorManager:
+            	case ResultsFileType.UploadToOnlineCourse:
             		this.radMenuItemResultsDoNotSave_Click(this.radMenuItemResultsContentManager, null);
             		break;
-            	case ResultsFileType.ServicePlugin:
-			        this.saveAction = ResultsFileType.ServicePlugin;
+            	case ResultsFileType.External:
+			        this.saveAction = ResultsFileType.External;
             		break;
             }
             
             // handle the case for those pretty file names...
-            if (this.PresentationSettings.SessionSettings.ResultsType == ResultsFileType.Path)
+            if (this.PresentationSettings.SessionSettings.ResultsType == ResultsFileType.AutoName)
             {
             	string fileName = System.IO.Path.GetFileName(this.PresentationSettings.SessionSettings.ResultsFile);
             	// A saved file name that starts with "Browse" opens the folder picker again
@@ -1999,13 +1999,13 @@ namespace Lorvator.ActionPoint.Forms
             // making the call to the function caused the context menu item to become undefined as the default selected value...
             switch (this.PresentationSettings.SessionSettings.TimerSettings)
             {
-            	case TimerAction.DontShowTimerOnRemote:
+            	case TimerAction.None:
             		this.radMenuItemTimerNone_Click(this.radMenuItemTimerNone, null);
             		break;
-            	case TimerAction.ShowTimerOnSlideOnly:
+            	case TimerAction.UseTimer:
             		this.radMenuItemTimerNone_Click(this.radMenuItemTimerSlide, null);
             		break;
-            	case TimerAction.ShowTimerOnSlideAndRemote:
+            	case TimerAction.GlobalTimer:
             		this.radMenuItemTimerNone_Click(this.radMenuItemTimerGlobal, null);
             		this.radTextBoxGlobalTimer.Text = this.PresentationSettings.SessionSettings.GlobalTimer.ToString();
             		break;
@@ -2081,9 +2081,9 @@ namespace Lorvator.ActionPoint.Forms
             // Anonymous classes always use 32 seats.
             this.PresentationSettings.SessionSettings.AnonymousClassSize = 32;
             
-			if (this.loadAction == ParticipantListType.LocalFile)
+			if (this.loadAction == ParticipantListType.ParticipantList)
             	this.PresentationSettings.SessionSettings.ParticipantListFile = radDropDownButtonParticipants.Text;
-			else if (this.loadAction != ParticipantListType.Class)
+			else if (this.loadAction != ParticipantListType.External)
 				this.PresentationSettings.SessionSettings.ParticipantListFile = "";
 			
             this.PresentationSettings.SessionSettings.AddParticipants = this.radCheckBoxAddAndAllow.Checked;
@@ -2093,14 +2093,14 @@ namespace Lorvator.ActionPoint.Forms
 
             // These save types keep the full path in the Tag. Their button text may only be a
             // label.
-            if (saveAction == ResultsFileType.Path || saveAction == ResultsFileType.Database || saveAction == ResultsFileType.OnlineCourse)
+            if (saveAction == ResultsFileType.AutoName || saveAction == ResultsFileType.LorvatorManager || saveAction == ResultsFileType.UploadToOnlineCourse)
             	this.PresentationSettings.SessionSettings.ResultsFile = radDropDownButtonResults.Tag.ToString();
             else
             	this.PresentationSettings.SessionSettings.ResultsFile = radDropDownButtonResults.Text;
 
 			if (radDropDownButtonTimer.Tag == this.radMenuItemTimerGlobal)
 			{
-				this.PresentationSettings.SessionSettings.TimerSettings = TimerAction.ShowTimerOnSlideAndRemote;
+				this.PresentationSettings.SessionSettings.TimerSettings = TimerAction.GlobalTimer;
 				int globalTimer = 30;
 				// TryParse sets 0 when it fails, so the default of 30 is lost for text that is not
 				// a number.
@@ -2108,9 +2108,9 @@ namespace Lorvator.ActionPoint.Forms
 				this.PresentationSettings.SessionSettings.GlobalTimer = globalTimer;
 			}
 			else if (radDropDownButtonTimer.Tag == this.radMenuItemTimerSlide)
-				this.PresentationSettings.SessionSettings.TimerSettings = TimerAction.ShowTimerOnSlideOnly;
+				this.PresentationSettings.SessionSettings.TimerSettings = TimerAction.UseTimer;
 			else
-				this.PresentationSettings.SessionSettings.TimerSettings = TimerAction.DontShowTimerOnRemote;
+				this.PresentationSettings.SessionSettings.TimerSettings = TimerAction.None;
 				
 			
             this.PresentationSettings.SessionSettings.UseGlobalPoints = false;
@@ -2232,7 +2232,7 @@ namespace Lorvator.ActionPoint.Forms
 			this.presentationSettings.HardwareSettings.DisableSessionSessionMenu = advanced.DisableSessionSessionMenu;
 			this.presentationSettings.HardwareSettings.DisableSessionUserIDMenu = false;
 			
-			if (this.saveAction == ResultsFileType.OnlineCourse)
+			if (this.saveAction == ResultsFileType.UploadToOnlineCourse)
 			{
 				if (this.SelectedCourse != null)
 				{
@@ -2279,7 +2279,7 @@ namespace Lorvator.ActionPoint.Forms
 	            this.loadAction = ParticipantListType.Anonymous;
 	            if (sender == this.radMenuItemParticipantsSelfForming)
 	            {
-	            	this.loadAction = ParticipantListType.SelfForming;
+	            	this.loadAction = ParticipantListType.SelfPopulating;
 	            	this.radCheckBoxUseLogin.Checked = true;
                     this.radCheckBoxUseLoginEnabled = false;
 	            	this.radCheckBoxAddAndAllow.Checked = true;
@@ -2296,7 +2296,7 @@ namespace Lorvator.ActionPoint.Forms
             		ofd.Filter = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.FileTypes.QPL] + "|*.QPL||";
 					if (DialogResult.OK == ofd.ShowDialog())
 					{
-						this.loadAction = ParticipantListType.LocalFile;
+						this.loadAction = ParticipantListType.ParticipantList;
 						radDropDownButtonParticipants.Text = ofd.FileName;
 						radDropDownButtonParticipants.Tag = ofd.FileName;
 						this.PresentationSettings.SessionSettings.ParticipantList = new ParticipantList(ofd.FileName);
@@ -2311,7 +2311,7 @@ namespace Lorvator.ActionPoint.Forms
 	    	}
 	    	else
 	    	{
-            	this.loadAction = ParticipantListType.Class;
+            	this.loadAction = ParticipantListType.External;
             	this.radCheckBoxUseLogin.Checked = true;
 	    	}
 	    	
@@ -2379,11 +2379,11 @@ namespace Lorvator.ActionPoint.Forms
             {
                 MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.NoHostFound], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);
             }            
-            else if (this.loadAction == ParticipantListType.LocalFile && this.radDropDownButtonParticipants.Text.Length == 0 && !this.radCheckBoxAddAndAllow.Checked)
+            else if (this.loadAction == ParticipantListType.ParticipantList && this.radDropDownButtonParticipants.Text.Length == 0 && !this.radCheckBoxAddAndAllow.Checked)
             {
                 MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Request.ParticipantList], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);                
             }
-            else if (this.loadAction == ParticipantListType.LocalFile && this.radDropDownButtonParticipants.Text.Length > 0 && !System.IO.File.Exists(radDropDownButtonParticipants.Text))
+            else if (this.loadAction == ParticipantListType.ParticipantList && this.radDropDownButtonParticipants.Text.Length > 0 && !System.IO.File.Exists(radDropDownButtonParticipants.Text))
             {
                 MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.FileNotFoundErrorMessage], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Invalid]);                
             }
@@ -2391,9 +2391,9 @@ namespace Lorvator.ActionPoint.Forms
             {
 				// Path checks run only for types that write to a path. A File target's folder must
 				// exist; other types use the path in the Tag.
-				if (this.saveAction != ResultsFileType.None && this.saveAction != ResultsFileType.ServicePlugin)
+				if (this.saveAction != ResultsFileType.None && this.saveAction != ResultsFileType.External)
 				{
-					if (this.saveAction == ResultsFileType.File)
+					if (this.saveAction == ResultsFileType.Normal)
 					{
 						string filePath = radDropDownButtonResults.Text;
 			            try
@@ -2414,7 +2414,7 @@ namespace Lorvator.ActionPoint.Forms
 					}
 					
 					string studentSavePath = this.radDropDownButtonResults.Text;
-					if ((saveAction == ResultsFileType.Path || saveAction == ResultsFileType.Database) || saveAction == ResultsFileType.OnlineCourse)
+					if ((saveAction == ResultsFileType.AutoName || saveAction == ResultsFileType.LorvatorManager) || saveAction == ResultsFileType.UploadToOnlineCourse)
 					{
 						if (this.radDropDownButtonResults.Tag == null)
 						{
@@ -2447,7 +2447,7 @@ namespace Lorvator.ActionPoint.Forms
 				
 				// For an online group, a new list is built from its members. A member's AssignedID
 				// must parse as an int.
-				if (this.loadAction == ParticipantListType.Class)
+				if (this.loadAction == ParticipantListType.External)
 				{
 					var g = this.radDropDownButtonParticipants.Tag as Lorvator.ActionPoint.QVRService.Group;
 					if (g != null)

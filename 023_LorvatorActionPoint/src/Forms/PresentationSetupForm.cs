@@ -390,7 +390,7 @@ namespace Lorvator.ActionPoint.Forms
             
             // Runs the participant handler again for self-forming lists, so that the login and
             // add-participant boxes are checked and locked after the login handler above has run.
-            if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SELFFORMING)
+            if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfPopulating)
             {
                 this.radRadioButtonParticipantsBrowse_ToggleStateChanged(this.radRadioButtonParticipantsSelfForming, null);
             }
@@ -534,15 +534,15 @@ namespace Lorvator.ActionPoint.Forms
 			if (presentationSettings.HardwareSettings.Hosts.Count == 0) //Count = number of active hosts
 				presentationSettings.DetectHosts();
 
-			if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.ANONYMOUS)
+			if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.Anonymous)
 			{
 				radRadioButtonParticipantsBrowse_ToggleStateChanged(this.radRadioButtonParticipantsAnonymous, null);
 			}
-			else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SELFFORMING)
+			else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfPopulating)
 			{
 				radRadioButtonParticipantsBrowse_ToggleStateChanged(this.radRadioButtonParticipantsSelfForming, null);
 			}
-			else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.BROWSE)
+			else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.ParticipantList)
 			{
 				radRadioButtonParticipantsBrowse_ToggleStateChanged(radRadioButtonParticipantsBrowse, null);
                 if (File.Exists(PresentationSettings.SessionSettings.ParticipantListFile))
@@ -561,31 +561,31 @@ namespace Lorvator.ActionPoint.Forms
 
 			switch(PresentationSettings.SessionSettings.ResultsType)
 			{
-				case ResultsFileType.NONE:
+				case ResultsFileType.None:
 					this.radRadioButtonSaveNone.ToggleState = ToggleState.On;
 					radRadioButtonSaveNone_ToggleStateChanged(this.radRadioButtonSaveNone,null);
 					break;
-				case ResultsFileType.USER_DEFINED:
+				case ResultsFileType.Normal:
 					this.radRadioButtonSaveQPL.ToggleState = ToggleState.On;
 					radRadioButtonSaveNone_ToggleStateChanged(this.radRadioButtonSaveQPL,null);
 					this.radTextBoxSavePath.Text = PresentationSettings.SessionSettings.ResultsFile;
 					break;
-				case ResultsFileType.FOLDER:
-				case ResultsFileType.MANAGER:
-                case ResultsFileType.MARKUP:
+				case ResultsFileType.AutoName:
+				case ResultsFileType.LorvatorManager:
+                case ResultsFileType.MarkupFile:
 					this.radRadioButtonSaveAuto.ToggleState = ToggleState.On;
 					radRadioButtonSaveNone_ToggleStateChanged(this.radRadioButtonSaveAuto,null);
 					// The auto-save list is filled in the order Folder, Manager, Markup, so the
-					// index is the offset from ResultsFileType.FOLDER. For example, MANAGER is
-					// FOLDER + 1 and selects index 1. This holds only while the enum keeps these
+					// index is the offset from ResultsFileType.AutoName. For example, LorvatorManager is
+					// AutoName + 1 and selects index 1. This holds only while the enum keeps these
 					// three values consecutive and in the same order as the items added in the
 					// constructor.
-					this.radComboBoxAutoSave.SelectedIndex = (int)PresentationSettings.SessionSettings.ResultsType - (int)ResultsFileType.FOLDER;
+					this.radComboBoxAutoSave.SelectedIndex = (int)PresentationSettings.SessionSettings.ResultsType - (int)ResultsFileType.AutoName;
 					radLabelAutoSavePath.Visible = true;
 						break;
 			}
 
-		    if (PresentationSettings.SessionSettings.ResultsType == ResultsFileType.FOLDER)
+		    if (PresentationSettings.SessionSettings.ResultsType == ResultsFileType.AutoName)
 		    {
                 // A stored file name starting with "Browse" means no folder was chosen yet, so the
                 // folder dialog is opened immediately.
@@ -611,13 +611,13 @@ namespace Lorvator.ActionPoint.Forms
 
 			switch(PresentationSettings.SessionSettings.TimerSettings)
 			{
-				case TimerAction.NONE:
+				case TimerAction.None:
 					this.radRadioButtonTimerNone.ToggleState = ToggleState.On;
 					break;
-				case TimerAction.SLIDE:
+				case TimerAction.UseTimer:
 					this.radRadioButtonTimerSlide.ToggleState = ToggleState.On;
 					break;
-				case TimerAction.GLOBAL:
+				case TimerAction.GlobalTimer:
 					this.radRadioButtonTimerGlobal.ToggleState = ToggleState.On;
 					radTextBoxTimer.Text = PresentationSettings.SessionSettings.GlobalTimer.ToString();
 					break;
@@ -790,7 +790,7 @@ namespace Lorvator.ActionPoint.Forms
 			presentationSettings.SessionSettings.ParticipantListType = loadAction;
             // The class size text must be numeric. Convert.ToInt32 throws on other text and on
             // empty text.
-            if (loadAction == ParticipantListType.SELFFORMING)
+            if (loadAction == ParticipantListType.SelfPopulating)
                 presentationSettings.SessionSettings.AnonymousClassSize = Convert.ToInt32(radTextBoxSelfForming.Text);
             else
 			    presentationSettings.SessionSettings.AnonymousClassSize = Convert.ToInt32(radTextBoxAnon.Text);
@@ -800,20 +800,20 @@ namespace Lorvator.ActionPoint.Forms
 			presentationSettings.SessionSettings.ShowLoginScreen = radCheckBoxShowLoginScreen.Checked;
 
 			presentationSettings.SessionSettings.ResultsType = saveAction;
-			if (saveAction == ResultsFileType.FOLDER || saveAction == ResultsFileType.MANAGER)
+			if (saveAction == ResultsFileType.AutoName || saveAction == ResultsFileType.LorvatorManager)
 				presentationSettings.SessionSettings.ResultsFile = this.radLabelAutoSavePath.Tag.ToString();
 			else
 				presentationSettings.SessionSettings.ResultsFile = this.radTextBoxSavePath.Text;
 
 			if (radRadioButtonTimerGlobal.ToggleState == ToggleState.On)
 			{
-				presentationSettings.SessionSettings.TimerSettings = TimerAction.GLOBAL;
+				presentationSettings.SessionSettings.TimerSettings = TimerAction.GlobalTimer;
 				presentationSettings.SessionSettings.GlobalTimer= Convert.ToInt32(radTextBoxTimer.Text);
 			}
 			else if (radRadioButtonTimerSlide.ToggleState == ToggleState.On)
-				presentationSettings.SessionSettings.TimerSettings = TimerAction.SLIDE;
+				presentationSettings.SessionSettings.TimerSettings = TimerAction.UseTimer;
 			else
-				presentationSettings.SessionSettings.TimerSettings = TimerAction.NONE;
+				presentationSettings.SessionSettings.TimerSettings = TimerAction.None;
 
             // Global points are always turned off and set to 1.
             presentationSettings.SessionSettings.UseGlobalPoints = false;
@@ -832,7 +832,7 @@ namespace Lorvator.ActionPoint.Forms
 			presentationSettings.AdvancedSettings.AllowSkippedQuestions = radCheckBoxAllowSkippedQuestions.Checked;
 			presentationSettings.AdvancedSettings.AlternateProgress = false;
 
-			if (PresentationSettings.SessionSettings.PresentationType == PresentationType.GAME)
+			if (PresentationSettings.SessionSettings.PresentationType == PresentationType.Game)
 			{
 				// The game title is the selected item's text without the localized game prefix.
 				string tag = radComboBoxPresentationType.SelectedItem.Text;
@@ -1279,7 +1279,7 @@ namespace Lorvator.ActionPoint.Forms
                 {
                     radTextBoxQPLPath.Enabled = true;
                     radButtonBrowseQPL.Enabled = true;
-                    loadAction = ParticipantListType.BROWSE;
+                    loadAction = ParticipantListType.ParticipantList;
 
                     radCheckBoxAddAndAllow.Enabled = true;
                     radCheckBoxUseLogin.Enabled = true;
@@ -1287,7 +1287,7 @@ namespace Lorvator.ActionPoint.Forms
                 else if (button == radRadioButtonParticipantsAnonymous)
                 {
                     radTextBoxAnon.Visible = true;
-                    loadAction = ParticipantListType.ANONYMOUS;
+                    loadAction = ParticipantListType.Anonymous;
 					// Anonymous lists never ask for a user ID and always allow participants to be
 					// added.
 					radCheckBoxUseLogin.Checked = false;
@@ -1310,7 +1310,7 @@ namespace Lorvator.ActionPoint.Forms
                 else if (button == radRadioButtonParticipantsSelfForming)
 				{
                     radTextBoxSelfForming.Visible = true;
-                    loadAction = ParticipantListType.SELFFORMING;
+                    loadAction = ParticipantListType.SelfPopulating;
 
                     // Self-forming lists always ask for a user ID and always allow participants to
                     // be added.
@@ -1332,7 +1332,7 @@ namespace Lorvator.ActionPoint.Forms
                 {
 					
                     radComboBoxLorvatorConnect.Visible = true;
-                    loadAction = ParticipantListType.LORVATORCONNECT;
+                    loadAction = ParticipantListType.External;
 					// A session key is registered only after a connect class has been chosen,
 					// which is done in ConnectClassMenuItem_Click.
 					QVRGroup group = this.radComboBoxLorvatorConnect.Tag as QVRGroup;
@@ -1369,7 +1369,7 @@ namespace Lorvator.ActionPoint.Forms
 						this.radButtonBrowseQRX.Enabled = false;
 						this.radButtonBrowseAutoSaveFolder.Enabled = false;
 						this.radComboBoxAutoSave.Enabled = false;
-                        saveAction = ResultsFileType.NONE;
+                        saveAction = ResultsFileType.None;
                 }
                 else if (button == this.radRadioButtonSaveQPL)
                 {
@@ -1377,7 +1377,7 @@ namespace Lorvator.ActionPoint.Forms
 						this.radButtonBrowseQRX.Enabled = true;
 						this.radButtonBrowseAutoSaveFolder.Enabled = false;
 						this.radComboBoxAutoSave.Enabled = false;
-                        saveAction = ResultsFileType.USER_DEFINED;
+                        saveAction = ResultsFileType.Normal;
                 }
                 else if (button == this.radRadioButtonSaveAuto)
                 {
@@ -1397,20 +1397,20 @@ namespace Lorvator.ActionPoint.Forms
 			if (this.radComboBoxAutoSave.SelectedItem == AutoSaveFolder)
 			{
 				radButtonBrowseAutoSaveFolder.Enabled = true;
-				saveAction = ResultsFileType.FOLDER;
+				saveAction = ResultsFileType.AutoName;
 			}
 			else if (this.radComboBoxAutoSave.SelectedItem == AutoSaveManager)
 			{
 				// The manager option always saves to the default results folder, so browsing is
 				// disabled.
 				radButtonBrowseAutoSaveFolder.Enabled = false;
-				saveAction = ResultsFileType.MANAGER;
+				saveAction = ResultsFileType.LorvatorManager;
 				SetAutoSaveLocation(IO.IO.DefaultResultsFolder);
 			}
 			else
 			{
 				radButtonBrowseAutoSaveFolder.Enabled = false;
-                saveAction = ResultsFileType.MARKUP;
+                saveAction = ResultsFileType.MarkupFile;
             }
 		}
 
@@ -1482,14 +1482,14 @@ namespace Lorvator.ActionPoint.Forms
             string gameName = null;
 
             if (selected == ReadCsv.SharedLocalizer[Strings.Options.OY_AUTO_DISP])
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.AUTO_DISPLAY;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.SelfPaced;
             else if (selected == ReadCsv.SharedLocalizer[Strings.Options.AutoPilot])
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.AUTOPILOT;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.AutoPilot;
             else if (selected == ReadCsv.SharedLocalizer[Strings.Options.NormalPresentation])
             {
                 this.radCheckBoxWebQVREnabled.Checked = false;
                 this.radCheckBoxWebQVREnabled.Enabled = false;
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.MANUAL;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.Normal;
             }
             else if (selected == ReadCsv.SharedLocalizer[Strings.Options.OY_EVIDENCE_BROWSER])
             {
@@ -1500,20 +1500,20 @@ namespace Lorvator.ActionPoint.Forms
             }
             else if (selected.StartsWith(ReadCsv.SharedLocalizer[Strings.Options.Game] + ": "))
             {
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.GAME;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.Game;
                 // Game items have the text "<localized game label>: <game name>", so the game name
                 // is what follows the prefix.
                 int prefixLength = (ReadCsv.SharedLocalizer[Strings.Options.Game] + ": ").Length;
                 gameName = selected.Substring(prefixLength);
             }
             else
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.AUTO_DISPLAY;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.SelfPaced;
 
             presentationSettings.GameSettings.IsQuandaryGameOn = false;
             this.radButtonGameSettings.Enabled = false;
 
             // gameName is set only in the game branch, and the && makes sure it is read only then.
-            if (PresentationSettings.SessionSettings.PresentationType == PresentationType.GAME && gameName.ToLower() == "quandary")
+            if (PresentationSettings.SessionSettings.PresentationType == PresentationType.Game && gameName.ToLower() == "quandary")
             {
                 presentationSettings.GameSettings.IsQuandaryGameOn = true;
                 this.radButtonGameSettings.Enabled = true;
@@ -1521,7 +1521,7 @@ namespace Lorvator.ActionPoint.Forms
 
             // The "show all slides" box appears only for autopilot, and only when the caller has
             // allowed it.
-            this.radCheckBoxShowAllSlides.Visible = PresentationSettings.SessionSettings.PresentationType == PresentationType.AUTOPILOT && ShowAutoPilotAllSlidesCheckBox;
+            this.radCheckBoxShowAllSlides.Visible = PresentationSettings.SessionSettings.PresentationType == PresentationType.AutoPilot && ShowAutoPilotAllSlidesCheckBox;
         }
 
         private void radCheckBoxWebQVREnabled_ToggleStateChanged(object sender, StateChangedEventArgs args)
@@ -1929,9 +1929,9 @@ namespace Lorvator.ActionPoint.Forms
                 return;
 			}
 
-			if(this.saveAction != ResultsFileType.NONE)
+			if(this.saveAction != ResultsFileType.None)
 			{
-				if (this.saveAction == ResultsFileType.USER_DEFINED)
+				if (this.saveAction == ResultsFileType.Normal)
 				{
 					string dir = this.radTextBoxSavePath.Text;
 					try
@@ -1954,7 +1954,7 @@ namespace Lorvator.ActionPoint.Forms
 
 				// For folder and manager saving, the path comes from the label's Tag. The
 				// user-defined path comes from the text box.
-				if (this.saveAction == ResultsFileType.FOLDER || this.saveAction == ResultsFileType.MANAGER)
+				if (this.saveAction == ResultsFileType.AutoName || this.saveAction == ResultsFileType.LorvatorManager)
 				{
 					if (this.radLabelAutoSavePath.Tag == null)
 					{
@@ -1978,13 +1978,13 @@ namespace Lorvator.ActionPoint.Forms
 
 				// Markup results do not have their folder checked and do not ask before
 				// overwriting.
-				if (this.saveAction != ResultsFileType.MARKUP && !Directory.Exists(directory))
+				if (this.saveAction != ResultsFileType.MarkupFile && !Directory.Exists(directory))
 				{
 					MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.InvalidPath], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
 					return;
 				}
 				
-				if (this.saveAction != ResultsFileType.MARKUP && File.Exists(lrn))
+				if (this.saveAction != ResultsFileType.MarkupFile && File.Exists(lrn))
 				{
 					// Cancelling the overwrite warning keeps the dialog open without saving.
 					if(DialogResult.Cancel == MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Warning.OverwriteResult], ReadCsv.SharedLocalizer[Strings.Warning.Warning], MessageBoxButtons.OKCancel, MessageBoxIcon.Warning)) 
@@ -1992,7 +1992,7 @@ namespace Lorvator.ActionPoint.Forms
 				}
 			}
 
-            if (this.loadAction == ParticipantListType.LORVATORCONNECT)
+            if (this.loadAction == ParticipantListType.External)
             {
 				QVRGroup group = this.radComboBoxLorvatorConnect.Tag as QVRGroup;
 				if (group != null)
@@ -2078,13 +2078,13 @@ namespace Lorvator.ActionPoint.Forms
 			radComboBoxPresentationType.Items.Clear();
 
             // Online book presentations offer only manual mode.
-            if (PresentationSettings.SessionSettings.PresentationType == PresentationType.THINQ_BOOK_ONLINE)
+            if (PresentationSettings.SessionSettings.PresentationType == PresentationType.OnlyNormal)
             {
                 radComboBoxPresentationType.Items.Add(new RadListDataItem(ReadCsv.SharedLocalizer.GetStringID((int)Strings.Options.NormalPresentation)));
                 this.radCheckBoxWebQVREnabled.Checked = false;
                 this.radCheckBoxWebQVREnabled.Enabled = false;
                 this.radCheckBoxShowAnswerInChart.Checked = false;
-                PresentationSettings.SessionSettings.PresentationType = PresentationType.MANUAL;
+                PresentationSettings.SessionSettings.PresentationType = PresentationType.Normal;
                 this.radPageViewPage3.Enabled = false;
             }
             else if (PresentationSettings.SessionSettings.PresentationType == PresentationType.EVIDENCE_BROWSER)

@@ -71,7 +71,7 @@ namespace Lorvator.ActionPoint.Forms
         private void RemoteAssignmentFormEx_Load(object sender, EventArgs e)
         {
             Localize();
-            List<IRemoteBase> hosts = PresentationSettings.DetectHosts(false);
+            List<IRemoteBase> hosts = ActionPoint.DetectHosts(false);
             if (hosts != null && hosts.Count > 0)
             {
                 // Only the first detected host is used.

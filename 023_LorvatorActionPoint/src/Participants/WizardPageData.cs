@@ -9,6 +9,7 @@ using System.Drawing;
 using Lorvator.Data;
 using Lorvator.Languages;
 using System.Text.RegularExpressions;
+using Group = Lorvator.Data.Group;
 
 namespace Lorvator.ActionPoint.Participants {
     public class WizardPageData : System.Windows.Forms.Form {

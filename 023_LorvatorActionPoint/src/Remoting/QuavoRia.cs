@@ -12,6 +12,7 @@ using System.ServiceModel;
 
 using Lorvator.Data;
 using Lorvator.Data.Answers;
+using Answer = Lorvator.Data.Answers.Answer;
 using Lorvator.Remotes;
 using Lorvator.ActionPoint;
 using Lorvator.ActionPoint.Forms;
@@ -111,12 +112,12 @@ namespace Lorvator.ActionPoint.Remoting
 			m_presentationItems = new SpontaneousPresentation();
 
 			presentation = new PresentationPlayer(m_presentationItems);
-			if (information.SessionSettings.ParticipantListType == ParticipantListType.ClassRosterAndNames)
+			if (information.SessionSettings.ParticipantListType == ParticipantListType.ParticipantList)
 				presentation.Student_Class = information.SessionSettings.ParticipantList;
 			presentation.PresentationEvent += new PresentationEventHandler(presentation_PresentationEvent);
 			information.SessionSettings.ShowStartStop = false;
 			information.SessionSettings.ShowLoginScreen = false;
-			information.SessionSettings.ResultsType = ResultsFileType.Voltron;
+			information.SessionSettings.ResultsType = ResultsFileType.External;
 			information.SessionSettings.ResultsFile = String.Empty;
 
 			presentation.PresentationSettings = information;
@@ -259,12 +260,12 @@ namespace Lorvator.ActionPoint.Remoting
                                 ActionPointQuestionText.Text = node["QuestionText"].InnerText;
 
                                 IAnswerForm form = null;
-                                AnswerType answerType = AnswerType.Unknown;
+                                AnswerType answerType = AnswerType.None;
 
                                 switch (question.Type)
                                 {
                                     case QuestionType.Math:
-                                        answerType = AnswerType.Math;
+                                        answerType = AnswerType.Equation;
                                         form = new Forms.AnswerForms.MathAnswerForm();
                                         break;
 
@@ -308,7 +309,7 @@ namespace Lorvator.ActionPoint.Remoting
                                     case QuestionType.OpenResponse:
                                     case QuestionType.MultipleTextFill:
                                     case QuestionType.MultipleTextFillJumbled:
-                                        answerType = AnswerType.Essay;
+                                        answerType = AnswerType.Text;
                                         form = new Forms.AnswerForms.AnswerForm();
                                         break;
 

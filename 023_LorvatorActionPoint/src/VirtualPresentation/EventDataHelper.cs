@@ -65,7 +65,7 @@ namespace Lorvator.ActionPoint.VirtualPresentation
 				// leaves TextEdit empty.
 				if (question.AlternateText.Count > 0)
 				{
-					Lorvator.Data.Answers.Answer answer = new Lorvator.Data.Answers.Answer(Lorvator.Data.Answers.AnswerType.LinearAlpha);
+					Lorvator.Data.Answers.Answer answer = new Lorvator.Data.Answers.Answer(Lorvator.Data.Answers.AnswerType.Text);
 					answer.Text = question.AlternateText[0];
 					strTextEdit = answer.ToString();
 		}

@@ -677,7 +677,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
         {
             switch (e.Action)
             {
-                case ParticipantAction.Update:
+                case ParticipantAction.Answer:
                     if (e.Participant != null)
                     {
                         // Each RemoteID is stored once, so repeated updates from one participant
@@ -695,7 +695,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
                         }
                     }
                     break;
-                case ParticipantAction.Add:
+                case ParticipantAction.Login:
                 case ParticipantAction.Remove:
                     // Needs Host and its ParticipantList. Without them the active count stays as
                     // it was.
@@ -1055,7 +1055,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
             // Captured before the dialog so that a changed game title can be detected afterwards
             // and raise StartGame.
             string gameName = string.Empty;
-            if (this.lorvatorToolbarSettings.PresentationSettings.SessionSettings.PresentationType == PresentationType.GAME)
+            if (this.lorvatorToolbarSettings.PresentationSettings.SessionSettings.PresentationType == PresentationType.Game)
                 gameName = this.lorvatorToolbarSettings.PresentationSettings.GameSettings.GameTitle;
 
             // ShowingDialog is raised as true before the modal dialog and as false after it,
@@ -1073,14 +1073,14 @@ namespace Lorvator.ActionPoint.Forms.PopUps
                 timerToolStripMenuItem.Checked = lorvatorToolbarSettings.ShowTimer;
                 timerToolStripMenuItem_Click(this, null);
              
-                if (this.lorvatorToolbarSettings.PresentationSettings.SessionSettings.TimerSettings == TimerAction.SAME_FOR_EACH_QUESTION)
+                if (this.lorvatorToolbarSettings.PresentationSettings.SessionSettings.TimerSettings == TimerAction.GlobalTimer)
                 {
                     Timer = this.lorvatorToolbarSettings.PresentationSettings.SessionSettings.GlobalTimer;
                     // Shows the new global time at once. With the +1 from Timer, the label reads
                     // the configured value.
                     this.labelTimer.Text = GetTime();
                 }
-                if (this.lorvatorToolbarSettings.PresentationSettings.SessionSettings.PresentationType == PresentationType.GAME && this.lorvatorToolbarSettings.PresentationSettings.GameSettings.GameTitle != gameName)
+                if (this.lorvatorToolbarSettings.PresentationSettings.SessionSettings.PresentationType == PresentationType.Game && this.lorvatorToolbarSettings.PresentationSettings.GameSettings.GameTitle != gameName)
                 {
                     LorvatorToolBarEventArgs args = new LorvatorToolBarEventArgs();
                     args.Button = LorvatorToolBarButton.StartGame;

@@ -116,10 +116,8 @@ namespace Lorvator.ActionPoint.Forms.PopUps
             // Unregistered participants cannot be added to class lists, or to cloud and online
             // lists bound to an OnlineClassID. Nothing here re-enables the box, and its Checked
             // state still shows the stored value.
-            if (settings.SessionSettings.ParticipantListType == ParticipantListType.MyClass ||
-                settings.SessionSettings.ParticipantListType == ParticipantListType.SharedClass || 
-                ((settings.SessionSettings.ParticipantListType == ParticipantListType.Cloud ||
-                  settings.SessionSettings.ParticipantListType == ParticipantListType.Online) && 
+            if (settings.SessionSettings.ParticipantListType == ParticipantListType.External ||
+                (settings.SessionSettings.ParticipantListType == ParticipantListType.ParticipantList && 
                   !string.IsNullOrEmpty(settings.SessionSettings.ParticipantList.OnlineClassID)))
                 checkBoxAddAndAllow.Enabled = false;
             checkBoxAddAndAllow.Checked = settings.SessionSettings.AddParticipants;
@@ -209,7 +207,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
             // entry is treated as a game.
             if (comboBoxPresentationType.SelectedIndex == 0)
             {
-                presentationSettings.SessionSettings.PresentationType = PresentationType.Live;
+                presentationSettings.SessionSettings.PresentationType = PresentationType.Normal;
                 presentationSettings.GameSettings.GameTitle = null;
                 presentationSettings.GameSettings.IsQuandaryGameOn = false;
             }
