@@ -151,12 +151,10 @@ namespace Lorvator.Data
         /// </summary>
         public string CreateZip(string folder)
         {
-            // Files are gathered from folderlocation, not from the folder argument, which is not
-            // used.
-            List<string> filenames = GenerateFileList(folderlocation);
+            List<string> filenames = GenerateFileList(folder);
             // The extra 1 drops the separator after the root, so "C:\T\a\b.xml" under root "C:\T"
             // becomes the entry "a\b.xml".
-            int cutPos = folderlocation.Length;
+            int cutPos = folder.Length;
             cutPos = cutPos + 1;
             
             MemoryStream outputMemStream = new MemoryStream();
