@@ -437,8 +437,9 @@ namespace Lorvator.Data
         }
 
         /// <summary>
-        /// Adds game points for the question to each participant who answered it right: the
-        /// question's points, scaled by how fast the answer came when scoringOption is 1.
+        /// Gives each participant's answer to the question the points it earned as game points.
+        /// The scoring option goes to the game with the totals (GamePoints_Total), which weighs
+        /// them.
         /// </summary>
         public void GamePoints_Update(Question question, int scoringOption)
         {
@@ -446,14 +447,13 @@ namespace Lorvator.Data
             {
                 Answer a = p.GetAnswer(question.QuestionID);
                 int points;
-                if (a == null || question.CheckAnswer(a.Text, out points) != Answers.AnswerStatus.Correct)
-                    continue;
-                a.GamePoints = scoringOption == 1 && a.ResponseTime > 0 ? Math.Max(1, points * 1000 / Math.Max(1000, a.ResponseTime)) : points;
+                if (a != null && question.CheckAnswer(a.Text, out points) != Answers.AnswerStatus.Incorrect)
+                    a.GamePoints = points;
             }
         }
 
         /// <summary>
-        /// Each participant's points and game points for the question and over all questions.
+        /// Each participant's points for the question and the game points over all questions.
         /// </summary>
         public List<ParticipantGamePoints> GamePoints_Total(Question question)
         {
@@ -463,20 +463,15 @@ namespace Lorvator.Data
                 ParticipantGamePoints gp = new ParticipantGamePoints();
                 gp.RemoteID = p.RemoteID;
                 gp.ParticipantID = p.ParticipantID;
-                foreach (Answer a in p.Answers)
+                gp.GamePoints_Total = gp.Points_Total = p.Answers.Sum(a => a.GamePoints);
+                Answer current = question == null ? null : p.GetAnswer(question.QuestionID);
+                if (current != null)
                 {
-                    Question q = Questions.FirstOrDefault(x => x.QuestionID == a.ID) ?? (question != null && question.QuestionID == a.ID ? question : null);
-                    int points = 0;
-                    bool correct = q != null && q.CheckAnswer(a.Text, out points) == Answers.AnswerStatus.Correct;
-                    gp.Points_Total += correct ? points : 0;
-                    gp.GamePoints_Total += a.GamePoints;
-                    if (question != null && a.ID == question.QuestionID)
-                    {
-                        gp.IsCorrectAnswer = correct;
-                        gp.Points_Current = correct ? points : 0;
-                        gp.GamePoints_Current = a.GamePoints;
-                        gp.ResponseTime = a.ResponseTime;
-                    }
+                    int points;
+                    gp.IsCorrectAnswer = question.CheckAnswer(current.Text, out points) == Answers.AnswerStatus.Correct;
+                    gp.Points_Current = points;
+                    gp.GamePoints_Current = current.GamePoints;
+                    gp.ResponseTime = current.ResponseTime;
                 }
                 result.Add(gp);
             }
