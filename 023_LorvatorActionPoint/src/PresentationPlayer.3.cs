@@ -677,7 +677,7 @@ namespace Lorvator.ActionPoint
 						lastQuestion = CurrentPresentation.Questions.Count - 1 == CurrentPresentation.Questions.IndexOf(CurrentQuestion);
 					}
 					PresentationEventArgs e = new PresentationEventArgs();
-					e.Command = PresentationCommand.ProceedToNextQuestion;
+					e.Command = PresentationCommand.NextQuestion;
 					OnPresentationEvent(e);
 					// Checked again after the event, because handlers may have moved the current
 					// question. If the presentation is still on its last real question, a
@@ -706,7 +706,7 @@ namespace Lorvator.ActionPoint
 		private void CallPresentationNextSlide()
 		{
 			PresentationEventArgs e = new PresentationEventArgs();
-			e.Command = PresentationCommand.AdvancingToTheNextSlide;
+			e.Command = PresentationCommand.NextSlide;
 			OnPresentationEvent(e);
 		}
 
@@ -724,7 +724,7 @@ namespace Lorvator.ActionPoint
 					issuedProceedCommand = true;
 					CurrentPresentation.Previous();
 					PresentationEventArgs e = new PresentationEventArgs();
-					e.Command = PresentationCommand.GoingBackToThePreviousQuestion;
+					e.Command = PresentationCommand.PreviousQuestion;
 					OnPresentationEvent(e);
 					// Presentations without visual questions show the question form instead. Show
 					// and Refresh are invoked on the form's own thread.
@@ -749,7 +749,7 @@ namespace Lorvator.ActionPoint
 		private void CallPresentationPreviousSlide()
 		{
 			PresentationEventArgs e = new PresentationEventArgs();
-			e.Command = PresentationCommand.GoingBackToThePreviousSlide;
+			e.Command = PresentationCommand.PreviousSlide;
 			OnPresentationEvent(e);
 		}
 
@@ -767,7 +767,7 @@ namespace Lorvator.ActionPoint
 					issuedProceedCommand = true;
 					CurrentPresentation.NextItem();
 					PresentationEventArgs e = new PresentationEventArgs();
-					e.Command = PresentationCommand.ProceedToNextItem;
+					e.Command = PresentationCommand.NextItem;
 					OnPresentationEvent(e);
 				}
 			}

@@ -371,7 +371,7 @@ namespace Lorvator.ActionPoint
             presentationSettings.SessionSettings.PresentationType = PresentationType.Normal; // default back to original
 
             PresentationEventArgs args = new PresentationEventArgs();
-            args.Command = PresentationCommand.FlashGameOver;
+            args.Command = PresentationCommand.StoppedFlashGame;
             OnPresentationEvent(args);
         }
 

@@ -1273,7 +1273,7 @@ namespace Lorvator.ActionPoint
                     #region PT Picking/Responding States
                     PresentationEventArgs PPEventArgs = new PresentationEventArgs();
                     PresentationEventArgs args = new PresentationEventArgs();
-                    args.Command = PresentationCommand.KeyPress;
+                    args.Command = PresentationCommand.InstructorCommand;
                     args.Value = command.KeyPress;
 
                     // Every key that gets this far is reported as a presentation event before the

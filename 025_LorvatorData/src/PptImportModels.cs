@@ -70,6 +70,7 @@ namespace Lorvator.Data
     public class ImportResponse
     {
         public bool success { get; set; }
+        public int contentItemId { get; set; }
     }
 
 }

@@ -31,6 +31,11 @@ namespace Lorvator.Data
 		NextSlide							= 13,
 		PreviousSlide						= 14,
 		UploadContentToCourse				= 15,	// sent from instructor to the participant when the particpant needs to upload results
+		SlideChange							= 16,
+		StopPoseQuestion					= 17,
+		RequestInstructorStatus				= 18,
+		HideMarkup							= 19,
+		WaitAndStartSession2				= 20,
 
 		InstructorCommand					= 240,
 		HostDisconnect						= 255

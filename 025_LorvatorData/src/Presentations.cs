@@ -527,6 +527,8 @@ namespace Lorvator.Data
         public int CourseID = 0;
         [DataMember]
         public int CourseTreeID = 0;
+        [DataMember]
+        public int DrawChartAfterQuestion = 0;
     }
 
     [DataContract]

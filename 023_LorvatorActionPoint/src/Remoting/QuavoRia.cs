@@ -499,7 +499,7 @@ namespace Lorvator.ActionPoint.Remoting
 
 		private void presentation_PresentationEvent(object sender, PresentationEventArgs e)
 		{
-            if ((PresentationCommand)e.Command == PresentationCommand.ShowDynamicQuestion)
+            if ((PresentationCommand)e.Command == PresentationCommand.SpontaneousQuestion)
 			{
 				Lorvator.Data.Question question = e.Value as Lorvator.Data.Question;
 				ProcessQuestion(question.QuestionID.ToString("D3"), "Instructor Remote Question", question);
