@@ -119,6 +119,34 @@ namespace Tests.LorvatorData
         }
 
         [Fact]
+        public void ResultsFileConvertsToTheOnlineSchema()
+        {
+            ParticipantList list = new ParticipantList();
+            list.OnlineClassID = "C1";
+            list.SetProperty("OnlineTeacherID", "T1");
+            list.CreateParticipant(7, 1, "Ann", "Lee");
+            list.RecordAnswer(1, 1, "B", true);
+            BasePresentation p = new BasePresentation(new List<Question> { Load(1, "MultipleChoiceFourAnswer", "B") });
+            string qrx = TempPath(".QRX"), online = TempPath(".xml");
+            try
+            {
+                list.SaveResults(p, null, true, true).Save(qrx);
+                Lorvator.Utility.AnswerKeySchema2OnlineSchema.ConvertXML(qrx, online);
+                XElement root = XDocument.Load(online).Root;
+                Assert.Equal("C1", root.Attribute("ClassID").Value);
+                Assert.Equal("T1", root.Attribute("TeacherID").Value);
+                XElement answers = root.Element("Participants").Element("Participant").Element("Questions");
+                Assert.Equal("true", answers.Attribute("Completed").Value);
+                Assert.Equal("B", answers.Element("Question").Element("Answer").Value);
+            }
+            finally
+            {
+                File.Delete(qrx);
+                File.Delete(online);
+            }
+        }
+
+        [Fact]
         public void PresentationSettingsSurviveItsFileAndTheServiceContract()
         {
             PresentationSettings s = new PresentationSettings();
