@@ -20,7 +20,6 @@ using Lorvator.Activation;
 using Lorvator.Activation.Services;
 using BravaTor.DTO;
 using BravaTor.Extensions;
-using Lorvator.Activation.Services.Extensions;
 using Lorvator.WizTeach.FlashBox;
 using BravaTor;
 using Lorvator.Utility.LorvatorExtensions;
@@ -252,7 +251,7 @@ namespace Lorvator.WizTeach.Licensing
 
         private Product productForProductName()
         {
-            Product product = Product.None;
+            Product product = Product.Unknown;
             switch (partnerCustomization.ProductName)
             {
                 case "OKTOPUSGameZones":
@@ -262,7 +261,7 @@ namespace Lorvator.WizTeach.Licensing
                 case "Eclipse":
                 case "MyndShare":
                 case "TouchMark":
-                    product = Product.MimioStudio;
+                    product = Product.JalmeriaStudio;
                     break;
                 default:
                     if (Enum.IsDefined(typeof(Product), partnerCustomization.ProductName))
@@ -323,8 +322,8 @@ namespace Lorvator.WizTeach.Licensing
 
         private void CheckActivationStatus()
         {
-            if (partnerCustomization.ProductName != "MimioStudio" &&
-                 partnerCustomization.ProductName != "MimioMobile")
+            if (partnerCustomization.ProductName != "JalmeriaStudio" &&
+                 partnerCustomization.ProductName != "JalmeriaMobile")
             {
                 return;
             }
@@ -342,14 +341,14 @@ namespace Lorvator.WizTeach.Licensing
                     lickeyv.ErrorMessage = "License Deactivated!";
                     lickeyv.ProductKey = "";
                 }
-                else if (activationKeyStatusResult.Status == ActivationStatus.NoLicense)
+                else if (activationKeyStatusResult.Status == ActivationStatus.NotValid)
                 {
                     lickeyv.IsSuccessful = false;
                     lickeyv.ErrorMessageID = (int)BelteTia.ExtendedErrorMessageIDType.LIC_EXTENDED_ERR_ID_FAIL_OR_INVALID;
                     lickeyv.ErrorMessage = "Activation key does not exist.";
                     lickeyv.ProductKey = "";
                 }
-                else if (activationKeyStatusResult.Status == ActivationStatus.Error)
+                else if (activationKeyStatusResult.Status == ActivationStatus.Failure)
                 {
                     lickeyv.IsSuccessful = false;
                     lickeyv.ErrorMessageID = (int)BelteTia.ExtendedErrorMessageIDType.LIC_EXTENDED_ERR_ID_FAIL_OR_INVALID;
@@ -370,7 +369,7 @@ namespace Lorvator.WizTeach.Licensing
                 return true;
             }
 
-            if (((Product)license.Products).HasFlag(Product.PermanentLicense) && license.CanBePermanentForProduct(product))
+            if (((Product)license.Products).HasFlag(Product.PermanentLocalApplicationLicense) && license.CanBePermanentForProduct(product))
             {
                 return false;
             }
@@ -390,7 +389,7 @@ namespace Lorvator.WizTeach.Licensing
                 return string.Empty;
             }
 
-            if (((Product)license.Products).HasFlag(Product.PermanentLicense) && license.CanBePermanentForProduct(product))
+            if (((Product)license.Products).HasFlag(Product.PermanentLocalApplicationLicense) && license.CanBePermanentForProduct(product))
             {
                   return string.Empty;
             }
@@ -410,7 +409,7 @@ namespace Lorvator.WizTeach.Licensing
                 return false;
             }
 
-            if (((Product)license.Products).HasFlag(Product.PermanentLicense) && license.CanBePermanentForProduct(product))
+            if (((Product)license.Products).HasFlag(Product.PermanentLocalApplicationLicense) && license.CanBePermanentForProduct(product))
             {
                 return true;
             }
@@ -570,9 +569,9 @@ namespace Lorvator.WizTeach.Licensing
                                                 {
                                                     string ActivationCode = onlineActivationResult.ActivationKey;
 
-                                                    if (onlineActivationResult.Status != ActivationStatus.Inactive &&
+                                                    if (onlineActivationResult.Status != ActivationStatus.ExceededMax &&
                                                         onlineActivationResult.Status != ActivationStatus.Expired &&
-                                                        onlineActivationResult.Status == ActivationStatus.Active)
+                                                        onlineActivationResult.Status == ActivationStatus.Success)
                                                     {
                                                         bool isOK2 = true;
                                                         try
@@ -654,7 +653,7 @@ namespace Lorvator.WizTeach.Licensing
         {
             productKeyDetailsMap.AddOrReplace("DisplayName", onlineActivationResult.LicensedTo);
 
-            if (onlineActivationResult.IsMimioStudioLite)
+            if (onlineActivationResult.IsJalmeriaStudioLite)
             {
                 productKeyDetailsMap.AddOrReplace("LicenseType", "LITE");
             }
@@ -797,18 +796,18 @@ namespace Lorvator.WizTeach.Licensing
                                 isOnline = false;
                             }
 
-                            if (isOnline && onlineActivationResult != null && onlineActivationResult.Status != ActivationStatus.Error)
+                            if (isOnline && onlineActivationResult != null && onlineActivationResult.Status != ActivationStatus.Failure)
                             {
                                 try
                                 {
                                     Trace.WriteLine("onlineActivationResult: status = " + onlineActivationResult.Status.ToString() + ", message = " + onlineActivationResult.Message);
                                     string ActivationCode = onlineActivationResult.ActivationKey;
-                                    if (onlineActivationResult.Status == ActivationStatus.Active)
+                                    if (onlineActivationResult.Status == ActivationStatus.Success)
                                     {
                                         SetProductKeyDetailsMapEntries(onlineActivationResult);
                                         result = Command_ActivationCode(ActivationCode);
                                     }
-                                    else if (onlineActivationResult.Status == ActivationStatus.Inactive)
+                                    else if (onlineActivationResult.Status == ActivationStatus.ExceededMax)
                                     {
                                         lickeyv.ExtendedErrorMessageID = (int)BelteTia.ExtendedErrorMessageIDType.LIC_EXTENDED_ERR_ID_MAX_ACTIVATIONS_EXCEEDED;
                                         lickeyv.ExtendedErrorMessage = "Activation Failed: No license available";
@@ -1000,7 +999,7 @@ namespace Lorvator.WizTeach.Licensing
             var context = new BravaTor.DTO.OnlineActivationContext { ProductKey = sProductKey, SerialNumber = serial.SerialNumberKey };
             var InfoEntity = ActivationManager.OnlineActivation.Deactivate(context);
             var status = InfoEntity.Status;
-            bool retValue = (status == ActivationStatus.Active);
+            bool retValue = (status == ActivationStatus.Success);
             if (retValue)
             {
                 DeleteLicKey(license.ActivationCode.SerialNumber, license.ActivationCode.ActivationCodeKey);
@@ -1013,13 +1012,13 @@ namespace Lorvator.WizTeach.Licensing
             BravaTor.DTO.License license = BravaTor.Extensions.LicenseManager.GetLicenseWithProductKey(ActivationManager.LicenseManager, sProductKey);
             if (license == null)
             {
-                return new BravaTor.DTO.OnlineActivationResult() {Status = ActivationStatus.NoLicense, Message="No license found for the product key.", ActivationKey = string.Empty};
+                return new BravaTor.DTO.OnlineActivationResult() {Status = ActivationStatus.NotValid, Message="No license found for the product key.", ActivationKey = string.Empty};
             }
             
             BravaTor.DTO.SerialNumber serial = ActivationManager.SerialNumber.GenerateSerialNumber(sProductKey);
             var context = new BravaTor.DTO.OnlineActivationContext { ProductKey = sProductKey, SerialNumber = serial.SerialNumberKey };
             var activationStatusResult = ActivationManager.OnlineActivation.GetActivationStatus(context);
-            if (activationStatusResult.Status == ActivationStatus.Deactivated || activationStatusResult.Status == ActivationStatus.NoLicense)
+            if (activationStatusResult.Status == ActivationStatus.Deactivated || activationStatusResult.Status == ActivationStatus.NotValid)
             {
                 DeleteLicKey(license.ActivationCode.SerialNumber, license.ActivationCode.ActivationCodeKey);
             }
@@ -1032,14 +1031,14 @@ namespace Lorvator.WizTeach.Licensing
             Product product = productForProductName();
             BravaTor.DTO.OnlineCreateTrialProductKeyResult result = null;
 
-            if (product == Product.None)
+            if (product == Product.Unknown)
             {
                 return result;
             }
 
             if (partnerCustomization.SupportsPresentation)
             {
-                product |= Product.MimioViewImport;
+                product |= Product.JalmeriaViewImport;
             }
 
             var isOK = true;
@@ -1076,7 +1075,7 @@ namespace Lorvator.WizTeach.Licensing
         {
             var trialProductKeyResult = this.CreateTrialProductKey();
             
-            if (trialProductKeyResult == null || trialProductKeyResult.Status == ActivationStatus.NoLicense)
+            if (trialProductKeyResult == null || trialProductKeyResult.Status == ActivationStatus.NotValid)
             {
                 return false;
             }
@@ -1222,7 +1221,7 @@ namespace Lorvator.WizTeach.Licensing
             string activationKey = string.Empty;
             try
             {
-                var upgradeProduct = productID == "MM" ? Product.MimioMobile : Product.MimioStudioAndMimioView;
+                var upgradeProduct = productID == "MM" ? Product.JalmeriaMobile : Product.JalmeriaStudio;
                 if (isTrial)
                     upgradeProduct |= Product.Trial;
                 onlineActivationResult = ActivationManager.OnlineActivation.MigrateNalpeironLicense(new BravaTor.DTO.MigrateNalpeironLicenseContext 
@@ -1232,7 +1231,7 @@ namespace Lorvator.WizTeach.Licensing
                     ComputerID = computerID, 
                     ExpireDaysLeft = expireDaysLeft,
                     LicensedTo = licensedTo, 
-                    IsMimioStudioLite = isMimioStudioLite, 
+                    IsJalmeriaStudioLite = isMimioStudioLite, 
                     Allow3rdPartyHardware = allow3rdPartyHardware
                 }, ref activationKey);
             }
@@ -1241,7 +1240,7 @@ namespace Lorvator.WizTeach.Licensing
                 isOK = false;
             }
 
-            if (isOK && onlineActivationResult != null && onlineActivationResult.Status == ActivationStatus.Active)
+            if (isOK && onlineActivationResult != null && onlineActivationResult.Status == ActivationStatus.Success)
             {
                 try
                 {
@@ -1588,9 +1587,9 @@ namespace Lorvator.WizTeach.Licensing
             writer.WriteLicense(this.serialno, activationcode.ActivationCodeKey, this.productKeyDetailsMap.ConvertToXML(), LicenseCipherKey);
 
             Product activationCodeTopic = (Product)activationcode.Topics;
-            if (activationCodeTopic.HasFlag(Product.MimioStudioAndMimioView) && activationCodeTopic.HasFlag(Product.MimioMobile))
+            if (activationCodeTopic.HasFlag(Product.JalmeriaStudio) && activationCodeTopic.HasFlag(Product.JalmeriaMobile))
             {
-                var licenseFolder = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(wizTeachLicKeyFileName)), @"MimioMobile");
+                var licenseFolder = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(wizTeachLicKeyFileName)), @"JalmeriaMobile");
                 writer.LicenseFolderPath = licenseFolder;
                 writer.WriteLicense(this.serialno, activationcode.ActivationCodeKey, this.productKeyDetailsMap.ConvertToXML(), LicenseCipherKey);
             }
@@ -1603,9 +1602,9 @@ namespace Lorvator.WizTeach.Licensing
             writer.DeleteLicense(serialNumber, activationCodeKey, LicenseCipherKey);
 
             Product activationCodeTopic = (Product)activationcode.Topics;
-            if (activationCodeTopic.HasFlag(Product.MimioStudioAndMimioView) && activationCodeTopic.HasFlag(Product.MimioMobile))
+            if (activationCodeTopic.HasFlag(Product.JalmeriaStudio) && activationCodeTopic.HasFlag(Product.JalmeriaMobile))
             {
-                var licenseFolder = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(wizTeachLicKeyFileName)), @"MimioMobile");
+                var licenseFolder = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(wizTeachLicKeyFileName)), @"JalmeriaMobile");
                 writer.LicenseFolderPath = licenseFolder;
                 writer.DeleteLicense(serialNumber, activationCodeKey, LicenseCipherKey);
             }

@@ -35,6 +35,10 @@ namespace BravaTor.DTO
         JalmeriaConnectPro = 134217728,
         JalmeriaConnectEnterprise = 268435456,
         JalmeriaConnectLimited = 536870912,
-        JalmeriaConnectBasicAfterOneYear = 1073741824
+        JalmeriaConnectBasicAfterOneYear = 1073741824,
+        TeacherOnly = 2147483648,
+        TreasureHuntTeacher = 4294967296,
+        JalmeriaViewImport = 8589934592,
+        QCreatePremium_2010 = 17179869184
     }
 }
