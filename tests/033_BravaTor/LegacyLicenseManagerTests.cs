@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using BravaTor.Legacy;
 using Xunit;
 
@@ -9,7 +10,9 @@ namespace Tests.BravaTorLegacy
     {
         static LegacyLicenseManagerTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            // A licence folder of the tests' own (not the user's); the process environment stays as it is.
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            typeof(Lorvator.IO.IO).GetField("m_licenseManagerFolder", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, folder);
         }
 
         /// <summary>
