@@ -12,7 +12,7 @@ namespace Tests.WizTeachLicensing
         [Fact]
         public void CheckKeyWithoutLicenseFileAsksForAProductKey()
         {
-            var partner = new PartnerCustomization { CompanyName = "TestPartner", ProductName = Guid.NewGuid().ToString("N") };
+            var partner = new PartnerCustomization { CompanyName = "TestPartner", ProductName = Guid.NewGuid().ToString("N"), SupportsPresentation = true };
             string companyFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), partner.CompanyName);
             var events = new List<LicenseEventType>();
             using (var belteTia = new BelteTia())
@@ -24,6 +24,8 @@ namespace Tests.WizTeachLicensing
                     Assert.False(File.Exists(belteTia.GetLicensesFilePath()));
                     Assert.False(result.IsSuccessful);
                     Assert.Equal(LicenseEventType.RequestProductKey, Assert.Single(events));
+                    Assert.True(belteTia.USBDeviceChecking);
+                    Assert.False(belteTia.USBDeviceConnected);
                 }
                 finally
                 {
