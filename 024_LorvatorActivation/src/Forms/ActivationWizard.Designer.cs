@@ -118,6 +118,8 @@ namespace Lorvator.Activation.Forms
 			this.radPageViewWizard.Controls.Add(this.radPageViewPageActivateViaWeb);
 			this.radPageViewWizard.Controls.Add(this.radPageViewPageActivateViaPhone);
 			this.radPageViewWizard.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.radPageViewWizard.Location = new System.Drawing.Point(0, 40);
+			this.radPageViewWizard.Size = new System.Drawing.Size(560, 360);
 			this.radPageViewWizard.SelectedPageChanged += new System.EventHandler(this.radPageViewWizard_SelectedPageChanged);
 			this.radPageViewWizard.Name = "radPageViewWizard";
 			// 
@@ -128,6 +130,8 @@ namespace Lorvator.Activation.Forms
 			this.radPageViewPageActivationHasFailed.Controls.Add(this.radLabel);
 			this.radPageViewPageActivationHasFailed.Controls.Add(this.radButtonActivationHasFailedTryAgain);
 			this.radPageViewPageActivationHasFailed.Controls.Add(this.radLabelActivateUsingAnotherMethod);
+			this.radPageViewPageActivationHasFailed.Location = new System.Drawing.Point(4, 22);
+			this.radPageViewPageActivationHasFailed.Size = new System.Drawing.Size(552, 334);
 			this.radPageViewPageActivationHasFailed.Name = "radPageViewPageActivationHasFailed";
 			// 
 			// radPageViewPageOtherActivationOptions
@@ -139,6 +143,8 @@ namespace Lorvator.Activation.Forms
 			this.radPageViewPageOtherActivationOptions.Controls.Add(this.radButtonActivateViaWebsite);
 			this.radPageViewPageOtherActivationOptions.Controls.Add(this.radButtonActivateViaPhone);
 			this.radPageViewPageOtherActivationOptions.Controls.Add(this.radButtonActivateViaEmail);
+			this.radPageViewPageOtherActivationOptions.Location = new System.Drawing.Point(4, 22);
+			this.radPageViewPageOtherActivationOptions.Size = new System.Drawing.Size(552, 334);
 			this.radPageViewPageOtherActivationOptions.Name = "radPageViewPageOtherActivationOptions";
 			// 
 			// radPageViewPageActivateViaWeb
@@ -163,6 +169,8 @@ namespace Lorvator.Activation.Forms
 			this.radPageViewPageActivateViaWeb.Controls.Add(this.radTextBoxActivateViaWebSN7);
 			this.radPageViewPageActivateViaWeb.Controls.Add(this.radTextBoxActivateViaWebSN8);
 			this.radPageViewPageActivateViaWeb.Controls.Add(this.radLabelActivateViaWebErrorMessage);
+			this.radPageViewPageActivateViaWeb.Location = new System.Drawing.Point(4, 22);
+			this.radPageViewPageActivateViaWeb.Size = new System.Drawing.Size(552, 334);
 			this.radPageViewPageActivateViaWeb.Name = "radPageViewPageActivateViaWeb";
 			// 
 			// radPageViewPageActivateViaPhone
@@ -186,12 +194,15 @@ namespace Lorvator.Activation.Forms
 			this.radPageViewPageActivateViaPhone.Controls.Add(this.radTextBoxActivateViaPhoneActCode7);
 			this.radPageViewPageActivateViaPhone.Controls.Add(this.radTextBoxActivateViaPhoneActCode8);
 			this.radPageViewPageActivateViaPhone.Controls.Add(this.radLabelActivateViaPhoneErrorMessage);
+			this.radPageViewPageActivateViaPhone.Location = new System.Drawing.Point(4, 22);
+			this.radPageViewPageActivateViaPhone.Size = new System.Drawing.Size(552, 334);
 			this.radPageViewPageActivateViaPhone.Name = "radPageViewPageActivateViaPhone";
 			// 
 			// radPanelActivationHasFailedInfo
 			// 
 			this.radPanelActivationHasFailedInfo.Controls.Add(this.radLabelActivationHasFailedInfo);
 			this.radPanelActivationHasFailedInfo.Dock = System.Windows.Forms.DockStyle.Bottom;
+			this.radPanelActivationHasFailedInfo.Location = new System.Drawing.Point(0, 284);
 			this.radPanelActivationHasFailedInfo.Size = new System.Drawing.Size(552, 50);
 			this.radPanelActivationHasFailedInfo.Name = "radPanelActivationHasFailedInfo";
 			// 
@@ -234,6 +245,7 @@ namespace Lorvator.Activation.Forms
 			// 
 			this.radPanelOtherActivationOptionsInfo.Controls.Add(this.radLabelOtherActivationOptionsInfoLabel);
 			this.radPanelOtherActivationOptionsInfo.Dock = System.Windows.Forms.DockStyle.Bottom;
+			this.radPanelOtherActivationOptionsInfo.Location = new System.Drawing.Point(0, 284);
 			this.radPanelOtherActivationOptionsInfo.Size = new System.Drawing.Size(552, 50);
 			this.radPanelOtherActivationOptionsInfo.Name = "radPanelOtherActivationOptionsInfo";
 			// 
@@ -288,6 +300,7 @@ namespace Lorvator.Activation.Forms
 			// 
 			this.radPanelActivateViaWebInfo.Controls.Add(this.radLabelActivateViaWebInfoHeading);
 			this.radPanelActivateViaWebInfo.Dock = System.Windows.Forms.DockStyle.Bottom;
+			this.radPanelActivateViaWebInfo.Location = new System.Drawing.Point(0, 284);
 			this.radPanelActivateViaWebInfo.Size = new System.Drawing.Size(552, 50);
 			this.radPanelActivateViaWebInfo.Name = "radPanelActivateViaWebInfo";
 			// 
@@ -461,6 +474,7 @@ namespace Lorvator.Activation.Forms
 			// 
 			this.radPanelActivateViaPhoneInfo.Controls.Add(this.radLabelActivateViaPhoneInfo);
 			this.radPanelActivateViaPhoneInfo.Dock = System.Windows.Forms.DockStyle.Bottom;
+			this.radPanelActivateViaPhoneInfo.Location = new System.Drawing.Point(0, 284);
 			this.radPanelActivateViaPhoneInfo.Size = new System.Drawing.Size(552, 50);
 			this.radPanelActivateViaPhoneInfo.Name = "radPanelActivateViaPhoneInfo";
 			// 
