@@ -23,7 +23,9 @@ namespace Tests.WizTeachLicensing
                     KeyInformation result = belteTia.CheckKey(partner, false);
                     Assert.False(File.Exists(belteTia.GetLicensesFilePath()));
                     Assert.False(result.IsSuccessful);
-                    Assert.Equal(LicenseEventType.RequestProductKey, Assert.Single(events));
+                    // (a sign-in elsewhere in the process may add LogIn: BelteTia listens to APOWSManager)
+                    Assert.Contains(LicenseEventType.RequestProductKey, events);
+                    Assert.DoesNotContain(LicenseEventType.LicenseCheckResult, events);
                     Assert.True(belteTia.USBDeviceChecking);
                     Assert.False(belteTia.USBDeviceConnected);
                 }
