@@ -17,6 +17,8 @@ namespace Hid
         private static readonly List<HidDevice> devices = new List<HidDevice>();
         private static readonly Dictionary<IntPtr, IntPtr> notifications = new Dictionary<IntPtr, IntPtr>();
         private static int nextNotification = 1;
+        private static readonly Queue<KeyValuePair<int, string>> pending = new Queue<KeyValuePair<int, string>>();
+        private static Thread notifier;
 
         static HidBus()
         {
@@ -62,7 +64,7 @@ namespace Hid
         {
             lock (devices)
                 devices.Add(device);
-            Notify(0x8000, device.Path);
+            Post(0x8000, device.Path);
         }
 
         /// <summary>
@@ -74,8 +76,42 @@ namespace Hid
             lock (devices)
                 devices.Remove(device);
             device.Unplug();
-            Thread.Sleep(100);
-            Notify(0x8004, device.Path);
+            Post(0x8004, device.Path);
+        }
+
+        /// <summary>
+        /// Notifications go out in order on their own thread, as the system's do, so a window
+        /// may talk to the device while it handles one.
+        /// </summary>
+        private static void Post(int eventType, string path)
+        {
+            lock (pending)
+            {
+                pending.Enqueue(new KeyValuePair<int, string>(eventType, path));
+                if (notifier == null)
+                {
+                    notifier = new Thread(Deliver);
+                    notifier.IsBackground = true;
+                    notifier.Start();
+                }
+                Monitor.Pulse(pending);
+            }
+        }
+
+        private static void Deliver()
+        {
+            while (true)
+            {
+                KeyValuePair<int, string> n;
+                lock (pending)
+                {
+                    while (pending.Count == 0)
+                        Monitor.Wait(pending);
+                    n = pending.Dequeue();
+                }
+                Thread.Sleep(100);
+                Notify(n.Key, n.Value);
+            }
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Hid
     internal static class RFHostReceiver
     {
         private const int VendorId = 0x1EBE;
-        private static readonly Queue<byte[]> commands = new Queue<byte[]>();
+        private static readonly Queue<object> commands = new Queue<object>();
         private static HidDevice device;
         private static int hostId, sessionId, sessionType, sessionSize, status;
         private static int questionNumber, questionType;
@@ -25,7 +25,7 @@ namespace Hid
             t.IsBackground = true;
             t.Start();
             Plug(2);
-            KeyFeed.Start(Press);
+            KeyFeed.Start(Enqueue);
         }
 
         private static void Plug(int productId)
@@ -45,9 +45,17 @@ namespace Hid
         {
             byte[] cmd = new byte[report[1]];
             Array.Copy(report, 2, cmd, 0, cmd.Length);
+            Enqueue(cmd);
+        }
+
+        /// <summary>
+        /// Commands and key presses are handled in the order they reach the receiver.
+        /// </summary>
+        private static void Enqueue(object item)
+        {
             lock (commands)
             {
-                commands.Enqueue(cmd);
+                commands.Enqueue(item);
                 Monitor.Pulse(commands);
             }
         }
@@ -56,17 +64,19 @@ namespace Hid
         {
             while (true)
             {
-                byte[] cmd;
+                object item;
                 lock (commands)
                 {
                     while (commands.Count == 0)
                         Monitor.Wait(commands);
-                    cmd = commands.Dequeue();
+                    item = commands.Dequeue();
                 }
                 // A USB round trip takes at least a frame.
                 Thread.Sleep(2);
-                lock (remotes)
-                    Execute(cmd);
+                if (item is string)
+                    Press((string)item);
+                else
+                    Execute((byte[])item);
             }
         }
 
@@ -164,31 +174,28 @@ namespace Hid
             int remote;
             if (p.Length < 2 || !Int32.TryParse(p[0], out remote))
                 return;
-            lock (remotes)
+            if (p[1] == "login")
             {
-                if (p[1] == "login")
-                {
-                    int user = p.Length > 2 ? Int32.Parse(p[2]) : 0;
-                    remotes[remote] = remote;
-                    Send('N', 18, (byte)(remote >> 16), (byte)(remote >> 8), (byte)remote, (byte)(remote >> 8), (byte)remote,
-                        (byte)(user >> 24), (byte)(user >> 16), (byte)(user >> 8), (byte)user, 0x02, 0x00, 0x00);
-                }
-                else if (p[1] == "help")
-                {
-                    int id;
-                    if (remotes.TryGetValue(remote, out id))
-                        Send('H', (byte)(id >> 8), (byte)id, 0x01);
-                }
-                else
-                {
-                    int id;
-                    if (!remotes.TryGetValue(remote, out id) || status != 3)
-                        return;
-                    List<byte> d = new List<byte>(new byte[] { (byte)(id >> 8), (byte)id, (byte)questionNumber, (byte)questionType, 0x00, 0x00 });
-                    d.AddRange(Encode(p[1]));
-                    d.Add(0xff);
-                    Send('U', d.ToArray());
-                }
+                int user = p.Length > 2 ? Int32.Parse(p[2]) : 0;
+                remotes[remote] = remote;
+                Send('N', 18, (byte)(remote >> 16), (byte)(remote >> 8), (byte)remote, (byte)(remote >> 8), (byte)remote,
+                    (byte)(user >> 24), (byte)(user >> 16), (byte)(user >> 8), (byte)user, 0x02, 0x00, 0x00);
+            }
+            else if (p[1] == "help")
+            {
+                int id;
+                if (remotes.TryGetValue(remote, out id))
+                    Send('H', (byte)(id >> 8), (byte)id, 0x01);
+            }
+            else
+            {
+                int id;
+                if (!remotes.TryGetValue(remote, out id) || status != 3)
+                    return;
+                List<byte> d = new List<byte>(new byte[] { (byte)(id >> 8), (byte)id, (byte)questionNumber, (byte)questionType, 0x00, 0x00 });
+                d.AddRange(Encode(p[1]));
+                d.Add(0xff);
+                Send('U', d.ToArray());
             }
         }
 
