@@ -265,7 +265,7 @@ namespace QuavoRia
 
         public virtual void OnCollaborationEvent(CollaborationEventArgs args)
         {
-            if (args.Command == CollaborationCommand.Annotation)
+            if (args.Command == CollaborationCommand.AnnotationReceived)
             {
                 HandleAnnotationReceived(args.Value);
             }

@@ -445,7 +445,7 @@ namespace Lorvator.ActionPoint
 						iToSendToCollaboration = highQualityImage;
 					else
 						iToSendToCollaboration = image;
-					SendCollaborationEvent(CollaborationCommand.ImageUpdate, iToSendToCollaboration);
+					SendCollaborationEvent(CollaborationCommand.UpdateScreenShot, iToSendToCollaboration);
 				}
 			}
 		}
@@ -487,11 +487,11 @@ namespace Lorvator.ActionPoint
 							// right after.
 							using (Image highQualityImage = Data.Data.ConvertBase64ToImage(highQualityBase64Image))
 							{
-								SendCollaborationEvent(CollaborationCommand.ImageUpdate, highQualityImage);
+								SendCollaborationEvent(CollaborationCommand.UpdateScreenShot, highQualityImage);
 							}
 						}
 						else
-							SendCollaborationEvent(CollaborationCommand.ImageUpdate, qvrImage);
+							SendCollaborationEvent(CollaborationCommand.UpdateScreenShot, qvrImage);
 					}
 				}
 			}

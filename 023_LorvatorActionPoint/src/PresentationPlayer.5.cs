@@ -972,7 +972,7 @@ namespace Lorvator.ActionPoint
                             if (vpm != null)
                                 vpm.ClearHelpRequest(p);
 
-                            this.SendCollaborationEvent(CollaborationCommand.CancelHelpRequest, p.RemoteID);
+                            this.SendCollaborationEvent(CollaborationCommand.ClearHelp, p.RemoteID);
                             p.RequestingHelp = false;
                         }
                     }
@@ -985,7 +985,7 @@ namespace Lorvator.ActionPoint
                         // name every remote that was asking for help.
                         HelpRemotes.Clear();
 
-                        this.SendCollaborationEvent(CollaborationCommand.CancelHelpRequest, keys);
+                        this.SendCollaborationEvent(CollaborationCommand.ClearHelp, keys);
 
                         if (vpm != null)
                             vpm.ClearHelpRequest(null);

@@ -204,6 +204,7 @@ namespace Lorvator.Remotes
 		Invalid = 1,
 		Wrong = 2,
 		Correct = 3,
+		None = 4,
 	}
 
 	/// <summary>
