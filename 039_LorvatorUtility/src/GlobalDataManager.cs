@@ -61,20 +61,20 @@ namespace Lorvator.Utility
 		}
 
 		/// <summary>
-		/// The district of the user's (demo) licence, when one is saved.
+		/// The district of the user's (demo) licence, when one is saved; Guid.Empty otherwise.
 		/// </summary>
-		public static Guid? DistrictOnlineID
+		public static Guid DistrictOnlineID
 		{
 			get
 			{
 				Guid id;
-				return Guid.TryParse(GetValue("DistrictOnlineID"), out id) ? id : (Guid?)null;
+				return Guid.TryParse(GetValue("DistrictOnlineID"), out id) ? id : Guid.Empty;
 			}
 		}
 
 		public static bool HasDistrictInfo
 		{
-			get { return DistrictOnlineID.HasValue; }
+			get { return DistrictOnlineID != Guid.Empty; }
 		}
 
 		/// <summary>

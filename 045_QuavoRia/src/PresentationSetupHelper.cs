@@ -6,6 +6,8 @@ using Lorvator.ActionPoint.QVRService;
 using Lorvator.ActionPoint.VirtualRemote;
 using Lorvator.Data;
 using Lorvator.Utility;
+using Helpers = Interact.WebServices.Helpers;
+using Participant = Lorvator.Data.Participant;
 using System;
 using System.Collections.Generic;
 

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using System.Diagnostics;
 using System.IO;
 using Interact.WebServices;
+using Helpers = Interact.WebServices.Helpers;
 using Lorvator.Utility;
 
 namespace ZalveDex
