@@ -174,8 +174,6 @@ namespace Interact.WebServices.APOWS {
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace=ActionPointOnlineWebService.Namespace)]
     public partial class OnlineLicnese {
-        public string ProductKey { get; set; }
-        public System.DateTime ExpireDate { get; set; }
     }
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace=ActionPointOnlineWebService.Namespace)]
