@@ -7,7 +7,7 @@ using Lorvator.Remotes.Bootloader;
 using Lorvator.Shared;
 using Xunit;
 
-namespace Tests.Lorvator
+namespace Tests.LorvatorRemotes
 {
     /// <summary>
     /// Runs against the stand-in receiver (stubs/hid); key presses go in through its feed file.
