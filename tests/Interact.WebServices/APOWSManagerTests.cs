@@ -1,4 +1,3 @@
-using System.IO;
 using Interact.WebServices;
 using Xunit;
 
@@ -9,10 +8,7 @@ namespace Tests.WebServices
         [Fact]
         public void SignsInAgainstTheServiceOfTheSettingsAndRefusesAWrongPassword()
         {
-            int port = APOWSStandIn.FreePort();
-            Directory.CreateDirectory(Lorvator.IO.IO.LorvatorConnectFolder);
-            File.WriteAllText(Lorvator.Utility.ConnectSettings.DefaultPath, "<ConnectSettings><Version>2.0</Version><ApoWSURL>http://127.0.0.1:" + port + "/apows.asmx</ApoWSURL></ConnectSettings>");
-            using (new APOWSStandIn(port))
+            using (new APOWSStandIn(OnlineSettings.ApoPort))
             {
                 int signedIn = 0;
                 APOWSManager.OnlineAuthentication += () => signedIn++;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using APOWS;
@@ -40,6 +41,21 @@ namespace Tests.WebServices
         public void Dispose()
         {
             server.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Points ConnectSettings' Settings.xml, once per run, at loopback ports for the stand-ins.
+    /// </summary>
+    public static class OnlineSettings
+    {
+        public static readonly int ApoPort = APOWSStandIn.FreePort(), RestPort = APOWSStandIn.FreePort();
+
+        static OnlineSettings()
+        {
+            Directory.CreateDirectory(global::Lorvator.IO.IO.LorvatorConnectFolder);
+            File.WriteAllText(global::Lorvator.Utility.ConnectSettings.DefaultPath, "<ConnectSettings><Version>2.0</Version>" +
+                "<ApoWSURL>http://127.0.0.1:" + ApoPort + "/apows.asmx</ApoWSURL><QTopiaRESTAPIURL>http://127.0.0.1:" + RestPort + "/webapi</QTopiaRESTAPIURL></ConnectSettings>");
         }
     }
 }
