@@ -45,7 +45,7 @@ namespace Tests.WebServices
     }
 
     /// <summary>
-    /// Points ConnectSettings' Settings.xml, once per run, at loopback ports for the stand-ins.
+    /// Points ConnectSettings' Settings.xml, once per run and in a folder of its own, at loopback ports for the stand-ins.
     /// </summary>
     public static class OnlineSettings
     {
@@ -53,7 +53,10 @@ namespace Tests.WebServices
 
         static OnlineSettings()
         {
-            Directory.CreateDirectory(global::Lorvator.IO.IO.LorvatorConnectFolder);
+            // A folder of this run, so that test runs beside each other do not share the file.
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            typeof(global::Lorvator.IO.IO).GetField("m_lorvatorConnectFolder", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, folder);
             File.WriteAllText(global::Lorvator.Utility.ConnectSettings.DefaultPath, "<ConnectSettings><Version>2.0</Version>" +
                 "<ApoWSURL>http://127.0.0.1:" + ApoPort + "/apows.asmx</ApoWSURL><QTopiaRESTAPIURL>http://127.0.0.1:" + RestPort + "/webapi</QTopiaRESTAPIURL></ConnectSettings>");
         }
