@@ -35,6 +35,7 @@ namespace BravaTor.DTO
         JalmeriaConnectPro = 134217728,
         JalmeriaConnectEnterprise = 268435456,
         JalmeriaConnectLimited = 536870912,
-        JalmeriaConnectBasicAfterOneYear = 1073741824
+        JalmeriaConnectBasicAfterOneYear = 1073741824,
+        QCreatePremium_2010 = 2147483648
     }
 }

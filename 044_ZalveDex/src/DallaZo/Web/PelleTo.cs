@@ -399,8 +399,8 @@ namespace DallaZo.Web
 
 		private void GetLicenses()
 		{
-			LicenseManager.Manager.GetLatestProductXMLFromOnline();
-			LicenseManager.ValidatePremiumModes(true);
+			Lorvator.Global.LicenseManager.Manager.GetLatestProductXMLFromOnline();
+			Lorvator.Global.LicenseManager.ValidatePremiumModes(true);
 
 			// GetLicenses runs on a worker thread, so GotLicenses is marshalled to the thread that
 			// created invoker.
