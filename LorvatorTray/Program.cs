@@ -10,6 +10,11 @@ namespace LorvatorTray
     /// </summary>
     public static class Program
     {
+        /// <summary>
+        /// Follows the online processing of uploaded results (Lorvator.Global.ResultsSubmissionMonitor).
+        /// </summary>
+        private static Lorvator.Global.ResultsFileManager resultsFileManager;
+
         [STAThread]
         public static void Main(string[] args)
         {
@@ -17,6 +22,7 @@ namespace LorvatorTray
             UnhandledExceptionManager.SetGlobalExceptionHandler();
             Trace.WriteLine("LorvatorTray started");
 
+            resultsFileManager = new Lorvator.Global.ResultsFileManager(true);
             Application.EnableVisualStyles();
             Application.Run(new ApplicationContext());
         }
