@@ -61,8 +61,7 @@ namespace Lorvator.Utility
 		}
 
 		/// <summary>
-		/// The district of the user's (demo) licence, when one is saved (else Guid.Empty, like
-		/// APOWSManager.DistrictID, which callers set from it).
+		/// The district of the user's (demo) licence, when one is saved; Guid.Empty otherwise.
 		/// </summary>
 		public static Guid DistrictOnlineID
 		{

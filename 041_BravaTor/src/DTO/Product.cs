@@ -36,9 +36,9 @@ namespace BravaTor.DTO
         JalmeriaConnectEnterprise = 268435456,
         JalmeriaConnectLimited = 536870912,
         JalmeriaConnectBasicAfterOneYear = 1073741824,
-        TeacherOnly = 2147483648,
-        TreasureHuntTeacher = 4294967296,
-        JalmeriaViewImport = 8589934592,
-        QCreatePremium_2010 = 17179869184
+        QCreatePremium_2010 = 2147483648,
+        TeacherOnly = 4294967296,
+        TreasureHuntTeacher = 8589934592,
+        JalmeriaViewImport = 17179869184
     }
 }
