@@ -6,8 +6,8 @@
 // length and bytes (length 0 when there is none).
 // DLL side (WaitForPrnPipeWithPriority): listens on that pipe and hands each message to the window
 // as the DLL does: block and image are copied into global memory blocks (stubs/Win32 Kernel32) and
-// posted to the window as (message number, block, image). The window frees both. One listener
-// serves a pipe; a later call for the same pipe points it at the new window.
+// posted to the window (stubs/Win32 WindowMessages) as (message number, block, image). The window
+// frees both. One listener serves a pipe; a later call for the same pipe points it at the new window.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -141,7 +141,7 @@ namespace QuateVioDriver
                         IntPtr hImage = image != null && image.Length > 0 ? ToGlobal(image) : IntPtr.Zero;
                         KeyValuePair<IntPtr, int> window;
                         lock (windows) window = windows[pipeName];
-                        if (!User32.PostMessage(window.Key, window.Value, hBlock, hImage))
+                        if (!WindowMessages.Post(window.Key, window.Value, hBlock, hImage))
                         {
                             Kernel32.GlobalFree(hBlock);
                             Kernel32.GlobalFree(hImage);
