@@ -466,7 +466,7 @@ namespace Lorvator.ActionPoint
                             }
                             else
                             {
-                                bool iscorrect = CheckAnswer(answer) == Lorvator.Data.Answers.AnswerStatus.Valid;
+                                bool iscorrect = CheckAnswer(answer) == Lorvator.Data.Answers.AnswerStatus.Correct;
 
                                 if (answer.IsLongAnswer && hidBase != null) //Q2
                                 {
@@ -564,7 +564,7 @@ namespace Lorvator.ActionPoint
                         {
                             // In a multi-test session the answer is looked up in the test the
                             // participant is taking, not the one on screen.
-                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                             {
                                 parPres = FindPresentation( parPoll.TestNumber);
                             }
@@ -613,7 +613,7 @@ namespace Lorvator.ActionPoint
                         IPresentation parPresent = CurrentPresentation;
                         if (parPoll != null)
                         {
-                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                            if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                             {
                                 parPresent = FindPresentation(parPoll.TestNumber);
                             }
@@ -668,7 +668,7 @@ namespace Lorvator.ActionPoint
                     IPresentation parPres = CurrentPresentation;
                     if (parPoll != null)
                     {
-                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                         {
                             parPres = FindPresentation(parPoll.TestNumber);
                         }
@@ -707,7 +707,7 @@ namespace Lorvator.ActionPoint
                     IPresentation parPres = CurrentPresentation;
                     if (parPoll != null)
                     {
-                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                         {
                             parPres = FindPresentation(parPoll.TestNumber);
                         }
@@ -744,7 +744,7 @@ namespace Lorvator.ActionPoint
                     IPresentation parPres = CurrentPresentation;
                     if (parPoll != null)
                     {
-                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultiTest)
+                        if (presentationSettings.SessionSettings.PresentationType == PresentationType.MultipleSelfPaced)
                         {
                             parPres = FindPresentation(parPoll.TestNumber);
                         }
@@ -862,7 +862,7 @@ namespace Lorvator.ActionPoint
                                 if (presentationSettings.SessionSettings.UseFeedback && current.HasAnswer)
                                 {
                                     int res = 0;
-                                    bool ask = current.CheckAnswer(response.Answer, out res) == Lorvator.Data.Answers.AnswerStatus.Valid;
+                                    bool ask = current.CheckAnswer(response.Answer, out res) == Lorvator.Data.Answers.AnswerStatus.Correct;
                                 }
 
                                 //Q2 to prompt Correctness.
@@ -972,7 +972,7 @@ namespace Lorvator.ActionPoint
                             if (vpm != null)
                                 vpm.ClearHelpRequest(p);
 
-                            this.SendCollaborationEvent(CollaborationCommand.CancelHelpRequest, p.RemoteID);
+                            this.SendCollaborationEvent(CollaborationCommand.ClearHelp, p.RemoteID);
                             p.RequestingHelp = false;
                         }
                     }
@@ -985,7 +985,7 @@ namespace Lorvator.ActionPoint
                         // name every remote that was asking for help.
                         HelpRemotes.Clear();
 
-                        this.SendCollaborationEvent(CollaborationCommand.CancelHelpRequest, keys);
+                        this.SendCollaborationEvent(CollaborationCommand.ClearHelp, keys);
 
                         if (vpm != null)
                             vpm.ClearHelpRequest(null);
@@ -1035,8 +1035,7 @@ namespace Lorvator.ActionPoint
                 }
                 else if (e.Type == RemoteEventType.Instructor && 
                     (presentationSettings.SessionSettings.PresentationType == PresentationType.Normal ||
-                     presentationSettings.SessionSettings.PresentationType == PresentationType._None ||
-                     presentationSettings.SessionSettings.PresentationType == PresentationType.AddHoc))
+                     presentationSettings.SessionSettings.PresentationType == PresentationType.Spontaneous))
                 {
                     InstructorCommand command = e.Value as InstructorCommand;
                     if (command == null) return;
@@ -1085,7 +1084,7 @@ namespace Lorvator.ActionPoint
 
                                         if (bPickSpecial)
                                         {
-                                            if (command.KeyPress == KeyPress.Four)
+                                            if (command.KeyPress == KeyPress.Key4)
                                             {
                                                 bFinalScoresConfirmation = true;
                                                 hidBase.MenuShowList(ListType.PickSpecial, 2);
@@ -1152,7 +1151,7 @@ namespace Lorvator.ActionPoint
                             #region flash game on, not is flash content
                             switch (command.KeyPress)
                             {
-                                case KeyPress.Four:
+                                case KeyPress.Key4:
                                     {
                                         if (presentationSettings.GameSettings.GameTitle == "Millionaire")
                                         {
@@ -1174,25 +1173,25 @@ namespace Lorvator.ActionPoint
 
                             if (bExitGameMenu)
                             {
-                                if (command.KeyPress == KeyPress.One)
+                                if (command.KeyPress == KeyPress.Key1)
                                 {
                                     // These remaps turn menu choices into game commands before
                                     // they are forwarded. In the exit menu One becomes Clear. In
                                     // the final-scores menu One becomes Erase and opens the exit
                                     // menu, and Two becomes Gate and closes the confirmation.
-                                    command.KeyPress = KeyPress.Clear;
+                                    command.KeyPress = KeyPress.KeyClear;
                                     bExitGameMenu = false;
                                 }
                             }
                             else if (bFinalScoresConfirmation)
                             {
-                                if (command.KeyPress == KeyPress.One)
+                                if (command.KeyPress == KeyPress.Key1)
                                 {
                                     command.KeyPress = KeyPress.Erase;
                                     bExitGameMenu = true;
                                     hidBase.MenuShowList(ListType.PickSpecial, 2);
                                 }
-                                else if (command.KeyPress == KeyPress.Two)
+                                else if (command.KeyPress == KeyPress.Key2)
                                 {
                                     command.KeyPress = KeyPress.Gate;
                                     bFinalScoresConfirmation = false;
@@ -1212,7 +1211,7 @@ namespace Lorvator.ActionPoint
                                 default:
                                     {
                                         // Seven is not passed to FastTrack or MissionToMars.
-                                        if (command.KeyPress != KeyPress.Seven || (presentationSettings.GameSettings.GameTitle != "FastTrack" && presentationSettings.GameSettings.GameTitle != "MissionToMars"))
+                                        if (command.KeyPress != KeyPress.Key7 || (presentationSettings.GameSettings.GameTitle != "FastTrack" && presentationSettings.GameSettings.GameTitle != "MissionToMars"))
                                         {
                                             KeyPress keyPress = command.KeyPress;
                                             
@@ -1274,7 +1273,7 @@ namespace Lorvator.ActionPoint
                     #region PT Picking/Responding States
                     PresentationEventArgs PPEventArgs = new PresentationEventArgs();
                     PresentationEventArgs args = new PresentationEventArgs();
-                    args.Command = PresentationCommand.KeyPress;
+                    args.Command = PresentationCommand.InstructorCommand;
                     args.Value = command.KeyPress;
 
                     // Every key that gets this far is reported as a presentation event before the
@@ -1287,22 +1286,22 @@ namespace Lorvator.ActionPoint
                         bPickSpecial = false;
                         switch (command.KeyPress)
                         {
-                            case KeyPress.One:
+                            case KeyPress.Key1:
                                 PickStudent(1, CurrentQuestion);
                                 break;
-                            case KeyPress.Two:
+                            case KeyPress.Key2:
                                 PickStudent(2, CurrentQuestion);
                                 break;
-                            case KeyPress.Three:
+                            case KeyPress.Key3:
                                 PickStudent(3, CurrentQuestion);
                                 break;
-                            case KeyPress.Four:
+                            case KeyPress.Key4:
                                 PickStudent(4, CurrentQuestion);
                                 break;
-                            case KeyPress.Five:
+                            case KeyPress.Key5:
                                 PickStudent(5, CurrentQuestion);
                                 break;
-                            case KeyPress.Six:
+                            case KeyPress.Key6:
                                 bPickSpecific = true;
                                 if (Student_Class.Participants.Count > 0)
                                     Base.MenuShowList(ListType.PickSpecific, Student_Class.Participants.Count, false);
@@ -1324,7 +1323,7 @@ namespace Lorvator.ActionPoint
                         // on the KeyPress values for digit keys matching their character codes
                         // ('1' = 49). Zero is handled separately and means the tenth slot, offset
                         // 9. With page 20, key One selects index 20 and key Zero selects index 29.
-                        if (command.KeyPress == KeyPress.Zero) pickPart = 9; else pickPart = (int)command.KeyPress - 49;
+                        if (command.KeyPress == KeyPress.Key0) pickPart = 9; else pickPart = (int)command.KeyPress - 49;
                         
                         // Pick-specific lists are paged ten entries at a time. lastPickSpecificID
                         // is the last item the keypad polled, 1-based, so this rounds down to the
@@ -1390,7 +1389,7 @@ namespace Lorvator.ActionPoint
                                         if (flashGraphController.IsFlashGraphVisible)
                                             break;
 
-                                        if (command.KeyPress == KeyPress.Clear)
+                                        if (command.KeyPress == KeyPress.KeyClear)
                                         {                                          
                                             isSpontaneousQuestion = false;
                                             CallPresentationNextQuestion();
@@ -1449,7 +1448,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Left:
+                            case KeyPress.KeyLeft:
                                 {
                                     ClearMarkup();
                                     ClearPickForm();
@@ -1464,7 +1463,7 @@ namespace Lorvator.ActionPoint
                                         if (flashGraphController.IsFlashGraphVisible)
                                             break;
 
-                                        if (command.KeyPress == KeyPress.Clear)
+                                        if (command.KeyPress == KeyPress.KeyClear)
                                         {
                                             if (presentationSettings.AdvancedSettings.AllowPreviousSlide)
                                             {
@@ -1480,7 +1479,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Up:
+                            case KeyPress.KeyUp:
                                 {
                                     ClearMarkup();
                                     ClearPickForm();
@@ -1514,7 +1513,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Down:
+                            case KeyPress.KeyDown:
                                 {
                                     ClearMarkup();
                                     
@@ -1545,7 +1544,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Dot:
+                            case KeyPress.KeyDot:
                                 {
                                     ClearMarkup();
                                     if (running)
@@ -1555,7 +1554,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Five:
+                            case KeyPress.Key5:
                                 {
                                     if (!flashGraphController.IsFlashGraphVisible)
                                     {
@@ -1582,10 +1581,10 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Seven:
+                            case KeyPress.Key7:
                                 {
                                     ClearMarkup();
-                                    if (running && presentationSettings.SessionSettings.PresentationType == PresentationType.FlashGame) //for mixed game
+                                    if (running && presentationSettings.SessionSettings.PresentationType == PresentationType.Game) //for mixed game
                                     {
                                         if (flashGameController.IsFlashGameOn && !flashGameController.IsFlashGameVisible)
                                         {
@@ -1597,14 +1596,14 @@ namespace Lorvator.ActionPoint
                                             // Seven returns to the question by re-running this
                                             // handler with the key changed to Clear on the same
                                             // event object.
-                                            command.KeyPress = KeyPress.Clear; //is up
+                                            command.KeyPress = KeyPress.KeyClear; //is up
                                             this.RemoteBase_RemoteEvent(sender, e);
                                         }
                                     }
                                     break;
                                 }
 
-                            case KeyPress.Eight:
+                            case KeyPress.Key8:
                                 {                                    
                                     if (running)
                                     {
@@ -1617,7 +1616,7 @@ namespace Lorvator.ActionPoint
                                     break;
                                 }
 
-                            case KeyPress.Nine:
+                            case KeyPress.Key9:
                                 {
                                     // Nine toggles between posing and not posing the question.
                                     ProcessStartStopToggle(!IsPosing);
@@ -1641,16 +1640,16 @@ namespace Lorvator.ActionPoint
                                 break;
                             case KeyPress.Max:
                                 break;
-                            case KeyPress.Space:
+                            case KeyPress.KeySpace:
                                 {
                                     RefreshSlideChart();
                                     break;
                                 }
 
-                            case KeyPress.O: //active / idle remotes toggle on toolbar
+                            case KeyPress.KeyQ6MenuOption9: //active / idle remotes toggle on toolbar
                                 break;
 
-                            case KeyPress.P: //manual selection w/password
+                            case KeyPress.KeyQ6MenuOption10: //manual selection w/password
                                 {
                                     // Opens the pick-special menu with six items. The next key
                                     // goes to the pick handling above.
