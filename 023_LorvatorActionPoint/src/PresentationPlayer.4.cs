@@ -33,7 +33,7 @@ namespace Lorvator.ActionPoint
         {
             try
             {
-                if (e.Type == FlashCommandType.eFlashRequest_Data)
+                if (e.Type == FlashCommandType.SetupGame)
                 {
                     // Keyed by RemoteID, so two participants sharing a RemoteID make Add throw.
                     // The inner catch then stops filling the table, and the game is set up with
@@ -116,7 +116,7 @@ namespace Lorvator.ActionPoint
                     }
                 }
                 else
-                if (e.Type == FlashCommandType.eFlashRequest_Next)
+                if (e.Type == FlashCommandType.GotoNextQuestion)
                 {
                     if (hidBase != null)
                         hidBase.MenuClearList();
@@ -144,7 +144,7 @@ namespace Lorvator.ActionPoint
                     }
                 }
                 else
-                if (e.Type == FlashCommandType.eFlashRequest_Previous)
+                if (e.Type == FlashCommandType.GotoPreviousQuestion)
                 {
                     if (hidBase != null)
                         hidBase.MenuClearList();
@@ -152,7 +152,7 @@ namespace Lorvator.ActionPoint
                     HideFlashGame();
                 }
                 else
-                if (e.Type == FlashCommandType.eFlashRequest_Restart)
+                if (e.Type == FlashCommandType.GotoSlideNumber)
                 {
                     // The game window is made topmost before it is hidden.
                     flashGameController.ShowFlashGameTopMost(true);
@@ -204,7 +204,7 @@ namespace Lorvator.ActionPoint
                     }
                 }
                 else
-                if (e.Type == FlashCommandType.eFlashRequest_PlayAgain)
+                if (e.Type == FlashCommandType.Quit)
                 {
                     if (hidBase != null)
                         hidBase.MenuClearList();

@@ -698,6 +698,18 @@ namespace Lorvator.Flash
             this.myFlashGraph.addQueueData(pValue);
         }
 
+        public enum FlashGraphTableStatus { ANSWERED }
+
+        /// <summary>
+        /// Tells the graph page the answer table's status, as a ShowHide_&lt;status&gt; event.
+        /// </summary>
+        public void ShowHideTable(FlashGraphTableStatus pStatus)
+        {
+            ExternalInterface.Flash_Container_ShowHide showHide = new ExternalInterface.Flash_Container_ShowHide();
+            showHide.Status = pStatus.ToString();
+            this.myFlashGraph.addQueueData(showHide.ToString());
+        }
+
         
         #endregion Methods - Queue Data for Flash Animations and Correct Answer Toggle
 

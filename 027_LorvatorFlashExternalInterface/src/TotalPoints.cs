@@ -3,7 +3,7 @@ using System.Xml;
 namespace Lorvator.Flash.ExternalInterface
 {
     /// <summary>
-    /// Members take values 0 to 10 in declaration order; reordering changes any integer value
+    /// Members take values 0 to 11 in declaration order; reordering changes any integer value
     /// stored or compared elsewhere.
     /// </summary>
     public enum FlashCommandType
@@ -18,13 +18,14 @@ namespace Lorvator.Flash.ExternalInterface
         StopContinuousFeedback,
         ShowGraph,
         Quit,
-        Exit
+        Exit,
+        eFlashCommand_NoCommand
     }
 
     /// <summary>
     /// Auto is 0, the default of an unset field of this type.
     /// </summary>
-    public enum FlashPlayMode { Auto, Manual }
+    public enum FlashPlayMode { Auto, Manual, eQuandaryGame }
 
 
     /// <summary>
