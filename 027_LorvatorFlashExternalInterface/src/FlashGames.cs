@@ -209,7 +209,7 @@ namespace Lorvator.Flash.ExternalInterface
 
                     writer.WriteStartElement("Language");
                     writer.WriteAttributeString("ID", "199");
-                    writer.WriteAttributeString("Desc", SharedLocalizer.GetStringID(327));
+                    writer.WriteAttributeString("Desc", SharedLocalizer.GetStringID(199));
                     writer.WriteEndElement();
 
                     writer.WriteStartElement("Language");
@@ -219,7 +219,7 @@ namespace Lorvator.Flash.ExternalInterface
 
                     writer.WriteStartElement("Language");
                     writer.WriteAttributeString("ID", "492");
-                    writer.WriteAttributeString("Desc", SharedLocalizer.GetStringID(491));
+                    writer.WriteAttributeString("Desc", SharedLocalizer.GetStringID(492));
                     writer.WriteEndElement();
 
                     writer.WriteStartElement("Language");

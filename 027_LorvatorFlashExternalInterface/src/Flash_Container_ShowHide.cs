@@ -42,15 +42,14 @@ namespace Lorvator.Flash.ExternalInterface
 			xmlTextWriter.WriteStartElement("flashplayer");
 			xmlTextWriter.WriteAttributeString("version", "2.0");
 
-			xmlTextWriter.WriteStartElement("event");
-			// The event name is ShowHide_ followed by the status, so Show gives ShowHide_Show.
-			xmlTextWriter.WriteAttributeString("name", "ShowHide_" + _status);
-
 			// A null status is stored as Hide through the property and stays Hide for later calls.
 			if (Status == null) 
 			{
 				Status = @"Hide";
 			}
+			xmlTextWriter.WriteStartElement("event");
+			// The event name is ShowHide_ followed by the status, so Show gives ShowHide_Show.
+			xmlTextWriter.WriteAttributeString("name", "ShowHide_" + _status);
 
 			xmlTextWriter.WriteElementString("Status", Status);
     

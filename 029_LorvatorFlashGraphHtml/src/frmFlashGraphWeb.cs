@@ -62,6 +62,10 @@ namespace Lorvator.Flash.Graph.Html
             timer_graph.Interval = 20;
             timer_graph.Tick += new EventHandler(timer_graph_Tick);
             timer_graph.Enabled = true;
+
+            // FlashGraphController marshals its scoring timer onto this form
+            // (SynchronizingObject), which needs the window handle before the form is first shown.
+            CreateHandle();
         }
 
         #region Layout and pages
