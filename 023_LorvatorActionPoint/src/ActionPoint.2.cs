@@ -13,9 +13,7 @@ using Lorvator.ActionPoint.Forms.PopUps;
 using Lorvator.ActionPoint.Communication;
 using Lorvator.Utility;
 using Telerik.WinControls;
-using Lorvator.Tool;
 using System.Runtime.Serialization;
-using Lorvator.ActionPoint.Forms.PopUps.Result.Graph;
 
 namespace Lorvator.ActionPoint
 {

@@ -181,7 +181,7 @@ namespace Lorvator.ActionPoint
     }
   };
 
-  public class LorvatorSettings : Lorvator.ILorvatorSettings
+  public class LorvatorSettings : ILorvatorSettings
   {
     public PathSettings PathSettings { get; set; }
     public CultureSettings CultureSettings { get; set; }
