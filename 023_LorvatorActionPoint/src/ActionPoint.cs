@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 
 using Lorvator.Data.Plugins;
-using Lorvator.Flash.PlayerControl;
-using Collaboration;
 
 using Lorvator.Remotes;
 
@@ -60,7 +58,7 @@ namespace Lorvator.ActionPoint
          /// </summary>
          static ActionPoint()
         {
-            Settings settings = Settings.Default;
+            Properties.Settings settings = Properties.Settings.Default;
 
             // CallUpgrade gates the whole import. It is cleared and saved only after the import
             // finishes without an exception.
@@ -423,7 +421,7 @@ namespace Lorvator.ActionPoint
         /// </summary>
         public static void SetGlobalTheme()
         {
-            int option = Settings.Default.Theme;
+            int option = Properties.Settings.Default.Theme;
             switch (option)
             {
                 case 1:

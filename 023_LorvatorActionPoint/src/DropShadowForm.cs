@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using Lorvator.Utilities;
 using Lorvator.Global;
 #endregion
 namespace Lorvator.ActionPoint

@@ -9,7 +9,6 @@ using Lorvator.Remotes;
 using Lorvator.ActionPoint.Controls;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
-using Lorvator.Utilities;
 using timers = System.Timers;
 
 
@@ -535,10 +534,10 @@ namespace Lorvator.ActionPoint.Forms
                 object[] args = new object[]{tea.TestNumber, e.Remote};
                 listView1.Invoke(d, args);
 
-                if (tea.Type == TestEventType.ModePause)
+                if (tea.Type == TestEventType.Status)
                 {
                 }
-                else if (tea.Type == TestEventType.ModePoll)
+                else if (tea.Type == TestEventType.AnswerData)
                 {
                     TestModeAnswerResponse r = tea.Value as TestModeAnswerResponse;
                     int column;
@@ -649,7 +648,7 @@ namespace Lorvator.ActionPoint.Forms
                 int idx = 0;
                 foreach (Question q in p.Questions)
                 {
-                    if (q.Type != QuestionType.NonQuestion)
+                    if (q.Type != Lorvator.Shared.QuestionType.NonQuestion)
                     {
                         ColumnHeader ch = new ColumnHeader();
                         ch.Text = q.SlideNumber.ToString();

@@ -20,7 +20,7 @@ namespace Lorvator.ActionPoint.Forms
             // Reload runs before InitializeComponent because the designer code reads
             // Settings.Default.UseAPO and binds checkBoxUseAPO to it. Reloading first makes the
             // box start from the saved value, not from unsaved in-memory changes.
-            Settings.Default.Reload();
+            Properties.Settings.Default.Reload();
 
             InitializeComponent();
         }

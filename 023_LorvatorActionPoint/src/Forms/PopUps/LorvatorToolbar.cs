@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Lorvator.Logging;
 using Lorvator.Utility;
-using Lorvator.Controls;
 using Lorvator.Data;
 using Lorvator;
 

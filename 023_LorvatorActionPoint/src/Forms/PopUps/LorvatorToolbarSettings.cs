@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Lorvator.Data;
-using Lorvator.Device.Action;
 using Lorvator.Remotes;
 using Lorvator.Utility;
 using Lorvator.ActionPoint.Base_Classes;

@@ -205,6 +205,7 @@ namespace Lorvator.Remotes
 		Wrong = 2,
 		Correct = 3,
 		None = 4,
+		Clear = 5,
 	}
 
 	/// <summary>
