@@ -168,19 +168,19 @@ namespace DallaZo
         /// Each wrapper event type is turned into a fixed string sent under the name
         /// "licenseEvent". Any type not listed here is dropped without notice. The host matches
         /// these exact strings, so renaming one (such as "studentModeStarted" for
-        /// StudentModeActivated) breaks the host's handling of it.
+        /// StudentModeStarted) breaks the host's handling of it.
         /// </summary>
         public void belteTia_LicenseEvent(object sender, LicenseEventArgs args)
         {
-            if (args.Type == LicenseEventType.Result)
+            if (args.Type == LicenseEventType.LicenseCheckResult)
             {
                 SendLicenseEventToFlash("licenseEvent", "result");
             }
-            else if (args.Type == LicenseEventType.ProductKey)
+            else if (args.Type == LicenseEventType.RequestProductKey)
             {
                 SendLicenseEventToFlash("licenseEvent", "productKey");
             }
-            else if (args.Type == LicenseEventType.ActivationCode)
+            else if (args.Type == LicenseEventType.RequestActivationCode)
             {
                 // The host receives this event as "activationCode;sn=" followed by the serial
                 // number key, so it should split on the ';' and the '=' to get the key. The key is
@@ -200,7 +200,7 @@ namespace DallaZo
             {
                 SendLicenseEventToFlash("licenseEvent", "trialModeActivated");
             }
-            else if (args.Type == LicenseEventType.StudentModeActivated)
+            else if (args.Type == LicenseEventType.StudentModeStarted)
             {
                 SendLicenseEventToFlash("licenseEvent", "studentModeStarted");
             }
