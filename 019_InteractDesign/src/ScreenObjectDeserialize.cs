@@ -106,8 +106,8 @@ namespace Interact.Design
             doc.XmlResolver = null;
             try
             {
-                //loads the .xml file into the xmldocument
-                doc.Load(fileName);                
+                //loads the .xml file (saved encrypted, or plain) into the xmldocument
+                doc = Lorvator.IO.IO.LoadIML(fileName);
                 //if successful, calls the Deserialization function...calls xmldocument.load only...not XmlSerializer.Deserialize
                 document.Deserialize(doc);
             }
@@ -644,7 +644,7 @@ namespace Interact.Design
                     {
                         // The value is read and then discarded. The try only keeps an exception
                         // from this property from reaching the outer catch.
-                        string printText = activitySlideSet.PrintText;
+                        object printText = activitySlideSet.PrintText;
                     }
                     catch (Exception exception)
                     {

@@ -89,8 +89,7 @@ namespace Interact.Design
 			// Clears the selection before the object list changes, so nothing stays selected that
 			// may have been removed.
 			Workspace.Deselect();
-			// Reads the data through the Data property, not the field set in the constructor.
-			SlideHistoryActionData data = ((SlideHistoryActionData) Data);
+			SlideHistoryActionData data = this.data;
 			Interact.Design.ScreenObjects.ScreenObject screenObject = data.ScreenObject;
 			SlideHistoryAction result = null;
 			// Undo applies the opposite operation and returns a new action of the opposite type,

@@ -45,7 +45,7 @@ namespace Interact.Design
 		}
 
 		public SlideSet()
-			: this(null)
+			: this((InteractDocument)null)
 		{
 		}
 
@@ -784,7 +784,7 @@ namespace Interact.Design
 		#endregion
 		public void UpdateAnswerBullets()
 		{
-            if (AnswerMarkOption == AnswerMarkOption.None)
+            if (AnswerMarkOption == AnswerMarkOption.DoNothing)
             {
                 return;
             }

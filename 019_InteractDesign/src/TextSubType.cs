@@ -11,6 +11,7 @@ namespace Interact.Design {
 		AnswerChoices,
 		StateTitle,
 		CategoryPlaceholder,
-		StandardsPlaceholder
+		StandardsPlaceholder,
+		FreeFloating
 	}
 }

@@ -308,7 +308,7 @@ namespace Interact.Design.ScreenObjects
                         {
                             
                             this.mediaContainerControl = new SWFControl (this.screenObject);
-                            ((this.mediaContainerControl as SWFControl).FlashScaleMode = flashScaleMode);
+                            (this.mediaContainerControl as SWFControl).FlashScaleMode = flashScaleMode;
 
                         }
                         catch (Exception e)
@@ -321,7 +321,7 @@ namespace Interact.Design.ScreenObjects
                         try
                         {
                             this.mediaContainerControl = new ConfigurableFlashOjectControl(this.screenObject);
-                            ((this.mediaContainerControl as ConfigurableFlashOjectControl).FlashScaleMode = flashScaleMode);
+                            (this.mediaContainerControl as ConfigurableFlashOjectControl).FlashScaleMode = flashScaleMode;
                         }
                         catch (Exception e)
                         {

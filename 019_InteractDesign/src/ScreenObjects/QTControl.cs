@@ -353,8 +353,8 @@ namespace Interact.Design.ScreenObjects
 			AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
 			base.Controls.Add(axQTControl1);
 			base.Name = "QTControl";
-			base.ObjectLocation = new System.Drawing.Point(15, 15);
-			ObjectSize = new System.Drawing.Size(200, 200);
+			base.Location = new System.Drawing.Point(15, 15);
+			Size = new System.Drawing.Size(200, 200);
 			Size = new System.Drawing.Size(200, 200);
 			((System.ComponentModel.ISupportInitialize)axQTControl1).EndInit();
 			ResumeLayout();

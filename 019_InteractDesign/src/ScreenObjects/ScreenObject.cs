@@ -1073,7 +1073,7 @@ namespace Interact.Design.ScreenObjects
                 }
                 catch (Exception ex)
                 {
-                    Trace.WriteLine(ex.ToString());
+                    System.Diagnostics.Trace.WriteLine(ex.ToString());
                     System.Windows.Forms.MessageBox.Show("ScreenObject.ResizeHandler: " + ex);
                     dialog.Dispose();
                     return;

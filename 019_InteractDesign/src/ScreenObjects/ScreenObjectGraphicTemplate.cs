@@ -228,7 +228,7 @@ namespace Interact.Design.ScreenObjects
             Point devicePoint = new Point(e.X, e.Y);
             // Hit rectangles are in device coordinates, so the mouse point is converted to match
             // them first.
-            devicePoint = this.ScreenObject.Workspace.PointToDevice(devicePoint);
+            devicePoint = ScreenObject.Workspace.PointToDevice(devicePoint);
             if (m_imageIconRect.Contains(devicePoint))
             {
                 if (this.ObjectIconClicked != null)
@@ -275,18 +275,18 @@ namespace Interact.Design.ScreenObjects
                 // null is still pushed to history.
                 HistoryAction action = this.DoChangeToMovie(filename);
 
-                this.ScreenObject.Workspace.History.PushNewAction(action);
+                ScreenObject.Workspace.History.PushNewAction(action);
             }
             else if (SetImageProperties.Supports(filename))
             {
                 HistoryAction action = this.DoChangeToImage(filename);
 
-                this.ScreenObject.Workspace.History.PushNewAction(action);
+                ScreenObject.Workspace.History.PushNewAction(action);
             }
             else if (Path.GetExtension(filename) == ".qdo")
             {
                 HistoryAction action = this.DoChangeToMovie(filename);
-                this.ScreenObject.Workspace.History.PushNewAction(action);
+                ScreenObject.Workspace.History.PushNewAction(action);
             }
         }
 
@@ -296,7 +296,7 @@ namespace Interact.Design.ScreenObjects
         /// </summary>
         public HistoryAction DoChangeToImage(string filename)
         {
-            string newMD5FileName = MediaManager.SharedInstance.AddImage(filename, this.ScreenObject.Workspace.InteractDocument.ID);
+            string newMD5FileName = MediaManager.SharedInstance.AddImage(filename, ScreenObject.Workspace.InteractDocument.ID);
             if (newMD5FileName == null)
             {
                 MessageBox.Show("The media could not be added to the local media manager.");
@@ -305,14 +305,14 @@ namespace Interact.Design.ScreenObjects
 
             // Deselect and invalidate before removal so the old selection handles are repainted
             // away while this object is still on the slide.
-            this.ScreenObject.Workspace.Deselect();
-            this.ScreenObject.Workspace.ScreenObjectsContainer.Focus();
-            this.ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(this.SelectionDeviceBounds);
+            ScreenObject.Workspace.Deselect();
+            ScreenObject.Workspace.ScreenObjectsContainer.Focus();
+            ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(this.SelectionDeviceBounds);
 
             // Z-order is read before Remove, since the object has none after it leaves the
             // collection.
             int zorder = this.ZOrder;
-            this.ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
+            ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
 
             ScreenObjectImage so = new ScreenObjectImage(newMD5FileName);
             so.FriendlyName = System.IO.Path.GetFileNameWithoutExtension(filename);
@@ -324,17 +324,17 @@ namespace Interact.Design.ScreenObjects
             SizeF newSize = so.Bounds.Size;
             so.Bounds = Lorvator.Utility.GraphicsUtils.GetProportionalBounds(this.Bounds, newSize);
 
-            this.ScreenObject.Workspace.Slide.ScreenObjects.Add(so, zorder);
+            ScreenObject.Workspace.Slide.ScreenObjects.Add(so, zorder);
 
-            ToolInfo userType = this.ScreenObject.Workspace.GetToolInfo(typeof(ImageScreenObjectTool));
+            ToolInfo userType = ScreenObject.Workspace.GetToolInfo(typeof(ImageScreenObjectTool));
             so.ToolInfo = userType;
-            this.ScreenObject.Workspace.SelectScreenObject(so);
+            ScreenObject.Workspace.SelectScreenObject(so);
             // ID is taken over only after the object is added and selected, so references to the
             // template's ID now resolve to the new object.
             so.ID = this.ID; // this will put the old id object in the id table and get rid of the new id object
             HistoryAction action = new ScreenObjectHistoryAction(
-                this.ToolInfo.Name, this.ToolInfo.Image, this.ScreenObject.Workspace, this.ScreenObject.Workspace.ActiveLayerIndex,
-                ScreenObjectActionTypes.Modified, (ScreenObject)this.Clone(), this.ScreenObject.Workspace.Slide, zorder);
+                this.ToolInfo.Name, this.ToolInfo.Image, ScreenObject.Workspace, ScreenObject.Workspace.ActiveLayerIndex,
+                ScreenObjectActionTypes.Modified, (ScreenObject)this.Clone(), ScreenObject.Workspace.Slide, zorder);
             return action;
         }
 
@@ -344,19 +344,19 @@ namespace Interact.Design.ScreenObjects
         /// </summary>
         public HistoryAction DoChangeToMovie(string filename)
         {
-            string newMD5FileName = MediaManager.SharedInstance.AddImage(filename, this.ScreenObject.Workspace.InteractDocument.ID);
+            string newMD5FileName = MediaManager.SharedInstance.AddImage(filename, ScreenObject.Workspace.InteractDocument.ID);
             if (newMD5FileName == null)
             {
                 MessageBox.Show("The media could not be added to the local media manager.");
                 return null;
             }
 
-            this.ScreenObject.Workspace.Deselect();
-            this.ScreenObject.Workspace.ScreenObjectsContainer.Focus();
-            this.ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(this.SelectionDeviceBounds);
+            ScreenObject.Workspace.Deselect();
+            ScreenObject.Workspace.ScreenObjectsContainer.Focus();
+            ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(this.SelectionDeviceBounds);
 
             int zorder = this.ZOrder;
-            this.ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
+            ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
             ScreenObjectMedia movie;
             if (System.IO.Path.GetExtension(filename) != ".qdo")
             {
@@ -378,15 +378,15 @@ namespace Interact.Design.ScreenObjects
             // the area it should fill.
             movie.Bounds = new RectangleF(new PointF(this.Left + this.Width / 2, this.Top + this.Height / 2), new System.Drawing.Size(0, 0));
             movie.TemplateBounds = this.Bounds;
-            this.ScreenObject.Workspace.Slide.ScreenObjects.Add(movie, zorder);
+            ScreenObject.Workspace.Slide.ScreenObjects.Add(movie, zorder);
 
-            ToolInfo userType = this.ScreenObject.Workspace.GetToolInfo(typeof(MediaScreenObjectTool));
+            ToolInfo userType = ScreenObject.Workspace.GetToolInfo(typeof(MediaScreenObjectTool));
             movie.ToolInfo = userType;
-            this.ScreenObject.Workspace.SelectScreenObject(movie);
+            ScreenObject.Workspace.SelectScreenObject(movie);
             movie.ID = this.ID; // this will put the old id object in the id table and get rid of the new id object
             HistoryAction action = new ScreenObjectHistoryAction(
-                this.ToolInfo.Name, this.ToolInfo.Image, this.ScreenObject.Workspace, this.ScreenObject.Workspace.ActiveLayerIndex,
-                ScreenObjectActionTypes.Modified, (ScreenObject)this.Clone(), this.ScreenObject.Workspace.Slide, zorder);
+                this.ToolInfo.Name, this.ToolInfo.Image, ScreenObject.Workspace, ScreenObject.Workspace.ActiveLayerIndex,
+                ScreenObjectActionTypes.Modified, (ScreenObject)this.Clone(), ScreenObject.Workspace.Slide, zorder);
             return action;
         }
 
@@ -428,11 +428,11 @@ namespace Interact.Design.ScreenObjects
             }
 
 
-            this.ScreenObject.Workspace.Deselect();
-            this.ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(this.SelectionDeviceBounds);
+            ScreenObject.Workspace.Deselect();
+            ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(this.SelectionDeviceBounds);
 
             int zorder = this.ZOrder;
-            this.ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
+            ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
 
             ScreenObjectEquation so = new ScreenObjectEquation(
                 xmlString, eqImage
@@ -443,17 +443,17 @@ namespace Interact.Design.ScreenObjects
             SizeF newSize = eqImage.Size;
             so.Bounds = Lorvator.Utility.GraphicsUtils.GetProportionalBounds(this.Bounds, newSize);
 
-            this.ScreenObject.Workspace.Slide.ScreenObjects.Add(so, zorder);
+            ScreenObject.Workspace.Slide.ScreenObjects.Add(so, zorder);
 
-            ToolInfo userType = this.ScreenObject.Workspace.GetToolInfo(typeof(EquationScreenObjectTool));
+            ToolInfo userType = ScreenObject.Workspace.GetToolInfo(typeof(EquationScreenObjectTool));
             so.ToolInfo = userType;
-            this.ScreenObject.Workspace.SelectScreenObject(so);
+            ScreenObject.Workspace.SelectScreenObject(so);
             so.ID = this.ID; 
             HistoryAction action = new ScreenObjectHistoryAction(
-                this.ToolInfo.Name, this.ToolInfo.Image, this.ScreenObject.Workspace, this.ScreenObject.Workspace.ActiveLayerIndex,
-                ScreenObjectActionTypes.Modified, (ScreenObject)this.Clone(), this.ScreenObject.Workspace.Slide, zorder);
+                this.ToolInfo.Name, this.ToolInfo.Image, ScreenObject.Workspace, ScreenObject.Workspace.ActiveLayerIndex,
+                ScreenObjectActionTypes.Modified, (ScreenObject)this.Clone(), ScreenObject.Workspace.Slide, zorder);
             // Unlike the media paths, this method pushes its own history action.
-            this.ScreenObject.Workspace.History.PushNewAction(action);
+            ScreenObject.Workspace.History.PushNewAction(action);
         }
 
         public bool ShowFeedback

@@ -205,24 +205,24 @@ namespace Interact.Design.ScreenObjects
         /// </summary>
         public void MakeTemplateHandler(object sender, EventArgs e)
         {
-            this.ScreenObject.Workspace.Deselect();
-            this.ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(this.SelectionDeviceBounds);
+            ScreenObject.Workspace.Deselect();
+            ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(this.SelectionDeviceBounds);
 
             int zorder = this.ZOrder;
-            this.ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
+            ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
 
             ScreenObjectGraphicTemplate so = new ScreenObjectGraphicTemplate();
             so.Bounds = this.Bounds;
-            this.ScreenObject.Workspace.Slide.ScreenObjects.Add(so, zorder);
+            ScreenObject.Workspace.Slide.ScreenObjects.Add(so, zorder);
 
-            ToolInfo userType = this.ScreenObject.Workspace.GetToolInfo(typeof(GraphicTemplateScreenObjectTool));
+            ToolInfo userType = ScreenObject.Workspace.GetToolInfo(typeof(GraphicTemplateScreenObjectTool));
             so.ToolInfo = userType;
-            this.ScreenObject.Workspace.SelectScreenObject(so);
+            ScreenObject.Workspace.SelectScreenObject(so);
             so.ID = this.ID; // this will put the old id object in the id table and get rid of the new id object
             HistoryAction action = new ScreenObjectHistoryAction(
-                this.ToolInfo.Name, this.ToolInfo.Image, this.ScreenObject.Workspace, this.ScreenObject.Workspace.ActiveLayerIndex,
-                ScreenObjectActionTypes.Modified, (ScreenObject)this.Clone(), this.ScreenObject.Workspace.Slide, zorder);
-            this.ScreenObject.Workspace.History.PushNewAction(action);
+                this.ToolInfo.Name, this.ToolInfo.Image, ScreenObject.Workspace, ScreenObject.Workspace.ActiveLayerIndex,
+                ScreenObjectActionTypes.Modified, (ScreenObject)this.Clone(), ScreenObject.Workspace.Slide, zorder);
+            ScreenObject.Workspace.History.PushNewAction(action);
         }
 
 		public override int GetThumbnail( ThumbnailEditor thumbnailEditor )
@@ -449,7 +449,7 @@ namespace Interact.Design.ScreenObjects
         public override void  OnMouseMove(object sender, MouseEventArgs e)
         {
             base.OnMouseMove(sender, e);
-            if (this.ScreenObject.Workspace == null)
+            if (ScreenObject.Workspace == null)
                 return;
             if (ScreenObject.Workspace.ScreenObjectsContainer == null)
                 return;
@@ -458,11 +458,11 @@ namespace Interact.Design.ScreenObjects
             {
                 // && binds tighter than ||, so holding Ctrl always sets the hand cursor; otherwise
                 // it is set only when locked and not already the hand.
-                if (this.ScreenObject.Workspace.ScreenObjectsContainer.Cursor != Cursors.Hand && this.Locked
+                if (ScreenObject.Workspace.ScreenObjectsContainer.Cursor != Cursors.Hand && this.Locked
                     || (Control.ModifierKeys & Keys.Control) != 0
                     )
                 {
-                    this.ScreenObject.Workspace.ScreenObjectsContainer.Cursor = Cursors.Hand;
+                    ScreenObject.Workspace.ScreenObjectsContainer.Cursor = Cursors.Hand;
                 }
 
                 TimeSpan span = DateTime.Now.Subtract(this.toolTipStart);
@@ -471,11 +471,11 @@ namespace Interact.Design.ScreenObjects
                 // two.
                 if (((this.link != null) && (span.Seconds > 2)))
                 {
-                    if (this.ScreenObject.Workspace.ScreenObjectsContainer.Cursor != Cursors.Hand && this.Locked
+                    if (ScreenObject.Workspace.ScreenObjectsContainer.Cursor != Cursors.Hand && this.Locked
                         || (Control.ModifierKeys & Keys.Control) != 0
                         )
                     {
-                        this.ScreenObject.Workspace.ScreenObjectsContainer.Cursor = Cursors.Hand;
+                        ScreenObject.Workspace.ScreenObjectsContainer.Cursor = Cursors.Hand;
                     }
                     RectangleF bounds = this.Bounds;
                     float x = bounds.Left + (bounds.Width / 2f);
@@ -483,18 +483,18 @@ namespace Interact.Design.ScreenObjects
                     PointF pf = new PointF(x, y);
                     // The centre point is converted to surface coordinates only when the content
                     // area is scaled, then mapped to client coordinates.
-                    if (this.ScreenObject.Workspace.Slide.ContentArea.Percentage != 100)
+                    if (ScreenObject.Workspace.Slide.ContentArea.Percentage != 100)
                     {
-                        pf = this.ScreenObject.Workspace.ConvertContentAreaPointToSurfaceBox(pf);
+                        pf = ScreenObject.Workspace.ConvertContentAreaPointToSurfaceBox(pf);
                     }
-                    pf = this.ScreenObject.Workspace.DocumentView.surfaceBox.SurfaceToClient(pf);
+                    pf = ScreenObject.Workspace.DocumentView.surfaceBox.SurfaceToClient(pf);
                     Point pt = Point.Truncate(pf);
                     // Raises the tooltip 10 pixels above the object's centre.
                     pt.Offset(0, -10);
-                    if (!this.ScreenObject.Workspace.ScreenObjectsContainer.Focused)
+                    if (!ScreenObject.Workspace.ScreenObjectsContainer.Focused)
                     {
                         // Focus is taken so the tooltip can appear over the container.
-                        this.ScreenObject.Workspace.ScreenObjectsContainer.Focus();
+                        ScreenObject.Workspace.ScreenObjectsContainer.Focus();
                     }
                     string openMessage = null;
                     if (this.Locked)
@@ -507,20 +507,20 @@ namespace Interact.Design.ScreenObjects
                     }
                     if (!String.IsNullOrEmpty(this.link.FriendlyName))
                     {
-                        this.linkToolTip.Show("Link: " + this.link.FriendlyName + openMessage, this.ScreenObject.Workspace.ScreenObjectsContainer, pt, 2000);
+                        this.linkToolTip.Show("Link: " + this.link.FriendlyName + openMessage, ScreenObject.Workspace.ScreenObjectsContainer, pt, 2000);
                     }
                     else
                     {
-                        this.linkToolTip.Show("Link: " + this.link.MD5Name + openMessage, this.ScreenObject.Workspace.ScreenObjectsContainer, pt, 2000);
+                        this.linkToolTip.Show("Link: " + this.link.MD5Name + openMessage, ScreenObject.Workspace.ScreenObjectsContainer, pt, 2000);
                     }
                     this.toolTipStart = DateTime.Now;
                 }
             }
             else 
             {
-                if (this.ScreenObject.Workspace.ScreenObjectsContainer.Cursor != Cursors.Default)
+                if (ScreenObject.Workspace.ScreenObjectsContainer.Cursor != Cursors.Default)
                 {
-                    this.ScreenObject.Workspace.ScreenObjectsContainer.Cursor = Cursors.Default;
+                    ScreenObject.Workspace.ScreenObjectsContainer.Cursor = Cursors.Default;
                 }
             }
         }

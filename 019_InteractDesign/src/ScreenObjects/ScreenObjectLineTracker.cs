@@ -76,7 +76,7 @@ namespace Interact.Design.ScreenObjects
 			GraphicsPath knobPath = m_selectedKnob.Path;
 
 			// Find the knob at the opposite end of the line
-			UInt16 index = ((m_selectedKnob.KnobPosition == TRACKER_KNOBS.KNOB_START_POINT)? TRACKER_KNOBS.KNOB_END_POINT: TRACKER_KNOBS.KNOB_START_POINT);
+			TRACKER_KNOBS index = ((m_selectedKnob.KnobPosition == TRACKER_KNOBS.KNOB_START_POINT)? TRACKER_KNOBS.KNOB_END_POINT: TRACKER_KNOBS.KNOB_START_POINT);
 			Knob currentKnob = FindKnob(index);
 			GraphicsPath currentPath = currentKnob.Path;
 			

@@ -1436,7 +1436,7 @@ namespace Interact.Design.ScreenObjects {
 		public void FullScreenHandler(object sender, EventArgs e) {
 			try {
 				if (mediaControl.Parent != null) {
-					this.ScreenObject.Workspace.ScreenObjectsContainer.Controls.Remove(mediaControl);
+					ScreenObject.Workspace.ScreenObjectsContainer.Controls.Remove(mediaControl);
 				}
 				mediaControl.ShowFullScreen();
 			} catch {}
@@ -1458,13 +1458,13 @@ namespace Interact.Design.ScreenObjects {
 		/// </summary>
 		public void MakeTemplateHandler(object sender, EventArgs e) {
 			ScreenObject.Workspace.Deselect();
-            this.ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(SelectionDeviceBounds);
+            ScreenObject.Workspace.ScreenObjectsContainer.Invalidate(SelectionDeviceBounds);
 			int zOrder = this.ZOrder;
 			ScreenObject.Workspace.Slide.ScreenObjects.Remove(this);
 			ScreenObjectGraphicTemplate screenObject = new ScreenObjectGraphicTemplate();
 			screenObject.Bounds = Bounds;
 			ScreenObject.Workspace.Slide.ScreenObjects.Add(screenObject, zOrder);
-			ToolInfo toolInfo = this.ScreenObject.Workspace.GetToolInfo(typeof(GraphicTemplateScreenObjectTool));
+			ToolInfo toolInfo = ScreenObject.Workspace.GetToolInfo(typeof(GraphicTemplateScreenObjectTool));
 			screenObject.ToolInfo = toolInfo;
 			ScreenObject.Workspace.SelectScreenObject(screenObject);
             screenObject.ID = ID;

@@ -134,7 +134,7 @@ namespace Interact.Design.ScreenObjects
                 prevP = transformPts[1];
                 otherKnob = transformPts[2];
 
-                float scale = m_targetObject.DocumentWorkspace.DocumentView.ScaleFactor;
+                float scale = (float)m_targetObject.DocumentWorkspace.DocumentView.ScaleFactor.Ratio;
                 otherKnob = m_targetObject.DocumentWorkspace.PointToLogical(otherKnob);
                 p = m_targetObject.DocumentWorkspace.PointToLogical(p);
                 prevP = m_targetObject.DocumentWorkspace.PointToLogical(prevP);

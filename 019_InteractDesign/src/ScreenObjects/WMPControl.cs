@@ -448,8 +448,8 @@ namespace Interact.Design.ScreenObjects
 				// 
 				this.Controls.Add(this.axWindowsMediaPlayer1);
 				this.Name = "WMPControl";
-		this.ObjectLocation = new System.Drawing.Point(15,15);
-				this.ObjectSize = new System.Drawing.Size(200,200);
+		this.Location = new System.Drawing.Point(15,15);
+				this.Size = new System.Drawing.Size(200,200);
 				this.Size = new System.Drawing.Size(200,200);
 				((System.ComponentModel.ISupportInitialize)(this.axWindowsMediaPlayer1)).EndInit();
 				this.ResumeLayout(false);
