@@ -1,9 +1,10 @@
 // Stands in for the settings COM server of the capture printer driver ("Lorvator Print Capture"),
 // which these machines lack. Every installed printer (see stubs/Win32 Winspool) has settings; they
 // are kept under HKCU\Software\QuaneTec\QuateVioDEVMODE\<printer>. Unset values: interface name
-// "BiPipe", the Windows session ID, data files "png" (the format the stand-in driver writes).
+// "BiPipe", the Windows session ID (here the process's Unix session, which a process it starts
+// shares), data files "png" (the format the stand-in driver writes).
 using System.Collections.Generic;
-using System.Diagnostics;
+using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
 namespace QuaneTec
@@ -70,8 +71,11 @@ namespace QuaneTec
         {
             Settings settings = Get(hDevmode);
             if (settings == null) return 0;
-            return settings.UseWindowsSessionID ? Process.GetCurrentProcess().SessionId : settings.SessionID;
+            return settings.UseWindowsSessionID ? getsid(0) : settings.SessionID;
         }
+
+        [DllImport("libc")]
+        private static extern int getsid(int pid);
 
         public void SetSessionID(int hDevmode, int nSessionId)
         {
