@@ -371,6 +371,27 @@ namespace Lorvator.Standards
 
 
 
+        private void radGridViewResults_CommandCellClick(object sender, EventArgs e)
+        {
+            // "+" copies the suggested row, guid Tag included, to the assigned matches once.
+            Telerik.WinControls.UI.GridViewRowInfo result = ((Telerik.WinControls.UI.GridCommandCellElement)sender).RowInfo;
+            if (this.AssignedStandardIDs.Contains((string)result.Tag)) return;
+
+            Telerik.WinControls.UI.GridViewRowInfo row = this.radGridViewAssigned.Rows.NewRow();
+            for (int i = 1; i < result.Cells.Count; i++)
+            {
+                row.Cells[i].Value = result.Cells[i].Value;
+            }
+            row.Tag = result.Tag;
+            radGridViewAssigned.Rows.Add(row);
+        }
+
+        private void radGridViewAssigned_CommandCellClick(object sender, EventArgs e)
+        {
+            // "-" takes the row off the assigned matches.
+            radGridViewAssigned.Rows.Remove(((Telerik.WinControls.UI.GridCommandCellElement)sender).RowInfo);
+        }
+
         #endregion
 
         private void radDropDownListMinGrade_SelectedIndexChanged(object sender, Telerik.WinControls.UI.Data.PositionChangedEventArgs e)

@@ -279,6 +279,7 @@ namespace Telerik.WinControls.UI
         }
 
         public void Add(GridViewRowInfo row) { grid.Rows.Add(row.Row); }
+        public void Remove(GridViewRowInfo row) { grid.Rows.Remove(row.Row); }
 
         public IEnumerator<GridViewRowInfo> GetEnumerator()
         {

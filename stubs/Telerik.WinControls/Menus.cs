@@ -229,6 +229,12 @@ namespace Telerik.WinControls.UI
             set { base.SelectedItem = value; }
         }
 
+        /// <summary>The Value of the selected item.</summary>
+        public new object SelectedValue
+        {
+            get { return SelectedItem == null ? null : SelectedItem.Value; }
+        }
+
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             base.OnSelectedIndexChanged(e);

@@ -1,0 +1,32 @@
+using System;
+using System.ServiceModel;
+using System.Xml.Linq;
+
+namespace Lorvator.Standards.AcademicBenchmarkService
+{
+    /// <summary>
+    /// Client of IAcademicBenchmarkService at the address in Settings.AcademicBenchmarkServiceUrl.
+    /// </summary>
+    public partial class AcademicBenchmarkServiceClient : ClientBase<IAcademicBenchmarkService>
+    {
+        public AcademicBenchmarkServiceClient() :
+                base(new BasicHttpBinding(), new EndpointAddress(Properties.Settings.Default.AcademicBenchmarkServiceUrl))
+        {
+        }
+
+        public XElement Search(string country, string authority, string[] keywords, string[] domains, string[] ages)
+        {
+            return base.Channel.Search(country, authority, keywords, domains, ages);
+        }
+
+        public XElement Target(Guid standardID, Guid[] targetDocs)
+        {
+            return base.Channel.Target(standardID, targetDocs);
+        }
+
+        public XElement PredictAsset(string assetID, string authority, int maxResults, string[] ages)
+        {
+            return base.Channel.PredictAsset(assetID, authority, maxResults, ages);
+        }
+    }
+}
