@@ -36,6 +36,9 @@ namespace BravaTor.DTO
         JalmeriaConnectEnterprise = 268435456,
         JalmeriaConnectLimited = 536870912,
         JalmeriaConnectBasicAfterOneYear = 1073741824,
-        QCreatePremium_2010 = 2147483648
+        QCreatePremium_2010 = 2147483648,
+        TeacherOnly = 4294967296,
+        TreasureHuntTeacher = 8589934592,
+        JalmeriaViewImport = 17179869184
     }
 }
