@@ -296,7 +296,7 @@ namespace Lorvator.ActionPoint
         {
             RemoteEventArgs args = CreateSelfPacedRemoteEvent(p);
             TestEventArgs testArgs = args.Value as TestEventArgs;
-            testArgs.Type = TestEventType.AnswerReport;
+            testArgs.Type = TestEventType.AnswerData;
 
             TestModeAnswerResponse answerResponse = new TestModeAnswerResponse();
             answerResponse.QuestionNumber = (short)q.QuestionID;
@@ -310,7 +310,7 @@ namespace Lorvator.ActionPoint
         private void NotifyOfTestComplete(Participant p)
         {
             RemoteEventArgs args = CreateSelfPacedRemoteEvent(p);
-            ((TestEventArgs)args.Value).Type = TestEventType.TestComplete;
+            ((TestEventArgs)args.Value).Type = TestEventType.Completed;
 
             OnRemoteEvent(args);
         }
@@ -840,7 +840,7 @@ namespace Lorvator.ActionPoint
                 {
                     if (!q.HasAnswer)
                     {
-                        response.Feedback = TestFeedback.NotScored;
+                        response.Feedback = TestFeedback.Received;
                     }
                     else
                     {
@@ -852,11 +852,11 @@ namespace Lorvator.ActionPoint
                         bool isCorrect = (response.AnswerStatus == Lorvator.Data.Answers.AnswerStatus.Correct);
 
 
-                        response.Feedback = isCorrect ? TestFeedback.Correct : TestFeedback.Incorrect;
+                        response.Feedback = isCorrect ? TestFeedback.Correct : TestFeedback.Wrong;
                     }
                 }
                 else
-                    response.Feedback = TestFeedback.NotScored;
+                    response.Feedback = TestFeedback.Received;
 
                 return response;
             }

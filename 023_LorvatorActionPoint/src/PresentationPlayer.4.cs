@@ -282,7 +282,7 @@ namespace Lorvator.ActionPoint
             if (aPresentation.Questions != null)
             {
                 foreach (Question question in aPresentation.Questions)
-                    if (question.Type != QuestionType.Informational)
+                    if (question.Type != Lorvator.Shared.QuestionType.Informational)
                         count++;
             }
             return count;
@@ -330,7 +330,7 @@ namespace Lorvator.ActionPoint
             // that still exist.
             List<int> currentSlideList = new List<int>(CurrentPresentation.Questions.Count);
             foreach (Question question in CurrentPresentation.Questions)
-                if (question.Type != QuestionType.Informational)
+                if (question.Type != Lorvator.Shared.QuestionType.Informational)
                     currentSlideList.Add(question.SlideNumber);
             CurrentPresentation.GameTopics.QuandaryTopicsStore.RemoveNonExistingQuestions(currentSlideList);
             // QuestionsPerGame is always recomputed after trimming, which overrides the default of

@@ -6,8 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Lorvator.Data;
-using Lorvator.Flash.Games.Html;
-using Lorvator.Flash.Graph.Html;
+using Lorvator.Flash;
 using Lorvator.Remotes;
 using Lorvator.ActionPoint.Forms;
 using Lorvator.ActionPoint.VirtualRemote;
@@ -74,6 +73,8 @@ namespace Lorvator.ActionPoint
         private int currentTake;
         /// <summary>The question index each remote answered, for the question being posed.</summary>
         private Dictionary<int, int> answers = new Dictionary<int, int>();
+        /// <summary>Questions made up during the session (spontaneous questions).</summary>
+        private List<Question> spontaneousQuestions = new List<Question>();
         private int totalPoints;
         private int globaltotalPoints;
         #endregion QUESTION
@@ -88,10 +89,72 @@ namespace Lorvator.ActionPoint
         private Remoting.LorvatorConnectClient wcfClient;
         #endregion VIRTUAL REMOTES AND COLLABORATION
 
+        #region SCREEN CAPTURE
+        /// <summary>Size of the desktop frames streamed to collaboration clients.</summary>
+        private const int ThumbWidth = 640;
+        private const int ThumbHeight = 480;
+        private const int SRCCOPY = 0x00CC0020;
+        private IntPtr newBMP;
+        #endregion SCREEN CAPTURE
+
         #region GAMES AND CHARTS
         private FlashGameController flashGameController;
         private FlashGraphController flashGraphController;
-        private IntPtr newBMP;
         #endregion GAMES AND CHARTS
+    
+        #region CORE
+        public delegate void GenericVoid();
+
+        /// <summary>
+        /// Raised once for each remote's first answer to the question being posed.
+        /// </summary>
+        public event AnswerEventHandler AnswerEvent;
+
+        protected virtual void OnAnswerEvent(AnswerEventArgs e)
+        {
+            if (AnswerEvent != null)
+                AnswerEvent(this, e);
+        }
+
+        /// <summary>
+        /// Index of the posed question in its activity; PoseQuestion sets it.
+        /// </summary>
+        public static int CurrentQuestionIndex { get; private set; }
+
+        /// <summary>
+        /// The participants of the session, for the toolbar.
+        /// </summary>
+        public ParticipantList ParticipantList
+        {
+            get { return Student_Class; }
+        }
+
+        /// <summary>
+        /// Events made here (virtual remotes and collaboration clients in a self-paced test) are
+        /// handled as if a receiver had reported them.
+        /// </summary>
+        private void OnRemoteEvent(RemoteEventArgs e)
+        {
+            RemoteBase_RemoteEvent(this, e);
+        }
+
+        /// <summary>
+        /// Tells the host (and through it the collaboration clients) about a change.
+        /// </summary>
+        private void SendCollaborationEvent(Lorvator.Collaboration.CollaborationCommand command, object value)
+        {
+            OnCollaborationEvent(new Lorvator.Collaboration.CollaborationEventArgs() { Command = command, Value = value });
+        }
+
+        private bool IsSelfPaced()
+        {
+            return IsSelfPaced(presentationSettings.SessionSettings.PresentationType);
+        }
+
+        private static bool IsSelfPaced(PresentationType type)
+        {
+            return type == PresentationType.SelfPaced || type == PresentationType.MultipleSelfPaced;
+        }
+        #endregion CORE
     }
 }

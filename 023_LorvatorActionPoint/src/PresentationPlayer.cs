@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Diagnostics;
-using QLicFileVerification;
 using Lorvator.ActionPoint.Remoting;
 
 using Lorvator.Activation;
@@ -16,18 +15,12 @@ using Lorvator.Flash;
 using Lorvator.Flash.Graph.Html;
 using Lorvator.Flash.Games.Html;
 
-using Lorvator.Flash.Interfaces;
 using Lorvator.Remotes;
 using Lorvator.Remotes.Networked;
 using Lorvator.Shared;
 using Lorvator.Utility;
 using Lorvator.ActionPoint.Forms;
-using Lorvator.BLLInterfaces;
-using Lorvator.ActionPoint.Forms.Games;
-using Lorvator.ActionPoint.Helpers;
-using interactS = Lorvator.Interactive;
 using Lorvator.ActionPoint.Forms.PopUps;
-using Lorvator.ActionPoint.Toolbar;
 
 namespace Lorvator.ActionPoint
 {

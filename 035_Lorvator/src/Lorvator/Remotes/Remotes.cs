@@ -206,6 +206,7 @@ namespace Lorvator.Remotes
 		Correct = 3,
 		None = 4,
 		Clear = 5,
+		AnswerExists = 6,
 	}
 
 	/// <summary>
