@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Lorvator.Data;
+using Lorvator.Flash.ExternalInterface;
 using Lorvator.Flash;
 using Lorvator.Remotes;
 using Lorvator.ActionPoint.Forms;
@@ -102,6 +103,149 @@ namespace Lorvator.ActionPoint
         private FlashGraphController flashGraphController;
         #endregion GAMES AND CHARTS
     
+        #region ANSWERS
+        /// <summary>
+        /// The question a remote's answer belongs to: the spontaneous question while one is posed,
+        /// otherwise the question of the activity with the answer's ID.
+        /// </summary>
+        private Question AnsweredQuestion(RemoteAnswer answer)
+        {
+            if (isSpontaneousQuestion)
+                return CurrentQuestion;
+            return CurrentPresentation == null ? null : CurrentPresentation.GetQuestion(answer.Question);
+        }
+
+        /// <summary>
+        /// Scores the answer against its question's answer key.
+        /// </summary>
+        private Lorvator.Data.Answers.AnswerStatus CheckAnswer(RemoteAnswer answer)
+        {
+            int points;
+            return AnsweredQuestion(answer).CheckAnswer(answer.Answer, out points);
+        }
+
+        /// <summary>
+        /// Whether the remote's participant already answered this question in this take.
+        /// </summary>
+        private bool AnswerExists(short remote, RemoteAnswer answer)
+        {
+            Participant p = Student_Class.FindParticipantByRemoteID(remote);
+            if (p == null)
+                return false;
+            List<Answer> given = isSpontaneousQuestion ? p.SpontaneousAnswers : p.Answers;
+            return given != null && given.Exists(a => a.ID == answer.Question && a.TakeNumber == currentTake);
+        }
+
+        /// <summary>
+        /// Queues the answer's points for the chart window, which adds them to the participant's
+        /// total.
+        /// </summary>
+        private void SendPointsToFlash(short remote, RemoteAnswer answer)
+        {
+            if (flashGraphController == null || !presentationSettings.SessionSettings.UseFlashGraph)
+                return;
+            Question q = AnsweredQuestion(answer);
+            Participant p = Student_Class.FindParticipantByRemoteID(remote);
+            if (q == null || p == null)
+                return;
+            int points;
+            bool correct = q.CheckAnswer(answer.Answer, out points) == Lorvator.Data.Answers.AnswerStatus.Correct;
+            TotalPoints t = new TotalPoints();
+            t.ActiveThisQuestion = true;
+            t.InputNumber = inputNumber;
+            t.QuestionNumber = q.QuestionID;
+            t.SlideNumber = q.SlideNumber;
+            t.QuestionPoints = q.Points;
+            t.RemoteID = remote;
+            t.ParticipantID = p.ParticipantID;
+            t.Name = p.Name;
+            t.Selected = answer.Answer;
+            t.Points_Current = points;
+            t.ResponseTime = answer.TimeStamp;
+            t.IsCorrectAnswer = correct;
+            t.AllowChangedAnswers = presentationSettings.SessionSettings.AllowChangedAnswers;
+            t.IsSpontaneousQuestion = isSpontaneousQuestion;
+            t.SpontaneousQuestionNumber = spontaneousQuestionNumber;
+            flashGraphController.AddQueueScoring(t);
+        }
+        #endregion ANSWERS
+
+        #region GAME WINDOW
+        private System.Windows.Forms.Timer keepWindowsOnTopTimer;
+
+        private void ShowFlashGame()
+        {
+            flashGameController.ShowFlashGame(true);
+        }
+
+        private void HideFlashGame()
+        {
+            if (flashGameController != null && flashGameController.IsFlashGameVisible)
+                flashGameController.ShowFlashGame(false);
+        }
+
+        /// <summary>
+        /// While on, the game window and the toolbar are brought back on top every second, so a
+        /// slide show cannot hide them; it is paused while a message box is open.
+        /// </summary>
+        private void SetKeepWindowsOnTopTimerEnabled(bool enabled)
+        {
+            if (keepWindowsOnTopTimer == null)
+            {
+                keepWindowsOnTopTimer = new System.Windows.Forms.Timer();
+                keepWindowsOnTopTimer.Interval = 1000;
+                keepWindowsOnTopTimer.Tick += delegate
+                {
+                    if (flashGameController != null && flashGameController.IsFlashGameVisible)
+                        flashGameController.ShowFlashGameTopMost(true);
+                    Form toolbar = LorvatorToolbar as Form;
+                    if (toolbar != null && toolbar.Visible)
+                        toolbar.TopMost = true;
+                };
+            }
+            keepWindowsOnTopTimer.Enabled = enabled;
+        }
+        #endregion GAME WINDOW
+
+        #region SLIDES
+        /// <summary>
+        /// Writes a preview picture of every question that has an image for the chart window (a
+        /// preview already written is kept).
+        /// </summary>
+        private void CreateSlidePreviews()
+        {
+            if (flashGraphController == null)
+                return;
+            foreach (IPresentation presentation in presentations)
+            {
+                foreach (Question q in presentation.Questions)
+                {
+                    if (q.Image != null)
+                        UpdateFlashGraphScreenShot(q.Image, q);
+                }
+            }
+        }
+
+        public void RefreshFlashGraphPicture(int inputNumber, int questionNumber, int slideNumber, bool isSpontaneousQuestion, int spontaneousQuestionNumber)
+        {
+            if (flashGraphController != null)
+                flashGraphController.RefreshFlashGraphPicture(inputNumber, questionNumber, slideNumber, isSpontaneousQuestion, spontaneousQuestionNumber);
+        }
+
+        /// <summary>
+        /// Sends the question's slide to the virtual remotes; active tells them whether they may
+        /// answer it now.
+        /// </summary>
+        private void SendQVRSlide(Question q, bool active, string qvrIndex)
+        {
+            if (vpm == null || q == null)
+                return;
+            SessionSettings session = presentationSettings.SessionSettings;
+            int slideTimer = session.TimerSettings == TimerAction.GlobalTimer ? session.GlobalTimer : q.Time;
+            vpm.Pose(q, active, session.TimerSettings != TimerAction.None, slideTimer, qvrIndex);
+        }
+        #endregion SLIDES
+
         #region CORE
         public delegate void GenericVoid();
 
