@@ -20,6 +20,8 @@ namespace BridgeHost
     {
         static readonly Type[] Bridges =
         {
+            typeof(DallaZo.PDFImporterANE),
+            typeof(DallaZo.DraroRix),
             typeof(DallaZo.ZendeVia),
             typeof(DallaZo.MultiInputANE),
             typeof(DallaZo.HandwritingRecognitionANE),
