@@ -16,7 +16,6 @@ using Lorvator.Global;
 using Lorvator.Collaboration;
 using Lorvator.ActionPoint;
 using Lorvator.ActionPoint.Forms;
-using Lorvator.CommunicationActionPoint;
 using Lorvator.Services.Client;
 using Interact.WebServices.REST.PelleToAPI;
 using TordaLor.Courses;
