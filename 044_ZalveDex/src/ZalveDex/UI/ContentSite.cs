@@ -291,7 +291,7 @@ namespace ZalveDex.UI
         private void _browser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
             webBrowser.DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(_browser_DocumentCompleted);
-            webBrowser.Document.InvokeScript("DisableSubmit");
+            webBrowser.Document?.InvokeScript("DisableSubmit");
             var details = new WorkerDetails() { ID = Guid.NewGuid(), FilePath = _pathToPackageOnDisk.Trim(), Name = _uploadContentName };
             var client = new CookieAwareWebClientV2(Helpers.SetupWebProxy());
             client.AuthenticateUser(_loginUrl, _username, _password, _districtID.ToString());
@@ -347,9 +347,9 @@ namespace ZalveDex.UI
                 OnTransferComplete(details);
             }
             //we want to make sure we release the worker details from the Dicitionary otherwise we hit an exception for having 3 active downloads open
-            if (workerDetails.ContainsKey(client))
+            if (uploadWorkerDetails.ContainsKey(client))
             {
-                workerDetails.Remove(client);
+                uploadWorkerDetails.Remove(client);
             }
             //cancelled uploads usually mean the website closed
             if (cancelled && !webBrowser.IsDisposed)
