@@ -12,9 +12,16 @@ using ZalveDex.UI;
 
 namespace Tests.Content
 {
-    public class ContentSiteTests
+    public class ContentSiteTests : IDisposable
     {
         private static readonly string Root = "http://127.0.0.1:" + OnlineSettings.ContentPort + "/";
+        private readonly SynchronizationContext previous = SynchronizationContext.Current;
+
+        public void Dispose()
+        {
+            // The tests after these do not pump messages: give them back the thread's own context.
+            SynchronizationContext.SetSynchronizationContext(previous);
+        }
 
         /// <summary>
         /// The content site on a shown form, so that its Invoke calls work while the test pumps messages.
@@ -28,7 +35,7 @@ namespace Tests.Content
             return site;
         }
 
-        private static void PumpUntil(Func<bool> done)
+        internal static void PumpUntil(Func<bool> done)
         {
             DateTime end = DateTime.Now.AddSeconds(20);
             while (!done() && DateTime.Now < end)
