@@ -20,7 +20,7 @@ namespace Interact.Design.ScreenObjects
 		private Region region = null;
 		private int PreviousWidth;
 		private int PreviousHeight;
-		protected ShapeDrawType drawType = ShapeDrawType.Lines;
+		protected ShapeDrawType drawType = ShapeDrawType.Outline;
 		private bool isAntiAlias;
 
 

@@ -87,8 +87,8 @@ namespace Interact.Design.ScreenObjects.Links
 				refAttr.Value = reference;
 				el.Attributes.Append(refAttr);
 
-				// FriendlyName is written only for Local links. Serialize follows the same rule.
-				if(linkType == ExternalDocumentLinkType.Local)
+				// FriendlyName is written only for Document links. Serialize follows the same rule.
+				if(linkType == ExternalDocumentLinkType.Document)
 				{
 					refAttr = doc.CreateAttribute("FriendlyName");
 					refAttr.Value = FriendlyName;
@@ -105,7 +105,7 @@ namespace Interact.Design.ScreenObjects.Links
 
 			w.WriteAttributeString("Type", LinkType.ToString());
 			w.WriteAttributeString("Reference", Reference);
-			if(linkType == ExternalDocumentLinkType.Local)
+			if(linkType == ExternalDocumentLinkType.Document)
 				w.WriteAttributeString("FriendlyName", FriendlyName);
 
 			w.WriteEndElement();

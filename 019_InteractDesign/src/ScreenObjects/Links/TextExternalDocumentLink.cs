@@ -78,7 +78,7 @@ namespace Interact.Design.ScreenObjects.Links
             w.WriteAttributeString("Reference", this.Reference);
             // The friendly name is written only for web links, so it is lost for other link types
             // on a round trip.
-            if (this.linkType == ExternalDocumentLinkType.InternetURL)
+            if (this.linkType == ExternalDocumentLinkType.URL)
                 w.WriteAttributeString("FriendlyName", this.FriendlyName);
             w.WriteEndElement();
         }
@@ -89,7 +89,7 @@ namespace Interact.Design.ScreenObjects.Links
             w.WriteAttributeString("ID", this.id.ToString());
             w.WriteAttributeString("Type", this.LinkType.ToString());
             w.WriteAttributeString("Reference", this.Reference);
-            if (this.linkType == ExternalDocumentLinkType.InternetURL)
+            if (this.linkType == ExternalDocumentLinkType.URL)
                 w.WriteAttributeString("FriendlyName", this.FriendlyName);
             w.WriteAttributeString("Start", this.Start.ToString());
             w.WriteAttributeString("Length", this.Length.ToString());
@@ -182,7 +182,7 @@ namespace Interact.Design.ScreenObjects.Links
                 referenceAtt.Value = this.reference;
                 l.Attributes.Append(referenceAtt);
 
-                if (this.linkType == ExternalDocumentLinkType.InternetURL)
+                if (this.linkType == ExternalDocumentLinkType.URL)
                 {
                     XmlAttribute friendlyNameAtt = d.CreateAttribute("FriendlyName");
                     friendlyNameAtt.Value = this.FriendlyName;
