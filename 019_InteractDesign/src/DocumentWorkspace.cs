@@ -247,17 +247,9 @@ namespace Interact.Design
         #endregion
 
         #region Selection and objects
-        public IEnumerable<ScreenObject> SelectedObjects
+        public List<ScreenObject> SelectedObjects
         {
-            get
-            {
-                List<ScreenObject> list = new List<ScreenObject>();
-                if (slide != null)
-                    foreach (ScreenObject so in slide.ScreenObjects)
-                        if (so.IsSelected)
-                            list.Add(so);
-                return list;
-            }
+            get { return slide != null ? slide.SelectedObjects : new List<ScreenObject>(); }
         }
 
         public void SelectScreenObject(ScreenObject so)

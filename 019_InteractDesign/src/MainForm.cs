@@ -100,6 +100,22 @@ namespace Interact.Design
             }
         }
 
+        /// <summary>Redraws the previews of the current slide set's answer slides (after their answer marks changed).</summary>
+        public void UpdateAnswerBulletPreviews()
+        {
+            Slide current = documentWorkspace.Slide;
+            if (current == null || current.SlideSet == null)
+                return;
+            foreach (Slide s in current.SlideSet.Slides)
+            {
+                if (s.SlideType != SlideType.Answer)
+                    continue;
+                using (Image image = s.GetImage())
+                    s.ThumbnailBitmap = Utility.ReSizeImage(Utility.PREVIEW_HEIGHT, Utility.PREVIEW_WIDTH, image);
+            }
+            documentWorkspace.UpdateSlideSetControl();
+        }
+
         /// <summary>Shows an object's properties in the property grid.</summary>
         public void ShowObjectProperties(object o)
         {

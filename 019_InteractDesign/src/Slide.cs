@@ -137,6 +137,18 @@ namespace Interact.Design
             thumbnailChanged = true;
         }
 
+        public List<ScreenObject> SelectedObjects
+        {
+            get
+            {
+                List<ScreenObject> list = new List<ScreenObject>();
+                foreach (ScreenObject so in screenObjects)
+                    if (so.IsSelected)
+                        list.Add(so);
+                return list;
+            }
+        }
+
         public ScreenObject GetScreenObject(int id)
         {
             return screenObjects.GetScreenObject(id);
