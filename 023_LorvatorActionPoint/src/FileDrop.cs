@@ -41,7 +41,7 @@ namespace Lorvator.ActionPoint
                 if (watcher == null)
                 {
                     // watch current default path
-                    watchPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Lorvator\FileDrop");
+                    watchPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Lorvator", "FileDrop");
                     watcher = new FileSystemWatcher();
 
                     if (!Directory.Exists(watchPath))

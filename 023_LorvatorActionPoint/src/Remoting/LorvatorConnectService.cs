@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Diagnostics;
+using Lorvator.Utility;
 
 namespace Lorvator.ActionPoint.Remoting
 {
@@ -58,17 +59,18 @@ namespace Lorvator.ActionPoint.Remoting
 				urlService = @"net.pipe://localhost/ConnectService";
 
 				service = new LorvatorConnectService();
-                host = new ServiceHost(service, new Uri(@"net.pipe://localhost/ConnectService"));
+                host = new ServiceHost(service, new Uri(LocalPipe.Address(@"net.pipe://localhost/ConnectService")));
 
 				NetNamedPipeBinding pipe = new NetNamedPipeBinding();
 				pipe.Security.Mode = NetNamedPipeSecurityMode.None;
-				host.AddServiceEndpoint(typeof(ILorvatorConnectService), pipe, urlService);
+				host.AddServiceEndpoint(typeof(ILorvatorConnectService), LocalPipe.Binding(pipe), LocalPipe.Address(urlService));
 
 				host.Open();
 			}
 			catch (Exception exc)
 			{
 				Trace.WriteLine(exc.ToString());
+				return null;
 			}
 			return host.SingletonInstance as LorvatorConnectService;
 		}
@@ -389,7 +391,7 @@ namespace Lorvator.ActionPoint.Remoting
             NetNamedPipeBinding netpipe = new NetNamedPipeBinding();
             netpipe.Security.Mode = NetNamedPipeSecurityMode.None;
 
-            Client = ChannelFactory<ILorvatorConnectService>.CreateChannel(netpipe, endpointAddress);
+            Client = ChannelFactory<ILorvatorConnectService>.CreateChannel(LocalPipe.Binding(netpipe), new EndpointAddress(LocalPipe.Address(endPointAddr)));
             IContextChannel channel = Client as IContextChannel;
             channel.OperationTimeout = new TimeSpan(0, 0, 20);   // 20 seconds time out
 		}
@@ -420,7 +422,7 @@ namespace Lorvator.ActionPoint.Remoting
                 NetNamedPipeBinding netpipe = new NetNamedPipeBinding();
                 netpipe.Security.Mode = NetNamedPipeSecurityMode.None;
 
-                Client = ChannelFactory<ILorvatorConnectService>.CreateChannel(netpipe, endpointAddress);
+                Client = ChannelFactory<ILorvatorConnectService>.CreateChannel(LocalPipe.Binding(netpipe), new EndpointAddress(LocalPipe.Address(endPointAddr)));
                 IContextChannel channel = Client as IContextChannel;
                 channel.OperationTimeout = new TimeSpan(0, 0, 5);   // 5 seconds time out
             }
@@ -446,7 +448,7 @@ namespace Lorvator.ActionPoint.Remoting
                     NetNamedPipeBinding netpipe = new NetNamedPipeBinding();
                     netpipe.Security.Mode = NetNamedPipeSecurityMode.None;
 
-                    Client = ChannelFactory<ILorvatorConnectService>.CreateChannel(netpipe, endpointAddress);
+                    Client = ChannelFactory<ILorvatorConnectService>.CreateChannel(LocalPipe.Binding(netpipe), new EndpointAddress(LocalPipe.Address(endPointAddr)));
                     IContextChannel channel = Client as IContextChannel;
                     channel.OperationTimeout = new TimeSpan(0, 0, 5);   // 5 seconds time out
                 }

@@ -67,9 +67,9 @@ namespace Lorvator.ActionPoint.Tablet
                 case ListType.NoResponses:
                     noResponseList = CreateParticipantNonResponseList(participantList, Q);
                     return noResponseList.GetItemCount();
-                case ListType.SpeakerNotes: 
+                case ListType.PresenterNotes: 
                     return ((speakerNotes == null) ? 0 : speakerNotes.GetItemCount()); 
-                case ListType.Responses: 
+                case ListType.ResponseDetails: 
                     responseList = CreateParticipantResponseList(participantList, Q);
                     return responseList.GetItemCount();
                 case ListType.ResponseTimes: 
@@ -121,14 +121,14 @@ namespace Lorvator.ActionPoint.Tablet
                         itemData = noResponseList.GetItemData(itemID);
                     }
                     break;
-                case ListType.SpeakerNotes:
+                case ListType.PresenterNotes:
                     if (speakerNotes != null)
                     {
                         currentList = speakerNotes;
                         itemData = speakerNotes.GetItemData(itemID);
                     }
                     break;
-                case ListType.Responses:
+                case ListType.ResponseDetails:
                     if (responseList != null)
                     {
                         itemData = responseList.GetItemData(itemID);

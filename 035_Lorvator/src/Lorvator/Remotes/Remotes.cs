@@ -126,6 +126,7 @@ namespace Lorvator.Remotes
 		NoResponses,
 		GenericList,
 		SpecialModeList,
+		CombinedNotes,
 	}
 
 	/// <summary>

@@ -1,0 +1,9 @@
+namespace Lorvator.ActionPoint.MediaManagerWS
+{
+    /// <summary>
+    /// Media type of a MediaManager item (MediaItem.Type); no code reads its values.
+    /// </summary>
+    public enum MediaTypes
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+
+namespace Lorvator.Utility
+{
+    /// <summary>
+    /// Local WCF endpoints: net.pipe as written; under Mono, whose net.pipe channels take no calls,
+    /// the same path over net.tcp on localhost (port TcpPort). Called by both the host and the client side.
+    /// </summary>
+    public static class LocalPipe
+    {
+        public static int TcpPort = 8731;
+
+        public static bool OnMono { get { return Type.GetType("Mono.Runtime") != null; } }
+
+        public static string Address(string pipeUrl)
+        {
+            return OnMono ? pipeUrl.Replace("net.pipe://localhost/", "net.tcp://localhost:" + TcpPort + "/") : pipeUrl;
+        }
+
+        public static Binding Binding(NetNamedPipeBinding pipe)
+        {
+            return OnMono ? (Binding)new NetTcpBinding(SecurityMode.None) : pipe;
+        }
+    }
+}
