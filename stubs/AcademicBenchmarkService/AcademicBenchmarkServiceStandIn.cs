@@ -27,11 +27,11 @@ namespace AcademicBenchmarkService
         /// <summary>The keywords that PredictAsset aligns the asset (a category) by.</summary>
         public void AddAsset(string assetID, params string[] keywords) { assets[assetID] = keywords; }
 
-        /// <summary>Starts answering at a loopback address such as http://localhost:8733/AcademicBenchmarkService.</summary>
+        /// <summary>Starts answering at a loopback address such as net.tcp://localhost:8733/AcademicBenchmarkService.</summary>
         public void Start(string address)
         {
             host = new ServiceHost(this);
-            host.AddServiceEndpoint(typeof(IAcademicBenchmarkService), new BasicHttpBinding(), address);
+            host.AddServiceEndpoint(typeof(IAcademicBenchmarkService), AcademicBenchmarkServiceClient.BindingFor(address), address);
             host.Open();
         }
 
@@ -135,7 +135,7 @@ namespace AcademicBenchmarkService
                     doc = XmlStandard.DecryptStandardsQSF(file);
                 service.AddStandards(doc);
             }
-            service.Start(args.Length > 0 ? args[0] : "http://localhost:8733/AcademicBenchmarkService");
+            service.Start(args.Length > 0 ? args[0] : "net.tcp://localhost:8733/AcademicBenchmarkService");
             Console.WriteLine("AcademicBenchmark stand-in answering; press Enter to stop.");
             Console.ReadLine();
             service.Stop();

@@ -153,7 +153,7 @@ namespace Tests.LorvatorStandards
             service.AddAsset("numbers", "count");
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            string url = "http://localhost:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/AcademicBenchmarkService";
+            string url = "net.tcp://localhost:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/AcademicBenchmarkService";
             probe.Stop();
             service.Start(url);
 

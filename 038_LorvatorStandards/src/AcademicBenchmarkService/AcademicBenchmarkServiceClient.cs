@@ -10,8 +10,19 @@ namespace Lorvator.Standards.AcademicBenchmarkService
     public partial class AcademicBenchmarkServiceClient : ClientBase<IAcademicBenchmarkService>
     {
         public AcademicBenchmarkServiceClient() :
-                base(new BasicHttpBinding(), new EndpointAddress(Properties.Settings.Default.AcademicBenchmarkServiceUrl))
+                base(BindingFor(Properties.Settings.Default.AcademicBenchmarkServiceUrl), new EndpointAddress(Properties.Settings.Default.AcademicBenchmarkServiceUrl))
         {
+        }
+
+        /// <summary>
+        /// The binding of the address's scheme: net.tcp (without security) or http. Mono's WCF loses
+        /// replies over http now and then; net.tcp on localhost carries them.
+        /// </summary>
+        public static System.ServiceModel.Channels.Binding BindingFor(string address)
+        {
+            if (address.StartsWith("net.tcp:", StringComparison.OrdinalIgnoreCase))
+                return new NetTcpBinding(SecurityMode.None);
+            return new BasicHttpBinding();
         }
 
         public XElement Search(string country, string authority, string[] keywords, string[] domains, string[] ages)

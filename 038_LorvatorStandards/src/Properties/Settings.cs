@@ -27,7 +27,7 @@ namespace Lorvator.Standards.Properties
 		}
 
 		[UserScopedSetting]
-		[DefaultSettingValue("http://localhost:8733/AcademicBenchmarkService")]
+		[DefaultSettingValue("net.tcp://localhost:8733/AcademicBenchmarkService")]
 		public string AcademicBenchmarkServiceUrl
 		{
 			get { return (string)this["AcademicBenchmarkServiceUrl"]; }
