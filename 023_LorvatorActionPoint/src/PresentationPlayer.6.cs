@@ -246,6 +246,48 @@ namespace Lorvator.ActionPoint
         }
         #endregion SLIDES
 
+        #region POSE AND STOP
+        /// <summary>
+        /// Opens the question for answers: the receivers and the virtual remotes get it, and the
+        /// answers of the previous question are forgotten.
+        /// </summary>
+        public void PoseQuestion(Question q)
+        {
+            CurrentQuestion = q;
+            CurrentQuestionIndex = CurrentPresentation == null ? -1 : CurrentPresentation.Questions.IndexOf(q);
+            answers.Clear();
+            if (hostManager != null)
+                hostManager.Question(q.QuestionID, q.Type, Storage.NoStorage);
+            IsPosing = true;
+            QuestionPoseTime = DateTime.Now;
+            SendQVRSlide(q, true, null);
+        }
+
+        /// <summary>
+        /// Closes the posed question: the receivers go idle and answers are no longer recorded.
+        /// </summary>
+        public void StopQuestion()
+        {
+            if (hostManager != null)
+                hostManager.Idle();
+            if (vpm != null)
+                vpm.StopQuestion();
+            IsPosing = false;
+        }
+
+        /// <summary>
+        /// In a randomized activity the next question is the one after the current question in
+        /// the shuffled list (slide numbers count in that list from 1).
+        /// </summary>
+        private void PresentNextQuestion()
+        {
+            BasePresentation presentation = CurrentPresentation as BasePresentation;
+            int index = presentation.PresentationList.IndexOf(CurrentQuestion);
+            if (index >= 0 && index + 1 < presentation.PresentationList.Count)
+                CallPresentationGoToSlide(index + 2);
+        }
+        #endregion POSE AND STOP
+
         #region CORE
         public delegate void GenericVoid();
 
