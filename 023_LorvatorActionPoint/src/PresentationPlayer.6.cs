@@ -45,7 +45,7 @@ namespace Lorvator.ActionPoint
         /// <summary>
         /// The participants of the session; every answer is recorded here.
         /// </summary>
-        private ParticipantList Student_Class;
+        public ParticipantList Student_Class;
         private HostManager hostManager;
         private RemoteMap remoteMapper;
         private bool forceDuplicate;
@@ -287,6 +287,76 @@ namespace Lorvator.ActionPoint
                 CallPresentationGoToSlide(index + 2);
         }
         #endregion POSE AND STOP
+
+        #region RUN AND STOP
+        /// <summary>
+        /// Starts the session with the settings given: the selected receivers report to
+        /// RemoteBase_RemoteEvent, the participant list of the settings is used unless one was
+        /// set, and collaboration clients are accepted when collaboration is on.
+        /// </summary>
+        public void Run()
+        {
+            SessionSettings session = presentationSettings.SessionSettings;
+            presentationType = session.PresentationType;
+            if (Student_Class == null)
+                Student_Class = session.ParticipantList ?? new ParticipantList();
+            remoteMapper = new RemoteMap(Student_Class);
+
+            hostManager = new HostManager();
+            foreach (IRemoteBase host in presentationSettings.HardwareSettings.GetSelectedHosts())
+            {
+                if (!host.IsOpen)
+                    host.Open();
+                host.RemoteEvent += new RemoteEventHandler(RemoteBase_RemoteEvent);
+                hostManager.Add(host);
+                if (hidBase == null)
+                    hidBase = host;
+            }
+
+            if (presentationSettings.HardwareSettings.CollaborationEnabled)
+            {
+                server = new CollaborationServer(presentationSettings.HardwareSettings.CollaborationServerPort);
+                server.ClientConnected += delegate(object sender, Lorvator.Collaboration.ClientConnectedEventArgs e) { CollaborationClientConnected(e); };
+                server.ClientReconnected += delegate(object sender, Lorvator.Collaboration.ClientConnectedEventArgs e) { CollaborationClientReconnected(e); };
+                server.AnswerReceived += CollaborationClientAnswerReceived;
+                server.HelpRequestReceived += CollaborationClientHelpRequestReceived;
+                server.Start();
+            }
+
+            PresentationStartTime = DateTime.Now;
+            running = true;
+            sessionStarted = true;
+            StartRunning();
+        }
+
+        /// <summary>
+        /// Ends the session: the posed question is closed, the receivers stop reporting and the
+        /// collaboration server and virtual remotes are let go. Returns true once stopped.
+        /// </summary>
+        public bool Stop()
+        {
+            if (isPosing)
+                StopQuestion();
+            running = false;
+            if (hostManager != null)
+            {
+                foreach (IRemoteBase host in hostManager.GetHosts())
+                    host.RemoteEvent -= new RemoteEventHandler(RemoteBase_RemoteEvent);
+            }
+            if (server != null)
+            {
+                server.Stop();
+                server = null;
+            }
+            if (vpm != null)
+                vpm.Stop();
+
+            PresentationEventArgs args = new PresentationEventArgs();
+            args.Command = PresentationCommand.Stop;
+            OnPresentationEvent(args);
+            return true;
+        }
+        #endregion RUN AND STOP
 
         #region CORE
         public delegate void GenericVoid();
