@@ -1,7 +1,10 @@
-// Stands in for user32's PostMessage and GetMessageExtraInfo, which these machines lack: the
+// Stands in for user32's PostMessage, SendMessageTimeout and GetMessageExtraInfo, which these
+// machines lack. PostMessage: the
 // message reaches the window procedure of the control that owns the handle, on that control's
 // thread, through its message loop; while it is handled, GetMessageExtraInfo gives the extra
 // information it was posted with (a pen or touch device marks its mouse messages there).
+// SendMessageTimeout: broadcasts (HWND_BROADCAST) have no other program here to reach; the call
+// reports that every window answered.
 using System;
 using System.Windows.Forms;
 
@@ -35,6 +38,12 @@ namespace Win32
                 extraInfo = IntPtr.Zero;
             });
             return true;
+        }
+
+        public static IntPtr SendMessageTimeout(IntPtr hWnd, uint msg, UIntPtr wParam, IntPtr lParam, uint fuFlags, uint uTimeout, out UIntPtr lpdwResult)
+        {
+            lpdwResult = UIntPtr.Zero;
+            return new IntPtr(1);
         }
     }
 }
