@@ -459,7 +459,7 @@ namespace Lorvator.ActionPoint
                             {
                                 if (answer.IsLongAnswer && hidBase != null)
                                 {
-                                    hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.NotGraded);
+                                    hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.Received);
                                 }
                                 else
                                     Base.Flash(e.Remote);
@@ -471,9 +471,9 @@ namespace Lorvator.ActionPoint
                                 if (answer.IsLongAnswer && hidBase != null) //Q2
                                 {
                                     if (iscorrect)
-                                        hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.LongIsCorrect);
+                                        hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.Correct);
                                     else
-                                        hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.LongIsIncorrect);
+                                        hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.Wrong);
                                 }
                                 else
                                     Base.SendFeedback(e.Remote, iscorrect);
@@ -483,7 +483,7 @@ namespace Lorvator.ActionPoint
                         {
                             if (answer.IsLongAnswer && hidBase != null)
                             {
-                                hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.NotGraded);
+                                hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.Received);
                             }
                             else
                                 Base.Flash(e.Remote);
@@ -658,7 +658,7 @@ namespace Lorvator.ActionPoint
                     byte timeStamp = recvdData[2];
 
 
-                    TestFeedback fb = TestFeedback.Blank;
+                    TestFeedback fb = TestFeedback.None;
 
                     Participant parPoll = Student_Class.FindParticipantByRemoteID(remote1);
 
@@ -689,7 +689,7 @@ namespace Lorvator.ActionPoint
                         else
                         {
                             Question question = parPres.GetQuestion(pollQuestionNumber);
-                            hidBase.SendDataLongAnswerData(e.Remote, pollQuestionNumber, question.Type, TestFeedback.NotGraded, string.Empty);
+                            hidBase.SendDataLongAnswerData(e.Remote, pollQuestionNumber, question.Type, TestFeedback.Received, string.Empty);
                         }
                     }
                 }
@@ -784,7 +784,7 @@ namespace Lorvator.ActionPoint
                             bIsRemoteControl = true;  
 
                         int index = GetPresentationIndex(_presentation);
-                        if (args.Type == TestEventType.Information)
+                        if (args.Type == TestEventType.InfoRequest)
                         {
                             // SurveyMode is the base configuration every keypad expects. ReAnswer
                             // and AllowSkipping are added on top; skipping is only offered in
@@ -793,18 +793,18 @@ namespace Lorvator.ActionPoint
                             if (presentationSettings.SessionSettings.AllowChangedAnswers) configuration |= TestType.ReAnswer;
                             if (presentationSettings.AdvancedSettings.AllowSkippedQuestions && IsSelfPaced()) configuration |= TestType.AllowSkipping;
                             
-                            Base.TestModeInfoRequest(e.Remote, args.TestNumber, (byte)index, TestStatus.Active, (short)_presentation.GetTotalQuestions(), configuration);                            
+                            Base.TestModeInfoRequest(e.Remote, args.TestNumber, (byte)index, TestStatus.Started, (short)_presentation.GetTotalQuestions(), configuration);                            
 
                             OnRemoteEvent(e);
                         }
-                        else if (args.Type == TestEventType.Question) // question pack requested
+                        else if (args.Type == TestEventType.QuestionRequest) // question pack requested
                         {                            
                             // Question types are sent in packs, starting at StartNumber for
                             // NumQuestions entries.
                             ArrayList types = _presentation.GetQuestionTypes(((TestModeQuestionResponse)args.Value).StartNumber, ((TestModeQuestionResponse)args.Value).NumQuestions);
-                            Base.TestModeQuestionRequest(e.Remote, args.TestNumber, (byte)args.ActivityID, TestStatus.Active, (short)((TestModeQuestionResponse)args.Value).NumQuestions, (short)((TestModeQuestionResponse)args.Value).StartNumber, types);
+                            Base.TestModeQuestionRequest(e.Remote, args.TestNumber, (byte)args.ActivityID, TestStatus.Started, (short)((TestModeQuestionResponse)args.Value).NumQuestions, (short)((TestModeQuestionResponse)args.Value).StartNumber, types);
                         }
-                        else if (args.Type == TestEventType.Answer) // answer submitted
+                        else if (args.Type == TestEventType.AnswerData) // answer submitted
                         {                            
                             TestModeAnswerResponse response = ((TestEventArgs)args).Value as TestModeAnswerResponse;
 
@@ -830,8 +830,8 @@ namespace Lorvator.ActionPoint
                                     bool Q2Status = PrepareQ2Answer(current, ref ra);
                                     if (!Q2Status)
                                     {                                        
-                                        Base.TestModeResponse(e.Remote, args.TestNumber, (byte)index, TestStatus.Active,  // if not a valid answer Q2AnswerString, send NOT ACCEPTED
-                                            response.QuestionNumber, TestFeedback.TestAnswerSubmitted, false ); 
+                                        Base.TestModeResponse(e.Remote, args.TestNumber, (byte)index, TestStatus.Started,  // if not a valid answer Q2AnswerString, send NOT ACCEPTED
+                                            response.QuestionNumber, TestFeedback.Received, false ); 
                                         return;
                                     }
 
@@ -844,8 +844,8 @@ namespace Lorvator.ActionPoint
                                         // different answer is refused when changes are off.
                                         if (!presentationSettings.SessionSettings.AllowChangedAnswers && response.Answer != participantAnswer.Answer)
                                         {                                            
-                                            Base.TestModeResponse(e.Remote, args.TestNumber, (byte)index, TestStatus.Active,  // if not a valid answer Q2AnswerString, send NOT ACCEPTED
-                                            response.QuestionNumber, TestFeedback.TestAnswerSubmitted, false ); 
+                                            Base.TestModeResponse(e.Remote, args.TestNumber, (byte)index, TestStatus.Started,  // if not a valid answer Q2AnswerString, send NOT ACCEPTED
+                                            response.QuestionNumber, TestFeedback.Received, false ); 
                                             return;
                                         }                                        
                                     }
@@ -856,7 +856,7 @@ namespace Lorvator.ActionPoint
                                 Student_Class.RecordAnswer((int)response.QuestionNumber, e.Remote, response.Answer, presentationSettings.SessionSettings.AllowChangedAnswers);
 
                                 //Q2 create feedback status
-                                TestFeedback feedback = TestFeedback.TestAnswerSubmitted;
+                                TestFeedback feedback = TestFeedback.Received;
                                 // The result of CheckAnswer is not used; every accepted answer is
                                 // reported as TestAnswerSubmitted.
                                 if (presentationSettings.SessionSettings.UseFeedback && current.HasAnswer)
@@ -882,10 +882,10 @@ namespace Lorvator.ActionPoint
                                     // For long answers, ActivityID carries the keypad's timestamp
                                     // byte, which is echoed back.
                                     byte _timeStamp = (byte)args.ActivityID;
-                                    hidBase.TestModeLongAnswerFeedback(e.Remote, args.TestNumber, (byte)index, TestStatus.Active, response.QuestionNumber, _timeStamp, feedback);
+                                    hidBase.TestModeLongAnswerFeedback(e.Remote, args.TestNumber, (byte)index, TestStatus.Started, response.QuestionNumber, _timeStamp, feedback);
                                 }
                                 else
-                                    Base.TestModeResponse(e.Remote, args.TestNumber, (byte)index, TestStatus.Active, response.QuestionNumber, feedback, ShowCorrect);
+                                    Base.TestModeResponse(e.Remote, args.TestNumber, (byte)index, TestStatus.Started, response.QuestionNumber, feedback, ShowCorrect);
                                 
 
                                 // Yields the rest of this time slice before the event is raised.
@@ -895,7 +895,7 @@ namespace Lorvator.ActionPoint
                             }
                             else // question not accepted
                             {                                
-                                Base.TestModeResponse(e.Remote, args.TestNumber, (byte)index, TestStatus.Active, response.QuestionNumber, TestFeedback.NotAccepted);
+                                Base.TestModeResponse(e.Remote, args.TestNumber, (byte)index, TestStatus.Started, response.QuestionNumber, TestFeedback.Invalid);
                                 System.Diagnostics.Trace.WriteLine("Invalid Question Number ");
                                 return;
                             }
