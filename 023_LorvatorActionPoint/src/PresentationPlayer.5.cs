@@ -17,18 +17,14 @@ using Telerik.WinControls;
 using Telerik.WinControls.UI;
 
 using Lorvator;
-using Lorvator.Utilities; 
 using Lorvator.Remotes;
 using Lorvator.Data;
 using Lorvator.Shared;
 using Lorvator.Data.Answers;
 using Lorvator.Flash;
-using Lorvator.Sequences;
 using Lorvator.Flash.Graph;
-using Lorvator.Capture;
 using Lorvator.ActionPoint.Tablet;
-using Lorvator.ActionPoint.Tablet.TabletProcessing;
-using Lorvator.ActionPoint.DeviceManager;
+using static Lorvator.ActionPoint.Tablet.TabletProcessing;
 using Lorvator.Collaboration;
 
 using AnswerStatus = Lorvator.Remotes.AnswerStatus;
