@@ -157,7 +157,7 @@ namespace Lorvator.ActionPoint
                                         flashGraphController.UpdateQuestionXml_TotalRemotes(Student_Class.CurrentParticipants);
                                         if (!IsSelfPaced())
                                         {
-                                            RefreshToolbar();
+                                            UpdateToolbar();
                                         }
                                         ActionPoint.ChartManager.ParticipantCount = Student_Class.CurrentParticipants;
                                     }

@@ -358,6 +358,107 @@ namespace Lorvator.ActionPoint
         }
         #endregion RUN AND STOP
 
+        #region PICK AND CHART
+        /// <summary>
+        /// Shows the name of the participant with this remote in the pick window.
+        /// </summary>
+        private void PickStudent(short remote)
+        {
+            string name = Student_Class.GetParticipantName(remote);
+            parent.Invoke(new Action(delegate()
+            {
+                ActionPoint.PickForm.SetName(name);
+                ActionPoint.PickForm.Show();
+            }));
+        }
+
+        private static readonly Random pickRandom = new Random();
+
+        /// <summary>
+        /// Picks one of the logged-in participants at random.
+        /// </summary>
+        private void PickStudent()
+        {
+            PickStudent(1, CurrentQuestion);
+        }
+
+        /// <summary>
+        /// Picks a logged-in participant at random, as the pick-special menu offers: 1 from
+        /// everyone, 2 using the predefined odds (PickChance), 3 among those who answered the
+        /// question correctly, 4 incorrectly, 5 among those who did not answer. With nobody to pick
+        /// from, the pick window says so.
+        /// </summary>
+        private void PickStudent(int mode, Question q)
+        {
+            List<Participant> candidates = new List<Participant>();
+            List<int> weights = new List<int>();
+            foreach (Participant p in Student_Class.Participants)
+            {
+                if (p.LoginTime == null)
+                    continue;
+                Answer answer = q == null ? null : p.GetAnswer(q.QuestionID);
+                bool include;
+                switch (mode)
+                {
+                    case 3:
+                    case 4:
+                        int points;
+                        include = answer != null && q.HasAnswer
+                            && (q.CheckAnswer(answer.Text, out points) == Lorvator.Data.Answers.AnswerStatus.Correct) == (mode == 3);
+                        break;
+                    case 5:
+                        include = answer == null;
+                        break;
+                    default:
+                        include = true;
+                        break;
+                }
+                if (include)
+                {
+                    candidates.Add(p);
+                    weights.Add(mode == 2 ? Math.Max(p.PickChance, 0) : 1);
+                }
+            }
+
+            int total = 0;
+            foreach (int w in weights)
+                total += w;
+            if (total == 0)
+            {
+                parent.Invoke(new Action(delegate() { ActionPoint.PickForm.SetName(null); ActionPoint.PickForm.Show(); }));
+                return;
+            }
+            int draw = pickRandom.Next(total);
+            for (int i = 0; i < candidates.Count; i++)
+            {
+                draw -= weights[i];
+                if (draw < 0)
+                {
+                    PickStudent(candidates[i].RemoteID);
+                    return;
+                }
+            }
+        }
+
+        private void ClearPickForm()
+        {
+            parent.Invoke(new Action(delegate()
+            {
+                if (ActionPoint.PickForm.Visible)
+                    ActionPoint.PickForm.Hide();
+            }));
+        }
+
+        /// <summary>
+        /// Opens the chart window on the question being asked.
+        /// </summary>
+        public void ShowFlashGraph()
+        {
+            if (flashGraphController != null)
+                parent.Invoke(new Action(delegate() { flashGraphController.ShowFlashGraph(questionNumber, isSpontaneousQuestion, spontaneousQuestionNumber); }));
+        }
+        #endregion PICK AND CHART
+
         #region CORE
         public delegate void GenericVoid();
 
