@@ -20,6 +20,7 @@ namespace BridgeHost
     {
         static readonly Type[] Bridges =
         {
+            typeof(DallaZo.DynamicSlideTextGenerator),
             typeof(DallaZo.PDFImporterANE),
             typeof(DallaZo.DraroRix),
             typeof(DallaZo.ZendeVia),
