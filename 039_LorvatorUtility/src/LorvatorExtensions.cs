@@ -69,5 +69,13 @@ namespace Lorvator.Utility.LorvatorExtensions
         {
             return Rectangle.FromLTRB((int)Math.Round(r.Left), (int)Math.Round(r.Top), (int)Math.Round(r.Right), (int)Math.Round(r.Bottom));
         }
+
+        /// <summary>
+        /// Only letters, digits and underscores are kept, so a typed field name can serve as a key.
+        /// </summary>
+        public static string CleanedString(this string value)
+        {
+            return new string(Array.FindAll(value.ToCharArray(), c => char.IsLetterOrDigit(c) || c == '_'));
+        }
     }
 }

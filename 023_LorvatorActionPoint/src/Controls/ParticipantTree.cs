@@ -26,12 +26,10 @@ namespace Lorvator.ActionPoint.Controls
             }
         }
 
-        /// <summary>
-        /// Nodes are appended, not replaced, so calling this twice lists each participant twice.
-        /// </summary>
         public void BuildTree(ParticipantList participantList)
         {
             this.participantList = participantList;
+            this.Nodes.Clear();
             foreach (Participant p in participantList.Participants)
             {
                 RadTreeNode node = new RadTreeNode(p.Name);

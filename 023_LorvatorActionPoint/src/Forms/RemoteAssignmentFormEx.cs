@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using Lorvator.Remotes;
-using Lorvator.Utilities;
 using Lorvator.Shared;
 using Lorvator.Data;
 using Telerik.WinControls;
@@ -14,7 +13,6 @@ using Telerik.WinControls.UI;
 using Telerik.WinControls.Enumerations;
 using Telerik.WinControls.Localization;
 using Lorvator.Languages;
-using Lorvator.BLLSharedServices;
 using Telerik.WinControls.Data;
 
 namespace Lorvator.ActionPoint.Forms

@@ -72,7 +72,7 @@ namespace Lorvator.ActionPoint.Forms
 			}
 			GC.SuppressFinalize(this);
 		}
-		public event TimerEventHandler TimerEvent;
+		public event PopUps.LorvatorToolbar.TimerEventHandler TimerEvent;
 		protected virtual void OnTimerEvent(EventArgs e)
 		{
 			if (TimerEvent != null)

@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using System.ServiceModel;
 using System.Xml;
 
-using Lorvator.ActionPoint.Common;
-using Lorvator.Utilities;
 using Lorvator.Data;
 
 namespace Lorvator.ActionPoint.Participants

@@ -169,7 +169,7 @@ namespace Lorvator.ActionPoint.Participants
 				// Spaces become underscores before cleaning, and the cleaned name serves as both
 				// text and tag.
 				newItem = newItem.Replace(" ", "_");
-				newItem =Utility.LorvatorExtensions.LorvatorExtensionMethods.CleanedString(newItem);
+				newItem =Utility.LorvatorExtensions.LorvatorExtensions.CleanedString(newItem);
 				ListViewItem lvi = new ListViewItem();
 				lvi.Text = newItem;
 				lvi.Tag = newItem;

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Lorvator.ActionPoint.Forms;
+using Lorvator.Data;
+using Telerik.WinControls.Enumerations;
+using Xunit;
+
+namespace Tests.ActionPoint
+{
+    public class SessionDialogsTests
+    {
+        private static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private static void Click(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        private static string TempFile(string extension)
+        {
+            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
+        }
+
+        // Participant i answers i of the questions, each worth a point, so its score is i.
+        private static ParticipantList Results(Guid activity, int participants, int questions)
+        {
+            var pl = new ParticipantList();
+            pl.ActivityID = activity;
+            for (int q = 1; q <= questions; q++)
+                pl.Questions.Add(new Question { QuestionID = q, Points = 1 });
+            for (int i = 0; i < participants; i++)
+            {
+                Participant p = pl.CreateParticipant(i + 1, i + 1, "P" + i, "L");
+                for (int q = 1; q <= i && q <= questions; q++)
+                    p.Answers.Add(new Answer { ID = q, Text = "A" });
+            }
+            return pl;
+        }
+
+        [Fact]
+        public void GroupsFormGroupsTenParticipantsByScoreInThrees()
+        {
+            string qrx = TempFile(".QRX");
+            ParticipantList scores = Results(Guid.NewGuid(), 10, 10);
+            // Listed from the best score down, so the sort by score has work to do.
+            var list = new ParticipantList();
+            foreach (Participant p in scores.Participants.Reverse())
+                list.CreateParticipant(int.Parse(p.ParticipantID), p.RemoteID, p.FirstName, p.LastName);
+            try
+            {
+                scores.Save(qrx);
+                using (var form = new GroupsForm(list))
+                {
+                    form.Show();
+                    Field<RadioButton>(form, "radRadioButtonGroupSimilar").Checked = true;
+                    Field<RadioButton>(form, "radRadioButtonActivityScore").Checked = true;
+                    Field<Control>(form, "radDropDownButton1").Tag = new Lorvator.Global.QPLFile { FilePath = qrx };
+                    Field<Control>(form, "radTextBoxGroupSize").Text = "3";
+                    Click(form, "radButtonGenerate_Click");
+                    Click(form, "radButtonOK_Click");
+                }
+                // 10 in threes makes four groups, evened out to 2, 2, 3, 3; the first holds the two lowest scores.
+                Assert.Equal(new[] { 2, 2, 3, 3 }, list.Groups.Select(g => g.Participants.Count));
+                Assert.Equal(new[] { "1", "2" }, list.Groups[0].Participants.Select(p => p.ParticipantID));
+            }
+            finally
+            {
+                File.Delete(qrx);
+            }
+        }
+
+        [Fact]
+        public void ResultsMergerFormMergesTwoResultsFiles()
+        {
+            Guid activity = Guid.NewGuid();
+            string first = TempFile(".QRX"), second = TempFile(".QRX"), output = TempFile(".QRX");
+            ParticipantList a = Results(activity, 2, 1);
+            ParticipantList b = new ParticipantList { ActivityID = activity };
+            b.Questions.Add(new Question { QuestionID = 2, Points = 1 });
+            b.CreateParticipant(1, 1, "P0", "L").Answers.Add(new Answer { ID = 2, Text = "B" });
+            try
+            {
+                a.Save(first);
+                b.Save(second);
+                using (var form = new ResultsMergerForm())
+                {
+                    Field<Control>(form, "radTextBoxFile1").Text = first;
+                    Field<Control>(form, "radTextBoxFile2").Text = second;
+                    Field<Control>(form, "radTextBoxOutputFile").Text = output;
+                    CloseMessageBoxes(() => Click(form, "radButtonMerge_Click"));
+                }
+                var merged = new ParticipantList(output);
+                Assert.Equal(new[] { 1, 2 }, merged.Questions.Select(q => q.QuestionID).OrderBy(i => i));
+                Assert.Equal("B", merged.FindParticipant("1").GetAnswer(2).Text);
+                Assert.Equal("A", merged.FindParticipant("2").GetAnswer(1).Text);
+            }
+            finally
+            {
+                foreach (string f in new[] { first, second, output })
+                    File.Delete(f);
+            }
+        }
+
+        // The merge confirms with a message box; a timer closes whatever window opens over the test.
+        private static void CloseMessageBoxes(Action action)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) f.Close(); SendKeys.SendWait("{ENTER}"); };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); timer.Dispose(); }
+        }
+    }
+}
