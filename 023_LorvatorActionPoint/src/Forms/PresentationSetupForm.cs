@@ -2523,30 +2523,6 @@ namespace Lorvator.ActionPoint.Forms
 
         }
 
-		/**
-		 * Utility Class
-		 * Used to store information about the individual chart images in the Chart Layouts Tab
-		 */
-		private class ChartInfo
-		{
-			/// <summary>
-			/// smallPicID is the key saved in ChartSettings.SmallPicID and matched when the
-			/// carousel selection is restored.
-			/// </summary>
-			public string smallPicID;
-			public string smallPicFilename;
-			public int layoutID;
-			public string layoutFile;
-
-			public ChartInfo(string smallPicID, string smallPicFilename, int layoutID, string layoutFile)
-			{
-				this.smallPicID = smallPicID;
-				this.smallPicFilename = smallPicFilename;
-				this.layoutID = layoutID;
-				this.layoutFile = layoutFile;
-			}
-		}
-
         private void radGroupBoxLocalQVR_Click(object sender, EventArgs e)
         {
 
