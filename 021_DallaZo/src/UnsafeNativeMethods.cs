@@ -39,7 +39,7 @@ namespace DallaZo
 
         internal static IntPtr SendMessageTimeout(IntPtr hWnd, uint Msg, UIntPtr wParam, IntPtr lParam, SendMessageTimeoutFlags fuFlags, uint uTimeout, out UIntPtr lpdwResult)
         {
-            return Win32.User32.SendMessageTimeout(hWnd, Msg, wParam, lParam, (uint)fuFlags, uTimeout, out lpdwResult);
+            return Win32.WindowMessages.SendMessageTimeout(hWnd, Msg, wParam, lParam, (uint)fuFlags, uTimeout, out lpdwResult);
         }
 
         internal static IntPtr GlobalLock(IntPtr hMem)

@@ -1,17 +1,18 @@
 using System;
+using System.Runtime.Serialization;
 
-namespace Lorvator.ActionPoint.Forms
-{
+namespace Lorvator.ActionPoint.Forms {
+
 	/// <summary>
-	/// Tabs of the presentation setup dialog that a PresentationSetupConfiguration may hide.
+	/// Tabs of the setup dialog that PresentationSetupConfiguration.HiddenTabs can hide.
 	/// </summary>
 	[Flags]
-	public enum PresentationSetupTabs
-	{
-		None = 0,
-		PresentationSettingsTab = 1,
-		LoginSettingsTab = 2,
-		ChartSettingsTab = 4,
-		QVRSettingsTab = 8
+	[DataContract]
+	public enum PresentationSetupTabs {
+		[EnumMember] None = 0,
+		[EnumMember] PresentationSettingsTab = 1,
+		[EnumMember] LoginSettingsTab = 2,
+		[EnumMember] ChartSettingsTab = 4,
+		[EnumMember] QVRSettingsTab = 8
 	}
 }

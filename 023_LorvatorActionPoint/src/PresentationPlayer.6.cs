@@ -1,0 +1,304 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+
+using Lorvator.Data;
+using Lorvator.Flash.ExternalInterface;
+using Lorvator.Flash;
+using Lorvator.Remotes;
+using Lorvator.ActionPoint.Forms;
+using Lorvator.ActionPoint.VirtualRemote;
+
+namespace Lorvator.ActionPoint
+{
+    /// <summary>
+    /// The session's state, which the other pieces of PresentationPlayer read and change: the
+    /// activities and settings of the session, the participant list the answers go into, the
+    /// receivers, virtual remotes and collaboration clients, the question being posed, and the
+    /// flash game and chart windows. (Work in progress: the fields only; the core methods the
+    /// pieces call are still to be written, see the README.)
+    /// </summary>
+    public partial class PresentationPlayer
+    {
+        #region SESSION
+        private List<IPresentation> presentations;
+        private IPresentationSettings2 presentationSettings;
+        private PresentationType presentationType;
+        private ITestProgressForm TestProgress;
+        private Control parent;
+        private bool running;
+        private bool sessionStarted;
+        private bool requestExit;
+        private bool requestPause;
+        private bool startRunningCalledInQuit;
+        private bool testProgressIsClosing;
+        private bool issuedProceedCommand;
+        private bool doingFlashNext;
+        private DateTime PresentationStartTime;
+        private GameOptions gameOptions;
+        #endregion SESSION
+
+        #region PARTICIPANTS AND REMOTES
+        /// <summary>
+        /// The participants of the session; every answer is recorded here.
+        /// </summary>
+        private ParticipantList Student_Class;
+        private HostManager hostManager;
+        private RemoteMap remoteMapper;
+        private bool forceDuplicate;
+        private bool studentsAdded;
+        private int manualNumber;
+        private int VRCounter;
+        /// <summary>Keypad serials of logins waiting for a confirmation, by user ID.</summary>
+        private Hashtable waitList = new Hashtable();
+        /// <summary>Whether each remote ID logged in as a remote control.</summary>
+        private Dictionary<int, bool> remoteTypes = new Dictionary<int, bool>();
+        /// <summary>Test number of each remote that finished its self-paced test.</summary>
+        private Dictionary<int, int> completedTests = new Dictionary<int, int>();
+        private Dictionary<short, string> helpRemotes = new Dictionary<short, string>();
+        private LoginHelpForm loginHelpForm;
+        #endregion PARTICIPANTS AND REMOTES
+
+        #region QUESTION
+        private Question currentQuestion;
+        private Question previousPosedQuestion;
+        private bool isPosing;
+        private bool isBuzzIn;
+        private bool isSpontaneousQuestion;
+        private int spontaneousQuestionNumber;
+        private int questionNumber;
+        private int inputNumber;
+        private int currentTake;
+        /// <summary>The question index each remote answered, for the question being posed.</summary>
+        private Dictionary<int, int> answers = new Dictionary<int, int>();
+        /// <summary>Questions made up during the session (spontaneous questions).</summary>
+        private List<Question> spontaneousQuestions = new List<Question>();
+        private int totalPoints;
+        private int globaltotalPoints;
+        #endregion QUESTION
+
+        #region VIRTUAL REMOTES AND COLLABORATION
+        private VirtualPresentationManager vpm;
+        private Dictionary<string, Participant> qvrSeatMap = new Dictionary<string, Participant>();
+        private List<int> qvrTestNumbers = new List<int>();
+        private bool autoQVRUpdate;
+        private CollaborationServer server;
+        private System.Threading.Timer streamTimer;
+        private Remoting.LorvatorConnectClient wcfClient;
+        #endregion VIRTUAL REMOTES AND COLLABORATION
+
+        #region SCREEN CAPTURE
+        /// <summary>Size of the desktop frames streamed to collaboration clients.</summary>
+        private const int ThumbWidth = 640;
+        private const int ThumbHeight = 480;
+        private const int SRCCOPY = 0x00CC0020;
+        private IntPtr newBMP;
+        #endregion SCREEN CAPTURE
+
+        #region GAMES AND CHARTS
+        private FlashGameController flashGameController;
+        private FlashGraphController flashGraphController;
+        #endregion GAMES AND CHARTS
+    
+        #region ANSWERS
+        /// <summary>
+        /// The question a remote's answer belongs to: the spontaneous question while one is posed,
+        /// otherwise the question of the activity with the answer's ID.
+        /// </summary>
+        private Question AnsweredQuestion(RemoteAnswer answer)
+        {
+            if (isSpontaneousQuestion)
+                return CurrentQuestion;
+            return CurrentPresentation == null ? null : CurrentPresentation.GetQuestion(answer.Question);
+        }
+
+        /// <summary>
+        /// Scores the answer against its question's answer key.
+        /// </summary>
+        private Lorvator.Data.Answers.AnswerStatus CheckAnswer(RemoteAnswer answer)
+        {
+            int points;
+            return AnsweredQuestion(answer).CheckAnswer(answer.Answer, out points);
+        }
+
+        /// <summary>
+        /// Whether the remote's participant already answered this question in this take.
+        /// </summary>
+        private bool AnswerExists(short remote, RemoteAnswer answer)
+        {
+            Participant p = Student_Class.FindParticipantByRemoteID(remote);
+            if (p == null)
+                return false;
+            List<Answer> given = isSpontaneousQuestion ? p.SpontaneousAnswers : p.Answers;
+            return given != null && given.Exists(a => a.ID == answer.Question && a.TakeNumber == currentTake);
+        }
+
+        /// <summary>
+        /// Queues the answer's points for the chart window, which adds them to the participant's
+        /// total.
+        /// </summary>
+        private void SendPointsToFlash(short remote, RemoteAnswer answer)
+        {
+            if (flashGraphController == null || !presentationSettings.SessionSettings.UseFlashGraph)
+                return;
+            Question q = AnsweredQuestion(answer);
+            Participant p = Student_Class.FindParticipantByRemoteID(remote);
+            if (q == null || p == null)
+                return;
+            int points;
+            bool correct = q.CheckAnswer(answer.Answer, out points) == Lorvator.Data.Answers.AnswerStatus.Correct;
+            TotalPoints t = new TotalPoints();
+            t.ActiveThisQuestion = true;
+            t.InputNumber = inputNumber;
+            t.QuestionNumber = q.QuestionID;
+            t.SlideNumber = q.SlideNumber;
+            t.QuestionPoints = q.Points;
+            t.RemoteID = remote;
+            t.ParticipantID = p.ParticipantID;
+            t.Name = p.Name;
+            t.Selected = answer.Answer;
+            t.Points_Current = points;
+            t.ResponseTime = answer.TimeStamp;
+            t.IsCorrectAnswer = correct;
+            t.AllowChangedAnswers = presentationSettings.SessionSettings.AllowChangedAnswers;
+            t.IsSpontaneousQuestion = isSpontaneousQuestion;
+            t.SpontaneousQuestionNumber = spontaneousQuestionNumber;
+            flashGraphController.AddQueueScoring(t);
+        }
+        #endregion ANSWERS
+
+        #region GAME WINDOW
+        private System.Windows.Forms.Timer keepWindowsOnTopTimer;
+
+        private void ShowFlashGame()
+        {
+            flashGameController.ShowFlashGame(true);
+        }
+
+        private void HideFlashGame()
+        {
+            if (flashGameController != null && flashGameController.IsFlashGameVisible)
+                flashGameController.ShowFlashGame(false);
+        }
+
+        /// <summary>
+        /// While on, the game window and the toolbar are brought back on top every second, so a
+        /// slide show cannot hide them; it is paused while a message box is open.
+        /// </summary>
+        private void SetKeepWindowsOnTopTimerEnabled(bool enabled)
+        {
+            if (keepWindowsOnTopTimer == null)
+            {
+                keepWindowsOnTopTimer = new System.Windows.Forms.Timer();
+                keepWindowsOnTopTimer.Interval = 1000;
+                keepWindowsOnTopTimer.Tick += delegate
+                {
+                    if (flashGameController != null && flashGameController.IsFlashGameVisible)
+                        flashGameController.ShowFlashGameTopMost(true);
+                    Form toolbar = LorvatorToolbar as Form;
+                    if (toolbar != null && toolbar.Visible)
+                        toolbar.TopMost = true;
+                };
+            }
+            keepWindowsOnTopTimer.Enabled = enabled;
+        }
+        #endregion GAME WINDOW
+
+        #region SLIDES
+        /// <summary>
+        /// Writes a preview picture of every question that has an image for the chart window (a
+        /// preview already written is kept).
+        /// </summary>
+        private void CreateSlidePreviews()
+        {
+            if (flashGraphController == null)
+                return;
+            foreach (IPresentation presentation in presentations)
+            {
+                foreach (Question q in presentation.Questions)
+                {
+                    if (q.Image != null)
+                        UpdateFlashGraphScreenShot(q.Image, q);
+                }
+            }
+        }
+
+        public void RefreshFlashGraphPicture(int inputNumber, int questionNumber, int slideNumber, bool isSpontaneousQuestion, int spontaneousQuestionNumber)
+        {
+            if (flashGraphController != null)
+                flashGraphController.RefreshFlashGraphPicture(inputNumber, questionNumber, slideNumber, isSpontaneousQuestion, spontaneousQuestionNumber);
+        }
+
+        /// <summary>
+        /// Sends the question's slide to the virtual remotes; active tells them whether they may
+        /// answer it now.
+        /// </summary>
+        private void SendQVRSlide(Question q, bool active, string qvrIndex)
+        {
+            if (vpm == null || q == null)
+                return;
+            SessionSettings session = presentationSettings.SessionSettings;
+            int slideTimer = session.TimerSettings == TimerAction.GlobalTimer ? session.GlobalTimer : q.Time;
+            vpm.Pose(q, active, session.TimerSettings != TimerAction.None, slideTimer, qvrIndex);
+        }
+        #endregion SLIDES
+
+        #region CORE
+        public delegate void GenericVoid();
+
+        /// <summary>
+        /// Raised once for each remote's first answer to the question being posed.
+        /// </summary>
+        public event AnswerEventHandler AnswerEvent;
+
+        protected virtual void OnAnswerEvent(AnswerEventArgs e)
+        {
+            if (AnswerEvent != null)
+                AnswerEvent(this, e);
+        }
+
+        /// <summary>
+        /// Index of the posed question in its activity; PoseQuestion sets it.
+        /// </summary>
+        public static int CurrentQuestionIndex { get; private set; }
+
+        /// <summary>
+        /// The participants of the session, for the toolbar.
+        /// </summary>
+        public ParticipantList ParticipantList
+        {
+            get { return Student_Class; }
+        }
+
+        /// <summary>
+        /// Events made here (virtual remotes and collaboration clients in a self-paced test) are
+        /// handled as if a receiver had reported them.
+        /// </summary>
+        private void OnRemoteEvent(RemoteEventArgs e)
+        {
+            RemoteBase_RemoteEvent(this, e);
+        }
+
+        /// <summary>
+        /// Tells the host (and through it the collaboration clients) about a change.
+        /// </summary>
+        private void SendCollaborationEvent(Lorvator.Collaboration.CollaborationCommand command, object value)
+        {
+            OnCollaborationEvent(new Lorvator.Collaboration.CollaborationEventArgs() { Command = command, Value = value });
+        }
+
+        private bool IsSelfPaced()
+        {
+            return IsSelfPaced(presentationSettings.SessionSettings.PresentationType);
+        }
+
+        private static bool IsSelfPaced(PresentationType type)
+        {
+            return type == PresentationType.SelfPaced || type == PresentationType.MultipleSelfPaced;
+        }
+        #endregion CORE
+    }
+}
