@@ -45,7 +45,7 @@ namespace Lorvator.ActionPoint
         /// <summary>
         /// The participants of the session; every answer is recorded here.
         /// </summary>
-        private ParticipantList Student_Class;
+        public ParticipantList Student_Class;
         private HostManager hostManager;
         private RemoteMap remoteMapper;
         private bool forceDuplicate;
@@ -245,6 +245,219 @@ namespace Lorvator.ActionPoint
             vpm.Pose(q, active, session.TimerSettings != TimerAction.None, slideTimer, qvrIndex);
         }
         #endregion SLIDES
+
+        #region POSE AND STOP
+        /// <summary>
+        /// Opens the question for answers: the receivers and the virtual remotes get it, and the
+        /// answers of the previous question are forgotten.
+        /// </summary>
+        public void PoseQuestion(Question q)
+        {
+            CurrentQuestion = q;
+            CurrentQuestionIndex = CurrentPresentation == null ? -1 : CurrentPresentation.Questions.IndexOf(q);
+            answers.Clear();
+            if (hostManager != null)
+                hostManager.Question(q.QuestionID, q.Type, Storage.NoStorage);
+            IsPosing = true;
+            QuestionPoseTime = DateTime.Now;
+            SendQVRSlide(q, true, null);
+        }
+
+        /// <summary>
+        /// Closes the posed question: the receivers go idle and answers are no longer recorded.
+        /// </summary>
+        public void StopQuestion()
+        {
+            if (hostManager != null)
+                hostManager.Idle();
+            if (vpm != null)
+                vpm.StopQuestion();
+            IsPosing = false;
+        }
+
+        /// <summary>
+        /// In a randomized activity the next question is the one after the current question in
+        /// the shuffled list (slide numbers count in that list from 1).
+        /// </summary>
+        private void PresentNextQuestion()
+        {
+            BasePresentation presentation = CurrentPresentation as BasePresentation;
+            int index = presentation.PresentationList.IndexOf(CurrentQuestion);
+            if (index >= 0 && index + 1 < presentation.PresentationList.Count)
+                CallPresentationGoToSlide(index + 2);
+        }
+        #endregion POSE AND STOP
+
+        #region RUN AND STOP
+        /// <summary>
+        /// Starts the session with the settings given: the selected receivers report to
+        /// RemoteBase_RemoteEvent, the participant list of the settings is used unless one was
+        /// set, and collaboration clients are accepted when collaboration is on.
+        /// </summary>
+        public void Run()
+        {
+            SessionSettings session = presentationSettings.SessionSettings;
+            presentationType = session.PresentationType;
+            if (Student_Class == null)
+                Student_Class = session.ParticipantList ?? new ParticipantList();
+            remoteMapper = new RemoteMap(Student_Class);
+
+            hostManager = new HostManager();
+            foreach (IRemoteBase host in presentationSettings.HardwareSettings.GetSelectedHosts())
+            {
+                if (!host.IsOpen)
+                    host.Open();
+                host.RemoteEvent += new RemoteEventHandler(RemoteBase_RemoteEvent);
+                hostManager.Add(host);
+                if (hidBase == null)
+                    hidBase = host;
+            }
+
+            if (presentationSettings.HardwareSettings.CollaborationEnabled)
+            {
+                server = new CollaborationServer(presentationSettings.HardwareSettings.CollaborationServerPort);
+                server.ClientConnected += delegate(object sender, Lorvator.Collaboration.ClientConnectedEventArgs e) { CollaborationClientConnected(e); };
+                server.ClientReconnected += delegate(object sender, Lorvator.Collaboration.ClientConnectedEventArgs e) { CollaborationClientReconnected(e); };
+                server.AnswerReceived += CollaborationClientAnswerReceived;
+                server.HelpRequestReceived += CollaborationClientHelpRequestReceived;
+                server.Start();
+            }
+
+            PresentationStartTime = DateTime.Now;
+            running = true;
+            sessionStarted = true;
+            StartRunning();
+        }
+
+        /// <summary>
+        /// Ends the session: the posed question is closed, the receivers stop reporting and the
+        /// collaboration server and virtual remotes are let go. Returns true once stopped.
+        /// </summary>
+        public bool Stop()
+        {
+            if (isPosing)
+                StopQuestion();
+            running = false;
+            if (hostManager != null)
+            {
+                foreach (IRemoteBase host in hostManager.GetHosts())
+                    host.RemoteEvent -= new RemoteEventHandler(RemoteBase_RemoteEvent);
+            }
+            if (server != null)
+            {
+                server.Stop();
+                server = null;
+            }
+            if (vpm != null)
+                vpm.Stop();
+
+            PresentationEventArgs args = new PresentationEventArgs();
+            args.Command = PresentationCommand.Stop;
+            OnPresentationEvent(args);
+            return true;
+        }
+        #endregion RUN AND STOP
+
+        #region PICK AND CHART
+        /// <summary>
+        /// Shows the name of the participant with this remote in the pick window.
+        /// </summary>
+        private void PickStudent(short remote)
+        {
+            string name = Student_Class.GetParticipantName(remote);
+            parent.Invoke(new Action(delegate()
+            {
+                ActionPoint.PickForm.SetName(name);
+                ActionPoint.PickForm.Show();
+            }));
+        }
+
+        private static readonly Random pickRandom = new Random();
+
+        /// <summary>
+        /// Picks one of the logged-in participants at random.
+        /// </summary>
+        private void PickStudent()
+        {
+            PickStudent(1, CurrentQuestion);
+        }
+
+        /// <summary>
+        /// Picks a logged-in participant at random, as the pick-special menu offers: 1 from
+        /// everyone, 2 using the predefined odds (PickChance), 3 among those who answered the
+        /// question correctly, 4 incorrectly, 5 among those who did not answer. With nobody to pick
+        /// from, the pick window says so.
+        /// </summary>
+        private void PickStudent(int mode, Question q)
+        {
+            List<Participant> candidates = new List<Participant>();
+            List<int> weights = new List<int>();
+            foreach (Participant p in Student_Class.Participants)
+            {
+                if (p.LoginTime == null)
+                    continue;
+                Answer answer = q == null ? null : p.GetAnswer(q.QuestionID);
+                bool include;
+                switch (mode)
+                {
+                    case 3:
+                    case 4:
+                        int points;
+                        include = answer != null && q.HasAnswer
+                            && (q.CheckAnswer(answer.Text, out points) == Lorvator.Data.Answers.AnswerStatus.Correct) == (mode == 3);
+                        break;
+                    case 5:
+                        include = answer == null;
+                        break;
+                    default:
+                        include = true;
+                        break;
+                }
+                if (include)
+                {
+                    candidates.Add(p);
+                    weights.Add(mode == 2 ? Math.Max(p.PickChance, 0) : 1);
+                }
+            }
+
+            int total = 0;
+            foreach (int w in weights)
+                total += w;
+            if (total == 0)
+            {
+                parent.Invoke(new Action(delegate() { ActionPoint.PickForm.SetName(null); ActionPoint.PickForm.Show(); }));
+                return;
+            }
+            int draw = pickRandom.Next(total);
+            for (int i = 0; i < candidates.Count; i++)
+            {
+                draw -= weights[i];
+                if (draw < 0)
+                {
+                    PickStudent(candidates[i].RemoteID);
+                    return;
+                }
+            }
+        }
+
+        private void ClearPickForm()
+        {
+            parent.Invoke(new Action(delegate()
+            {
+                if (ActionPoint.PickForm.Visible)
+                    ActionPoint.PickForm.Hide();
+            }));
+        }
+
+        /// <summary>
+        /// Opens the chart window on the question being asked.
+        /// </summary>
+        public void ShowFlashGraph()
+        {
+            if (flashGraphController != null)
+                parent.Invoke(new Action(delegate() { flashGraphController.ShowFlashGraph(questionNumber, isSpontaneousQuestion, spontaneousQuestionNumber); }));
+        }
+        #endregion PICK AND CHART
 
         #region CORE
         public delegate void GenericVoid();
