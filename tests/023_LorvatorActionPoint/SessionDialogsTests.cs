@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Lorvator.ActionPoint.Forms;
 using Lorvator.Data;
+using Lorvator.Remotes;
 using Telerik.WinControls.Enumerations;
 using Xunit;
 
@@ -21,6 +23,16 @@ namespace Tests.ActionPoint
         private static void Click(object form, string handler)
         {
             form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        private static RemoteEventArgs Next(BlockingCollection<RemoteEventArgs> events, RemoteEventType type)
+        {
+            // The form runs on this thread, so its messages are pumped while waiting.
+            RemoteEventArgs e;
+            for (DateTime end = DateTime.Now.AddSeconds(5); DateTime.Now < end; Application.DoEvents())
+                if (events.TryTake(out e, 50) && e.Type == type)
+                    return e;
+            throw new TimeoutException(type.ToString());
         }
 
         private static string TempFile(string extension)
@@ -105,6 +117,34 @@ namespace Tests.ActionPoint
             {
                 foreach (string f in new[] { first, second, output })
                     File.Delete(f);
+            }
+        }
+
+        [Fact]
+        public void RemoteAssignmentFormExAssignsTheNextNumberToTheRemoteThatLogsIn()
+        {
+            // One stand-in receiver serves the whole test run; its key feed is the one the remotes' tests set up.
+            string feed = (string)typeof(Tests.Remotes.RemotesTests).GetField("feed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            using (var form = new RemoteAssignmentFormEx())
+            {
+                form.Show();
+                var host = (IRemoteBase)Field<Control>(form, "radTextBoxSessionID").Tag;
+                Field<Control>(form, "radTextBoxRemote").Text = "40";
+                Field<Telerik.WinControls.UI.RadToggleButton>(form, "radToggleButtonAssign").ToggleState = ToggleState.On;
+                var events = new BlockingCollection<RemoteEventArgs>();
+                host.RemoteEvent += (s, e) => events.Add(e);
+                try
+                {
+                    File.AppendAllText(feed, "9 login 1009\n");
+                    Next(events, RemoteEventType.NetworkLogin);
+                    // The help press carries the number the form gave the remote.
+                    File.AppendAllText(feed, "9 help\n");
+                    Assert.Equal(40, Next(events, RemoteEventType.Help).Remote);
+                }
+                finally
+                {
+                    Click(form, "radButtonDone_Click");
+                }
             }
         }
 
