@@ -6,7 +6,6 @@ using System.Xml;
 using Interact.Design.ScreenObjects;
 using System.IO;
 using Interact.Design.ScreenObjects.Links;
-using Interact.Design.Utils;
 
 namespace Interact.Design
 {

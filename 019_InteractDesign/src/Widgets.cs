@@ -49,6 +49,12 @@ namespace Interact.Design
             Items.AddRange(new ToolStripItem[] { fontBox, sizeBox, boldButton, italicButton, underlineButton });
         }
 
+        /// <summary>A bullet drawn as a glyph rather than a text label.</summary>
+        public static bool IsGraphicalBullet(ScreenObjects.BulletType bulletType)
+        {
+            return bulletType == ScreenObjects.BulletType.Hollow;
+        }
+
         public FontFamily FontFamily
         {
             get

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using System.Diagnostics;
-using Lorvator.Utilities;
 
 namespace Interact.Design.ScreenObjects
 {

@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 
-using Interact.Windows.Drawing;
 using Interact.Windows.SystemLayer;
 using Lorvator.Utility;
 using Keyoti.RapidSpell;

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using Lorvator.Utility;
 using System.Xml.Serialization;
 using System.Drawing.Design;
-using Interact.Design.Designers;
 
 namespace Interact.Design.ScreenObjects
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Lorvator.Reporting;
 using System.Drawing.Drawing2D;
 
 namespace Interact.Design.ScreenObjects

@@ -7,8 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Xml;
 using System.IO;
 
-using Interact.Common;
-using Interact.Design.ScreenObjects.Animations;
 
 
 using Lorvator.Utility;
