@@ -11,5 +11,13 @@ namespace Interact.Design
                                  string description, string helpText, char hotKey)
       : base(workspace, toolBarImage, name, description, helpText, hotKey)
     {}
+
+    /// <summary>A finished drag makes the shape and adds it to the slide.</summary>
+    protected override void BeforeMouseUp(System.Windows.Forms.MouseEventArgs e)
+    {
+      base.BeforeMouseUp(e);
+      if (mouseDown && mouseMoving)
+        GetScreenObject();
+    }
   }
 }

@@ -10,8 +10,6 @@ using System.Xml;
 using FlashObjects;
 using Lorvator.Data;
 using Lorvator.IO;
-using Lorvator.Services;
-using Lorvator.Windows;
 
 namespace Interact.Design.ScreenObjects {
 

@@ -162,7 +162,7 @@ namespace Interact.Design.ScreenObjects
             // notification follows only when the dialog returns markup.
             OnScreenObjectChanging();
 
-            using (SetEquationNew form = new SetEquationNew())
+            using (SetEquation form = new SetEquation())
             {
                 if (!string.IsNullOrEmpty(EquationXml))
                     form.XML = EquationXml;

@@ -15,7 +15,6 @@ namespace Interact.Design.ScreenObjects {
 	using Lorvator.Utility;
 	using Lorvator.Utility.LorvatorExtensions;
 	using Lorvator.Logging;
-	using Lorvator.WPF;
 	using Interact.Design.Properties;
 	#endregion
 	[Serializable]

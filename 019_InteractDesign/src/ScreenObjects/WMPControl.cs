@@ -323,7 +323,7 @@ namespace Interact.Design.ScreenObjects
 					{
 						if(m_imgPoster != null)
 							m_imgPoster.Dispose();
-						m_imgPoster = vfr.GetFrame(0);
+						m_imgPoster = (Bitmap)vfr.GetFrame(0);
 					}
 				}
 				else
@@ -357,7 +357,7 @@ namespace Interact.Design.ScreenObjects
 			MainForm mForm = this.TopLevelControl as MainForm;
 			if(mForm == null) return;
 
-			m_imgPoster = mForm.CaptureControl(axWindowsMediaPlayer1);
+			m_imgPoster = (Bitmap)mForm.CaptureControl(axWindowsMediaPlayer1);
 			loadingPoster = false;
 		}
 
