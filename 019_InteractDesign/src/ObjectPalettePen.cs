@@ -48,7 +48,7 @@ namespace Interact.Design
             op.Position = new Position(0, 0);
             op.ObjectSize = new ObjectSize(itemWidth, itemHeight);
             op.MakeImage(2);
-            this.ScreenObjects.Add(op.Clone());
+            this.ScreenObjects.Add((ScreenObject)op.Clone());
             op = new ScreenObjectPen();
             op.Points = sinPoints;
             op.AntiAlias = true;
@@ -57,7 +57,7 @@ namespace Interact.Design
             op.Position = new Position(0, 0);
             op.ObjectSize = new ObjectSize(itemWidth, itemHeight);
             op.MakeImage(2);
-            this.ScreenObjects.Add(op.Clone());
+            this.ScreenObjects.Add((ScreenObject)op.Clone());
             op = new ScreenObjectPen();
             op.Points = sinPoints;
             op.AntiAlias = true;
@@ -66,7 +66,7 @@ namespace Interact.Design
             op.Position = new Position(0, 0);
             op.ObjectSize = new ObjectSize(itemWidth, itemHeight);
             op.MakeImage(2);
-            this.ScreenObjects.Add(op.Clone());
+            this.ScreenObjects.Add((ScreenObject)op.Clone());
         }
 
         private void CreateHighlighters()
@@ -83,7 +83,7 @@ namespace Interact.Design
             op.Position = new Position(0, 0);
             op.ObjectSize = new ObjectSize(itemWidth, itemHeight);
             op.MakeImage(2);
-            this.highlighters.Add(op.Clone());
+            this.highlighters.Add((ScreenObject)op.Clone());
         }
 
         public bool IsHighlighter(ScreenObject candidate)
@@ -135,7 +135,7 @@ namespace Interact.Design
             // The second argument is false only for a pure white line, which is compared by ARGB
             // so that named and unnamed whites match.
             op.MakeImage(2, (op.LineColor.ToArgb() != Color.White.ToArgb()));
-            this.StyleScreenObjects.Add(op.Clone());
+            this.StyleScreenObjects.Add((ScreenObject)op.Clone());
         }
 
         /// <summary>

@@ -41,9 +41,9 @@ namespace Interact.Design
 
             // Each item is cloned before the template is changed, so the outline and interior
             // presets stay separate.
-            this.ScreenObjects.Add(shape.Clone());
+            this.ScreenObjects.Add((ScreenObject)shape.Clone());
             shape.DrawType = ShapeDrawType.Interior;
-            this.ScreenObjects.Add(shape.Clone());
+            this.ScreenObjects.Add((ScreenObject)shape.Clone());
 
             ScreenObjectEllipse os = new ScreenObjectEllipse();
             os.AntiAlias = true;
@@ -53,9 +53,9 @@ namespace Interact.Design
             os.Thickness = 2;
             os.Position = new Position(0, 0);
             os.ObjectSize = new ObjectSize(itemShapeWidth, itemShapeHeight);
-            this.ScreenObjects.Add(os.Clone());
+            this.ScreenObjects.Add((ScreenObject)os.Clone());
             os.DrawType = ShapeDrawType.Interior;
-            this.ScreenObjects.Add(os.Clone());
+            this.ScreenObjects.Add((ScreenObject)os.Clone());
         }
         private void CreateDefaultSymbols()
         {
@@ -64,7 +64,7 @@ namespace Interact.Design
             os.ObjectSize = new ObjectSize(itemSymbolWidth, itemSymbolHeight);
             os.ShapeName = "Heart1.png";
             os.Color = Color.Magenta;
-            this.ScreenObjects.Add(os.Clone());
+            this.ScreenObjects.Add((ScreenObject)os.Clone());
         }
 
         public override ScreenObject CreateNewObject()

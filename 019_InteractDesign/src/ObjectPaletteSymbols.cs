@@ -25,9 +25,9 @@ namespace Interact.Design
             os.ShapeName = "Heart1.png";
             os.Color = Color.Magenta;
             // Cloned before the colour change, so the magenta preset stays magenta.
-            this.ScreenObjects.Add(os.Clone());
+            this.ScreenObjects.Add((ScreenObject)os.Clone());
             os.Color = Color.RoyalBlue;
-            this.ScreenObjects.Add(os.Clone());
+            this.ScreenObjects.Add((ScreenObject)os.Clone());
         }
 
         public override ScreenObject CreateNewObject()

@@ -18,33 +18,33 @@ namespace Interact.Design
         {
             this.ScreenObjects.Clear();
             TextPaletteItem tpi = new TextPaletteItem();
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 36, FontStyle.Bold);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 48);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 72);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
 
             tpi = new TextPaletteItem();
             tpi.Color = Color.Blue;
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 36, FontStyle.Bold);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 48);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 72);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
 
             tpi = new TextPaletteItem();
             tpi.Color = Color.Yellow;
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 36, FontStyle.Bold);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 48);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
             tpi.Font = new Font("Arial", 72);
-            this.ScreenObjects.Add(tpi.Clone());
+            this.ScreenObjects.Add((ScreenObject)tpi.Clone());
         }
 
         public override ScreenObject CreateNewObject()
@@ -73,7 +73,7 @@ namespace Interact.Design
             if (style.Heading.ApplyStyle)
                 fstyle = style.Heading.FontStyle;
             pi.Font = new Font(family, size, fstyle);
-            this.StyleScreenObjects.Add(pi.Clone());
+            this.StyleScreenObjects.Add((ScreenObject)pi.Clone());
 
             family = "Arial";
             size = 72;
@@ -85,7 +85,7 @@ namespace Interact.Design
             if (style.Body.ApplyStyle)
                 fstyle = style.Body.FontStyle;
             pi.Font = new Font(family, size, fstyle);
-            this.StyleScreenObjects.Add(pi.Clone());
+            this.StyleScreenObjects.Add((ScreenObject)pi.Clone());
 
             family = "Arial";
             size = 72;
@@ -97,7 +97,7 @@ namespace Interact.Design
             if (style.AnswerChoices.ApplyStyle)
                 fstyle = style.AnswerChoices.FontStyle;
             pi.Font = new Font(family, size, fstyle);
-            this.StyleScreenObjects.Add(pi.Clone());
+            this.StyleScreenObjects.Add((ScreenObject)pi.Clone());
 
             // Each entry is cloned before the next one changes it, so the list holds three
             // separate snapshots that can be compared.

@@ -3,8 +3,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Interact.Design.ScreenObjects;
-using Interact.Design.DataSources;
-using Interact.WebServices;
 
 
 using Lorvator.Utility;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Interact.Design.ScreenObjects;
 using Interact.Design;
 using System.Drawing;
-using Interact.Design.Controls;
 
 namespace Interact.Design
 {

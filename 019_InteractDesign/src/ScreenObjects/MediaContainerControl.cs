@@ -3,13 +3,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Lorvator.Utility;
-using Lorvator.WPF.Windows;
 using System.Windows.Forms.Design;
-using Lorvator.WPF;
 using System.IO;
-using Lorvator.ActionPoint.Player;
-using System.Windows.Media;
-using Lorvator.ActionPoint;
 using System.ComponentModel.Design;
 
 namespace Interact.Design.ScreenObjects

@@ -743,7 +743,7 @@ namespace Interact.Design.ScreenObjects {
 
 		public override void DrawToGraphics(System.Drawing.Graphics g, System.Drawing.Rectangle graphicsSize, ScaleFactor scaleFactor, PointF drawingOffset) {}
 		public override int GetThumbnail(ThumbnailEditor thumbnailEditor) {
-			Bitmap thumb = thumbnailEditor.Thumbnail;
+			Bitmap thumb = thumbnailEditor.Thumbnail.Image as Bitmap;
 			return 0;
 		}
 		public override void CreateScreenObjectcontrol() { }
