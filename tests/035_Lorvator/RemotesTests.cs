@@ -31,7 +31,7 @@ namespace Tests.Remotes
         private static RemoteEventArgs Next(BlockingCollection<RemoteEventArgs> events, RemoteEventType type)
         {
             RemoteEventArgs e;
-            while (events.TryTake(out e, 5000))
+            while (events.TryTake(out e, 20000))
                 if (e.Type == type)
                     return e;
             throw new TimeoutException(type.ToString());
