@@ -18,6 +18,8 @@ namespace Tests.InteractDesign
             Slide slide = doc.SlideSets[0].Slides[0];
             ScreenObjectText text = new ScreenObjectText(@"{\rtf1\ansi Hello class\par}");
             text.Bounds = new RectangleF(10, 10, 300, 80);
+            using (System.Windows.Forms.RichTextBox rtb = new System.Windows.Forms.RichTextBox { Width = 300, Rtf = text.RTF })
+                text.UpdateLineWidths(rtb);
             slide.AddScreenObject(text);
             ScreenObjectRectangle rect = new ScreenObjectRectangle();
             rect.Bounds = new RectangleF(100, 150, 200, 120);
