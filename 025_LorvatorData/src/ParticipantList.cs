@@ -39,13 +39,14 @@ namespace Lorvator.Data
         }
 
         /// <summary>
-        /// Loads a .qpl or .QRX file.
+        /// Loads a .qpl or .QRX file; an empty name gives an empty list (the participant wizard's new list).
         /// </summary>
         public ParticipantList(string fileName)
             : this()
         {
             FileName = fileName;
-            Load(XDocument.Load(fileName).Root);
+            if (fileName != string.Empty)
+                Load(XDocument.Load(fileName).Root);
         }
 
         /// <summary>
