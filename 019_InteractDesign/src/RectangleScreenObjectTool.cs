@@ -24,71 +24,9 @@ namespace Interact.Design
 
       Cursor = cursor;
     }
-    protected override void Dispose(bool disposing)
-    {
-      base.Dispose(disposing);
-
-      if (disposing)
-      {
-        if (cursorMouseUp != null)
-        {
-          cursorMouseUp.Dispose();
-          cursorMouseUp = null;
-        }
-        DisposeImage();
-      }
-    }
     protected override void CreateScreenObject()
     {
       screenObject = new Interact.Design.ScreenObjects.ScreenObjectRectangle();
-    }
-
-    protected override void SetScreenObjectProperties()
-    {
-      base.SetScreenObjectProperties();
-      Interact.Design.ScreenObjects.ShapeScreenObject shapeScreenObject = (Interact.Design.ScreenObjects.ShapeScreenObject) this.ScreenObject;
-      // Any selected template is cast to ShapeScreenObject, so it must be a shape object.
-      if (ObjectPaletteManager.ShapesPalette.SelectedScreenObject != null)
-      {
-        Interact.Design.ScreenObjects.ShapeScreenObject objectFromTemplate = (Interact.Design.ScreenObjects.ShapeScreenObject) ObjectPaletteManager.ShapesPalette.SelectedScreenObject;
-        shapeScreenObject.Thickness = objectFromTemplate.Thickness;
-        shapeScreenObject.FillColor = objectFromTemplate.FillColor;
-        shapeScreenObject.ForeColor = objectFromTemplate.ForeColor;
-        shapeScreenObject.DrawType = objectFromTemplate.DrawType;
-        shapeScreenObject.AntiAlias = objectFromTemplate.AntiAlias;
-      }
-    }
-
-    protected override void OnMouseUp(MouseEventArgs e)
-    {
-      base.OnMouseUp(e);
-      Workspace.Environment.SelectedPath.Reset();
-
-      // Repaints the dragged area with margin so no frame or old drawing stays behind.
-      Rectangle updateRect = InvalidateControlRegion(XDown, YDown, e.X, e.Y);
-      Workspace.ScreenObjectsContainer.Invalidate(updateRect,true);
-      try
-      {
-        if (screenObject != null)
-        {
-          Workspace.SelectScreenObject(screenObject);
-        }
-        else
-        {
-          Workspace.propertyGrid1.SelectedObject = null;
-          Workspace.Widgets.PenConfigWidget.SizeComboBoxEnabled(true);
-          Workspace.Widgets.TextConfigWidget.TextConfigWidgetEnabled(true);
-          Workspace.Widgets.ShapeDrawTypeConfigWidget.ShapeDrawTypeConfigWidgetEnabled(true);
-          Workspace.Widgets.BrushConfigWidget.BrushConfigWidgetEnabled(true);
-          Workspace.Refresh();
-        }
-      }
-      catch
-      { }
-      // Reinit fields
-      this.mouseDown = false;
-      this.mouseMoving = false;
-      this.screenObject = null;
     }
   }
 }
