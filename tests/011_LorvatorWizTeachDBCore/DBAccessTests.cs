@@ -37,8 +37,19 @@ namespace Tests.WizTeachDBCore
                 Assert.Equal("OK", db.StartRegKey());
                 Assert.Equal("data source=" + Server + ";initial catalog=WizTeach;persist security info=False;user id=sa;Password=pw", db.getSQLConn());
 
-                Assert.StartsWith("Message: ", db.TestConnection(false, Server, "WizTeach", "sa", "pw"));
-                Assert.Throws<ApplicationException>(() => db.GetDateOption("ABCD-EFGH"));
+                // On a fresh thread: Mono's pooled threads can carry a finished ambient transaction left by
+                // earlier WCF tests, and SqlConnection.Open reads Transaction.Current.
+                string message = null;
+                Exception thrown = null;
+                var thread = new System.Threading.Thread(() =>
+                {
+                    try { message = db.TestConnection(false, Server, "WizTeach", "sa", "pw"); } catch (Exception e) { message = e.ToString(); }
+                    try { db.GetDateOption("ABCD-EFGH"); } catch (Exception e) { thrown = e; }
+                });
+                thread.Start();
+                thread.Join();
+                Assert.StartsWith("Message: ", message);
+                Assert.IsType<ApplicationException>(thrown);
             }
             finally
             {
