@@ -106,6 +106,11 @@ namespace Tests.Remotes
             bootloader.ProgramDevice(LorvatorDevice.Host, path);
 
             Assert.True(done.WaitOne(30000));
+            // The receiver leaves its bootloader after the last progress report, and the removal and arrival
+            // notices follow it: the other tests wait for them.
+            for (int i = 0; i < 100 && HostManager.FindHIDDevices().Count == 0; i++)
+                System.Threading.Thread.Sleep(50);
+            System.Threading.Thread.Sleep(500);
             File.Delete(path);
         }
 
