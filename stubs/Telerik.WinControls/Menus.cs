@@ -111,6 +111,11 @@ namespace Telerik.WinControls.UI
             MenuBuilder.Build(Items).Show(control, location);
         }
 
+        public void Show(Control control, int x, int y)
+        {
+            Show(control, new Point(x, y));
+        }
+
         public void Show(Point screenLocation)
         {
             MenuBuilder.Build(Items).Show(screenLocation);
