@@ -9,6 +9,7 @@ using Microsoft.Win32;
 using Lorvator.Data;
 using Lorvator.Utility;
 using Lorvator.ActionPoint.QVRService;
+using Group = Lorvator.ActionPoint.QVRService.Group;
 using Lorvator.ActionPoint.VirtualPresentation;
 using System.Diagnostics;
 using System.Drawing;
