@@ -49,7 +49,7 @@ namespace Tests.WebServices
     /// </summary>
     public static class OnlineSettings
     {
-        public static readonly int ApoPort = APOWSStandIn.FreePort(), RestPort = APOWSStandIn.FreePort(), ContentPort = APOWSStandIn.FreePort();
+        public static readonly int ApoPort = APOWSStandIn.FreePort(), RestPort = APOWSStandIn.FreePort(), ContentPort = APOWSStandIn.FreePort(), QvrPort = APOWSStandIn.FreePort();
 
         static OnlineSettings()
         {
@@ -59,7 +59,8 @@ namespace Tests.WebServices
             typeof(global::Lorvator.IO.IO).GetField("m_lorvatorConnectFolder", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, folder);
             File.WriteAllText(global::Lorvator.Utility.ConnectSettings.DefaultPath, "<ConnectSettings><Version>2.0</Version>" +
                 "<ApoWSURL>http://127.0.0.1:" + ApoPort + "/apows.asmx</ApoWSURL><QTopiaRESTAPIURL>http://127.0.0.1:" + RestPort + "/webapi</QTopiaRESTAPIURL>" +
-                "<ClientRequestAPIURL>http://127.0.0.1:" + ContentPort + "/Home/RequestClientAPI</ClientRequestAPIURL></ConnectSettings>");
+                "<ClientRequestAPIURL>http://127.0.0.1:" + ContentPort + "/Home/RequestClientAPI</ClientRequestAPIURL>" +
+                "<QVRURL>http://localhost:" + QvrPort + "/QVR/v1_0/qvr.svc</QVRURL></ConnectSettings>");
         }
     }
 }
