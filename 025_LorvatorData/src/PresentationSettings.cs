@@ -102,15 +102,20 @@ namespace Lorvator.Data
         }
 
         /// <summary>
-        /// Returns null when the file cannot be read.
+        /// Returns null when the file cannot be read. Stored hosts get their devices by detection
+        /// again (the devices are not stored).
         /// </summary>
         public static PresentationSettings FromFile(string filename)
         {
             try
             {
                 XmlSerializer s = new XmlSerializer(typeof(PresentationSettings));
+                PresentationSettings settings;
                 using (TextReader r = new StreamReader(filename))
-                    return (PresentationSettings)s.Deserialize(r);
+                    settings = (PresentationSettings)s.Deserialize(r);
+                if (settings.HardwareSettings.Hosts.Count > 0)
+                    settings.DetectHosts();
+                return settings;
             }
             catch (Exception ex)
             {

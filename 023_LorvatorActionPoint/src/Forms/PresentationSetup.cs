@@ -632,7 +632,7 @@ namespace Lorvator.ActionPoint.Forms
                 List<IRemoteBase> hosts = new List<IRemoteBase>();
                 foreach (ListViewItem item in listViewHosts.CheckedItems)
                 {
-                    IRemoteBase h = item.Tag as IRemoteBase;
+                    IRemoteBase h = item.Tag is HostSettings ? ((HostSettings)item.Tag).HostInterface : null;
                     if (h != null)
                     {
                         if (item.SubItems[2].Text != string.Empty)

@@ -1747,7 +1747,7 @@ namespace Lorvator.ActionPoint.Forms
 			{
 				if (gvrow.Cells[0].Value != null && (bool)gvrow.Cells[0].Value)
 				{
-					var host = gvrow.Tag as IRemoteBase;
+					var host = gvrow.Tag is HostSettings ? ((HostSettings)gvrow.Tag).HostInterface : null;
 					if (host != null)
 					{
 
@@ -2102,9 +2102,9 @@ namespace Lorvator.ActionPoint.Forms
 			{
 				this.PresentationSettings.SessionSettings.TimerSettings = TimerAction.GlobalTimer;
 				int globalTimer = 30;
-				// TryParse sets 0 when it fails, so the default of 30 is lost for text that is not
-				// a number.
-				int.TryParse(this.radTextBoxGlobalTimer.Text, out globalTimer);
+				// Text that is not a number keeps the default of 30.
+				if (!int.TryParse(this.radTextBoxGlobalTimer.Text, out globalTimer))
+					globalTimer = 30;
 				this.PresentationSettings.SessionSettings.GlobalTimer = globalTimer;
 			}
 			else if (radDropDownButtonTimer.Tag == this.radMenuItemTimerSlide)
@@ -2168,8 +2168,9 @@ namespace Lorvator.ActionPoint.Forms
             this.PresentationSettings.HardwareSettings.QVREnabled = this.radCheckBoxLocalQVR.Checked;
 			this.PresentationSettings.HardwareSettings.QVRServerName = this.radTextBoxServerName.Text;
 			int val = 37777;
-			// As with the timer, bad port text stores 0, not 37777 or 8081.
-			int.TryParse(this.radTextBoxServerPort.Text, out val);
+			// As with the timer, port text that is not a number keeps the default, 37777 or 8081.
+			if (!int.TryParse(this.radTextBoxServerPort.Text, out val))
+				val = 37777;
 			this.PresentationSettings.HardwareSettings.QVRServerPort = val;
             this.PresentationSettings.HardwareSettings.QVRStream = this.radCheckBoxQVRStreaming.Checked;
             this.PresentationSettings.HardwareSettings.QVRMessaging = this.radCheckBoxAllowMessaging.Checked;
@@ -2177,7 +2178,8 @@ namespace Lorvator.ActionPoint.Forms
 			// ActionPoint Connect...
             this.PresentationSettings.HardwareSettings.CollaborationEnabled = radCheckBoxUseCollaboration.Checked;
 			val = 8081;
-			int.TryParse(this.radTextBoxCollaborationServerPort.Text, out val);
+			if (!int.TryParse(this.radTextBoxCollaborationServerPort.Text, out val))
+				val = 8081;
 			this.PresentationSettings.HardwareSettings.CollaborationServerPort = val;
 
 			this.PresentationSettings.ChartSettings.ShowAnswers = this.radCheckBoxChartShowAnswers.Checked;

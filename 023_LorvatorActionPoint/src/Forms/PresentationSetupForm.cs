@@ -499,11 +499,11 @@ namespace Lorvator.ActionPoint.Forms
 			List<IRemoteBase> hosts=new List<IRemoteBase>();
 			foreach (GridViewDataRowInfo row in radGridViewHosts.Rows)
 			{
-				// A host is returned only if its check box is set and its Tag implements
-				// IRemoteBase.
+				// A host is returned only if its check box is set and its Tag holds the
+				// HostSettings of a detected device.
 				if (row.Cells[0].Value != null && ((bool)row.Cells[0].Value) == true)
 				{
-					IRemoteBase rb = row.Tag as IRemoteBase;
+					IRemoteBase rb = row.Tag is HostSettings ? ((HostSettings)row.Tag).HostInterface : null;
 					if (rb != null)
 					{
 						// A session ID typed into column 3 overrides the host's SessionID. Text
@@ -536,14 +536,17 @@ namespace Lorvator.ActionPoint.Forms
 
 			if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.Anonymous)
 			{
+				this.radRadioButtonParticipantsAnonymous.ToggleState = ToggleState.On;
 				radRadioButtonParticipantsBrowse_ToggleStateChanged(this.radRadioButtonParticipantsAnonymous, null);
 			}
 			else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.SelfPopulating)
 			{
+				this.radRadioButtonParticipantsSelfForming.ToggleState = ToggleState.On;
 				radRadioButtonParticipantsBrowse_ToggleStateChanged(this.radRadioButtonParticipantsSelfForming, null);
 			}
 			else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.ParticipantList)
 			{
+				this.radRadioButtonParticipantsBrowse.ToggleState = ToggleState.On;
 				radRadioButtonParticipantsBrowse_ToggleStateChanged(radRadioButtonParticipantsBrowse, null);
                 if (File.Exists(PresentationSettings.SessionSettings.ParticipantListFile))
                 {
@@ -889,7 +892,8 @@ namespace Lorvator.ActionPoint.Forms
 			presentationSettings.HardwareSettings.QVREnabled = this.radCheckBoxLocalQVR.Checked;
 			presentationSettings.HardwareSettings.QVRServerName = this.radTextBoxServerName.Text;
 			int port = 37777;
-			int.TryParse(this.radTextBoxServerPort.Text, out port);
+			if (!int.TryParse(this.radTextBoxServerPort.Text, out port))
+				port = 37777;
 			presentationSettings.HardwareSettings.QVRServerPort = port;
 			presentationSettings.HardwareSettings.QVRStream = this.radCheckBoxQVRStreaming.Checked;
 			presentationSettings.HardwareSettings.QVRMessaging = this.radCheckBoxAllowMessaging.Checked;

@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Lorvator.ActionPoint.Forms;
+using Lorvator.Data;
+using Telerik.WinControls.UI;
+using Xunit;
+
+namespace Tests.ActionPoint
+{
+    public class PresentationSetupTests
+    {
+        private static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private static void Call(object form, string handler, params object[] args)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+        }
+
+        // Closes every modal window that opens while the action runs (message boxes, dialogs) and
+        // returns those it closed.
+        private static List<Form> CloseModals(Action action)
+        {
+            var closed = new List<Form>();
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) { closed.Add(f); f.Close(); } };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            return closed;
+        }
+
+        private static string ParticipantListFile()
+        {
+            string qpl = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".qpl");
+            var list = new ParticipantList();
+            list.ClassName = "Setup";
+            list.CreateParticipant(1, 1, "Ann", "Lee");
+            list.Save(qpl);
+            return qpl;
+        }
+
+        [Fact]
+        public void PresentationSetup2ShowsTheReceiverTakesTheListAndReturnsTheChosenSettings()
+        {
+            string qpl = ParticipantListFile();
+            var settings = new PresentationSettings();
+            settings.SessionSettings.ParticipantListType = ParticipantListType.ParticipantList;
+            settings.SessionSettings.ParticipantListFile = qpl;
+            settings.SessionSettings.TimerSettings = TimerAction.GlobalTimer;
+            try
+            {
+                using (var dlg = new PresentationSetup2())
+                {
+                    List<Form> modals = CloseModals(() =>
+                    {
+                        dlg.PresentationSettings = settings;
+                        dlg.Show();
+                        // The one receiver of the stand-in is listed and ticked.
+                        RadGridView hosts = Field<RadGridView>(dlg, "radGridViewHosts");
+                        Assert.Equal(1, hosts.Rows.Count);
+                        Assert.Equal(true, hosts.Rows[0].Cells[0].Value);
+                        Assert.Equal(1, dlg.GetSelectedHosts().Count);
+                        // A timer that is not a number falls back to the dialog's 30 seconds.
+                        Field<Control>(dlg, "radTextBoxGlobalTimer").Text = "ten";
+                        Call(dlg, "radButtonOK_Click", null, EventArgs.Empty);
+                    });
+                    Assert.Empty(modals);
+                    Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                    PresentationSettings chosen = dlg.PresentationSettings;
+                    Assert.Equal(ParticipantListType.ParticipantList, chosen.SessionSettings.ParticipantListType);
+                    Assert.Equal(qpl, chosen.SessionSettings.ParticipantListFile);
+                    Assert.Equal("Ann", chosen.SessionSettings.ParticipantList.Participants[0].FirstName);
+                    Assert.Equal(TimerAction.GlobalTimer, chosen.SessionSettings.TimerSettings);
+                    Assert.Equal(30, chosen.SessionSettings.GlobalTimer);
+                    Assert.Single(chosen.HardwareSettings.Hosts);
+                }
+            }
+            finally
+            {
+                File.Delete(qpl);
+            }
+        }
+
+        [Fact]
+        public void PresentationSetup2OpensTheCollaborationPortsDialog()
+        {
+            using (var dlg = new PresentationSetup2())
+            {
+                List<Form> modals = CloseModals(() =>
+                {
+                    dlg.Show();
+                    Call(dlg, "radButtonConfigureCollaboration_Click", null, EventArgs.Empty);
+                });
+                var ports = Assert.IsType<Lorvator.ActionPoint.Forms.Collaboration.CollaborationConfigurationForm>(Assert.Single(modals));
+                Assert.Equal(Lorvator.Utility.ConnectSettings.FromDefaultFile().CollaborationWebServerPort, ports.WebServerPort);
+            }
+        }
+
+        [Fact]
+        public void PresentationSetupFormShowsTheReceiverAndAppliesTheChosenSettings()
+        {
+            string qpl = ParticipantListFile();
+            var settings = new PresentationSettings();
+            settings.SessionSettings.ParticipantListType = ParticipantListType.ParticipantList;
+            settings.SessionSettings.ParticipantListFile = qpl;
+            settings.SessionSettings.TimerSettings = TimerAction.GlobalTimer;
+            settings.SessionSettings.GlobalTimer = 45;
+            try
+            {
+                using (var dlg = new PresentationSetupForm())
+                {
+                    List<Form> modals = CloseModals(() =>
+                    {
+                        dlg.PresentationSettings = settings;
+                        dlg.Show();
+                        Assert.Equal(1, Field<RadGridView>(dlg, "radGridViewHosts").Rows.Count);
+                        Assert.Equal(1, dlg.GetSelectedHosts().Count);
+                        // A timer that is not a number is replaced by 10 seconds when the box is left.
+                        Control timer = Field<Control>(dlg, "radTextBoxTimer");
+                        Assert.Equal("45", timer.Text);
+                        timer.Text = "ten";
+                        Call(dlg, "radTextBoxTimer_Validating", timer, new System.ComponentModel.CancelEventArgs());
+                        Call(dlg, "radButtonOK_Click", null, EventArgs.Empty);
+                    });
+                    Assert.Empty(modals);
+                    Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                    Assert.Equal(ParticipantListType.ParticipantList, settings.SessionSettings.ParticipantListType);
+                    Assert.Equal(qpl, settings.SessionSettings.ParticipantListFile);
+                    Assert.Equal(TimerAction.GlobalTimer, settings.SessionSettings.TimerSettings);
+                    Assert.Equal(10, settings.SessionSettings.GlobalTimer);
+                    Assert.Single(settings.HardwareSettings.Hosts);
+                }
+            }
+            finally
+            {
+                File.Delete(qpl);
+            }
+        }
+    }
+}
