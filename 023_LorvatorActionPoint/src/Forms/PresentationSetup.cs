@@ -231,6 +231,8 @@ namespace Lorvator.ActionPoint.Forms
             }
             else if (PresentationSettings.SessionSettings.ParticipantListType == ParticipantListType.ParticipantList)
             {
+                // Replayed before the file is shown, as the click puts the menu item's text in the box.
+                contextMenuStripParticipants_ItemClicked(this, new ToolStripItemClickedEventArgs(browseForFileToolStripMenuItem));
                 if (File.Exists(PresentationSettings.SessionSettings.ParticipantListFile))
                 {
                     comboBoxParticipantList.Text = PresentationSettings.SessionSettings.ParticipantListFile;
@@ -238,7 +240,6 @@ namespace Lorvator.ActionPoint.Forms
                     // The list is loaded only while the file still exists.
                     PresentationSettings.SessionSettings.ParticipantList = new ParticipantList(PresentationSettings.SessionSettings.ParticipantListFile);
                 }
-                contextMenuStripParticipants_ItemClicked(this, new ToolStripItemClickedEventArgs(browseForFileToolStripMenuItem));
             }
 
             textBoxAnonSize.Text = PresentationSettings.SessionSettings.AnonymousClassSize.ToString();
