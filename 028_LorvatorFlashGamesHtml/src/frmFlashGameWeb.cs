@@ -232,6 +232,17 @@ namespace Lorvator.Flash.Games.Html
             myQueue_GameData.Enqueue(pMessage);
         }
 
+        /// <summary>
+        /// Presses the second item of the game's instructor menu, as the instructor remote's key
+        /// Two does there (the key the game knows as Gate).
+        /// </summary>
+        public void KeyPress_Menu2()
+        {
+            FlashInstructorRemote instructorRemote = new FlashInstructorRemote();
+            instructorRemote.KeyPress = "Gate";
+            SendFlashCommand(instructorRemote.ToString());
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

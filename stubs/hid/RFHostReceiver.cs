@@ -115,6 +115,10 @@ namespace Hid
                     status = 3;
                     Send('U', c[1], c[2], c[3]);
                     break;
+                case 0x69:
+                    // Idle: the remotes sleep, so key presses send no answers until the next question.
+                    status = 2;
+                    break;
                 case 0x6b:
                     if (c[1] == 0xff)
                         remotes.Clear();
@@ -165,7 +169,7 @@ namespace Hid
 
         /// <summary>
         /// One key press line: "remote login userid", "remote help", or "remote answer" for the
-        /// question on the receiver. A remote that has logged in can answer until its login is
+        /// question on the receiver (none while the receiver is idle). A remote that has logged in can answer until its login is
         /// denied; an accepted login gives it the remote ID the software assigned.
         /// </summary>
         private static void Press(string line)

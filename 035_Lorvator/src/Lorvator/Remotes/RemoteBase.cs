@@ -371,6 +371,11 @@ namespace Lorvator.Remotes
         /// <summary>
         /// VB Interop Method, not used.
         /// </summary>
+        public void SendGenericData(byte settingCode, ref byte[] data)
+        {}
+        /// <summary>
+        /// VB Interop Method, not used.
+        /// </summary>
         public void MenuClearList() 
         {}
         /// <summary>

@@ -174,7 +174,18 @@ namespace Lorvator.Remotes
 		/// <summary>
 		/// Space is carried as '_' rather than ' '.
 		/// </summary>
-		KeySpace = '_'
+		KeySpace = '_',
+
+		// instructor unit keys of the chart, game and navigation functions
+		Graph = 'G',
+		Gate = 'g',
+		Erase = 'e',
+		Exit = 'Q',
+		Min = 'n',
+		Max = 'x',
+		CL2 = 'c',
+		CtrlChart = 0x07,
+		CtrlPause = 0x10
 	}
 
 	// Bit Fields for test behavior flags
@@ -185,6 +196,7 @@ namespace Lorvator.Remotes
 		AllowMultipleAnswers = 0x0001,
 		AllowSkippedQuestions = 0x0002,
 		UseGlobalTestStatus = 0x0004,
+		SurveyMode = 0x0008,
 		TestHasQuestionText = 0x0010,
 	}
 
@@ -197,6 +209,14 @@ namespace Lorvator.Remotes
 		NotStarted = 1,
 		Started = 2,
 		Completed = 4,
+	}
+
+	/// <summary>
+	/// The settings SendGenericData carries.
+	/// </summary>
+	public enum SettingCode : byte
+	{
+		DesiredChannel = 0x01,
 	}
 
 	public enum TestFeedback : int
@@ -377,6 +397,10 @@ namespace Lorvator.Remotes
 		/// </summary>
 		void MenuSendExtendedItemData(int itemNumber, byte menuAction, char keypress, bool forwardToPC, string itemText);
 		void ForceChannelScan(HostChannel channel);
+		/// <summary>
+		/// Sends a setting (SettingCode) to the remotes; data is passed by ref like the help update.
+		/// </summary>
+		void SendGenericData(byte settingCode, ref byte[] data);
 
 		// settable properties
 		string TextEncoding { set; }

@@ -1395,6 +1395,26 @@ namespace Lorvator.Remotes.Base
 			catch( Exception ex ) { Trace.WriteLine( ex.ToString() ); }
 		}
 
+		public void SendGenericData( byte settingCode, ref byte[] data )
+		{
+			if( hidPort == null || !hidPort.Attached )
+				return;
+			try
+			{
+				//[0]-CMD_NETWORK			=0x6E
+				//[1]-CMD_NETWORK_SETTING	=0x20
+				//[2]-setting code
+				//[3..]-data
+				byte[] cmd = new byte[3 + data.Length];
+				cmd[0] = 0x6e;
+				cmd[1] = 0x20;
+				cmd[2] = settingCode;
+				data.CopyTo( cmd, 3 );
+				hidPort.Write( cmd );
+			}
+			catch( Exception ex ) { Trace.WriteLine( ex.ToString() ); }
+		}
+
 		public void StartFreeFormMode()
 		{
 			if( hidPort == null || !hidPort.Attached )
