@@ -34,6 +34,11 @@ namespace Lorvator.ActionPoint
     [Guid("5AF4AFAF-AF95-4DE5-B17D-6ED756EEFE0E")]
     public class ActionPoint
     {
+        /// <summary>
+        /// The remote ID a key login gets when its remote is on another channel than the session's.
+        /// </summary>
+        public const short WRONG_CHANNEL_CODE = -2;
+
         static ResourceManager resources = null;
 
         static ChartManager chartManager;

@@ -49,9 +49,9 @@ namespace Lorvator.ActionPoint
                 IRemoteBase Base = sender as IRemoteBase;
                 // The first base that reports an event is kept as hidBase and used for every Q2
                 // long-answer and question-text reply. The cast throws if that base is not an
-                // IRemoteBase3; the outer catch then reports it.
+                // HIDRemoteBase; the outer catch then reports it.
                 if (hidBase==null && Base != null )
-                    hidBase = (Lorvator.Remotes.IRemoteBase3)Base;
+                    hidBase = (Lorvator.Remotes.Base.HIDRemoteBase)Base;
                 
 
                 if (e.Type == RemoteEventType.NetworkLogin)
@@ -63,8 +63,8 @@ namespace Lorvator.ActionPoint
                     login.UserID = login.UserID.Trim(new[] { '\0', ' ' });
                     // Only the RemoteControl bit is tested. Other LoginType bits, such as ExpKeys,
                     // do not affect whether the keypad counts as a remote-control unit.
-                    LoginType _login = login.LoginType & LoginType.RemoteControl;
-                    bool bIsRemoteControl = (_login == LoginType.RemoteControl);
+                    LoginType _login = login.LoginType & LoginType.IsQ2Remote;
+                    bool bIsRemoteControl = (_login == LoginType.IsQ2Remote);
 
                     // Remote 0 is the instructor unit. It is always accepted with no audience and
                     // no timing, before the NoRemotes and login settings are consulted, and it
@@ -282,7 +282,7 @@ namespace Lorvator.ActionPoint
                         // ExpirationDate. TrackRemote may still assign a different ID.
                         if (!remoteMapper.HasRemoteMap)
                         {
-                            if ((login.LoginType & LoginType.ExpKeys) == LoginType.ExpKeys)
+                            if ((login.LoginType & LoginType.HasExpDate) == LoginType.HasExpDate)
                                 desiredID = (short)login.ExpirationDate;
                             desiredID = remoteMapper.TrackRemote(e.RemoteSerial, desiredID, presentationSettings.SessionSettings.AddParticipants);
                         }
@@ -377,7 +377,7 @@ namespace Lorvator.ActionPoint
                         {
                             if (answer.IsLongAnswer && hidBase != null)
                             {
-                                hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.OutOfSequence);
+                                hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.Invalid);
                             }
                             else
                                 Base.Flash(e.Remote);
@@ -416,7 +416,7 @@ namespace Lorvator.ActionPoint
                         {
                             if (answer.IsLongAnswer && hidBase != null)
                             {
-                                hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.OutOfSequence);
+                                hidBase.SendLongAnswerFeedback(e.Remote, TestFeedback.Invalid);
                             }
                             else
                                 Base.Flash(e.Remote);
@@ -771,7 +771,7 @@ namespace Lorvator.ActionPoint
                         if (_presentation == null)
                         {
                             // NO Information Requested if it's not found                            
-                            Base.TestModeInfoRequest(e.Remote, args.TestNumber, 0, TestStatus.Valid, 0, 0);
+                            Base.TestModeInfoRequest(e.Remote, args.TestNumber, 0, TestStatus.None, 0, 0);
                             return;
                         }
 
@@ -786,8 +786,8 @@ namespace Lorvator.ActionPoint
                             // and AllowSkipping are added on top; skipping is only offered in
                             // self-paced sessions.
                             TestType configuration = TestType.SurveyMode; // initial informational setting all clients expect
-                            if (presentationSettings.SessionSettings.AllowChangedAnswers) configuration |= TestType.ReAnswer;
-                            if (presentationSettings.AdvancedSettings.AllowSkippedQuestions && IsSelfPaced()) configuration |= TestType.AllowSkipping;
+                            if (presentationSettings.SessionSettings.AllowChangedAnswers) configuration |= TestType.AllowMultipleAnswers;
+                            if (presentationSettings.AdvancedSettings.AllowSkippedQuestions && IsSelfPaced()) configuration |= TestType.AllowSkippedQuestions;
                             
                             Base.TestModeInfoRequest(e.Remote, args.TestNumber, (byte)index, TestStatus.Started, (short)_presentation.GetTotalQuestions(), configuration);                            
 
@@ -958,7 +958,7 @@ namespace Lorvator.ActionPoint
                     System.Threading.Monitor.Enter(HelpRemotes);
                     RemoteHelp helpState = (RemoteHelp)Convert.ToInt32(e.Value);
                     // Valid and Unknown both cancel this remote's own help request.
-                    if (helpState == RemoteHelp.Valid || helpState == RemoteHelp.Unknown)
+                    if (helpState == RemoteHelp.RemoteClearHelp || helpState == RemoteHelp.SoftwareClearHelp)
                     {
                         HelpRemotes.Remove(e.Remote);
 
@@ -972,8 +972,8 @@ namespace Lorvator.ActionPoint
                             p.RequestingHelp = false;
                         }
                     }
-                    else if (helpState == RemoteHelp.ClearAll ||
-                        helpState == RemoteHelp.ClearAllAndPending)
+                    else if (helpState == RemoteHelp.SoftwareClearAll ||
+                        helpState == RemoteHelp.InstructorClearAll)
                     {
                         // remote 0 will clear everything
                         short[] keys = this.GetHelpRemoteIDs();
@@ -1048,7 +1048,7 @@ namespace Lorvator.ActionPoint
                     // any other key confirms. Nothing else handles the key.
                     if (presentationSettings.SessionSettings.ShowLoginScreen && loginScreen.Visible)
                     {
-                        if (command.KeyPress == KeyPress.A)
+                        if (command.KeyPress == KeyPress.KeyQ6A)
                         {
                             loginScreen.ConfirmationApprove();
                         }
@@ -1083,7 +1083,7 @@ namespace Lorvator.ActionPoint
                                             if (command.KeyPress == KeyPress.Key4)
                                             {
                                                 bFinalScoresConfirmation = true;
-                                                hidBase.MenuShowList(ListType.PickSpecial, 2);
+                                                hidBase.MenuShowList(ListType.SpecialModeList, 2);
                                             }
                                         }
                                     }
@@ -1154,7 +1154,7 @@ namespace Lorvator.ActionPoint
                                             if (!bFinalScoresConfirmation)
                                             {
                                                 bFinalScoresConfirmation = true;
-                                                hidBase.MenuShowList(ListType.PickSpecial, 2);
+                                                hidBase.MenuShowList(ListType.SpecialModeList, 2);
                                             }
                                             else
                                             {
@@ -1185,13 +1185,13 @@ namespace Lorvator.ActionPoint
                                 {
                                     command.KeyPress = KeyPress.Erase;
                                     bExitGameMenu = true;
-                                    hidBase.MenuShowList(ListType.PickSpecial, 2);
+                                    hidBase.MenuShowList(ListType.SpecialModeList, 2);
                                 }
                                 else if (command.KeyPress == KeyPress.Key2)
                                 {
                                     command.KeyPress = KeyPress.Gate;
                                     bFinalScoresConfirmation = false;
-                                    hidBase.MenuShowList(ListType.PickSpecial, 6);
+                                    hidBase.MenuShowList(ListType.SpecialModeList, 6);
                                 }
                             }
 
@@ -1253,7 +1253,7 @@ namespace Lorvator.ActionPoint
                         {
                             switch (command.KeyPress)
                             {
-                                case KeyPress.A:
+                                case KeyPress.KeyQ6A:
                                     // Toggling the correct answer touches the graph, so it runs on
                                     // the UI thread.
                                     parent.Invoke(new Action(delegate()
@@ -1300,7 +1300,7 @@ namespace Lorvator.ActionPoint
                             case KeyPress.Key6:
                                 bPickSpecific = true;
                                 if (Student_Class.Participants.Count > 0)
-                                    Base.MenuShowList(ListType.PickSpecific, Student_Class.Participants.Count, false);
+                                    Base.MenuShowList(ListType.GenericList, Student_Class.Participants.Count, false);
                                 else
                                     Base.MenuClearList();
                                 break;
@@ -1649,7 +1649,7 @@ namespace Lorvator.ActionPoint
                                 {
                                     // Opens the pick-special menu with six items. The next key
                                     // goes to the pick handling above.
-                                    Base.MenuShowList(ListType.PickSpecial, 6);
+                                    Base.MenuShowList(ListType.SpecialModeList, 6);
                                     bPickSpecial = true;
                                     break;
                                 }
@@ -1746,8 +1746,8 @@ namespace Lorvator.ActionPoint
                         count = 2;
                     else
                     {
-                        count = ListManager.GetListItemCount(type, CurrentQuestion);
-                        if (type == ListType.PickSpecial)
+                        count = TabletProcessing.ListManager.GetListItemCount(type, CurrentQuestion);
+                        if (type == ListType.SpecialModeList)
                         {
                             // The pick-special list only has items while the game window is
                             // visible or the pick-special menu is open. Otherwise it reports as
@@ -1765,11 +1765,11 @@ namespace Lorvator.ActionPoint
                 {
                     int where = Convert.ToInt32(e.Value);
                     
-                    TabletListItem selectedItem = ListManager.SelectCurrentListItem(where);
+                    TabletListItem selectedItem = TabletProcessing.ListManager.SelectCurrentListItem(where);
                     if (selectedItem != null)
                     {
                         if (!selectedItem.IsAction)
-                            Base.MenuShowList(ListManager.CurrentListType, selectedItem.Nodes.Count);
+                            Base.MenuShowList(TabletProcessing.ListManager.CurrentListType, selectedItem.Nodes.Count);
                         else
                         {
                             if (selectedItem.ActionItem != null)
@@ -1805,7 +1805,7 @@ namespace Lorvator.ActionPoint
                             }
                         }
                         else
-                            Base.MenuShowList(ListManager.CurrentListType, 0);
+                            Base.MenuShowList(TabletProcessing.ListManager.CurrentListType, 0);
                     }
                 }
                 else if (e.Type == RemoteEventType.InstructorRequestExtendedListData)
@@ -1819,18 +1819,18 @@ namespace Lorvator.ActionPoint
                     // While the game window is visible, list items come from the game menu,
                     // whatever type the keypad asked for.
                     if (FlashGameWindow.Visible)
-                        item = ListManager.GetGameListItem(presentationSettings.GameSettings.GameTitle, where, bFinalScoresConfirmation, bExitGameMenu);
+                        item = TabletProcessing.ListManager.GetGameListItem(presentationSettings.GameSettings.GameTitle, where, bFinalScoresConfirmation, bExitGameMenu);
                     else
                     {
                         if (bPickSpecific)
                         {
-                            item = ListManager.GetPickSpecificItem(where, Student_Class);
+                            item = TabletProcessing.ListManager.GetPickSpecificItem(where, Student_Class);
                             // Remembers the polled item so a later digit key resolves to the right
                             // page.
                             lastPickSpecificID = where;
                         }
                         else
-                            item = ListManager.GetPickSpecialItem(where);
+                            item = TabletProcessing.ListManager.GetPickSpecialItem(where);
                     }
 
                     if (item != null)
@@ -1860,7 +1860,7 @@ namespace Lorvator.ActionPoint
 
                     int subItemIndicator = 0;
 
-                    TabletListItem item = ListManager.GetListItem(type, where);
+                    TabletListItem item = TabletProcessing.ListManager.GetListItem(type, where);
                     if (item != null)
                     {
                         if (item.Nodes.Count > 0)

@@ -10,7 +10,10 @@ using Lorvator.Flash.ExternalInterface;
 using Lorvator.Flash;
 using Lorvator.Remotes;
 using Lorvator.ActionPoint.Forms;
+using Lorvator.ActionPoint.Forms.PopUps;
 using Lorvator.ActionPoint.VirtualRemote;
+using Lorvator.ActionPoint.Tablet;
+using Lorvator.Shared;
 
 namespace Lorvator.ActionPoint
 {
@@ -18,8 +21,7 @@ namespace Lorvator.ActionPoint
     /// The session's state, which the other pieces of PresentationPlayer read and change: the
     /// activities and settings of the session, the participant list the answers go into, the
     /// receivers, virtual remotes and collaboration clients, the question being posed, and the
-    /// flash game and chart windows. (Work in progress: the fields only; the core methods the
-    /// pieces call are still to be written, see the README.)
+    /// flash game and chart windows; and the core methods the other pieces call.
     /// </summary>
     public partial class PresentationPlayer
     {
@@ -60,6 +62,9 @@ namespace Lorvator.ActionPoint
         private Dictionary<int, int> completedTests = new Dictionary<int, int>();
         private Dictionary<short, string> helpRemotes = new Dictionary<short, string>();
         private LoginHelpForm loginHelpForm;
+        private LoginScreen loginScreen;
+        /// <summary>The session's channel, told to remotes that log in on another one.</summary>
+        private byte[] _dataDesiredChannel = new byte[1];
         #endregion PARTICIPANTS AND REMOTES
 
         #region QUESTION
@@ -101,6 +106,8 @@ namespace Lorvator.ActionPoint
         #region GAMES AND CHARTS
         private FlashGameController flashGameController;
         private FlashGraphController flashGraphController;
+        /// <summary>The share of participants who answered, drawn while the chart updates live.</summary>
+        private ProgressIndicator progressIndicator = new ProgressIndicator();
         #endregion GAMES AND CHARTS
     
         #region ANSWERS
@@ -248,14 +255,15 @@ namespace Lorvator.ActionPoint
 
         #region POSE AND STOP
         /// <summary>
-        /// Opens the question for answers: the receivers and the virtual remotes get it, and the
-        /// answers of the previous question are forgotten.
+        /// Opens the question for answers: the receivers and the virtual remotes get it, the chart
+        /// starts a new tally, and the answers of the previous question are forgotten.
         /// </summary>
         public void PoseQuestion(Question q)
         {
             CurrentQuestion = q;
-            CurrentQuestionIndex = CurrentPresentation == null ? -1 : CurrentPresentation.Questions.IndexOf(q);
+            CurrentQuestionIndex = q.QuestionID;
             answers.Clear();
+            ActionPoint.ChartManager.SetQuestionType(q.Type, q.Answer ?? string.Empty);
             if (hostManager != null)
                 hostManager.Question(q.QuestionID, q.Type, Storage.NoStorage);
             IsPosing = true;
@@ -310,7 +318,28 @@ namespace Lorvator.ActionPoint
                 host.RemoteEvent += new RemoteEventHandler(RemoteBase_RemoteEvent);
                 hostManager.Add(host);
                 if (hidBase == null)
-                    hidBase = host;
+                    hidBase = host as Lorvator.Remotes.Base.HIDRemoteBase;
+            }
+
+            if (hidBase != null)
+                _dataDesiredChannel[0] = hidBase.Channel;
+
+            if (flashGameController == null)
+                flashGameController = new FlashGameController(ClientScreen);
+            flashGameController.FlashGameEvent += flashGameController_FlashGameEvent;
+            flashGraphController = new FlashGraphController(ClientScreen);
+
+            // The engine is the toolbar's host: it reads the participants from here and its
+            // buttons act on the session.
+            LorvatorToolbar = ActionPoint.LorvatorToolbar;
+            LorvatorToolbar.Host = this;
+            LorvatorToolbar.SetPresentationSettings(ref presentationSettings);
+            LorvatorToolbar.LorvatorToolBarEvent += LorvatorToolbar_LorvatorToolBarEvent;
+
+            if (session.ShowLoginScreen)
+            {
+                loginScreen = new LoginScreen();
+                loginScreen.Show();
             }
 
             if (presentationSettings.HardwareSettings.CollaborationEnabled)
@@ -350,11 +379,81 @@ namespace Lorvator.ActionPoint
             }
             if (vpm != null)
                 vpm.Stop();
+            if (LorvatorToolbar != null)
+                LorvatorToolbar.LorvatorToolBarEvent -= LorvatorToolbar_LorvatorToolBarEvent;
+            SaveResults();
 
             PresentationEventArgs args = new PresentationEventArgs();
             args.Command = PresentationCommand.Stop;
             OnPresentationEvent(args);
             return true;
+        }
+
+        /// <summary>
+        /// Writes the session's results as the settings ask: to the file named (Normal, External,
+        /// ResumeLater), or, named after the activity, into the results folder, where the Results
+        /// Manager lists it (AutoName, LorvatorManager; ResultsFileID then names it there).
+        /// </summary>
+        private void SaveResults()
+        {
+            SessionSettings session = presentationSettings.SessionSettings;
+            string path;
+            switch (session.ResultsType)
+            {
+                case ResultsFileType.Normal:
+                case ResultsFileType.External:
+                case ResultsFileType.ResumeLater:
+                    path = session.ResultsFile;
+                    break;
+                case ResultsFileType.AutoName:
+                case ResultsFileType.LorvatorManager:
+                    path = System.IO.Path.Combine(Lorvator.IO.IO.DefaultResultsFolder,
+                        CurrentPresentation.ActivityName + " " + DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss") + ".QRX");
+                    break;
+                default:
+                    return;
+            }
+            if (string.IsNullOrEmpty(path))
+                return;
+            Student_Class.SaveResults(CurrentPresentation, spontaneousQuestions, true, true).Save(path);
+            Lorvator.Global.ResultsFile file = new Lorvator.Global.ResultsFileManager(false).GetFiles()
+                .Find(f => string.Equals(f.FilePath, path, StringComparison.OrdinalIgnoreCase));
+            if (file != null)
+                resultsFileID = file.ID;
+        }
+
+        /// <summary>
+        /// The toolbar's buttons act on the session.
+        /// </summary>
+        private void LorvatorToolbar_LorvatorToolBarEvent(object sender, LorvatorToolBarEventArgs e)
+        {
+            switch (e.Button)
+            {
+                case LorvatorToolBarButton.StartStop:
+                    ProcessStartStopToggle((bool)e.Value);
+                    break;
+                case LorvatorToolBarButton.PickStudent:
+                    PickStudent();
+                    break;
+                case LorvatorToolBarButton.Chart:
+                    ShowFlashGraph();
+                    break;
+                case LorvatorToolBarButton.ShowGame:
+                    ShowFlashGame();
+                    break;
+                case LorvatorToolBarButton.StartGame:
+                    RunTheGame();
+                    break;
+                case LorvatorToolBarButton.SaveResults:
+                    SaveResults();
+                    break;
+                case LorvatorToolBarButton.ExitPresentation:
+                    Stop();
+                    break;
+                case LorvatorToolBarButton.ShowingDialog:
+                    SetKeepWindowsOnTopTimerEnabled(!(bool)e.Value);
+                    break;
+            }
         }
         #endregion RUN AND STOP
 
@@ -459,6 +558,291 @@ namespace Lorvator.ActionPoint
         }
         #endregion PICK AND CHART
 
+
+        #region INSTRUCTOR REMOTE
+        /// <summary>
+        /// Takes the presenter's markup tools (laser pointer, spotlight, window blind) off the
+        /// screen before the instructor remote moves on.
+        /// </summary>
+        private void ClearMarkup()
+        {
+            parent.Invoke(new Action(delegate()
+            {
+                ActionPoint.ClearLaserPointer();
+                ActionPoint.ClearSpotlight();
+                ActionPoint.ClearWindowBlind();
+            }));
+        }
+
+        /// <summary>
+        /// Whether the slides are shown on this computer, so the instructor remote can move
+        /// through them; a spontaneous session shows none.
+        /// </summary>
+        private bool IsComputerInstructor()
+        {
+            return presentationSettings.SessionSettings.PresentationType != PresentationType.Spontaneous;
+        }
+
+        /// <summary>
+        /// Holds the exam where it is: the host pauses the presentation.
+        /// </summary>
+        private void HoldExam()
+        {
+            requestPause = false;
+            PresentationEventArgs args = new PresentationEventArgs();
+            args.Command = PresentationCommand.Pause;
+            OnPresentationEvent(args);
+        }
+
+        /// <summary>
+        /// Recounts the answers of the chart shown on the slide.
+        /// </summary>
+        private void RefreshSlideChart()
+        {
+            ActionPoint.ChartManager.UpdateAnswerData();
+        }
+
+        /// <summary>
+        /// Poses the current question (start) or closes it, and shows the state on the toolbar.
+        /// </summary>
+        private void ProcessStartStopToggle(bool start)
+        {
+            if (start)
+                PoseQuestion(CurrentQuestion);
+            else
+                StopQuestion();
+            if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated)
+                LorvatorToolbar.Invoke(new Action(delegate() { LorvatorToolbar.QuestionStatus = start; }));
+        }
+
+        /// <summary>
+        /// The instructor remote poses a question made up on the spot, of the type it answered
+        /// with; its answers go to the participants' spontaneous answers.
+        /// </summary>
+        private void DoSpontaneousQuestion(IRemoteBase Base, RemoteAnswer answer)
+        {
+            if (isPosing)
+                StopQuestion();
+            spontaneousQuestionNumber++;
+            Question q = new Question();
+            q.Type = answer.Type;
+            q.IsSpontaneousQuestion = true;
+            q.SpontaneousQuestionNumber = spontaneousQuestionNumber;
+            q.QuestionID = spontaneousQuestionNumber;
+            spontaneousQuestions.Add(q);
+            isSpontaneousQuestion = true;
+            PoseQuestion(q);
+
+            PresentationEventArgs args = new PresentationEventArgs();
+            args.Command = PresentationCommand.SpontaneousQuestion;
+            args.Value = q;
+            OnPresentationEvent(args);
+        }
+
+        /// <summary>
+        /// A remote-control keypad's answer as the question takes it: without surrounding spaces;
+        /// an empty answer is not valid.
+        /// </summary>
+        private bool PrepareQ2Answer(Question q, ref RemoteAnswer answer)
+        {
+            if (q == null || answer.Answer == null)
+                return false;
+            answer.Answer = answer.Answer.Trim();
+            return answer.Answer.Length > 0;
+        }
+
+        /// <summary>
+        /// Tells the flash content that the chart's table now shows who answered.
+        /// </summary>
+        private void FlashTableAnswered()
+        {
+            FlashSetValue value = new FlashSetValue();
+            value.EventName = "ShowHideTable";
+            value.Value = FlashGraphController.FlashGraphTableStatus.ANSWERED.ToString();
+            OnFlashContentInstructorRemote(value.ToString());
+        }
+
+        /// <summary>
+        /// WizTeach draws its own chart, so the live chart is not refreshed while it runs.
+        /// </summary>
+        private bool WizTeachOrRemember
+        {
+            get { return IsWizTeachRunning(); }
+        }
+
+        /// <summary>
+        /// Redraws the chart window's picture of the question being answered.
+        /// </summary>
+        private void RefreshFlash()
+        {
+            if (CurrentQuestion != null)
+                RefreshFlashGraphPicture(inputNumber, questionNumber, CurrentQuestion.SlideNumber, isSpontaneousQuestion, spontaneousQuestionNumber);
+        }
+
+        /// <summary>
+        /// The length of the question's text and of its answer texts, for a keypad that shows
+        /// them; textType gets the answer texts' kind.
+        /// </summary>
+        private int GetQuestionTextInfo(IPresentation presentation, int questionID, ref int altTextLength, ref TextType textType)
+        {
+            Question q = presentation.GetQuestion(questionID);
+            if (q == null)
+                return 0;
+            altTextLength = GetQuestionTextData(presentation, questionID, q.AlternateTextType).Length;
+            textType = q.AlternateTextType;
+            return string.IsNullOrEmpty(q.QuestionText) ? 0 : q.QuestionText.Length;
+        }
+
+        /// <summary>
+        /// The question's text (TextType.None) or its answer texts, one after another separated
+        /// by '|'.
+        /// </summary>
+        private string GetQuestionTextData(IPresentation presentation, int questionID, TextType textType)
+        {
+            Question q = presentation.GetQuestion(questionID);
+            if (q == null)
+                return string.Empty;
+            if (textType == TextType.None)
+                return q.QuestionText ?? string.Empty;
+            return q.AlternateText == null ? string.Empty : string.Join("|", q.AlternateText.ToArray());
+        }
+
+        /// <summary>
+        /// The game window, which takes the game menu's keys.
+        /// </summary>
+        private Lorvator.Flash.Games.Html.frmFlashGameWeb PresentationForm
+        {
+            get { return (Lorvator.Flash.Games.Html.frmFlashGameWeb)FlashGameWindow; }
+        }
+        #endregion INSTRUCTOR REMOTE
+
+        #region SOFT KEYS
+        /// <summary>
+        /// A soft key of the presenter's tablet runs what the hot-key template maps to it for the
+        /// application in front.
+        /// </summary>
+        private void ProcessSoftKey(int softKeyIndex, IRemoteBase Base)
+        {
+            ApplicationMapping mapping = TabletProcessing.HotKeyManager.Applications[ForegroundProcessName()];
+            ActionItem item = mapping == null ? null : mapping.ActionItem(softKeyIndex);
+            if (item != null)
+                PerformActionItem(item, Base);
+        }
+
+        /// <summary>
+        /// Without a hot-key template the tablet's fixed soft keys send their shortcuts.
+        /// </summary>
+        private void ProcessLegacySoftKeys(DefaultSoftKeys softKey, IRemoteBase Base)
+        {
+            TabletProcessing.SendKey((int)softKey);
+        }
+
+        /// <summary>
+        /// A key typed on the instructor unit goes to the application in front.
+        /// </summary>
+        private void ProcessVirtualKey(VirtualKeyPress vk, IRemoteBase Base)
+        {
+            TabletProcessing.MySend(vk.Key.ToString());
+        }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern IntPtr GetForegroundWindow();
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern int GetWindowThreadProcessId(IntPtr hWnd, out int processId);
+
+        private static string ForegroundProcessName()
+        {
+            int processId;
+            GetWindowThreadProcessId(GetForegroundWindow(), out processId);
+            return System.Diagnostics.Process.GetProcessById(processId).ProcessName;
+        }
+
+        /// <summary>
+        /// Runs one mapped action: opens a program, file or web site, sends a keystroke with its
+        /// modifiers, shows a list of actions on the tablet, or runs one of the program's own
+        /// functions.
+        /// </summary>
+        private void PerformActionItem(ActionItem item, IRemoteBase Base)
+        {
+            switch (item.ActionType)
+            {
+                case SoftkeyActions.OpenApplication:
+                case SoftkeyActions.OpenFile:
+                case SoftkeyActions.OpenWebsite:
+                    System.Diagnostics.Process.Start(item.Action);
+                    break;
+                case SoftkeyActions.Keystroke:
+                    TabletProcessing.MySend(item.Action);
+                    break;
+                case SoftkeyActions.Keystroke_CTRL:
+                    TabletProcessing.MySend("^" + item.Action);
+                    break;
+                case SoftkeyActions.Keystroke_ALT:
+                    TabletProcessing.MySend("%" + item.Action);
+                    break;
+                case SoftkeyActions.Keystroke_CTRL_ALT:
+                    TabletProcessing.MySend("^%" + item.Action);
+                    break;
+                case SoftkeyActions.Keystroke_CTRL_SHIFT:
+                    TabletProcessing.MySend("^+" + item.Action);
+                    break;
+                case SoftkeyActions.Keystroke_ALT_SHIFT:
+                    TabletProcessing.MySend("%+" + item.Action);
+                    break;
+                case SoftkeyActions.Keystroke_CTRL_ALT_SHIFT:
+                    TabletProcessing.MySend("^%+" + item.Action);
+                    break;
+                case SoftkeyActions.ListOfActions:
+                    TabletList list = new TabletList(item.ActionName);
+                    foreach (ActionItem sub in item.ListItems)
+                        list.Items.Add(new TabletListItem() { Text = sub.ActionName, ID = sub.SoftKeyNumber, ActionItem = sub, IsAction = true });
+                    TabletProcessing.ListManager.GenericList = list;
+                    TabletProcessing.ListManager.CurrentListType = ListType.GenericList;
+                    Base.MenuShowList(ListType.GenericList, list.GetItemCount());
+                    break;
+                case SoftkeyActions.RemoteFunction:
+                    PerformLorvatorAction(TabletProcessing.GetActionFromFriendlyName(item.Action));
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The program's own functions a soft key can run.
+        /// </summary>
+        private void PerformLorvatorAction(LorvatorActions action)
+        {
+            switch (action)
+            {
+                case LorvatorActions.ToolPen:
+                case LorvatorActions.ToolHighlight:
+                case LorvatorActions.ToolLine:
+                case LorvatorActions.ToolText:
+                case LorvatorActions.ToolMedia:
+                    WizTeach.SendCommand(action.ToString().Substring("Tool".Length));
+                    break;
+                case LorvatorActions.WindowBlind:
+                    parent.Invoke(new Action(ActionPoint.WindowBlind));
+                    break;
+                case LorvatorActions.LaserPointer:
+                    parent.Invoke(new Action(ActionPoint.LaserPointer));
+                    break;
+                case LorvatorActions.Pick:
+                    PickStudent();
+                    break;
+                case LorvatorActions.Pose:
+                    ProcessStartStopToggle(true);
+                    break;
+                case LorvatorActions.Stop:
+                    ProcessStartStopToggle(false);
+                    break;
+                case LorvatorActions.PublicGraph:
+                    ShowFlashGraph();
+                    break;
+            }
+        }
+        #endregion SOFT KEYS
+
         #region CORE
         public delegate void GenericVoid();
 
@@ -474,7 +858,8 @@ namespace Lorvator.ActionPoint
         }
 
         /// <summary>
-        /// Index of the posed question in its activity; PoseQuestion sets it.
+        /// The number the remotes answer the posed question under (its QuestionID, which the
+        /// receivers are given); PoseQuestion sets it.
         /// </summary>
         public static int CurrentQuestionIndex { get; private set; }
 

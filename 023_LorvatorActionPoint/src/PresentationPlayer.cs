@@ -52,7 +52,7 @@ namespace Lorvator.ActionPoint
         private int m_retryCountEnd = 0;
         private int m_maxRetriesEnd = 14;
 
-        private Lorvator.Remotes.IRemoteBase hidBase = null;
+        private Lorvator.Remotes.Base.HIDRemoteBase hidBase = null;
 
         private bool gameRestarted = false;
 
