@@ -177,6 +177,7 @@ namespace Lorvator.ActionPoint
             List<string> answerTypes = new List<string>();
             switch (type)
             {
+                case Shared.QuestionType.MultipleChoice2:
                 case Shared.QuestionType.singleMcq2:
                 case Shared.QuestionType.mcq2:
                 case Shared.QuestionType.singleMcqText2:
@@ -194,6 +195,7 @@ namespace Lorvator.ActionPoint
                     }
                     break;
 
+                case Shared.QuestionType.MultipleChoice3:
                 case Shared.QuestionType.singleMcq3:
                 case Shared.QuestionType.mcq3:
                 case Shared.QuestionType.singleMcqText3:
@@ -213,6 +215,7 @@ namespace Lorvator.ActionPoint
                     }
                     break;
 
+                case Shared.QuestionType.MultipleChoice4:
                 case Shared.QuestionType.singleMcq4:
                 case Shared.QuestionType.mcq4:
                 case Shared.QuestionType.singleMcqText4:
@@ -234,6 +237,7 @@ namespace Lorvator.ActionPoint
                     }
                     break;
 
+                case Shared.QuestionType.MultipleChoice5:
                 case Shared.QuestionType.singleMcq5:
                 case Shared.QuestionType.mcq5:
                 case Shared.QuestionType.singleMcqText5:
@@ -257,6 +261,7 @@ namespace Lorvator.ActionPoint
                     }
                     break;
 
+                case Shared.QuestionType.MultipleChoice6:
                 case Shared.QuestionType.singleMcq6:
                 case Shared.QuestionType.mcq6:
                 case Shared.QuestionType.singleMcqText6:
@@ -282,11 +287,13 @@ namespace Lorvator.ActionPoint
                     }
                     break;
 
+                case QuestionType.TrueFalse:
                 case QuestionType.tf:
                     answerTypes.Add("T");
                     answerTypes.Add("F");
                     break;
 
+                case QuestionType.YesNo:
                 case QuestionType.yn:
                     answerTypes.Add("Y");
                     answerTypes.Add("N");
@@ -673,7 +680,9 @@ namespace Lorvator.ActionPoint
 
             switch (questionType)
             {
+                case Shared.QuestionType.TrueFalse:
                 case Shared.QuestionType.tf:
+                case Shared.QuestionType.YesNo:
                 case Shared.QuestionType.yn:
                     // True/false and yes/no set the correct position directly: T or Y gives 1 and
                     // F or N gives 2. This matches the key order "T","F" and "Y","N" that
@@ -684,7 +693,7 @@ namespace Lorvator.ActionPoint
                         correctResponse = 2;
                     string a = "Yes";
                     string b = "No";
-                    if (questionType == Shared.QuestionType.tf)
+                    if (questionType == Shared.QuestionType.tf || questionType == Shared.QuestionType.TrueFalse)
                     {
                         a = "True";
                         b = "False";
@@ -693,30 +702,35 @@ namespace Lorvator.ActionPoint
                     graph.Generic(2, chartValues[0].Value, chartValues[1].Value, 0, a, b, correctResponse);
                     break;
 
+                case Shared.QuestionType.MultipleChoice2:
                 case Shared.QuestionType.singleMcq2:
                 case Shared.QuestionType.singleMcqText2:
                 case Shared.QuestionType.specialMcq2:
                     graph.MultipleChoice(2, chartValues[0].Value, chartValues[1].Value, 0, 0, 0, 0, correctResponse);
                     break;
 
+                case Shared.QuestionType.MultipleChoice3:
                 case Shared.QuestionType.singleMcq3:
                 case Shared.QuestionType.singleMcqText3:
                 case Shared.QuestionType.specialMcq3:
                     graph.MultipleChoice(3, chartValues[0].Value, chartValues[1].Value, chartValues[2].Value, 0, 0, 0, correctResponse);
                     break;
 
+                case Shared.QuestionType.MultipleChoice4:
                 case Shared.QuestionType.singleMcq4:
                 case Shared.QuestionType.singleMcqText4:
                 case Shared.QuestionType.specialMcq4:
                     graph.MultipleChoice(4, chartValues[0].Value, chartValues[1].Value, chartValues[2].Value, chartValues[3].Value, 0, 0, correctResponse);
                     break;
 
+                case Shared.QuestionType.MultipleChoice5:
                 case Shared.QuestionType.singleMcq5:
                 case Shared.QuestionType.singleMcqText5:
                 case Shared.QuestionType.specialMcq5:
                     graph.MultipleChoice(5, chartValues[0].Value, chartValues[1].Value, chartValues[2].Value, chartValues[3].Value, chartValues[4].Value, 0, correctResponse);
                     break;
 
+                case Shared.QuestionType.MultipleChoice6:
                 case Shared.QuestionType.singleMcq6:
                 case Shared.QuestionType.singleMcqText6:
                 case Shared.QuestionType.specialMcq6:

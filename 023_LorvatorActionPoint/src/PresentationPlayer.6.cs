@@ -335,6 +335,8 @@ namespace Lorvator.ActionPoint
             LorvatorToolbar.Host = this;
             LorvatorToolbar.SetPresentationSettings(ref presentationSettings);
             LorvatorToolbar.LorvatorToolBarEvent += LorvatorToolbar_LorvatorToolBarEvent;
+            if (session.ShowStartStop)
+                LorvatorToolbar.Show();
 
             if (session.ShowLoginScreen)
             {
@@ -380,7 +382,11 @@ namespace Lorvator.ActionPoint
             if (vpm != null)
                 vpm.Stop();
             if (LorvatorToolbar != null)
+            {
                 LorvatorToolbar.LorvatorToolBarEvent -= LorvatorToolbar_LorvatorToolBarEvent;
+                if (LorvatorToolbar.IsHandleCreated)
+                    LorvatorToolbar.Invoke(new Action(LorvatorToolbar.Hide));
+            }
             SaveResults();
 
             PresentationEventArgs args = new PresentationEventArgs();

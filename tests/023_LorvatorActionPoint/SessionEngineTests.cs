@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Lorvator.ActionPoint;
+using Lorvator.Data;
+using Lorvator.Global;
+using Lorvator.Remotes;
+using Lorvator.Shared;
+using Xunit;
+
+namespace Tests.ActionPoint
+{
+    /// <summary>
+    /// A session run through PresentationPlayer with the stand-in receiver and a collaboration
+    /// client on the loopback port.
+    /// </summary>
+    public class SessionEngineTests
+    {
+        // One stand-in receiver serves the whole test run; its key feed is the one the remotes' tests set up.
+        private static readonly string feed = (string)typeof(Tests.Remotes.RemotesTests).GetField("feed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        // The engine marshals its work to this thread, so messages are pumped while waiting.
+        private static void WaitFor(Func<bool> done, string what)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end; Thread.Sleep(20))
+            {
+                Application.DoEvents();
+                if (done())
+                    return;
+            }
+            throw new TimeoutException(what);
+        }
+
+        private static string ReadLine(BlockingCollection<string> lines, string what)
+        {
+            string line = null;
+            WaitFor(() => lines.TryTake(out line), what);
+            return line;
+        }
+
+        [Fact]
+        public void ASessionScoresChartsAndSavesTheAnswersOfRemotesAndACollaborationClient()
+        {
+            var question = new Question { QuestionID = 1, Type = QuestionType.MultipleChoice4, Answer = "C", Points = 10 };
+            var presentation = new BasePresentation { ActivityName = "Engine " + Guid.NewGuid().ToString("N") };
+            presentation.AddQuestion(question);
+
+            var host = (IRemoteBase)HostManager.FindHIDDevices()[0];
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            var settings = new PresentationSettings();
+            settings.SessionSettings.UseLogin = true;
+            settings.SessionSettings.AddParticipants = true;
+            settings.SessionSettings.UseFeedback = true;
+            settings.SessionSettings.ResultsType = ResultsFileType.LorvatorManager;
+            settings.SessionSettings.ParticipantList = new ParticipantList { IsSelfForming = true };
+            settings.HardwareSettings.Hosts.Add(new HostSettings { Active = true, HostInterface = host });
+            settings.HardwareSettings.CollaborationEnabled = true;
+            settings.HardwareSettings.CollaborationServerPort = port;
+
+            var player = new PresentationPlayer(presentation);
+            player.PresentationSettings = settings;
+            player.Run();
+            try
+            {
+                File.AppendAllText(feed, "5 login 1001\n6 login 1002\n7 login 1003\n");
+                WaitFor(() => player.ParticipantList.CurrentParticipants == 3, "logins");
+
+                using (var client = new TcpClient("127.0.0.1", port))
+                {
+                    var stream = client.GetStream();
+                    var writer = new StreamWriter(stream) { AutoFlush = true, NewLine = "\n" };
+                    var reader = new StreamReader(stream);
+                    var lines = new BlockingCollection<string>();
+                    new Thread(() => { try { string l; while ((l = reader.ReadLine()) != null) lines.Add(l); } catch (IOException) { } }) { IsBackground = true }.Start();
+
+                    writer.WriteLine("{\"Type\":\"Join\",\"ParticipantID\":\"3001\",\"Name\":\"Cleo\"}");
+                    Assert.Contains("\"Type\":\"Joined\"", ReadLine(lines, "joined"));
+
+                    player.PoseQuestion(question);
+                    File.AppendAllText(feed, "5 C\n6 A\n");
+                    writer.WriteLine("{\"Type\":\"Answer\",\"SlideNumber\":0,\"QuestionId\":1,\"Answer\":\"C\"}");
+                    Assert.Contains("\"Feedback\":\"Correct\"", ReadLine(lines, "answer response"));
+                    WaitFor(() => player.ParticipantList.CurrentTakeParticipants == 3, "answers");
+                }
+
+                // Scores: the right answer earns the question's points, the wrong one none.
+                Assert.Equal("100", player.ParticipantList.GetScore(presentation, 1));
+                Assert.Equal("0", player.ParticipantList.GetScore(presentation, 2));
+                // The chart tallies three answers, two of them (67 %) the correct one.
+                byte[] chart = Lorvator.ActionPoint.ActionPoint.ChartManager.GetPrivateChart().Buffer;
+                Assert.Equal(3, chart[4]);
+                Assert.Equal(67, chart[5]);
+
+                // Once the question is stopped, an answer is not recorded.
+                player.StopQuestion();
+                File.AppendAllText(feed, "7 B\n5 help\n");
+                WaitFor(() => player.HelpRemotes.ContainsKey(1), "help");
+                Assert.Null(player.ParticipantList.FindParticipant("1003").GetAnswer(1));
+
+                // The help request reaches the toolbar through its host.
+                ILorvatorToolbar toolbar = player.LorvatorToolbar;
+                Assert.Same(player, toolbar.Host);
+                Assert.True(toolbar.Host.ParticipantList.FindParticipantByRemoteID(1).RequestingHelp);
+            }
+            finally
+            {
+                player.Stop();
+                host.Close();
+            }
+
+            // Stop saved the results where the Results Manager lists them.
+            ResultsFile saved = new ResultsFileManager(false).GetFiles().Find(f => f.ID == player.ResultsFileID);
+            Assert.NotNull(saved);
+            try
+            {
+                var results = new ParticipantList(saved.FilePath);
+                Assert.Equal("C", results.FindParticipant("1001").GetAnswer(1).Text);
+                Assert.Equal("A", results.FindParticipant("1002").GetAnswer(1).Text);
+                Assert.Equal("C", results.FindParticipant("3001").GetAnswer(1).Text);
+            }
+            finally
+            {
+                File.Delete(saved.FilePath);
+            }
+        }
+    }
+}
