@@ -16,6 +16,7 @@ namespace Interact.Design
         private InteractDocument interactDocument;
         private bool suspendDrawing;
         private bool posing;
+        private QuestionPropertiesWidget questionPropertiesWidget;
 
         public MainForm()
             : this(NewActivity())
@@ -46,6 +47,15 @@ namespace Interact.Design
             palettes.Join(documentWorkspace.Widgets.ShapeDrawTypeConfigWidget);
             palettes.Join(documentWorkspace.Widgets.PenConfigWidget);
             palettes.Join(documentWorkspace.Widgets.TextConfigWidget);
+
+            // The question toolbar edits the question of the slide set on the surface.
+            questionPropertiesWidget = new QuestionPropertiesWidget(documentWorkspace);
+            questionPropertiesWidget.QuestionTypeChanged += questionPropertiesWidget_Changed;
+            questionPropertiesWidget.AnswerChanged += questionPropertiesWidget_Changed;
+            questionPropertiesWidget.TimeLimitChanged += questionPropertiesWidget_Changed;
+            questionPropertiesWidget.PointsChanged += questionPropertiesWidget_Changed;
+            documentWorkspace.SlideChanged += documentWorkspace_SlideChanged;
+            palettes.Join(questionPropertiesWidget);
 
             this.Controls.Add(documentWorkspace);
             this.Controls.Add(side);
@@ -145,6 +155,61 @@ namespace Interact.Design
                 filename = dialog.FileName;
                 return result && File.Exists(filename);
             }
+        }
+
+        /// <summary>The question toolbar's values become the current slide set's question.</summary>
+        private void questionPropertiesWidget_Changed(object sender, EventArgs e)
+        {
+            Slide slide = documentWorkspace.Slide;
+            if (slide == null || slide.SlideSet == null)
+                return;
+            SlideSet slideSet = slide.SlideSet;
+            slideSet.QuestionType = questionPropertiesWidget.QuestionType;
+            if (questionPropertiesWidget.AdvancedAnswer.Length > 0)
+                slideSet.AdvancedAnswer = questionPropertiesWidget.AdvancedAnswer;
+            else
+                slideSet.Answers = questionPropertiesWidget.Answers;
+            slideSet.TimeLimit = questionPropertiesWidget.TimeLimit;
+            slideSet.Points = questionPropertiesWidget.Points;
+            slideSet.QuestionTextInfo = questionPropertiesWidget.QuestionTextInfo;
+        }
+
+        /// <summary>The question toolbar shows the question of the slide set brought to the surface.</summary>
+        private void documentWorkspace_SlideChanged(object sender, EventArgs e)
+        {
+            Slide slide = documentWorkspace.Slide;
+            if (slide == null || slide.SlideSet == null)
+                return;
+            SlideSet slideSet = slide.SlideSet;
+            // The type goes first: a new type clears the toolbar's answer and question text.
+            questionPropertiesWidget.QuestionType = slideSet.QuestionType;
+            questionPropertiesWidget.TimeLimit = slideSet.TimeLimit;
+            questionPropertiesWidget.Points = slideSet.Points;
+            if (slideSet.AdvancedAnswer.Length > 0)
+                questionPropertiesWidget.AdvancedAnswer = slideSet.AdvancedAnswer;
+            else
+                questionPropertiesWidget.Answers = slideSet.Answers;
+            questionPropertiesWidget.QuestionTextInfo = slideSet.QuestionTextInfo;
+        }
+
+        /// <summary>
+        /// The question toolbar's menu tag for a question type, the one QuestionPropertiesWidget.MapQuestionType
+        /// reads back as that type; "Other" for a type no tag gives (Information).
+        /// </summary>
+        public static string MapQuestionTypeToMenuTag(QuestionType questionType)
+        {
+            string[] tags = { "YesNo", "TrueFalse", "Numeric", "Old Sequence 2", "Old Sequence 3", "Old Sequence 4", "Old Sequence 5",
+                "Sequence 2", "Sequence 3", "Sequence 4", "Sequence 5", "Sequence 6", "Sequence 7", "Sequence 8", "Sequence 9",
+                "MultipleChoice 2", "MultipleChoice 3", "MultipleChoice 4", "MultipleChoice 5", "MultipleChoice 6",
+                "MultipleMark 2", "MultipleMark 3", "MultipleMark 4", "MultipleMark 5", "MultipleMark 6",
+                "RatingScale -5 to 5", "RatingScale -3 to 3", "RatingScale 1 to 5", "RatingScale 1 to 7", "RatingScale 1 to 10",
+                "Fill In Blank 1", "Fill In Blank 2", "Fill In Blank 3", "Short Text Response", "Short Answer Essay",
+                "Multiple Answer List 2 Options", "Multiple Answer List 3 Options", "Multiple Answer List 4 Options",
+                "Multiple Answer List 5 Options", "Multiple Answer List 6 Options", "Text Response", "Text Edit", "Equation" };
+            foreach (string tag in tags)
+                if (QuestionPropertiesWidget.MapQuestionType(tag) == questionType)
+                    return tag;
+            return "Other";
         }
     }
 }
