@@ -6,8 +6,8 @@ using Lorvator.Data;
 namespace Lorvator.ActionPoint.Controls
 {
     /// <summary>
-    /// The marking grid's list: one row per participant (name, ID, remote, test number), one
-    /// column per question from QuestionOffset on, and the score in the last column. Each
+    /// The marking grid's list: one row per participant (name, ID, remote, test number, score),
+    /// one column per question from QuestionOffset on, the score in the column before them. Each
     /// question cell holds an image index of SmallImageList: -1 none, 0 not marked, 1 correct,
     /// 2 wrong.
     /// </summary>
@@ -74,9 +74,9 @@ namespace Lorvator.ActionPoint.Controls
         /// </summary>
         public void UpdateScore(int row, IPresentation presentation)
         {
-            int scoreColumn = Columns.Count - 1;
+            int scoreColumn = QuestionOffset - 1;
             int correct = 0;
-            for (int j = QuestionOffset; j < scoreColumn; j++)
+            for (int j = QuestionOffset; j < Columns.Count; j++)
             {
                 if (GetImage(row, j) == 1)
                     correct++;
