@@ -47,6 +47,32 @@ namespace Tests.ActionPoint
             }
         }
 
+        [Fact]
+        public void ToolbarTimerCountsDownAndStartStopRaisesTheToolbarEvent()
+        {
+            using (var toolbar = new LorvatorToolbar())
+            {
+                toolbar.Show();
+                var shown = new List<string>();
+                bool expired = false;
+                toolbar.TimerEvent += (s, e) => expired = true;
+                Label label = Field<Label>(toolbar, "labelTimer");
+                label.TextChanged += (s, e) => shown.Add(label.Text);
+                toolbar.TimerSet(2);
+                toolbar.TimerRun();
+                for (DateTime end = DateTime.Now.AddSeconds(10); DateTime.Now < end && !expired; Application.DoEvents())
+                    System.Threading.Thread.Sleep(50);
+                Assert.True(expired);
+                Assert.Equal(new[] { "02", "01", "00" }, shown);
+
+                var events = new List<LorvatorToolBarEventArgs>();
+                toolbar.LorvatorToolBarEvent += (s, e) => events.Add(e);
+                Field<Button>(toolbar, "buttonStartStop").PerformClick();
+                Assert.Equal(LorvatorToolBarButton.StartStop, events.Single().Button);
+                Assert.Equal(true, events.Single().Value);
+            }
+        }
+
         private static void AnswerData(MarkingGridForm form, short remote, short question, string answer)
         {
             var tea = new TestEventArgs { TestNumber = 5, Type = TestEventType.AnswerData, Value = new TestModeAnswerResponse { QuestionNumber = question, Answer = answer } };
