@@ -11,8 +11,19 @@ using Xunit;
 
 namespace Tests.ActionPoint
 {
-    public class PresentationSetupTests
+    public class PresentationSetupTests : IDisposable
     {
+        // OK saves the settings as the default file; each test puts back the file it found.
+        private readonly string savedSettings = File.Exists(PresentationSettings.DefaultPath) ? File.ReadAllText(PresentationSettings.DefaultPath) : null;
+
+        public void Dispose()
+        {
+            if (savedSettings == null)
+                File.Delete(PresentationSettings.DefaultPath);
+            else
+                File.WriteAllText(PresentationSettings.DefaultPath, savedSettings);
+        }
+
         private static T Field<T>(object form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
@@ -89,6 +100,29 @@ namespace Tests.ActionPoint
         }
 
         [Fact]
+        public void PresentationSetup2RefusesAParticipantListFileThatIsGone()
+        {
+            string qpl = ParticipantListFile();
+            var settings = new PresentationSettings();
+            settings.SessionSettings.ParticipantListType = ParticipantListType.ParticipantList;
+            settings.SessionSettings.ParticipantListFile = qpl;
+            using (var dlg = new PresentationSetup2())
+            {
+                List<Form> modals = CloseModals(() =>
+                {
+                    dlg.PresentationSettings = settings;
+                    dlg.Show();
+                    File.Delete(qpl);
+                    Call(dlg, "radButtonOK_Click", null, EventArgs.Empty);
+                });
+                // The file-not-found message is shown and the dialog stays open.
+                Assert.Single(modals);
+                Assert.Equal(DialogResult.None, dlg.DialogResult);
+                Assert.True(dlg.Visible);
+            }
+        }
+
+        [Fact]
         public void PresentationSetup2OpensTheCollaborationPortsDialog()
         {
             using (var dlg = new PresentationSetup2())
@@ -112,6 +146,7 @@ namespace Tests.ActionPoint
             settings.SessionSettings.ParticipantListFile = qpl;
             settings.SessionSettings.TimerSettings = TimerAction.GlobalTimer;
             settings.SessionSettings.GlobalTimer = 45;
+            settings.ChartSettings.ShowAnswers = true;
             try
             {
                 using (var dlg = new PresentationSetupForm())
@@ -128,6 +163,47 @@ namespace Tests.ActionPoint
                         timer.Text = "ten";
                         Call(dlg, "radTextBoxTimer_Validating", timer, new System.ComponentModel.CancelEventArgs());
                         Call(dlg, "radButtonOK_Click", null, EventArgs.Empty);
+                    });
+                    Assert.Empty(modals);
+                    Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                    Assert.Equal(ParticipantListType.ParticipantList, settings.SessionSettings.ParticipantListType);
+                    Assert.Equal(qpl, settings.SessionSettings.ParticipantListFile);
+                    Assert.Equal(TimerAction.GlobalTimer, settings.SessionSettings.TimerSettings);
+                    Assert.Equal(10, settings.SessionSettings.GlobalTimer);
+                    Assert.True(settings.ChartSettings.ShowAnswers);
+                    Assert.Single(settings.HardwareSettings.Hosts);
+                }
+            }
+            finally
+            {
+                File.Delete(qpl);
+            }
+        }
+    
+        [Fact]
+        public void PresentationSetupShowsTheReceiverAndAppliesTheChosenSettings()
+        {
+            string qpl = ParticipantListFile();
+            var settings = new PresentationSettings();
+            settings.SessionSettings.ParticipantListType = ParticipantListType.ParticipantList;
+            settings.SessionSettings.ParticipantListFile = qpl;
+            try
+            {
+                using (var dlg = new PresentationSetup())
+                {
+                    List<Form> modals = CloseModals(() =>
+                    {
+                        dlg.PresentationSettings = settings;
+                        dlg.Show();
+                        Assert.Equal(1, Field<ListView>(dlg, "listViewHosts").Items.Count);
+                        Assert.Equal(1, dlg.GetSelectedHosts().Count);
+                        // The third timer choice is the global timer; text that is not a number
+                        // is replaced by 10 seconds when the box is left.
+                        Field<ComboBox>(dlg, "comboBoxTimer").SelectedIndex = 2;
+                        Control timer = Field<Control>(dlg, "textBoxGlobalTimer");
+                        timer.Text = "ten";
+                        Call(dlg, "textBoxGlobalTimer_Validating", timer, new System.ComponentModel.CancelEventArgs());
+                        Call(dlg, "buttonOK_Click", null, EventArgs.Empty);
                     });
                     Assert.Empty(modals);
                     Assert.Equal(DialogResult.OK, dlg.DialogResult);
