@@ -100,6 +100,19 @@ namespace Tests.ActionPoint
         }
 
         [Fact]
+        public void PresentationSetup2OpensAgainWithTheReceiverItSaved()
+        {
+            using (var first = new PresentationSetup2())
+                CloseModals(() => { first.Show(); Call(first, "radButtonOK_Click", null, EventArgs.Empty); });
+            Assert.Single(PresentationSettings.FromFile(PresentationSettings.DefaultPath).HardwareSettings.Hosts);
+            using (var again = new PresentationSetup2())
+            {
+                Assert.Empty(CloseModals(() => again.Show()));
+                Assert.Equal(1, again.GetSelectedHosts().Count);
+            }
+        }
+
+        [Fact]
         public void PresentationSetup2RefusesAParticipantListFileThatIsGone()
         {
             string qpl = ParticipantListFile();
