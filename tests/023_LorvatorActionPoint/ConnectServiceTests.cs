@@ -49,8 +49,15 @@ namespace Tests.ActionPointServices
             ManualResetEvent raised = new ManualResetEvent(false);
             drop.FileDropEvent += (s, node) => { got = node; raised.Set(); };
             string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Lorvator", "FileDrop");
-            File.WriteAllText(Path.Combine(dir, "LorvatorCommandFileDrop.xml"), "<LorvatorCommand Command=\"PoseQuestion\" Type=\"TrueFalse\" />");
-            Assert.True(raised.WaitOne(10000));
+            // Mono's watcher starts watching a moment after it is enabled: a drop it missed is dropped again.
+            string file = Path.Combine(dir, "LorvatorCommandFileDrop.xml");
+            for (int i = 0; i < 10 && !raised.WaitOne(0); i++)
+            {
+                File.Delete(file);
+                File.WriteAllText(file, "<LorvatorCommand Command=\"PoseQuestion\" Type=\"TrueFalse\" />");
+                raised.WaitOne(1000);
+            }
+            Assert.True(raised.WaitOne(0));
             Assert.Equal("TrueFalse", got.Attributes["Type"].Value);
         }
     }
