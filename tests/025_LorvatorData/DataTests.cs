@@ -155,7 +155,7 @@ namespace Tests.LorvatorData
             s.SessionSettings.GlobalTimer = 30;
             s.SessionSettings.ParticipantList = new ParticipantList(2);
             s.HardwareSettings.UserSessionIDs.Add(12);
-            s.HardwareSettings.Hosts.Add(new HostSettings { Host = "RF 1", Active = true });
+            s.HardwareSettings.Hosts.Add(new HostSettings { Host = "Lorvator HID Host", Active = false });
             s.AdvancedSettings.AllowPreviousSlide = true;
             string path = TempPath(".Config");
             try
@@ -166,7 +166,10 @@ namespace Tests.LorvatorData
                 Assert.Equal(30, read.SessionSettings.GlobalTimer);
                 Assert.Equal(TimerAction.GlobalTimer, read.SessionSettings.TimerSettings);
                 Assert.Equal(12, read.HardwareSettings.UserSessionIDs.Single());
-                Assert.Equal("RF 1", read.HardwareSettings.Hosts.Single().Host);
+                // The stored host is found again by detection (the stand-in receiver) and keeps its state.
+                HostSettings host = read.HardwareSettings.Hosts.Single();
+                Assert.False(host.Active);
+                Assert.NotNull(host.HostInterface);
                 Assert.True(read.AdvancedSettings.AllowPreviousSlide);
                 Assert.Null(read.SessionSettings.ParticipantList);
             }
