@@ -91,29 +91,31 @@ namespace Lorvator.Data
         }
 
         /// <summary>
-        /// Loads the default file; default values when it is missing or cannot be read. Its stored
-        /// hosts get their devices by detection again (the devices are not stored).
+        /// Loads the default file; default values when it is missing or cannot be read.
         /// </summary>
         public static PresentationSettings FromDefaultFile()
         {
             PresentationSettings settings = null;
             if (File.Exists(DefaultPath))
                 settings = FromFile(DefaultPath);
-            if (settings != null && settings.HardwareSettings.Hosts.Count > 0)
-                settings.DetectHosts();
             return settings ?? new PresentationSettings();
         }
 
         /// <summary>
-        /// Returns null when the file cannot be read.
+        /// Returns null when the file cannot be read. Stored hosts get their devices by detection
+        /// again (the devices are not stored).
         /// </summary>
         public static PresentationSettings FromFile(string filename)
         {
             try
             {
                 XmlSerializer s = new XmlSerializer(typeof(PresentationSettings));
+                PresentationSettings settings;
                 using (TextReader r = new StreamReader(filename))
-                    return (PresentationSettings)s.Deserialize(r);
+                    settings = (PresentationSettings)s.Deserialize(r);
+                if (settings.HardwareSettings.Hosts.Count > 0)
+                    settings.DetectHosts();
+                return settings;
             }
             catch (Exception ex)
             {
