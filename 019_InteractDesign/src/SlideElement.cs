@@ -174,8 +174,6 @@ namespace Interact.Design
             // The border shows in the margins around the thumbnail, which sits at (4, 8) in a
             // 170x138 control, leaving 4 pixels at each side and 8 above and below.
             g.DrawRectangle(p, 0, 0, this.Width, this.Height);
-
-            g.Dispose();
         }
 	} // end public class SlideElement : UserControl	
 } // end namespace Interact.Design

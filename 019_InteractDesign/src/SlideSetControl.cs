@@ -9,11 +9,8 @@ namespace Interact.Design
 	using System.Diagnostics;
 	using ActionPoint.ActionServer.ConfigData;
 
-	using Interact.Windows;
 	using Interact.Windows.SystemLayer;
-	using Interact.Windows.Data;
 	using Interact.Design.ScreenObjects;
-	using Interact.Windows.Helper;
 
 	///	<summary>
 	///SlideSetControl defines control that graphically represents

@@ -33,7 +33,6 @@ namespace Interact.Design
                 // too.
                 Rectangle r = new Rectangle(new Point(0, 0), this.Size);
                 g.DrawImage(this.Image, r);
-                g.Dispose();
             }
         }
 
@@ -47,7 +46,6 @@ namespace Interact.Design
                 Graphics g = pevent.Graphics;
                 Rectangle r = new Rectangle(new Point(0, 0), this.Size);
                 g.DrawImage(this.Image, r);
-                g.Dispose();
             }
         }
     }
