@@ -7,13 +7,16 @@ namespace Interact.Design
 {
     /// <summary>
     /// The activity designer's main window: the document workspace with the slide being edited,
-    /// the palettes, the undo history and the property grid. Its caption begins "Live Editor:"
-    /// (023 looks for that window).
+    /// the palettes, the undo history and the property grid, with the slide sorter docked at the
+    /// left and the layout gallery at the right. Its caption begins "Live Editor:" (023 looks for
+    /// that window).
     /// </summary>
     public class MainForm : Form
     {
         private DocumentWorkspace documentWorkspace;
         private InteractDocument interactDocument;
+        private SlideSetWindow slideSetWindow;
+        private TemplateSetWindow templateSetWindow;
         private bool suspendDrawing;
         private bool posing;
 
@@ -24,7 +27,7 @@ namespace Interact.Design
 
         public MainForm(InteractDocument document)
         {
-            this.Size = new Size(1100, 800);
+            this.Size = new Size(1400, 800);
             this.StartPosition = FormStartPosition.CenterScreen;
 
             documentWorkspace = new DocumentWorkspace();
@@ -47,11 +50,29 @@ namespace Interact.Design
             palettes.Join(documentWorkspace.Widgets.PenConfigWidget);
             palettes.Join(documentWorkspace.Widgets.TextConfigWidget);
 
+            slideSetWindow = new SlideSetWindow();
+            slideSetWindow.Dock = DockStyle.Left;
+            slideSetWindow.Width = 230;
+            slideSetWindow.SlideSetControl.SlideElementClicked += new SlideSetControl.SlideElementClickedHandler(slideSetControl_SlideElementClicked);
+            slideSetWindow.SlideSetControl.DragDrop += new DragEventHandler(slideSetControl_DragDrop);
+            documentWorkspace.SlideSetControlUpdate += new EventHandler(documentWorkspace_SlideSetControlUpdate);
+            documentWorkspace.SlideChanged += new EventHandler(documentWorkspace_SlideChanged);
+
+            templateSetWindow = new TemplateSetWindow();
+            templateSetWindow.Dock = DockStyle.Right;
+            templateSetWindow.Width = 270;
+            documentWorkspace.ScreenObjectsContainer.AllowDrop = true;
+            documentWorkspace.ScreenObjectsContainer.DragEnter += new DragEventHandler(ScreenObjectsContainer_DragEnter);
+            documentWorkspace.ScreenObjectsContainer.DragDrop += new DragEventHandler(ScreenObjectsContainer_DragDrop);
+
             this.Controls.Add(documentWorkspace);
             this.Controls.Add(side);
+            this.Controls.Add(templateSetWindow);
+            this.Controls.Add(slideSetWindow);
             this.Controls.Add(palettes);
 
             this.InteractDocument = document;
+            PluginManager.LoadPlugins();
         }
 
         /// <summary>A new activity: one slide set with one slide.</summary>
@@ -69,6 +90,16 @@ namespace Interact.Design
             get { return documentWorkspace; }
         }
 
+        public SlideSetWindow SlideSetWindow
+        {
+            get { return slideSetWindow; }
+        }
+
+        public TemplateSetWindow TemplateSetWindow
+        {
+            get { return templateSetWindow; }
+        }
+
         public InteractDocument InteractDocument
         {
             get { return interactDocument; }
@@ -76,6 +107,8 @@ namespace Interact.Design
             {
                 interactDocument = value;
                 documentWorkspace.InteractDocument = value;
+                slideSetWindow.MainForm = this;
+                slideSetWindow.SlideSetControl.SelectSlideSet(0);
                 string name = value == null ? "" : (value.FileName.Length > 0 ? Path.GetFileNameWithoutExtension(value.FileName) : value.Name);
                 this.Text = "Live Editor: " + (name.Length > 0 ? name : "Untitled");
             }
@@ -114,6 +147,79 @@ namespace Interact.Design
                     s.ThumbnailBitmap = Utility.ReSizeImage(Utility.PREVIEW_HEIGHT, Utility.PREVIEW_WIDTH, image);
             }
             documentWorkspace.UpdateSlideSetControl();
+        }
+
+        /// <summary>
+        /// Applies the style of the current slide set (or, when the set names none, the style
+        /// last selected in the style manager) to the slide on the workspace.
+        /// </summary>
+        public void ApplyStyleToCurrentScreen()
+        {
+            Slide slide = documentWorkspace.Slide;
+            if (slide == null)
+                return;
+            Styles.SlideStyle style = slide.SlideSet != null ? Styles.StyleManager.Styles[slide.SlideSet.Style] : null;
+            if (style == null)
+                style = Styles.StyleManager.Styles.SelectedItem;
+            if (style == null)
+                return;
+            style.ApplyStyle(slide);
+            documentWorkspace.ScreenObjectsContainer.Invalidate();
+        }
+
+        /// <summary>A slide clicked in the sorter goes onto the workspace.</summary>
+        private void slideSetControl_SlideElementClicked(object sender, EventArgs e)
+        {
+            documentWorkspace.Slide = ((SlideElement)sender).Slide;
+        }
+
+        private void documentWorkspace_SlideSetControlUpdate(object sender, EventArgs e)
+        {
+            if (documentWorkspace.Slide != null)
+                slideSetWindow.SlideSetControl.QueueThumbnailUpdate(documentWorkspace.Slide);
+        }
+
+        /// <summary>The layout gallery offers the layouts of the current slide set's question type.</summary>
+        private void documentWorkspace_SlideChanged(object sender, EventArgs e)
+        {
+            Slide slide = documentWorkspace.Slide;
+            if (slide != null && slide.SlideSet != null)
+                templateSetWindow.TemplateSetControl.QuestionType = slide.SlideSet.QuestionType;
+        }
+
+        /// <summary>
+        /// A slide set dropped in the sorter moves before or after the set it was dropped on, in
+        /// the sorter and in the activity.
+        /// </summary>
+        private void slideSetControl_DragDrop(object sender, DragEventArgs e)
+        {
+            SlideSetControl control = slideSetWindow.SlideSetControl;
+            if (!e.Data.GetDataPresent(typeof(CollapsibleSlideElement)) || control.DragOverControl == null)
+                return;
+            SlideSet moved = ((CollapsibleSlideElement)e.Data.GetData(typeof(CollapsibleSlideElement))).SlideSet;
+            SlideSet target = ((CollapsibleSlideElement)control.DragOverControl).SlideSet;
+            if (moved == target)
+                return;
+            int setIndex = interactDocument.SlideSets.IndexOf(moved);
+            int insertPos = interactDocument.SlideSets.IndexOf(target);
+            if (control.DropSide == SlideSetControl.SlideSetControlDropSide.After)
+                insertPos++;
+            control.MoveSlideSet(setIndex, insertPos);
+            interactDocument.SlideSets.Remove(setIndex);
+            interactDocument.SlideSets.Add(moved, setIndex < insertPos ? insertPos - 1 : insertPos);
+            interactDocument.Dirty = true;
+        }
+
+        private void ScreenObjectsContainer_DragEnter(object sender, DragEventArgs e)
+        {
+            e.Effect = e.Data.GetDataPresent(typeof(Slide)) ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        /// <summary>A layout dragged from the gallery onto the slide is applied to it.</summary>
+        private void ScreenObjectsContainer_DragDrop(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(typeof(Slide)))
+                templateSetWindow.TemplateSetControl.PeformAddSlide((Slide)e.Data.GetData(typeof(Slide)));
         }
 
         /// <summary>Shows an object's properties in the property grid.</summary>

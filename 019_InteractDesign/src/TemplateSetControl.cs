@@ -14,7 +14,7 @@ using System.Windows.Forms.Design;
 using Lorvator.Utility;
 using Lorvator.Utility.Dialogs;
 using Interact.Design.Templates;
-using Lorvator.Windows;
+using Interact.Windows.SystemLayer;
 using Lorvator.IO;
 using Interact.Design.ScreenObjects;
 using Interact.Design.Properties;
@@ -1158,7 +1158,7 @@ namespace Interact.Design
 		//indicates if things are initialized and layouts have been loaded after the filter has been changed
 		private bool bInitialized = false;
 
-		private QuestionType m_questionType = QuestionType.MCSA;
+		private QuestionType m_questionType = QuestionType.MultipleChoice4Answer;
 
 
 

@@ -9,7 +9,6 @@ using Interact.Design.Effects;
 
 namespace Interact.Design
 {
-    using Collaboration.UserInterface.Views;
     /// <summary>
     /// Summary description for TemplateSetWindow.
     /// </summary>

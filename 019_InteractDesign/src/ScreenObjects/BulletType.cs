@@ -2,7 +2,8 @@ namespace Interact.Design.ScreenObjects
 {
     /// <summary>
     /// Bullet of a text object. Custom is a typed (manual) label; Hollow is the drawn bullet glyph;
-    /// the others number the lines. Saved by name.
+    /// the others from Number to RomanUpper number the lines; Diamond to Check are the layout
+    /// gallery's symbol bullets (TemplateManager's names). Saved by name.
     /// </summary>
     public enum BulletType
     {
@@ -12,6 +13,12 @@ namespace Interact.Design.ScreenObjects
         AlphaLower,
         AlphaUpper,
         RomanLower,
-        RomanUpper
+        RomanUpper,
+        Diamond,
+        Square,
+        HollowSquare,
+        QuadDiamond,
+        Arrow,
+        Check
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using Interact.Design;
+using Interact.Windows.SystemLayer;
 
 namespace Interact.Design.Styles
 {

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using Lorvator.IO;
 using Lorvator.Utility;
 using Lorvator.Utility.Dialogs;
-using Lorvator.Reporting;
 using ICSharpCode.SharpZipLib.Zip;
 
 using Interact.Design.ScreenObjects;
@@ -66,6 +65,40 @@ namespace Interact.Design.Templates
                 m_templates.Clear();
             }
             m_templates.Populate();
+        }
+
+        /// <summary>Exports every layout, with its thumbnails, media and the categories, to a .qwt package.</summary>
+        public static void PackageTemplates(string archivePath)
+        {
+            RunWorker(WorkerFunction.Export, archivePath);
+        }
+
+        /// <summary>
+        /// Imports the layouts of a .qwt package into the layout folder and reloads Templates; on
+        /// an upgrade the user is not asked about layouts already there.
+        /// </summary>
+        public static void ImportTemplates(string archivePath, bool isUpgrade)
+        {
+            bIsUpgrade = isUpgrade;
+            RunWorker(WorkerFunction.Import, archivePath);
+            bIsUpgrade = false;
+        }
+
+        /// <summary>Runs the zip worker while the progress form shows; the form closes on Complete.</summary>
+        static void RunWorker(WorkerFunction function, string archivePath)
+        {
+            m_workerFunction = function;
+            m_archivePath = archivePath;
+            InitializeBackgroundWorker();
+            using (m_progress = new ProgressForm())
+            {
+                ProgressEvent += m_progress.OnProgressEvent;
+                m_progress.Shown += new EventHandler(m_progress_Shown);
+                m_progress.ShowDialog();
+                ProgressEvent -= m_progress.OnProgressEvent;
+            }
+            m_progress = null;
+            DeinitializeBackgroundWorker();
         }
 
         static void m_progress_Shown(object sender, EventArgs e)
@@ -606,40 +639,40 @@ namespace Interact.Design.Templates
             string label = "None";
             switch (m_eBulletType)
             {
-                case BulletType.ROUND:
+                case BulletType.Hollow:
                     label = "Round bullet";            
                     break;
-                case BulletType.DIAMOND:
+                case BulletType.Diamond:
                     label = "Diamond bullet";
                     break;
-                case BulletType.SQUARE:
+                case BulletType.Square:
                     label = "Square bullet";
                     break;
-                case BulletType.HOLLOW_SQUARE:
+                case BulletType.HollowSquare:
                     label = "Hollow square bullet";
                     break;
-                case BulletType.QUAD_DIAMOND:
+                case BulletType.QuadDiamond:
                     label = "Four diamonds symbol";
                     break;
-                case BulletType.ARROW:
+                case BulletType.Arrow:
                     label = "Arrow bullet";            
                     break;
-                case BulletType.CHECK:
+                case BulletType.Check:
                     label = "Check bullet";
                     break;          
-                case BulletType.DECIMAL:
+                case BulletType.Number:
                     label = "Decimal number";
                     break;
-                case BulletType.ALPHABETIC_UC:
+                case BulletType.AlphaUpper:
                     label = "Uppercase Alphabetic";
                     break;
-                case BulletType.ALPHABETIC_LC:
+                case BulletType.AlphaLower:
                     label = "Lowercase Alphabetic";
                     break;
-                case BulletType.ROMAN_UC:
+                case BulletType.RomanUpper:
                     label = "Uppercase Roman";
                     break;
-                case BulletType.ROMAN_LC:
+                case BulletType.RomanLower:
                     label = "Lowercase Roman";
                     break;
                 
@@ -652,59 +685,59 @@ namespace Interact.Design.Templates
             // BulletName must not be null, because Equals is called on it.
             if (BulletName.Equals("Round bullet"))
             {
-                return BulletType.ROUND;
+                return BulletType.Hollow;
             }
             else if (BulletName.Equals("Diamond bullet"))
             {
-                return BulletType.DIAMOND;
+                return BulletType.Diamond;
             }
             else if (BulletName.Equals("Square bullet"))
             {
-                return BulletType.SQUARE;
+                return BulletType.Square;
             }
             else if (BulletName.Equals("Hollow square bullet"))
             {
-                return BulletType.HOLLOW_SQUARE;
+                return BulletType.HollowSquare;
             }
             else if (BulletName.Equals("Four diamonds symbol"))
             {
-                return BulletType.QUAD_DIAMOND;
+                return BulletType.QuadDiamond;
             }
             else if (BulletName.Equals("Arrow bullet"))
             {
-                return BulletType.ARROW;
+                return BulletType.Arrow;
             }
             else if (BulletName.Equals("Check bullet"))
             {
-                return BulletType.CHECK;
+                return BulletType.Check;
             }
             else if (BulletName.Equals("Decimal number"))
             {
-                return BulletType.DECIMAL;
+                return BulletType.Number;
             }
             else if (BulletName.Equals("Uppercase Alphabetic"))
             {
-                return BulletType.ALPHABETIC_UC;
+                return BulletType.AlphaUpper;
             }
             else if (BulletName.Equals("Lowercase Alphabetic"))
             {
-                return BulletType.ALPHABETIC_LC;
+                return BulletType.AlphaLower;
             }
             else if (BulletName.Equals("Uppercase Roman"))
             {
-                return BulletType.ROMAN_UC;
+                return BulletType.RomanUpper;
             }
             else if (BulletName.Equals("Lowercase Roman"))
             {
-                return BulletType.ROMAN_LC;
+                return BulletType.RomanLower;
             }
             else if (BulletName.Equals("None"))
             {
-                return BulletType.INVALID;
+                return BulletType.Custom;
             }
             else 
             {
-                return BulletType.INVALID;
+                return BulletType.Custom;
             }
         }
         #endregion
