@@ -443,9 +443,35 @@ namespace Interact.Design
             {
                 ScreenObject so = CreateScreenObject(node);
                 if (so != null && so.Deserialize(node))
+                {
+                    Type toolType;
+                    if (ScreenObject.Workspace != null && toolTypes.TryGetValue(so.GetType(), out toolType))
+                        so.ToolInfo = ScreenObject.Workspace.GetToolInfo(toolType);
                     AddScreenObject(so);
+                }
             }
         }
+
+        /// <summary>
+        /// The tool that makes each kind of screen object: a screen object read from a file gets
+        /// its tool's ToolInfo (the name and image its undo steps show), as ScreenObjectDeserialize
+        /// gives them.
+        /// </summary>
+        private static readonly Dictionary<Type, Type> toolTypes = new Dictionary<Type, Type>
+        {
+            { typeof(ScreenObjectText), typeof(RichTextBoxScreenObjectTool) },
+            { typeof(ScreenObjectImage), typeof(ImageScreenObjectTool) },
+            { typeof(ScreenObjectImageLink), typeof(ImageScreenObjectTool) },
+            { typeof(ScreenObjectLine), typeof(LineScreenObjectTool) },
+            { typeof(ScreenObjectMedia), typeof(MediaScreenObjectTool) },
+            { typeof(ScreenObjectSymbol), typeof(SymbolScreenObjectTool) },
+            { typeof(ScreenObjectPen), typeof(PenScreenObjectTool) },
+            { typeof(ScreenObjectEquation), typeof(EquationScreenObjectTool) },
+            { typeof(ScreenObjectGraphicTemplate), typeof(GraphicTemplateScreenObjectTool) },
+            { typeof(ScreenObjectRoundRectangle), typeof(RoundRectangleScreenObjectTool) },
+            { typeof(ScreenObjectRectangle), typeof(RectangleScreenObjectTool) },
+            { typeof(ScreenObjectEllipse), typeof(EllipseScreenObjectTool) }
+        };
 
         /// <summary>The screen object for a ScreenObject element's Type (and Subtype).</summary>
         private static ScreenObject CreateScreenObject(XmlNode node)
