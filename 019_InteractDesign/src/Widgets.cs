@@ -55,6 +55,12 @@ namespace Interact.Design
             return bulletType == ScreenObjects.BulletType.Hollow;
         }
 
+        /// <summary>A text template whose lines are bullets (information bullets or answer choices).</summary>
+        public static bool IsBulletTemplateType(TextSubType templateType)
+        {
+            return templateType == TextSubType.InfoBullets || templateType == TextSubType.AnswerChoices;
+        }
+
         public FontFamily FontFamily
         {
             get

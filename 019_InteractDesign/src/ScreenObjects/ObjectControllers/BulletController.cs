@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Interact.Design.Dialogs;
-using Interact.Design.TextForm;
 
 
 
@@ -106,7 +104,7 @@ namespace Interact.Design.ScreenObjects.ObjectControllers
 
             int c = 0;
             int bullNumber = 1;
-            BulletType bulType = BulletType.Rectangle;
+            BulletType bulType = BulletType.Hollow;
 
             foreach (ScreenObject so in this.slide.ScreenObjects)
             {
