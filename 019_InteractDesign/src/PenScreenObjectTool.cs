@@ -38,6 +38,7 @@ namespace Interact.Design
     {
       base.SetScreenObjectProperties();
       ((ScreenObjectPen)screenObject).TranslateToOrigin();
+      ((ScreenObjectPen)screenObject).MakeImage();
     }
 
     protected override void BeforeMouseDown(MouseEventArgs e)

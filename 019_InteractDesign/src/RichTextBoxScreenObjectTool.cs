@@ -6,7 +6,8 @@ using Lorvator.Utility;
 namespace Interact.Design
 {
   /// <summary>
-  /// Places a text object where the frame is dragged (a click places it at the point).
+  /// Places a text object where the frame is dragged (a click places it at the point) and opens it
+  /// for typing.
   /// </summary>
   public class RichTextBoxScreenObjectTool : ScreenObjectTool
   {
@@ -39,7 +40,12 @@ namespace Interact.Design
     {
       base.OnMouseUp(e);
       if (screenObject != null)
+      {
+        // The new box gets its editor and takes the typing at once.
+        screenObject.CreateScreenObjectcontrol();
         Workspace.SelectScreenObject(screenObject);
+        ((ScreenObjectText)screenObject).BeginEdit();
+      }
       Workspace.ScreenObjectsContainer.Invalidate();
       mouseDown = false;
       mouseMoving = false;

@@ -61,7 +61,9 @@ namespace Interact.Design
         public static Bitmap ReSizeImage(int imageHeight, int imageWidth, Image imgPhoto)
         {
             Bitmap bmPhoto = new Bitmap(imageWidth, imageHeight, imgPhoto.PixelFormat);
-            bmPhoto.SetResolution(imgPhoto.HorizontalResolution, imgPhoto.VerticalResolution);
+            // Mono gives a bitmap made in memory no resolution (0 dpi), which SetResolution refuses.
+            if (imgPhoto.HorizontalResolution > 0 && imgPhoto.VerticalResolution > 0)
+                bmPhoto.SetResolution(imgPhoto.HorizontalResolution, imgPhoto.VerticalResolution);
             using (Graphics grPhoto = Graphics.FromImage(bmPhoto))
             {
                 grPhoto.InterpolationMode = InterpolationMode.HighQualityBicubic;

@@ -1965,13 +1965,15 @@ namespace Interact.Design.ScreenObjects
                     rtbCopy.SelectionStart = 0;
                     rtbCopy.SelectionLength = 1;
                     Color slideBackColor = ScreenObject.Workspace.Slide.BackColor;
-                    Color selectionColor = rtbCopy.SelectionColor;
+                    // Mono's RichTextBox has no selection colour while it holds no text: the box's
+                    // own colour stands for it there.
+                    Color selectionColor = rtbCopy.TextLength > 0 ? rtbCopy.SelectionColor : rtbCopy.ForeColor;
                     if ((Math.Abs(slideBackColor.R - selectionColor.R) < 25) && 
                         (Math.Abs(slideBackColor.G - selectionColor.G) < 25) &&
                         (Math.Abs(slideBackColor.B - selectionColor.B) < 25))
                     {
-                        slideBackColor = Color.FromArgb(~rtbCopy.SelectionColor.ToArgb());
-                        slideBackColor = Color.FromArgb(rtbCopy.SelectionColor.A, slideBackColor);
+                        slideBackColor = Color.FromArgb(~selectionColor.ToArgb());
+                        slideBackColor = Color.FromArgb(selectionColor.A, slideBackColor);
                     }
                     rtbCopy.SelectionLength = 0;
                     rtbCopy.BackColor = slideBackColor;
