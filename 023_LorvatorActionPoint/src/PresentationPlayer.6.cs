@@ -849,6 +849,42 @@ namespace Lorvator.ActionPoint
         }
         #endregion SOFT KEYS
 
+
+        #region WIZTEACH
+        /// <summary>
+        /// The questions made up during the session are no longer kept apart (WizTeach adds them
+        /// to its own activity).
+        /// </summary>
+        public void ClearSpontaneousQuestionList()
+        {
+            spontaneousQuestions.Clear();
+        }
+
+        /// <summary>
+        /// Each participant's answers to the questions made up during the session join their
+        /// answers to the activity's questions.
+        /// </summary>
+        public void MoveSpontaneousAnswers()
+        {
+            foreach (Participant p in Student_Class.Participants)
+            {
+                p.Answers.AddRange(p.SpontaneousAnswers);
+                p.SpontaneousAnswers.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Ends a WizTeach session, its results saved to the file WizTeach names. WizTeach keeps
+        /// no database here: it passes saveToDB false.
+        /// </summary>
+        public bool StopWT(bool saveToDB, string fileName)
+        {
+            presentationSettings.SessionSettings.ResultsType = ResultsFileType.External;
+            presentationSettings.SessionSettings.ResultsFile = fileName;
+            return Stop();
+        }
+        #endregion WIZTEACH
+
         #region CORE
         public delegate void GenericVoid();
 
