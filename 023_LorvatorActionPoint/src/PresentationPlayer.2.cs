@@ -545,6 +545,7 @@ namespace Lorvator.ActionPoint
                         ActionPoint.LorvatorToolbar.Invoke(del);
                     }
                     ActionPoint.ChartManager.ParticipantCount = Student_Class.CurrentParticipants;
+                    ToolbarParticipantEvent(ParticipantAction.Login, p.RemoteID);
 
                     if (IsSelfPaced())
                     {
@@ -693,6 +694,7 @@ namespace Lorvator.ActionPoint
                         ActionPoint.LorvatorToolbar.Invoke(del);
                     }
                     ActionPoint.ChartManager.ParticipantCount = Student_Class.CurrentParticipants;
+                    ToolbarParticipantEvent(ParticipantAction.Login, p.RemoteID);
 
                     if (IsSelfPaced())
                     {

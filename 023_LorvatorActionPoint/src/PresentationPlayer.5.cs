@@ -160,6 +160,7 @@ namespace Lorvator.ActionPoint
                                             UpdateToolbar();
                                         }
                                         ActionPoint.ChartManager.ParticipantCount = Student_Class.CurrentParticipants;
+                                        ToolbarParticipantEvent(ParticipantAction.Login, manualNumber);
                                     }
                                     else
                                         if (presentationSettings.AdvancedSettings.ConfirmUnknownUserID)
@@ -234,6 +235,7 @@ namespace Lorvator.ActionPoint
                                     }
 
                                     ActionPoint.ChartManager.ParticipantCount = Student_Class.CurrentParticipants;
+                                    ToolbarParticipantEvent(ParticipantAction.Login, newPart.RemoteID);
                                 }
                                 else
                                 {
@@ -271,6 +273,7 @@ namespace Lorvator.ActionPoint
                                 }
                                 
                                 ActionPoint.ChartManager.ParticipantCount = Student_Class.CurrentParticipants;
+                                ToolbarParticipantEvent(ParticipantAction.Login, RemoteID);
                             }                            
                         }
                     }
@@ -335,6 +338,7 @@ namespace Lorvator.ActionPoint
                             if (presentationSettings.SessionSettings.ShowLoginScreen && loginScreen.Visible) loginScreen.AddParticipant(remoteID, "Remote " + remoteID.ToString(), Student_Class.GetParticipantName(remoteID));
 
                             ActionPoint.ChartManager.ParticipantCount = partCount;
+                            ToolbarParticipantEvent(ParticipantAction.Login, remoteID);
                         }                       
                     }
 

@@ -256,7 +256,8 @@ namespace Lorvator.ActionPoint
         #region POSE AND STOP
         /// <summary>
         /// Opens the question for answers: the receivers and the virtual remotes get it, the chart
-        /// starts a new tally, and the answers of the previous question are forgotten.
+        /// and the toolbar start a new tally, and the answers of the previous question are
+        /// forgotten.
         /// </summary>
         public void PoseQuestion(Question q)
         {
@@ -264,6 +265,8 @@ namespace Lorvator.ActionPoint
             CurrentQuestionIndex = q.QuestionID;
             answers.Clear();
             ActionPoint.ChartManager.SetQuestionType(q.Type, q.Answer ?? string.Empty);
+            if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated)
+                LorvatorToolbar.Invoke(new Action(LorvatorToolbar.Clear));
             if (hostManager != null)
                 hostManager.Question(q.QuestionID, q.Type, Storage.NoStorage);
             IsPosing = true;
@@ -897,6 +900,21 @@ namespace Lorvator.ActionPoint
         {
             if (AnswerEvent != null)
                 AnswerEvent(this, e);
+            ToolbarParticipantEvent(ParticipantAction.Answer, e.Remote);
+        }
+
+        /// <summary>
+        /// Tells the toolbar, on its thread, that a participant logged in or answered, so it
+        /// counts them.
+        /// </summary>
+        private void ToolbarParticipantEvent(ParticipantAction action, int remote)
+        {
+            if (LorvatorToolbar == null || !LorvatorToolbar.IsHandleCreated)
+                return;
+            ParticipantEventArgs args = new ParticipantEventArgs();
+            args.Action = action;
+            args.Participant = Student_Class.FindParticipantByRemoteID(remote);
+            LorvatorToolbar.Invoke(new Action<ParticipantEventArgs>(LorvatorToolbar.LorvatorToolbar_ParticipantListEvent), new object[] { args });
         }
 
         /// <summary>

@@ -16,8 +16,8 @@ using Xunit;
 namespace Tests.ActionPoint
 {
     /// <summary>
-    /// A session run through PresentationPlayer with the stand-in receiver and a collaboration
-    /// client on the loopback port.
+    /// A session run through PresentationPlayer with the stand-in receiver, its toolbar and a
+    /// collaboration client on the loopback port.
     /// </summary>
     public class SessionEngineTests
     {
@@ -34,6 +34,11 @@ namespace Tests.ActionPoint
                     return;
             }
             throw new TimeoutException(what);
+        }
+
+        private static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
         private static string ReadLine(BlockingCollection<string> lines, string what)
@@ -85,7 +90,10 @@ namespace Tests.ActionPoint
                     writer.WriteLine("{\"Type\":\"Join\",\"ParticipantID\":\"3001\",\"Name\":\"Cleo\"}");
                     Assert.Contains("\"Type\":\"Joined\"", ReadLine(lines, "joined"));
 
-                    player.PoseQuestion(question);
+                    // The toolbar's Start/Stop poses the current question.
+                    player.CurrentQuestion = question;
+                    Field<Button>(player.LorvatorToolbar, "buttonStartStop").PerformClick();
+                    Assert.True(player.IsPosing);
                     File.AppendAllText(feed, "5 C\n6 A\n");
                     writer.WriteLine("{\"Type\":\"Answer\",\"SlideNumber\":0,\"QuestionId\":1,\"Answer\":\"C\"}");
                     Assert.Contains("\"Feedback\":\"Correct\"", ReadLine(lines, "answer response"));
@@ -100,8 +108,12 @@ namespace Tests.ActionPoint
                 Assert.Equal(3, chart[4]);
                 Assert.Equal(67, chart[5]);
 
-                // Once the question is stopped, an answer is not recorded.
-                player.StopQuestion();
+                // The toolbar counts who answered: three of the four logged in.
+                Assert.Equal("75 %", Field<Label>(player.LorvatorToolbar, "labelParticipants").Text);
+
+                // Once the question is stopped from the toolbar, an answer is not recorded.
+                Field<Button>(player.LorvatorToolbar, "buttonStartStop").PerformClick();
+                Assert.False(player.IsPosing);
                 File.AppendAllText(feed, "7 B\n5 help\n");
                 WaitFor(() => player.HelpRemotes.ContainsKey(1), "help");
                 Assert.Null(player.ParticipantList.FindParticipant("1003").GetAnswer(1));
