@@ -303,7 +303,7 @@ namespace Lorvator.ActionPoint
         /// <summary>
         /// Starts the session with the settings given: the selected receivers report to
         /// RemoteBase_RemoteEvent, the participant list of the settings is used unless one was
-        /// set, and collaboration clients are accepted when collaboration is on.
+        /// set (an empty one without either), and collaboration clients are accepted when collaboration is on.
         /// </summary>
         public void Run()
         {
@@ -311,6 +311,8 @@ namespace Lorvator.ActionPoint
             presentationType = session.PresentationType;
             if (Student_Class == null)
                 Student_Class = session.ParticipantList ?? new ParticipantList();
+            // The toolbar's settings show the list the session uses.
+            session.ParticipantList = Student_Class;
             remoteMapper = new RemoteMap(Student_Class);
 
             hostManager = new HostManager();

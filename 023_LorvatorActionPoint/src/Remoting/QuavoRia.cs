@@ -536,7 +536,7 @@ namespace Lorvator.ActionPoint.Remoting
 			if (q.InputNumber > 0 && m_presentationItems.Questions.Count > 0 && m_presentationItems.CurrentQuestion != null)
 				presentation.SaveGraphXmlAndPoints(m_presentationItems.CurrentQuestion.InputNumber, m_presentationItems.CurrentQuestion.QuestionID,
 										m_presentationItems.CurrentQuestion.IsSpontaneousQuestion, m_presentationItems.CurrentQuestion.SpontaneousQuestionNumber);
-			m_presentationItems.Questions.Add(q);
+			m_presentationItems.AddQuestion(q);
 
 			m_presentationItems.Next();
 		}

@@ -150,6 +150,7 @@ namespace Lorvator.Remotes.Base
                 hidPort.Dispose();
                 hidPort = null;
             }
+            isOpen = false;
             lastSessionInfo = null;
         }
 

@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Lorvator.ActionPoint;
+using Lorvator.ActionPoint.Remoting;
+using Lorvator.Data;
+using Xunit;
+
+namespace Tests.ActionPoint
+{
+    /// <summary>
+    /// The WizTeach service runs a spontaneous session through the engine with the stand-in
+    /// receiver, with the receivers of the stored default settings.
+    /// </summary>
+    public class QuavoRiaTests
+    {
+        private static readonly string feed = (string)typeof(Tests.Remotes.RemotesTests).GetField("feed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        private static void WaitFor(Func<bool> done, string what)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(20); !done(); Thread.Sleep(20))
+            {
+                Assert.True(DateTime.Now < end, what);
+                Application.DoEvents();
+            }
+        }
+
+        private static XmlNode PoseQuestion(string type, string answer)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<Command Command='PoseQuestion'><Type>" + type + "</Type><Answer>" + answer + "</Answer></Command>");
+            return doc.DocumentElement;
+        }
+
+        [Fact]
+        public void QuavoRiaCountsThePosedQuestionsAndSavesTheAnswersToWizTeachsFile()
+        {
+            string stored = File.Exists(PresentationSettings.DefaultPath) ? File.ReadAllText(PresentationSettings.DefaultPath) : null;
+            string results = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".QRX");
+            var settings = new PresentationSettings();
+            settings.SessionSettings.AddParticipants = true;
+            settings.HardwareSettings.Hosts.Add(new HostSettings { Host = "RF Host", Active = true });
+            settings.Save();
+            var owner = new Control();
+            owner.CreateControl();
+            var service = new QuavoRia { Owner = owner };
+            PresentationPlayer player = null;
+            try
+            {
+                service.StartService();
+                Assert.True(service.IsRunning());
+                player = (PresentationPlayer)typeof(QuavoRia).GetField("presentation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+
+                service.ProcessExternalCommand(PoseQuestion("MULTIPLECHOICE 4", "B"));
+                File.AppendAllText(feed, "8 login\n");
+                WaitFor(() => player.ParticipantList.CurrentParticipants == 1, "login");
+                File.AppendAllText(feed, "8 B\n");
+                WaitFor(() => player.ParticipantList.CurrentTakeParticipants == 1, "answer");
+                service.ProcessExternalCommand(PoseQuestion("TRUEFALSE", "T"));
+                Assert.Equal(2, service.CountQuestions());
+                service.StopService_WizTeach(results);
+
+                var list = new ParticipantList(results);
+                Assert.Equal(2, list.Questions.Count);
+                Assert.Contains(list.Participants, p => p.GetAnswer(1) != null && p.GetAnswer(1).Text == "B");
+            }
+            finally
+            {
+                if (stored != null)
+                    File.WriteAllText(PresentationSettings.DefaultPath, stored);
+                else
+                    File.Delete(PresentationSettings.DefaultPath);
+                File.Delete(results);
+                if (player != null)
+                    foreach (var host in player.PresentationSettings.HardwareSettings.GetSelectedHosts())
+                        host.Close();
+            }
+        }
+    }
+}
