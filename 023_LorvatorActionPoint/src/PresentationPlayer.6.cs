@@ -256,7 +256,8 @@ namespace Lorvator.ActionPoint
         #region POSE AND STOP
         /// <summary>
         /// Opens the question for answers: the receivers and the virtual remotes get it, the chart
-        /// starts a new tally, and the answers of the previous question are forgotten.
+        /// and the toolbar start a new tally, and the answers of the previous question are
+        /// forgotten.
         /// </summary>
         public void PoseQuestion(Question q)
         {
@@ -264,6 +265,8 @@ namespace Lorvator.ActionPoint
             CurrentQuestionIndex = q.QuestionID;
             answers.Clear();
             ActionPoint.ChartManager.SetQuestionType(q.Type, q.Answer ?? string.Empty);
+            if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated)
+                LorvatorToolbar.Invoke(new Action(LorvatorToolbar.Clear));
             if (hostManager != null)
                 hostManager.Question(q.QuestionID, q.Type, Storage.NoStorage);
             IsPosing = true;
@@ -300,7 +303,7 @@ namespace Lorvator.ActionPoint
         /// <summary>
         /// Starts the session with the settings given: the selected receivers report to
         /// RemoteBase_RemoteEvent, the participant list of the settings is used unless one was
-        /// set, and collaboration clients are accepted when collaboration is on.
+        /// set (an empty one without either), and collaboration clients are accepted when collaboration is on.
         /// </summary>
         public void Run()
         {
@@ -308,6 +311,8 @@ namespace Lorvator.ActionPoint
             presentationType = session.PresentationType;
             if (Student_Class == null)
                 Student_Class = session.ParticipantList ?? new ParticipantList();
+            // The toolbar's settings show the list the session uses.
+            session.ParticipantList = Student_Class;
             remoteMapper = new RemoteMap(Student_Class);
 
             hostManager = new HostManager();
@@ -849,6 +854,42 @@ namespace Lorvator.ActionPoint
         }
         #endregion SOFT KEYS
 
+
+        #region WIZTEACH
+        /// <summary>
+        /// The questions made up during the session are no longer kept apart (WizTeach adds them
+        /// to its own activity).
+        /// </summary>
+        public void ClearSpontaneousQuestionList()
+        {
+            spontaneousQuestions.Clear();
+        }
+
+        /// <summary>
+        /// Each participant's answers to the questions made up during the session join their
+        /// answers to the activity's questions.
+        /// </summary>
+        public void MoveSpontaneousAnswers()
+        {
+            foreach (Participant p in Student_Class.Participants)
+            {
+                p.Answers.AddRange(p.SpontaneousAnswers);
+                p.SpontaneousAnswers.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Ends a WizTeach session, its results saved to the file WizTeach names. WizTeach keeps
+        /// no database here: it passes saveToDB false.
+        /// </summary>
+        public bool StopWT(bool saveToDB, string fileName)
+        {
+            presentationSettings.SessionSettings.ResultsType = ResultsFileType.External;
+            presentationSettings.SessionSettings.ResultsFile = fileName;
+            return Stop();
+        }
+        #endregion WIZTEACH
+
         #region CORE
         public delegate void GenericVoid();
 
@@ -861,6 +902,21 @@ namespace Lorvator.ActionPoint
         {
             if (AnswerEvent != null)
                 AnswerEvent(this, e);
+            ToolbarParticipantEvent(ParticipantAction.Answer, e.Remote);
+        }
+
+        /// <summary>
+        /// Tells the toolbar, on its thread, that a participant logged in or answered, so it
+        /// counts them.
+        /// </summary>
+        private void ToolbarParticipantEvent(ParticipantAction action, int remote)
+        {
+            if (LorvatorToolbar == null || !LorvatorToolbar.IsHandleCreated)
+                return;
+            ParticipantEventArgs args = new ParticipantEventArgs();
+            args.Action = action;
+            args.Participant = Student_Class.FindParticipantByRemoteID(remote);
+            LorvatorToolbar.Invoke(new Action<ParticipantEventArgs>(LorvatorToolbar.LorvatorToolbar_ParticipantListEvent), new object[] { args });
         }
 
         /// <summary>
