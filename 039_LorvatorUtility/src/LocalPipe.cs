@@ -19,9 +19,19 @@ namespace Lorvator.Utility
             return OnMono ? pipeUrl.Replace("net.pipe://localhost/", "net.tcp://localhost:" + TcpPort + "/") : pipeUrl;
         }
 
+        /// <summary>
+        /// The tcp binding takes over the pipe binding's message size and reader quotas.
+        /// </summary>
         public static Binding Binding(NetNamedPipeBinding pipe)
         {
-            return OnMono ? (Binding)new NetTcpBinding(SecurityMode.None) : pipe;
+            if (!OnMono)
+                return pipe;
+            NetTcpBinding tcp = new NetTcpBinding(SecurityMode.None);
+            tcp.MaxReceivedMessageSize = pipe.MaxReceivedMessageSize;
+            tcp.MaxBufferSize = (int)Math.Min(pipe.MaxReceivedMessageSize, int.MaxValue);
+            tcp.MaxBufferPoolSize = pipe.MaxBufferPoolSize;
+            pipe.ReaderQuotas.CopyTo(tcp.ReaderQuotas);
+            return tcp;
         }
     }
 }

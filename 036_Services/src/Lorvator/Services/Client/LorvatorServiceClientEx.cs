@@ -100,6 +100,7 @@ namespace Lorvator.Services.Client
                         icc.Open(TimeSpan.FromSeconds(5));
 
                         isOpened = true;
+                        icc.Faulted += new EventHandler(ico_Faulted);
                     }
                     catch (System.Exception)
                     {
@@ -158,7 +159,7 @@ namespace Lorvator.Services.Client
         /// </summary>
         static ILorvatorService CreateLorvatorServiceChannel(InstanceContext instanceContext, string endPointAddress)
         {
-            EndpointAddress endPoint = new EndpointAddress(endPointAddress);
+            EndpointAddress endPoint = new EndpointAddress(LocalPipe.Address(endPointAddress));
             NetNamedPipeBinding binding = new NetNamedPipeBinding();
 
             // This is a process-wide setting for HTTP connections and has no effect on the named
@@ -173,7 +174,7 @@ namespace Lorvator.Services.Client
             binding.MaxReceivedMessageSize = Int32.MaxValue;
             binding.MaxBufferPoolSize = Int32.MaxValue;
 
-            ILorvatorService channel = DuplexChannelFactory<ILorvatorService>.CreateChannel(instanceContext, binding, endPoint);
+            ILorvatorService channel = DuplexChannelFactory<ILorvatorService>.CreateChannel(instanceContext, LocalPipe.Binding(binding), endPoint);
 
             icc = channel as IContextChannel;
             icc.OperationTimeout = new TimeSpan(0, 5, 0);
@@ -293,13 +294,13 @@ namespace Lorvator.Services.Client
 
             if (sender is ILorvatorService)
             {
-                EndpointAddress endPoint = new EndpointAddress(endPointAddr);
+                EndpointAddress endPoint = new EndpointAddress(LocalPipe.Address(endPointAddr));
                 NetNamedPipeBinding binding = new NetNamedPipeBinding();
                 binding.Security.Mode = NetNamedPipeSecurityMode.None;
                 binding.ReaderQuotas.MaxArrayLength = Int32.MaxValue;
                 binding.MaxReceivedMessageSize = Int32.MaxValue;
 
-                client = DuplexChannelFactory<ILorvatorService>.CreateChannel(instanceContext, binding, endPoint);
+                client = DuplexChannelFactory<ILorvatorService>.CreateChannel(instanceContext, LocalPipe.Binding(binding), endPoint);
                 IContextChannel channel = client as IContextChannel;
                 channel.OperationTimeout = new TimeSpan(0, 0, 5);
                 channel.Open();
