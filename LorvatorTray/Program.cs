@@ -1,6 +1,12 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using Lorvator.Logging;
+using Lorvator.ActionPoint;
+using Lorvator.ActionPoint.Remoting;
+using Lorvator.ActionPoint.Participants;
+using Lorvator.ActionPoint.Forms;
+using Lorvator.Utility;
 
 namespace LorvatorTray
 {
@@ -15,6 +21,15 @@ namespace LorvatorTray
         /// </summary>
         private static Lorvator.Global.ResultsFileManager resultsFileManager;
 
+        /// <summary>
+        /// Made on the UI thread: the services' events, which arrive on WCF and watcher threads,
+        /// open their forms through it.
+        /// </summary>
+        private static Control invoker;
+        private static LorvatorConnectHost connectHost;
+        private static FileDrop fileDrop;
+        private static DallaZo.Web.PelleTo pelleTo;
+
         [STAThread]
         public static void Main(string[] args)
         {
@@ -24,7 +39,57 @@ namespace LorvatorTray
 
             resultsFileManager = new Lorvator.Global.ResultsFileManager(true);
             Application.EnableVisualStyles();
+
+            invoker = new Control();
+            invoker.CreateControl();
+
+            connectHost = new LorvatorConnectHost();
+            LorvatorConnectService connect = connectHost.Start();
+            if (connect != null)
+            {
+                connect.ShowWindowEvent += delegate { OnUIThread(delegate { ActionPoint.LorvatorToolbar.Show(); }); };
+                connect.ShowZalveDexEvent += delegate { OnUIThread(ShowZalveDex); };
+                connect.ShowContentManagerEvent += delegate { StartProgram("ContentManager.exe"); };
+                connect.ShowResultsEvent += delegate { OnUIThread(delegate { new ResultsMergerForm().Show(); }); };
+                connect.ShowParticipantsEvent += delegate { OnUIThread(delegate { new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer).Show(); }); };
+                connect.ShowSurveyBarEvent += delegate { StartProgram("Survey.exe"); };
+            }
+            else
+                connectHost = null;
+
+            fileDrop = new FileDrop();
+
+            Application.ApplicationExit += delegate
+            {
+                if (connectHost != null)
+                    connectHost.Stop();
+                if (pelleTo != null)
+                    pelleTo.Dispose();
+            };
             Application.Run(new ApplicationContext());
+        }
+
+        private static void OnUIThread(MethodInvoker action)
+        {
+            invoker.BeginInvoke(action);
+        }
+
+        /// <summary>
+        /// The content site, signed in with the online account when there is one.
+        /// </summary>
+        private static void ShowZalveDex()
+        {
+            if (pelleTo == null)
+                pelleTo = new DallaZo.Web.PelleTo();
+            pelleTo.ShowSearchSite(ConnectSettings.FromDefaultFile().ContentSiteURL, null);
+        }
+
+        /// <summary>
+        /// Starts a program of the suite installed beside this one (ActionPoint's presence probes look there).
+        /// </summary>
+        private static void StartProgram(string fileName)
+        {
+            Helpers.StartProcess(Path.Combine(ActionPoint.AssemblyDirectory, fileName), null, true);
         }
     }
 }
