@@ -6,7 +6,7 @@ namespace Lorvator.Utility
 {
     /// <summary>
     /// Local WCF endpoints: net.pipe as written; under Mono, whose net.pipe channels take no calls,
-    /// the same path over net.tcp on localhost (port TcpPort). Called by both the host and the client side.
+    /// the same path over net.tcp on localhost (ports from TcpPort on). Called by both the host and the client side.
     /// </summary>
     public static class LocalPipe
     {
@@ -14,9 +14,18 @@ namespace Lorvator.Utility
 
         public static bool OnMono { get { return Type.GetType("Mono.Runtime") != null; } }
 
+        /// <summary>
+        /// The pipe services, each on its own port from TcpPort on (a Mono process cannot open two
+        /// hosts on one port); any other path uses TcpPort.
+        /// </summary>
+        private static readonly string[] Paths = { "ConnectService", "Lorvator.Services/LorvatorService" };
+
         public static string Address(string pipeUrl)
         {
-            return OnMono ? pipeUrl.Replace("net.pipe://localhost/", "net.tcp://localhost:" + TcpPort + "/") : pipeUrl;
+            if (!OnMono)
+                return pipeUrl;
+            string path = pipeUrl.Replace("net.pipe://localhost/", "");
+            return "net.tcp://localhost:" + (TcpPort + Math.Max(0, Array.IndexOf(Paths, path))) + "/" + path;
         }
 
         /// <summary>

@@ -180,8 +180,9 @@ namespace Lorvator.Services.Client
             icc.OperationTimeout = new TimeSpan(0, 5, 0);
 
             // This overrides the 5-minute value just set, so the effective timeout is unlimited. A
-            // call that hangs in the service blocks its caller indefinitely.
-            icc.OperationTimeout = TimeSpan.MaxValue;
+            // call that hangs in the service blocks its caller indefinitely. (Mono waits at most
+            // Int32.MaxValue milliseconds and refuses TimeSpan.MaxValue.)
+            icc.OperationTimeout = LocalPipe.OnMono ? TimeSpan.FromMilliseconds(Int32.MaxValue) : TimeSpan.MaxValue;
             return channel;
         }
 
