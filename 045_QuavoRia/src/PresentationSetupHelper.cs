@@ -8,6 +8,7 @@ using Lorvator.Data;
 using Lorvator.Utility;
 using Helpers = Interact.WebServices.Helpers;
 using Participant = Lorvator.Data.Participant;
+using Group = Lorvator.ActionPoint.QVRService.Group;
 using System;
 using System.Collections.Generic;
 
