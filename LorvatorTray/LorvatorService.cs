@@ -333,10 +333,13 @@ namespace Lorvator.Services
                 return false;
             OnUI(delegate
             {
-                p.IsSpontaneousQuestion = true;
+                if (p.IsPosing)
+                    p.StopQuestion();
                 p.SpontaneousQuestionNumber++;
                 q.IsSpontaneousQuestion = true;
                 q.SpontaneousQuestionNumber = p.SpontaneousQuestionNumber;
+                q.QuestionID = p.SpontaneousQuestionNumber;
+                p.IsSpontaneousQuestion = true;
                 p.PoseQuestion(q);
             });
             return true;
@@ -483,8 +486,14 @@ namespace Lorvator.Services
                 });
         }
 
+        /// <summary>
+        /// A button of the client's toolbar acts on the session as the engine's toolbar does.
+        /// </summary>
         public void OnToolbarEvent(Guid applicationID, LorvatorToolBarEventArgs e)
         {
+            PresentationPlayer p = Player(applicationID);
+            if (p != null)
+                OnUI(delegate { p.LorvatorToolbar_LorvatorToolBarEvent(this, e); });
         }
 
         /// <summary>
@@ -535,6 +544,8 @@ namespace Lorvator.Services
             OnUI(delegate { ActionPoint.ActionPoint.LorvatorToolbar.Show(); });
         }
 
+        // The engine takes no automatic screenshots (nothing sets the flag AutomaticScreenShotsEnabled
+        // reads), so these two have nothing to switch.
         public void EnableAutomaticScreenshot(Guid applicationID, Rectangle screenShotBounds)
         {
         }

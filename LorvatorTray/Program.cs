@@ -7,12 +7,15 @@ using Lorvator.ActionPoint.Remoting;
 using Lorvator.ActionPoint.Participants;
 using Lorvator.ActionPoint.Forms;
 using Lorvator.Utility;
+using Lorvator.Services;
 
 namespace LorvatorTray
 {
     /// <summary>
-    /// The top of the running program: sets up logging and the global exception handler,
-    /// then runs the message loop that the services and forms of the parts use. It shows no window of its own.
+    /// The top of the running program: sets up logging and the global exception handler, hosts the
+    /// Lorvator service (the session engine for client applications) and 023's Connect service,
+    /// starts FileDrop, then runs the message loop that the services and forms of the parts use.
+    /// It shows no window of its own.
     /// </summary>
     public static class Program
     {
@@ -26,6 +29,7 @@ namespace LorvatorTray
         /// open their forms through it.
         /// </summary>
         private static Control invoker;
+        private static LorvatorService lorvatorService;
         private static LorvatorConnectHost connectHost;
         private static FileDrop fileDrop;
         private static DallaZo.Web.PelleTo pelleTo;
@@ -37,11 +41,19 @@ namespace LorvatorTray
             UnhandledExceptionManager.SetGlobalExceptionHandler();
             Trace.WriteLine("LorvatorTray started");
 
-            resultsFileManager = new Lorvator.Global.ResultsFileManager(true);
             Application.EnableVisualStyles();
-
             invoker = new Control();
             invoker.CreateControl();
+
+            lorvatorService = new LorvatorService(invoker);
+            if (!lorvatorService.Start())
+            {
+                // Another LorvatorTray serves it.
+                Trace.WriteLine("LorvatorTray: the Lorvator service could not be opened; ending");
+                return;
+            }
+
+            resultsFileManager = new Lorvator.Global.ResultsFileManager(true);
 
             connectHost = new LorvatorConnectHost();
             LorvatorConnectService connect = connectHost.Start();
@@ -61,11 +73,13 @@ namespace LorvatorTray
 
             Application.ApplicationExit += delegate
             {
+                lorvatorService.Stop();
                 if (connectHost != null)
                     connectHost.Stop();
                 if (pelleTo != null)
                     pelleTo.Dispose();
             };
+            lorvatorService.Started = true;
             Application.Run(new ApplicationContext());
         }
 

@@ -431,7 +431,7 @@ namespace Lorvator.ActionPoint
         /// <summary>
         /// The toolbar's buttons act on the session.
         /// </summary>
-        private void LorvatorToolbar_LorvatorToolBarEvent(object sender, LorvatorToolBarEventArgs e)
+        public void LorvatorToolbar_LorvatorToolBarEvent(object sender, LorvatorToolBarEventArgs e)
         {
             switch (e.Button)
             {

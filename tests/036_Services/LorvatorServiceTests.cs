@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using System.Linq;
+using System.Xml.Linq;
+using Lorvator.ActionPoint.Presentation.ManualPresentation;
+using Lorvator.Collaboration;
+using Lorvator.Data;
+using Lorvator.Services;
+using Lorvator.Services.Client;
+using Lorvator.Shared;
+using Lorvator.Utility;
+using Xunit;
+
+namespace Tests.Services
+{
+    public class LorvatorServiceTests
+    {
+        [System.ServiceModel.CallbackBehavior(UseSynchronizationContext = false)]
+        public class Callback : ILorvatorServiceCallback
+        {
+            public readonly BlockingCollection<PresentationCommand> Commands = new BlockingCollection<PresentationCommand>();
+            public void OnPresentationEvent(PresentationEventArgs args) { Commands.Add(args.Command); }
+            public void OnLorvatorToolbarEvent(Lorvator.ActionPoint.LorvatorToolbarStatusEventArgs args) { }
+            public void OnCollaborationEvent(CollaborationEventArgs args) { }
+        }
+
+        // The client's calls wait without limit, so each runs with a timeout here.
+        private static T Within<T>(Func<T> call)
+        {
+            Task<T> task = Task.Run(call);
+            Assert.True(task.Wait(60000), "LorvatorTray did not answer");
+            return task.Result;
+        }
+
+        private static PresentationCommand Next(Callback callback)
+        {
+            PresentationCommand command;
+            Assert.True(callback.Commands.TryTake(out command, 30000), "no presentation event");
+            return command;
+        }
+
+        private static Question Question(int id, string answer)
+        {
+            return new Question { QuestionID = id, SlideNumber = id, InputNumber = id, Type = QuestionType.MultipleChoice4, Answer = answer, Points = 1 };
+        }
+
+        [Fact]
+        public void ClientRunsASessionThroughLorvatorTray()
+        {
+            // LorvatorTray serves on its default ports.
+            LocalPipe.TcpPort = 8731;
+            Process tray = Process.Start(Path.Combine(Lorvator.ActionPoint.ActionPoint.AssemblyDirectory, "LorvatorTray.exe"));
+            try
+            {
+                for (DateTime end = DateTime.Now.AddSeconds(60); ; System.Threading.Thread.Sleep(200))
+                {
+                    try { using (new TcpClient("localhost", 8732)) break; }
+                    catch (SocketException) { Assert.True(DateTime.Now < end, "LorvatorTray did not start"); }
+                }
+
+                Callback callback = new Callback();
+                LorvatorServiceClientEx client = new LorvatorServiceClientEx();
+                Assert.True(client.Connect(callback));
+                Assert.Equal(ServiceState.Exclusive, Within(() => client.RequestHost(Guid.NewGuid(), "Test", ServiceAccessMode.Exclusive)));
+
+                PresentationSettings settings = new PresentationSettings();
+                ParticipantList participants = new ParticipantList();
+                participants.CreateParticipant(1, 1, "Ann", "A");
+                participants.CreateParticipant(2, 2, "Bob", "B");
+                settings.SessionSettings.ParticipantListType = ParticipantListType.ParticipantList;
+                settings.SessionSettings.ParticipantList = participants;
+                Question first = Question(1, "B");
+                client.StartPresentation(settings);
+                client.InsertQuestion(first, 0);
+                client.InsertQuestion(Question(2, "C"), 1);
+                Assert.Equal(PresentationCommand.Start, Next(callback));
+
+                client.PoseQuestion(first);
+                client.SubmitAnswer(new ParticipantResponse { PlayerIndex = 0, Answer = "B" });
+                client.SubmitAnswer(new ParticipantResponse { PlayerIndex = 1, Answer = "D" });
+                ParticipantList data = Within(() => client.GetLatestData());
+                Assert.Equal("B", data.Participants[0].GetAnswer(1).Text);
+                Assert.Equal("D", data.Participants[1].GetAnswer(1).Text);
+
+                // Another application is refused the host while this one holds it.
+                LorvatorServiceClientEx other = new LorvatorServiceClientEx();
+                Assert.True(Within(() => other.Connect(new Callback())));
+                Assert.Equal(ServiceState.Locked, Within(() => other.RequestHost(Guid.NewGuid(), "Other", ServiceAccessMode.Exclusive)));
+                other.Close();
+
+                string results = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".QRX");
+                client.StopQuestion();
+                client.StopPresentation();
+                client.SaveResults(results);
+                Assert.Equal(PresentationCommand.Stop, Next(callback));
+                Assert.Equal(ServiceState.Exclusive, Within(() => client.GetState()));
+                XDocument saved = XDocument.Load(results);
+                Assert.Equal(2, saved.Root.Element("QuestionList").Elements("Question").Count());
+                Assert.Equal("true", (string)saved.Root.Elements("Participant").First().Attribute("Attended"));
+                File.Delete(results);
+
+                client.ReleaseHost();
+                client.Close();
+            }
+            finally
+            {
+                if (!tray.HasExited)
+                    tray.Kill();
+            }
+        }
+    }
+}
