@@ -97,9 +97,19 @@ namespace Lorvator.Services
             return (T)invoker.Invoke(work);
         }
 
+        /// <summary>
+        /// Runs the work on the UI thread and waits for it; a failure is traced.
+        /// </summary>
         private void OnUI(MethodInvoker work)
         {
-            invoker.Invoke(work);
+            try
+            {
+                invoker.Invoke(work);
+            }
+            catch (Exception exc)
+            {
+                Trace.WriteLine(exc.ToString());
+            }
         }
 
         /// <summary>

@@ -60,6 +60,7 @@ namespace LorvatorTray
             if (connect != null)
             {
                 connect.ShowWindowEvent += delegate { OnUIThread(delegate { ActionPoint.LorvatorToolbar.Show(); }); };
+                connect.ShowPreferencesEvent += delegate { OnUIThread(delegate { new PresentationSetup2().Show(); }); };
                 connect.ShowZalveDexEvent += delegate { OnUIThread(ShowZalveDex); };
                 connect.ShowContentManagerEvent += delegate { StartProgram("ContentManager.exe"); };
                 connect.ShowResultsEvent += delegate { OnUIThread(delegate { new ResultsMergerForm().Show(); }); };
