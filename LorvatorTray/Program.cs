@@ -1,12 +1,21 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using Lorvator.Logging;
+using Lorvator.ActionPoint;
+using Lorvator.ActionPoint.Remoting;
+using Lorvator.ActionPoint.Participants;
+using Lorvator.ActionPoint.Forms;
+using Lorvator.Utility;
+using Lorvator.Services;
 
 namespace LorvatorTray
 {
     /// <summary>
-    /// The top of the running program: sets up logging and the global exception handler,
-    /// then runs the message loop that the services and forms of the parts use. It shows no window of its own.
+    /// The top of the running program: sets up logging and the global exception handler, hosts the
+    /// Lorvator service (the session engine for client applications) and 023's Connect service,
+    /// starts FileDrop, then runs the message loop that the services and forms of the parts use.
+    /// It shows no window of its own.
     /// </summary>
     public static class Program
     {
@@ -15,6 +24,16 @@ namespace LorvatorTray
         /// </summary>
         private static Lorvator.Global.ResultsFileManager resultsFileManager;
 
+        /// <summary>
+        /// Made on the UI thread: the services' events, which arrive on WCF and watcher threads,
+        /// open their forms through it.
+        /// </summary>
+        private static Control invoker;
+        private static LorvatorService lorvatorService;
+        private static LorvatorConnectHost connectHost;
+        private static FileDrop fileDrop;
+        private static DallaZo.Web.PelleTo pelleTo;
+
         [STAThread]
         public static void Main(string[] args)
         {
@@ -22,9 +41,70 @@ namespace LorvatorTray
             UnhandledExceptionManager.SetGlobalExceptionHandler();
             Trace.WriteLine("LorvatorTray started");
 
-            resultsFileManager = new Lorvator.Global.ResultsFileManager(true);
             Application.EnableVisualStyles();
+            invoker = new Control();
+            invoker.CreateControl();
+
+            lorvatorService = new LorvatorService(invoker);
+            if (!lorvatorService.Start())
+            {
+                // Another LorvatorTray serves it.
+                Trace.WriteLine("LorvatorTray: the Lorvator service could not be opened; ending");
+                return;
+            }
+
+            resultsFileManager = new Lorvator.Global.ResultsFileManager(true);
+
+            connectHost = new LorvatorConnectHost();
+            LorvatorConnectService connect = connectHost.Start();
+            if (connect != null)
+            {
+                connect.ShowWindowEvent += delegate { OnUIThread(delegate { ActionPoint.LorvatorToolbar.Show(); }); };
+                connect.ShowPreferencesEvent += delegate { OnUIThread(delegate { new PresentationSetup2().Show(); }); };
+                connect.ShowZalveDexEvent += delegate { OnUIThread(ShowZalveDex); };
+                connect.ShowContentManagerEvent += delegate { StartProgram("ContentManager.exe"); };
+                connect.ShowResultsEvent += delegate { OnUIThread(delegate { new ResultsMergerForm().Show(); }); };
+                connect.ShowParticipantsEvent += delegate { OnUIThread(delegate { new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer).Show(); }); };
+                connect.ShowSurveyBarEvent += delegate { StartProgram("Survey.exe"); };
+            }
+            else
+                connectHost = null;
+
+            fileDrop = new FileDrop();
+
+            Application.ApplicationExit += delegate
+            {
+                lorvatorService.Stop();
+                if (connectHost != null)
+                    connectHost.Stop();
+                if (pelleTo != null)
+                    pelleTo.Dispose();
+            };
+            lorvatorService.Started = true;
             Application.Run(new ApplicationContext());
+        }
+
+        private static void OnUIThread(MethodInvoker action)
+        {
+            invoker.BeginInvoke(action);
+        }
+
+        /// <summary>
+        /// The content site, signed in with the online account when there is one.
+        /// </summary>
+        private static void ShowZalveDex()
+        {
+            if (pelleTo == null)
+                pelleTo = new DallaZo.Web.PelleTo();
+            pelleTo.ShowSearchSite(ConnectSettings.FromDefaultFile().ContentSiteURL, null);
+        }
+
+        /// <summary>
+        /// Starts a program of the suite installed beside this one (ActionPoint's presence probes look there).
+        /// </summary>
+        private static void StartProgram(string fileName)
+        {
+            Helpers.StartProcess(Path.Combine(ActionPoint.AssemblyDirectory, fileName), null, true);
         }
     }
 }
