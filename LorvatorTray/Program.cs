@@ -32,6 +32,8 @@ namespace LorvatorTray
         private static LorvatorService lorvatorService;
         private static LorvatorConnectHost connectHost;
         private static FileDrop fileDrop;
+        /// <summary>The WizTeach bridge: dropped command files pose its questions.</summary>
+        private static QuavoRia quavoRia;
         private static DallaZo.Web.PelleTo pelleTo;
 
         [STAThread]
@@ -70,7 +72,10 @@ namespace LorvatorTray
             else
                 connectHost = null;
 
+            quavoRia = new QuavoRia();
+            quavoRia.Owner = invoker;
             fileDrop = new FileDrop();
+            fileDrop.FileDropEvent += delegate(object sender, System.Xml.XmlNode node) { OnUIThread(delegate { quavoRia.ProcessExternalCommand(node); }); };
 
             Application.ApplicationExit += delegate
             {
