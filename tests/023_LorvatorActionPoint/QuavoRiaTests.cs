@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Lorvator.ActionPoint;
-using Lorvator.ActionPoint.Remoting;
 using Lorvator.Data;
 using Xunit;
 
@@ -46,13 +45,13 @@ namespace Tests.ActionPoint
             settings.Save();
             var owner = new Control();
             owner.CreateControl();
-            var service = new QuavoRia { Owner = owner };
+            var service = new Lorvator.ActionPoint.Remoting.QuavoRia { Owner = owner };
             PresentationPlayer player = null;
             try
             {
                 service.StartService();
                 Assert.True(service.IsRunning());
-                player = (PresentationPlayer)typeof(QuavoRia).GetField("presentation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+                player = (PresentationPlayer)typeof(Lorvator.ActionPoint.Remoting.QuavoRia).GetField("presentation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
 
                 service.ProcessExternalCommand(PoseQuestion("MULTIPLECHOICE 4", "B"));
                 File.AppendAllText(feed, "8 login\n");
