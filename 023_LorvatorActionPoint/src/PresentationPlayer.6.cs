@@ -303,7 +303,8 @@ namespace Lorvator.ActionPoint
         /// <summary>
         /// Starts the session with the settings given: the selected receivers report to
         /// RemoteBase_RemoteEvent, the participant list of the settings is used unless one was
-        /// set (an empty one without either), and collaboration clients are accepted when collaboration is on.
+        /// set (an empty one without either), virtual remotes join when they are on, and
+        /// collaboration clients are accepted when collaboration is on.
         /// </summary>
         public void Run()
         {
@@ -347,6 +348,18 @@ namespace Lorvator.ActionPoint
             {
                 loginScreen = new LoginScreen();
                 loginScreen.Show();
+            }
+
+            // Virtual remotes join through the QVR session the setup registered; without the
+            // presenter's seat (no licence) the session runs without them.
+            if (presentationSettings.HardwareSettings.UseVirtualRemotes)
+            {
+                AdvancedSettings advanced = presentationSettings.AdvancedSettings;
+                vpm = new VirtualPresentationManager();
+                vpm.QVREvent += vpm_QVREvent;
+                vpm.Connect(advanced.QVRUserName, advanced.QVRPassword, advanced.QVRDistrict);
+                if (!vpm.Start(presentationSettings.HardwareSettings.VirtualRemoteSession, session.AllowChangedAnswers, session.UseFeedback))
+                    vpm = null;
             }
 
             if (presentationSettings.HardwareSettings.CollaborationEnabled)
