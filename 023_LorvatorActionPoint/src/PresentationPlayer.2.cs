@@ -387,7 +387,7 @@ namespace Lorvator.ActionPoint
             // login (create a new participant if need be)
             LoginResult result = LoginQVRParticipant(p, clientLoginData);
 
-            if (result == LoginResult.Login || (result == LoginResult.Deny && forceDuplicate))
+            if (result == LoginResult.Login || result == LoginResult.Roaming || (result == LoginResult.Deny && forceDuplicate))
             {
                 // reload the participant based on his ID.  If the participant was just created
                 // the record's primary key id will be updated at this time
@@ -426,7 +426,7 @@ namespace Lorvator.ActionPoint
             Participant p = GetQVRParticipant(clientLoginData);
             LoginResult result = LoginQVRParticipant(p, clientLoginData);
 
-            if (result == LoginResult.Login || (result == LoginResult.Deny && forceDuplicate))
+            if (result == LoginResult.Login || result == LoginResult.Roaming || (result == LoginResult.Deny && forceDuplicate))
             {
                 if (p == null)
                     p = GetQVRParticipant(clientLoginData);
@@ -579,7 +579,7 @@ namespace Lorvator.ActionPoint
         {
             Participant p = GetCollaborationParticipant(e);
             LoginResult result = LoginCollaboationParticipant(p, e);
-            if (result == LoginResult.Login || (result == LoginResult.Deny && forceDuplicate))
+            if (result == LoginResult.Login || result == LoginResult.Roaming || (result == LoginResult.Deny && forceDuplicate))
             {
                 if (p == null)
                     p = GetCollaborationParticipant(e);

@@ -66,7 +66,9 @@ namespace Tests.ActionPoint
             settings.SessionSettings.AddParticipants = true;
             settings.SessionSettings.UseFeedback = true;
             settings.SessionSettings.ResultsType = ResultsFileType.LorvatorManager;
-            settings.SessionSettings.ParticipantList = new ParticipantList { IsSelfForming = true };
+            var list = new ParticipantList();
+            list.CreateParticipant(3001, 4, "Cleo", "Ng");
+            settings.SessionSettings.ParticipantList = list;
             settings.HardwareSettings.Hosts.Add(new HostSettings { Active = true, HostInterface = host });
             settings.HardwareSettings.CollaborationEnabled = true;
             settings.HardwareSettings.CollaborationServerPort = port;
@@ -88,7 +90,7 @@ namespace Tests.ActionPoint
                     new Thread(() => { try { string l; while ((l = reader.ReadLine()) != null) lines.Add(l); } catch (IOException) { } }) { IsBackground = true }.Start();
 
                     writer.WriteLine("{\"Type\":\"Join\",\"ParticipantID\":\"3001\",\"Name\":\"Cleo\"}");
-                    Assert.Contains("\"Type\":\"Joined\"", ReadLine(lines, "joined"));
+                    Assert.Contains("\"RemoteID\":4", ReadLine(lines, "joined"));
 
                     // The toolbar's Start/Stop poses the current question.
                     player.CurrentQuestion = question;
