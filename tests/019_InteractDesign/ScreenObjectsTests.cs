@@ -1,0 +1,174 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Interact.Design;
+using Interact.Design.ScreenObjects;
+using Interact.Design.ScreenObjects.Links;
+using Xunit;
+
+namespace Tests.InteractDesign
+{
+    public class ScreenObjectsTests
+    {
+        // Runs act on the dialog of type T once it shows; after 10 s closes any modal window instead.
+        private static void WhenShown<T>(Action<T> act) where T : Form
+        {
+            Timer timer = new Timer { Interval = 100 };
+            int ticks = 0;
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (form == null && ++ticks < 100)
+                    return;
+                timer.Stop();
+                timer.Dispose();
+                if (form != null)
+                    act(form);
+                else
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                        f.Close();
+            };
+            timer.Start();
+        }
+
+        private static void Click(Form form, string text)
+        {
+            form.Controls.OfType<Button>().First(b => b.Text == text).PerformClick();
+        }
+
+        private static InteractDocument SaveAndLoad(InteractDocument doc)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            Assert.True(new ScreenObjectSerialize(doc).SaveXmToFile(path));
+            InteractDocument loaded = new ScreenObjectDeserialize().LoadActivityFromFile(path);
+            File.Delete(path);
+            return loaded;
+        }
+
+        private static string Picture(int width, int height)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
+            using (Bitmap bitmap = new Bitmap(width, height))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(Color.SteelBlue);
+                bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void TextObjectKeepsItsFormattedTextThroughSaveAndLoad()
+        {
+            InteractDocument doc = MainForm.NewActivity();
+            ScreenObjectText text = new ScreenObjectText(@"{\rtf1\ansi{\fonttbl{\f0 Arial;}}{\colortbl;\red255\green0\blue0;}\f0\fs48 {\b Bold} {\i\cf1 Red}\par}");
+            text.Bounds = new RectangleF(20, 20, 400, 100);
+            using (RichTextBox rtb = new RichTextBox { Width = 400, Rtf = text.RTF })
+                text.UpdateLineWidths(rtb);
+            doc.SlideSets[0].Slides[0].AddScreenObject(text);
+
+            ScreenObjectText loaded = (ScreenObjectText)SaveAndLoad(doc).SlideSets[0].Slides[0].ScreenObjects[0];
+            using (RichTextBox rtb = new RichTextBox { Rtf = loaded.RTF })
+            {
+                Assert.Equal("Bold Red", rtb.Text.Trim());
+                rtb.Select(0, 4);
+                Assert.True(rtb.SelectionFont.Bold);
+                Assert.Equal(24, rtb.SelectionFont.SizeInPoints, 0);
+                rtb.Select(5, 3);
+                Assert.True(rtb.SelectionFont.Italic);
+                Assert.False(rtb.SelectionFont.Bold);
+                Assert.Equal(Color.Red.ToArgb(), rtb.SelectionColor.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ImageObjectLoadsAPictureAndKeepsItsSize()
+        {
+            string picture = Picture(40, 30);
+            InteractDocument doc = MainForm.NewActivity();
+            using (MainForm form = new MainForm(doc))
+            {
+                Lorvator.Media.MediaManager media = Lorvator.Media.MediaManager.SharedInstance;
+                ScreenObjectImage image = new ScreenObjectImage(media.MediaPathForFileName(media.AddImage(picture, doc.ID)));
+                image.Bounds = new RectangleF(200, 100, 0, 0);
+                image.UpdateScreenObjectProperties();
+                doc.SlideSets[0].Slides[0].AddScreenObject(image);
+                Assert.Equal(new Size(40, 30), image.BitmapSize);
+                Assert.Equal(new RectangleF(180, 85, 40, 30), image.Bounds);
+
+                ScreenObjectImage loaded = (ScreenObjectImage)SaveAndLoad(doc).SlideSets[0].Slides[0].ScreenObjects[0];
+                loaded.UpdateScreenObjectProperties();
+                Assert.Equal(new Size(40, 30), loaded.BitmapSize);
+                Assert.Equal(image.Bounds, loaded.Bounds);
+            }
+            File.Delete(picture);
+        }
+
+        [Fact]
+        public void LinkObjectOpensItsTargetThroughProcessStart()
+        {
+            string marker = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sh");
+            File.WriteAllText(target, "#!/bin/sh\necho opened > " + marker + "\nsleep 2\n");
+            Process.Start("chmod", "+x " + target).WaitForExit();
+            string picture = Picture(40, 30);
+            using (MainForm form = new MainForm(MainForm.NewActivity()))
+            {
+                form.Show();
+                DocumentWorkspace ws = form.DocumentWorkspace;
+                ScreenObjectImage image = new ScreenObjectImage(picture);
+                image.Bounds = new RectangleF(100, 100, 40, 30);
+                ws.Slide.AddScreenObject(image);
+
+                WhenShown<CreateLinkForm>(f =>
+                {
+                    f.Controls.OfType<ComboBox>().First().SelectedItem = ExternalDocumentLinkType.Path;
+                    f.Controls.OfType<TextBox>().First().Text = target;
+                    Click(f, "OK");
+                });
+                image.CreateLinkHandler(null, EventArgs.Empty);
+
+                MouseEventArgs doubleClick = new MouseEventArgs(MouseButtons.Left, 2, 120, 115, 0);
+                ws.PerformDocumentMouseDown(doubleClick);
+                ws.PerformDocumentMouseUp(doubleClick);
+            }
+            Stopwatch wait = Stopwatch.StartNew();
+            while (!File.Exists(marker) && wait.ElapsedMilliseconds < 10000)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(File.Exists(marker));
+            File.Delete(marker);
+            File.Delete(target);
+            File.Delete(picture);
+        }
+
+        [Fact]
+        public void EquationObjectKeepsItsEquationText()
+        {
+            const string math = "<math><mi>x</mi><mo>+</mo><mn>1</mn></math>";
+            using (MainForm form = new MainForm(MainForm.NewActivity()))
+            {
+                form.Show();
+                DocumentWorkspace ws = form.DocumentWorkspace;
+                ws.SetTool(typeof(EquationScreenObjectTool));
+                WhenShown<SetEquation>(f =>
+                {
+                    f.XML = math;
+                    Click(f, "OK");
+                });
+                Tool tool = ws.Environment.Tool;
+                tool.PerformMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 50, 50, 0));
+                tool.PerformMouseMove(new MouseEventArgs(MouseButtons.Left, 0, 250, 120, 0));
+                tool.PerformMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 250, 120, 0));
+
+                ScreenObjectEquation equation = (ScreenObjectEquation)ws.Slide.ScreenObjects[0];
+                Assert.Equal(math, equation.EquationXml);
+                ScreenObjectEquation loaded = (ScreenObjectEquation)SaveAndLoad(form.InteractDocument).SlideSets[0].Slides[0].ScreenObjects[0];
+                Assert.Equal(math, loaded.EquationXml);
+                Assert.Equal(equation.Bounds, loaded.Bounds);
+            }
+        }
+    }
+}
