@@ -91,8 +91,7 @@ namespace Tests.InteractDesign
             InteractDocument doc = MainForm.NewActivity();
             using (MainForm form = new MainForm(doc))
             {
-                Lorvator.Media.MediaManager media = Lorvator.Media.MediaManager.SharedInstance;
-                ScreenObjectImage image = new ScreenObjectImage(media.MediaPathForFileName(media.AddImage(picture, doc.ID)));
+                ScreenObjectImage image = new ScreenObjectImage(Lorvator.Media.MediaManager.SharedInstance.AddImage(picture, doc.ID));
                 image.Bounds = new RectangleF(200, 100, 0, 0);
                 image.UpdateScreenObjectProperties();
                 doc.SlideSets[0].Slides[0].AddScreenObject(image);

@@ -107,7 +107,7 @@ namespace Lorvator.Media
 
         /// <summary>
         /// Copies a file into the store under its MD5 name and counts a reference of the activity.
-        /// Returns the stored file name (md5 + extension), or null when the file can't be read.
+        /// Returns the stored file's path (named md5 + extension), or null when the file can't be read.
         /// </summary>
         public string AddImage(string filename, string activityID)
         {
@@ -134,7 +134,7 @@ namespace Lorvator.Media
                     entries[md5] = e;
                 }
                 e.AddActivityReference(activityID);
-                return e.FullName;
+                return path;
             }
             catch (Exception ex)
             {
