@@ -7,15 +7,19 @@ namespace Interact.Design
 {
     /// <summary>
     /// The activity designer's main window: the document workspace with the slide being edited,
-    /// the palettes, the undo history and the property grid. Its caption begins "Live Editor:"
-    /// (023 looks for that window).
+    /// the palettes, the undo history and the property grid, with the slide sorter docked at the
+    /// left and the layout gallery at the right. Its caption begins "Live Editor:" (023 looks for
+    /// that window).
     /// </summary>
     public class MainForm : Form
     {
         private DocumentWorkspace documentWorkspace;
         private InteractDocument interactDocument;
+        private SlideSetWindow slideSetWindow;
+        private TemplateSetWindow templateSetWindow;
         private bool suspendDrawing;
         private bool posing;
+        private QuestionPropertiesWidget questionPropertiesWidget;
 
         public MainForm()
             : this(NewActivity())
@@ -24,7 +28,7 @@ namespace Interact.Design
 
         public MainForm(InteractDocument document)
         {
-            this.Size = new Size(1100, 800);
+            this.Size = new Size(1400, 800);
             this.StartPosition = FormStartPosition.CenterScreen;
 
             documentWorkspace = new DocumentWorkspace();
@@ -47,11 +51,37 @@ namespace Interact.Design
             palettes.Join(documentWorkspace.Widgets.PenConfigWidget);
             palettes.Join(documentWorkspace.Widgets.TextConfigWidget);
 
+            // The question toolbar edits the question of the slide set on the surface.
+            questionPropertiesWidget = new QuestionPropertiesWidget(documentWorkspace);
+            questionPropertiesWidget.QuestionTypeChanged += questionPropertiesWidget_Changed;
+            questionPropertiesWidget.AnswerChanged += questionPropertiesWidget_Changed;
+            questionPropertiesWidget.TimeLimitChanged += questionPropertiesWidget_Changed;
+            questionPropertiesWidget.PointsChanged += questionPropertiesWidget_Changed;
+            documentWorkspace.SlideChanged += documentWorkspace_SlideChanged;
+            palettes.Join(questionPropertiesWidget);
+
+            slideSetWindow = new SlideSetWindow();
+            slideSetWindow.Dock = DockStyle.Left;
+            slideSetWindow.Width = 230;
+            slideSetWindow.SlideSetControl.SlideElementClicked += new SlideSetControl.SlideElementClickedHandler(slideSetControl_SlideElementClicked);
+            slideSetWindow.SlideSetControl.DragDrop += new DragEventHandler(slideSetControl_DragDrop);
+            documentWorkspace.SlideSetControlUpdate += new EventHandler(documentWorkspace_SlideSetControlUpdate);
+
+            templateSetWindow = new TemplateSetWindow();
+            templateSetWindow.Dock = DockStyle.Right;
+            templateSetWindow.Width = 270;
+            documentWorkspace.ScreenObjectsContainer.AllowDrop = true;
+            documentWorkspace.ScreenObjectsContainer.DragEnter += new DragEventHandler(ScreenObjectsContainer_DragEnter);
+            documentWorkspace.ScreenObjectsContainer.DragDrop += new DragEventHandler(ScreenObjectsContainer_DragDrop);
+
             this.Controls.Add(documentWorkspace);
             this.Controls.Add(side);
+            this.Controls.Add(templateSetWindow);
+            this.Controls.Add(slideSetWindow);
             this.Controls.Add(palettes);
 
             this.InteractDocument = document;
+            PluginManager.LoadPlugins();
         }
 
         /// <summary>A new activity: one slide set with one slide.</summary>
@@ -69,6 +99,16 @@ namespace Interact.Design
             get { return documentWorkspace; }
         }
 
+        public SlideSetWindow SlideSetWindow
+        {
+            get { return slideSetWindow; }
+        }
+
+        public TemplateSetWindow TemplateSetWindow
+        {
+            get { return templateSetWindow; }
+        }
+
         public InteractDocument InteractDocument
         {
             get { return interactDocument; }
@@ -76,6 +116,8 @@ namespace Interact.Design
             {
                 interactDocument = value;
                 documentWorkspace.InteractDocument = value;
+                slideSetWindow.MainForm = this;
+                slideSetWindow.SlideSetControl.SelectSlideSet(0);
                 string name = value == null ? "" : (value.FileName.Length > 0 ? Path.GetFileNameWithoutExtension(value.FileName) : value.Name);
                 this.Text = "Live Editor: " + (name.Length > 0 ? name : "Untitled");
             }
@@ -116,6 +158,71 @@ namespace Interact.Design
             documentWorkspace.UpdateSlideSetControl();
         }
 
+        /// <summary>
+        /// Applies the style of the current slide set (or, when the set names none, the style
+        /// last selected in the style manager) to the slide on the workspace.
+        /// </summary>
+        public void ApplyStyleToCurrentScreen()
+        {
+            Slide slide = documentWorkspace.Slide;
+            if (slide == null)
+                return;
+            Styles.SlideStyle style = slide.SlideSet != null ? Styles.StyleManager.Styles[slide.SlideSet.Style] : null;
+            if (style == null)
+                style = Styles.StyleManager.Styles.SelectedItem;
+            if (style == null)
+                return;
+            style.ApplyStyle(slide);
+            documentWorkspace.ScreenObjectsContainer.Invalidate();
+        }
+
+        /// <summary>A slide clicked in the sorter goes onto the workspace.</summary>
+        private void slideSetControl_SlideElementClicked(object sender, EventArgs e)
+        {
+            documentWorkspace.Slide = ((SlideElement)sender).Slide;
+        }
+
+        private void documentWorkspace_SlideSetControlUpdate(object sender, EventArgs e)
+        {
+            if (documentWorkspace.Slide != null)
+                slideSetWindow.SlideSetControl.QueueThumbnailUpdate(documentWorkspace.Slide);
+        }
+
+        /// <summary>
+        /// A slide set dropped in the sorter moves before or after the set it was dropped on, in
+        /// the sorter and in the activity.
+        /// </summary>
+        private void slideSetControl_DragDrop(object sender, DragEventArgs e)
+        {
+            SlideSetControl control = slideSetWindow.SlideSetControl;
+            if (!e.Data.GetDataPresent(typeof(CollapsibleSlideElement)) || control.DragOverControl == null)
+                return;
+            SlideSet moved = ((CollapsibleSlideElement)e.Data.GetData(typeof(CollapsibleSlideElement))).SlideSet;
+            SlideSet target = ((CollapsibleSlideElement)control.DragOverControl).SlideSet;
+            if (moved == target)
+                return;
+            int setIndex = interactDocument.SlideSets.IndexOf(moved);
+            int insertPos = interactDocument.SlideSets.IndexOf(target);
+            if (control.DropSide == SlideSetControl.SlideSetControlDropSide.After)
+                insertPos++;
+            control.MoveSlideSet(setIndex, insertPos);
+            interactDocument.SlideSets.Remove(setIndex);
+            interactDocument.SlideSets.Add(moved, setIndex < insertPos ? insertPos - 1 : insertPos);
+            interactDocument.Dirty = true;
+        }
+
+        private void ScreenObjectsContainer_DragEnter(object sender, DragEventArgs e)
+        {
+            e.Effect = e.Data.GetDataPresent(typeof(Slide)) ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        /// <summary>A layout dragged from the gallery onto the slide is applied to it.</summary>
+        private void ScreenObjectsContainer_DragDrop(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(typeof(Slide)))
+                templateSetWindow.TemplateSetControl.PeformAddSlide((Slide)e.Data.GetData(typeof(Slide)));
+        }
+
         /// <summary>Shows an object's properties in the property grid.</summary>
         public void ShowObjectProperties(object o)
         {
@@ -145,6 +252,63 @@ namespace Interact.Design
                 filename = dialog.FileName;
                 return result && File.Exists(filename);
             }
+        }
+
+        /// <summary>The question toolbar's values become the current slide set's question.</summary>
+        private void questionPropertiesWidget_Changed(object sender, EventArgs e)
+        {
+            Slide slide = documentWorkspace.Slide;
+            if (slide == null || slide.SlideSet == null)
+                return;
+            SlideSet slideSet = slide.SlideSet;
+            slideSet.QuestionType = questionPropertiesWidget.QuestionType;
+            if (questionPropertiesWidget.AdvancedAnswer.Length > 0)
+                slideSet.AdvancedAnswer = questionPropertiesWidget.AdvancedAnswer;
+            else
+                slideSet.Answers = questionPropertiesWidget.Answers;
+            slideSet.TimeLimit = questionPropertiesWidget.TimeLimit;
+            slideSet.Points = questionPropertiesWidget.Points;
+            slideSet.QuestionTextInfo = questionPropertiesWidget.QuestionTextInfo;
+        }
+
+        /// <summary>The question toolbar shows the question of the slide set brought to the surface.</summary>
+        private void documentWorkspace_SlideChanged(object sender, EventArgs e)
+        {
+            Slide slide = documentWorkspace.Slide;
+            if (slide == null || slide.SlideSet == null)
+                return;
+            SlideSet slideSet = slide.SlideSet;
+            // The type goes first: a new type clears the toolbar's answer and question text.
+            questionPropertiesWidget.QuestionType = slideSet.QuestionType;
+            questionPropertiesWidget.TimeLimit = slideSet.TimeLimit;
+            questionPropertiesWidget.Points = slideSet.Points;
+            if (slideSet.AdvancedAnswer.Length > 0)
+                questionPropertiesWidget.AdvancedAnswer = slideSet.AdvancedAnswer;
+            else
+                questionPropertiesWidget.Answers = slideSet.Answers;
+            questionPropertiesWidget.QuestionTextInfo = slideSet.QuestionTextInfo;
+            // The layout gallery offers the layouts of the slide set's question type.
+            templateSetWindow.TemplateSetControl.QuestionType = slideSet.QuestionType;
+        }
+
+        /// <summary>
+        /// The question toolbar's menu tag for a question type, the one QuestionPropertiesWidget.MapQuestionType
+        /// reads back as that type; "Other" for a type no tag gives (Information).
+        /// </summary>
+        public static string MapQuestionTypeToMenuTag(QuestionType questionType)
+        {
+            string[] tags = { "YesNo", "TrueFalse", "Numeric", "Old Sequence 2", "Old Sequence 3", "Old Sequence 4", "Old Sequence 5",
+                "Sequence 2", "Sequence 3", "Sequence 4", "Sequence 5", "Sequence 6", "Sequence 7", "Sequence 8", "Sequence 9",
+                "MultipleChoice 2", "MultipleChoice 3", "MultipleChoice 4", "MultipleChoice 5", "MultipleChoice 6",
+                "MultipleMark 2", "MultipleMark 3", "MultipleMark 4", "MultipleMark 5", "MultipleMark 6",
+                "RatingScale -5 to 5", "RatingScale -3 to 3", "RatingScale 1 to 5", "RatingScale 1 to 7", "RatingScale 1 to 10",
+                "Fill In Blank 1", "Fill In Blank 2", "Fill In Blank 3", "Short Text Response", "Short Answer Essay",
+                "Multiple Answer List 2 Options", "Multiple Answer List 3 Options", "Multiple Answer List 4 Options",
+                "Multiple Answer List 5 Options", "Multiple Answer List 6 Options", "Text Response", "Text Edit", "Equation" };
+            foreach (string tag in tags)
+                if (QuestionPropertiesWidget.MapQuestionType(tag) == questionType)
+                    return tag;
+            return "Other";
         }
     }
 }

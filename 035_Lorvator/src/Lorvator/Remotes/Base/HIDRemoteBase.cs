@@ -150,6 +150,7 @@ namespace Lorvator.Remotes.Base
                 hidPort.Dispose();
                 hidPort = null;
             }
+            isOpen = false;
             lastSessionInfo = null;
         }
 
@@ -1390,6 +1391,26 @@ namespace Lorvator.Remotes.Base
 				byte[] temp = BitConverter.GetBytes( (short)channel );
 				cmd[2] = temp[1];
 				cmd[3] = temp[0];
+				hidPort.Write( cmd );
+			}
+			catch( Exception ex ) { Trace.WriteLine( ex.ToString() ); }
+		}
+
+		public void SendGenericData( byte settingCode, ref byte[] data )
+		{
+			if( hidPort == null || !hidPort.Attached )
+				return;
+			try
+			{
+				//[0]-CMD_NETWORK			=0x6E
+				//[1]-CMD_NETWORK_SETTING	=0x20
+				//[2]-setting code
+				//[3..]-data
+				byte[] cmd = new byte[3 + data.Length];
+				cmd[0] = 0x6e;
+				cmd[1] = 0x20;
+				cmd[2] = settingCode;
+				data.CopyTo( cmd, 3 );
 				hidPort.Write( cmd );
 			}
 			catch( Exception ex ) { Trace.WriteLine( ex.ToString() ); }
