@@ -477,6 +477,11 @@ namespace Lorvator.ActionPoint
                 case LorvatorToolBarButton.ShowingDialog:
                     SetKeepWindowsOnTopTimerEnabled(!(bool)e.Value);
                     break;
+                case LorvatorToolBarButton.ShowCollaboration:
+                    if (collaborationDashboard == null || collaborationDashboard.IsDisposed)
+                        collaborationDashboard = new Lorvator.ActionPoint.Forms.Collaboration.CollaborationDashboard { ParticipantList = Student_Class };
+                    collaborationDashboard.Show();
+                    break;
             }
         }
         #endregion RUN AND STOP

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -124,6 +125,12 @@ namespace Tests.ActionPoint
                 ILorvatorToolbar toolbar = player.LorvatorToolbar;
                 Assert.Same(player, toolbar.Host);
                 Assert.True(toolbar.Host.ParticipantList.FindParticipantByRemoteID(1).RequestingHelp);
+
+                // The toolbar's dashboard button opens the collaboration dashboard on the session's participants.
+                Field<Button>(player.LorvatorToolbar, "buttonCollaborationDashboard").PerformClick();
+                var dashboard = Application.OpenForms.OfType<Lorvator.ActionPoint.Forms.Collaboration.CollaborationDashboard>().Single();
+                Assert.Same(player.ParticipantList, dashboard.ParticipantList);
+                dashboard.Close();
             }
             finally
             {
