@@ -168,8 +168,9 @@ namespace Hid
         }
 
         /// <summary>
-        /// One key press line: "remote login userid", "remote help", or "remote answer" for the
-        /// question on the receiver (none while the receiver is idle). A remote that has logged in can answer until its login is
+        /// One key press line: "remote login userid", "remote help", "remote instructor key" (a key
+        /// of the instructor's remote, e.g. L, R or E, sent whatever the receiver's state), or
+        /// "remote answer" for the question on the receiver (none while the receiver is idle). A remote that has logged in can answer until its login is
         /// denied; an accepted login gives it the remote ID the software assigned.
         /// </summary>
         private static void Press(string line)
@@ -191,6 +192,8 @@ namespace Hid
                 if (remotes.TryGetValue(remote, out id))
                     Send('H', (byte)(id >> 8), (byte)id, 0x01);
             }
+            else if (p[1] == "instructor" && p.Length > 2)
+                Send('U', (byte)(remote >> 8), (byte)remote, (byte)questionNumber, 0xe1, 0x00, 0x00, (byte)p[2][0], 0xff);
             else
             {
                 int id;
