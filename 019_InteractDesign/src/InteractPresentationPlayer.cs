@@ -19,7 +19,7 @@ namespace Interact.Design
 	{
 		public InteractPresentationPlayer (IPresentation presentation) : base (presentation)
 		{
-			
+			((InteractPresentation)presentation).Player = this;
 		}
 
 		public override void RemoteBase_RemoteEvent (object sender, RemoteEventArgs e)

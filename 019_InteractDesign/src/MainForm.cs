@@ -98,6 +98,9 @@ namespace Interact.Design
             set { posing = value; }
         }
 
+        /// <summary>Set when the editor was opened over the presentation (glass mode) rather than for slide editing.</summary>
+        public bool StartInGlassMode { get; set; }
+
         /// <summary>While set, the workspace is not redrawn.</summary>
         public bool SuspendDrawing
         {

@@ -5,17 +5,13 @@ using System.Windows.Forms;
 using Interact.Design.ScreenObjects;
 
 using Lorvator.Flash;
-using Lorvator.Services;
 using Lorvator.Utility;
 
 using WMPLib;
 using AxWMPLib;
 using AxShockwaveFlashObjects;
 using Keyoti.RapidSpell;
-using ControlLibrary;
 using FlashObjects;
-using LocalMediaManager;
-using OnlineMediaManager;
 
 namespace Interact.Design
 {

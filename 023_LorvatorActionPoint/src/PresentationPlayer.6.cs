@@ -104,7 +104,7 @@ namespace Lorvator.ActionPoint
         #endregion SCREEN CAPTURE
 
         #region GAMES AND CHARTS
-        private FlashGameController flashGameController;
+        protected FlashGameController flashGameController;
         private FlashGraphController flashGraphController;
         /// <summary>The share of participants who answered, drawn while the chart updates live.</summary>
         private ProgressIndicator progressIndicator = new ProgressIndicator();
