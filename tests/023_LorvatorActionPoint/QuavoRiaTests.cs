@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Lorvator.ActionPoint;
-using Lorvator.ActionPoint.Remoting;
 using Lorvator.Data;
 using Xunit;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -66,7 +67,9 @@ namespace Tests.ActionPoint
             settings.SessionSettings.AddParticipants = true;
             settings.SessionSettings.UseFeedback = true;
             settings.SessionSettings.ResultsType = ResultsFileType.LorvatorManager;
-            settings.SessionSettings.ParticipantList = new ParticipantList { IsSelfForming = true };
+            var list = new ParticipantList();
+            list.CreateParticipant(3001, 4, "Cleo", "Ng");
+            settings.SessionSettings.ParticipantList = list;
             settings.HardwareSettings.Hosts.Add(new HostSettings { Active = true, HostInterface = host });
             settings.HardwareSettings.CollaborationEnabled = true;
             settings.HardwareSettings.CollaborationServerPort = port;
@@ -88,7 +91,7 @@ namespace Tests.ActionPoint
                     new Thread(() => { try { string l; while ((l = reader.ReadLine()) != null) lines.Add(l); } catch (IOException) { } }) { IsBackground = true }.Start();
 
                     writer.WriteLine("{\"Type\":\"Join\",\"ParticipantID\":\"3001\",\"Name\":\"Cleo\"}");
-                    Assert.Contains("\"Type\":\"Joined\"", ReadLine(lines, "joined"));
+                    Assert.Contains("\"RemoteID\":4", ReadLine(lines, "joined"));
 
                     // The toolbar's Start/Stop poses the current question.
                     player.CurrentQuestion = question;
@@ -122,6 +125,12 @@ namespace Tests.ActionPoint
                 ILorvatorToolbar toolbar = player.LorvatorToolbar;
                 Assert.Same(player, toolbar.Host);
                 Assert.True(toolbar.Host.ParticipantList.FindParticipantByRemoteID(1).RequestingHelp);
+
+                // The toolbar's dashboard button opens the collaboration dashboard on the session's participants.
+                Field<Button>(player.LorvatorToolbar, "buttonCollaborationDashboard").PerformClick();
+                var dashboard = Application.OpenForms.OfType<Lorvator.ActionPoint.Forms.Collaboration.CollaborationDashboard>().Single();
+                Assert.Same(player.ParticipantList, dashboard.ParticipantList);
+                dashboard.Close();
             }
             finally
             {
