@@ -26,6 +26,7 @@ namespace BridgeHost
             typeof(DallaZo.ZendeVia),
             typeof(DallaZo.MultiInputANE),
             typeof(DallaZo.HandwritingRecognitionANE),
+            typeof(QuavoRia.FREQuavoRiaClientWrapper),
         };
 
         [STAThread]
