@@ -13,7 +13,9 @@ namespace Interact.Windows.SystemLayer
             public int tmDescent;
         }
 
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        // Font.ToLogFont fills it as LOGFONTW (a face name of 32 UTF-16 characters); CharSet.Auto would be
+        // one byte a character under Mono, and the font's face name would run past the struct.
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public class LOGFONT
         {
             public int lfHeight;
