@@ -272,6 +272,7 @@ namespace Lorvator.ActionPoint
             IsPosing = true;
             QuestionPoseTime = DateTime.Now;
             SendQVRSlide(q, true, null);
+            ShowQuestionStatus(true);
         }
 
         /// <summary>
@@ -284,6 +285,7 @@ namespace Lorvator.ActionPoint
             if (vpm != null)
                 vpm.StopQuestion();
             IsPosing = false;
+            ShowQuestionStatus(false);
         }
 
         /// <summary>
@@ -632,7 +634,8 @@ namespace Lorvator.ActionPoint
         }
 
         /// <summary>
-        /// Poses the current question (start) or closes it, and shows the state on the toolbar.
+        /// Poses the current question (start) or closes it; PoseQuestion and StopQuestion show the
+        /// state on the toolbar.
         /// </summary>
         private void ProcessStartStopToggle(bool start)
         {
@@ -640,8 +643,20 @@ namespace Lorvator.ActionPoint
                 PoseQuestion(CurrentQuestion);
             else
                 StopQuestion();
+        }
+
+        /// <summary>
+        /// The toolbar's pose/stop button shows whether a question is posed, wherever it was posed
+        /// or stopped, and the host's client applications are told (toolbar status QuestionStatus).
+        /// </summary>
+        private void ShowQuestionStatus(bool posing)
+        {
             if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated)
-                LorvatorToolbar.Invoke(new Action(delegate() { LorvatorToolbar.QuestionStatus = start; }));
+                LorvatorToolbar.Invoke(new Action(delegate() { LorvatorToolbar.QuestionStatus = posing; }));
+            LorvatorToolbarStatusEventArgs args = new LorvatorToolbarStatusEventArgs();
+            args.toolbarAction = LorvatorToolbarAction.QuestionStatus;
+            args.value = posing;
+            OnLorvatorToolbarStatusEvent(args);
         }
 
         /// <summary>

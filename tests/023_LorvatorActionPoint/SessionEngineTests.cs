@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -151,6 +152,30 @@ namespace Tests.ActionPoint
             finally
             {
                 File.Delete(saved.FilePath);
+            }
+        }
+
+        [Fact]
+        public void AQuestionPosedByTheHostShowsOnTheToolbarAndOneClickStopsIt()
+        {
+            var question = new Question { QuestionID = 1, Type = QuestionType.MultipleChoice4, Answer = "A" };
+            var presentation = new BasePresentation();
+            presentation.AddQuestion(question);
+            var player = new PresentationPlayer(presentation) { PresentationSettings = new PresentationSettings() };
+            var statuses = new List<object>();
+            player.LorvatorToolbarStatusEvent += (s, e) => { if (e.toolbarAction == LorvatorToolbarAction.QuestionStatus) statuses.Add(e.value); };
+            player.Run();
+            try
+            {
+                // Posed as LorvatorTray's service poses for a client application, not from the toolbar.
+                player.PoseQuestion(question);
+                Field<Button>(player.LorvatorToolbar, "buttonStartStop").PerformClick();
+                Assert.False(player.IsPosing);
+                Assert.Equal(new object[] { true, false }, statuses);
+            }
+            finally
+            {
+                player.Stop();
             }
         }
     }
