@@ -455,7 +455,16 @@ namespace Lorvator.ActionPoint
                     if (presentationSettings.AdvancedSettings.AlternateProgress)
                         ActionPoint.TestProgressForm.Show();
                     else
-                        ActionPoint.MarkingGridForm.Show();
+                    {
+                        // The grid lists the session's participants under the activity's name,
+                        // takes the remote events (OnRemoteEvent) and ends the session when closed.
+                        markingGrid = ActionPoint.MarkingGridForm;
+                        markingGrid.Type = presentationSettings.SessionSettings.PresentationType;
+                        markingGrid.Participants = Student_Class;
+                        markingGrid.Presentations = presentations;
+                        markingGrid.FormClosed += MarkingGridForm_FormClosed;
+                        markingGrid.Show();
+                    }
                 }
             }
 

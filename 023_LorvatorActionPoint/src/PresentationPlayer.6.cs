@@ -30,6 +30,8 @@ namespace Lorvator.ActionPoint
         private IPresentationSettings2 presentationSettings;
         private PresentationType presentationType;
         private ITestProgressForm TestProgress;
+        /// <summary>The self-paced session's marking grid while it is open.</summary>
+        private MarkingGridForm markingGrid;
         private Control parent;
         private bool running;
         private bool sessionStarted;
@@ -407,6 +409,11 @@ namespace Lorvator.ActionPoint
                 if (LorvatorToolbar.IsHandleCreated)
                     LorvatorToolbar.Invoke(new Action(LorvatorToolbar.Hide));
             }
+            // The marking grid closes with the session, unless its closing stopped the session.
+            MarkingGridForm grid = markingGrid;
+            markingGrid = null;
+            if (grid != null && !testProgressIsClosing)
+                parent.Invoke(new Action(delegate() { grid.FormClosed -= MarkingGridForm_FormClosed; grid.Close(); ActionPoint.MarkingGridForm = null; }));
             SaveResults();
 
             PresentationEventArgs args = new PresentationEventArgs();
@@ -967,12 +974,14 @@ namespace Lorvator.ActionPoint
         }
 
         /// <summary>
-        /// Events made here (virtual remotes and collaboration clients in a self-paced test) are
-        /// handled as if a receiver had reported them.
+        /// Passes a remote event the engine has handled (a login, answer, help or test status of a
+        /// receiver's remote, a virtual remote or a collaboration client) to the open marking grid.
         /// </summary>
         private void OnRemoteEvent(RemoteEventArgs e)
         {
-            RemoteBase_RemoteEvent(this, e);
+            MarkingGridForm grid = markingGrid;
+            if (grid != null)
+                grid.OnRemoteEvent(this, e);
         }
 
         /// <summary>

@@ -155,6 +155,15 @@ namespace Tests.ActionPoint
             }
         }
 
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
         [Fact]
         public void AQuestionPosedByTheHostShowsOnTheToolbarAndOneClickStopsIt()
         {
@@ -176,6 +185,48 @@ namespace Tests.ActionPoint
             finally
             {
                 player.Stop();
+            }
+        }
+
+        [Fact]
+        public void ASelfPacedSessionsMarkingGridScoresTheAnswersAndClosingItEndsTheSession()
+        {
+            var presentation = new BasePresentation { ActivityName = "Quiz 7" };
+            presentation.AddQuestion(new Question { QuestionID = 1, SlideNumber = 1, Type = QuestionType.MultipleChoice4, Answer = "B", Points = 1 });
+            var settings = new PresentationSettings();
+            settings.SessionSettings.PresentationType = PresentationType.SelfPaced;
+            var list = new ParticipantList();
+            list.CreateParticipant(3001, 4, "Cleo", "Ng");
+            list.CreateParticipant(3002, 5, "Dan", "Ito");
+            settings.SessionSettings.ParticipantList = list;
+            settings.HardwareSettings.CollaborationEnabled = true;
+            settings.HardwareSettings.CollaborationServerPort = FreePort();
+            var player = new PresentationPlayer(presentation) { PresentationSettings = settings };
+            bool stopped = false;
+            player.PresentationEvent += (s, e) => stopped |= e.Command == PresentationCommand.Stop;
+            player.Run();
+            try
+            {
+                var grid = Application.OpenForms.OfType<Lorvator.ActionPoint.Forms.MarkingGridForm>().Single();
+                Assert.Equal("Quiz 7", Field<Label>(grid, "labelActivityName").Text);
+                using (var client = new TcpClient("127.0.0.1", settings.HardwareSettings.CollaborationServerPort))
+                {
+                    var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
+                    writer.WriteLine("{\"Type\":\"Join\",\"ParticipantID\":\"3001\",\"Name\":\"Cleo\"}");
+                    writer.WriteLine("{\"Type\":\"Answer\",\"SlideNumber\":1,\"QuestionId\":1,\"Answer\":\"B\"}");
+                    // Cleo's row (remote 4) scores her right answer; Dan's stays empty.
+                    var rows = Field<Lorvator.ActionPoint.Controls.MarkingGridControl>(grid, "listView1");
+                    WaitFor(() => rows.Find(2, "4").SubItems[4].Text == "1", "score");
+                    Assert.Equal("", rows.Find(2, "5").SubItems[4].Text);
+                }
+                grid.Close();
+                Assert.True(stopped);
+                Assert.False(player.Running);
+            }
+            finally
+            {
+                if (player.Running)
+                    player.Stop();
             }
         }
     }
