@@ -686,6 +686,8 @@ namespace Lorvator.ActionPoint
 
                     p.RemoteID = remoteid;
                     p.LoginTime = DateTime.Now;
+                    // A participant on a collaboration client can collaborate (the dashboard lists them).
+                    p.CanCollaborate = true;
 
                     flashGraphController.UpdateQuestionXml_TotalRemotes(Student_Class.CurrentParticipants);
                     if (ActionPoint.LorvatorToolbar != null && ActionPoint.LorvatorToolbar.IsHandleCreated)

@@ -131,6 +131,8 @@ namespace Tests.ActionPoint
                 Field<Button>(player.LorvatorToolbar, "buttonCollaborationDashboard").PerformClick();
                 var dashboard = Application.OpenForms.OfType<Lorvator.ActionPoint.Forms.Collaboration.CollaborationDashboard>().Single();
                 Assert.Same(player.ParticipantList, dashboard.ParticipantList);
+                // Its Collaboration tab lists the participant who joined on a collaboration client, not the remotes.
+                Assert.Equal(1, Field<Telerik.WinControls.UI.RadGridView>(dashboard, "radGridViewCollaborators").RowCount);
                 dashboard.Close();
             }
             finally
