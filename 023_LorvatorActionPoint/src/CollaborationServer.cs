@@ -106,9 +106,13 @@ namespace Lorvator.ActionPoint
 
         private void Handle(Connection c, string line)
         {
-            Dictionary<string, object> message = serializer.Deserialize<Dictionary<string, object>>(line);
-            object type;
-            message.TryGetValue("Type", out type);
+            // A line that is not JSON is an unknown message.
+            Dictionary<string, object> message = null;
+            try { message = serializer.Deserialize<Dictionary<string, object>>(line); }
+            catch (ArgumentException) { }
+            object type = null;
+            if (message != null)
+                message.TryGetValue("Type", out type);
             switch (type as string)
             {
                 case "Join":
