@@ -169,7 +169,8 @@ namespace Hid
 
         /// <summary>
         /// One key press line: "remote login userid", "remote help", "remote instructor key" (a key
-        /// of the instructor's remote, e.g. L, R or E, sent whatever the receiver's state), or
+        /// of the instructor's remote, e.g. L, R or E, sent whatever the receiver's state),
+        /// "remote softkey n" (a tablet's soft key n, sent as the instructor report 0x58 n), or
         /// "remote answer" for the question on the receiver (none while the receiver is idle). A remote that has logged in can answer until its login is
         /// denied; an accepted login gives it the remote ID the software assigned.
         /// </summary>
@@ -194,6 +195,8 @@ namespace Hid
             }
             else if (p[1] == "instructor" && p.Length > 2)
                 Send('U', (byte)(remote >> 8), (byte)remote, (byte)questionNumber, 0xe1, 0x00, 0x00, (byte)p[2][0], 0xff);
+            else if (p[1] == "softkey" && p.Length > 2)
+                Send('U', (byte)(remote >> 8), (byte)remote, (byte)questionNumber, 0xe1, 0x00, 0x00, 0x58, Byte.Parse(p[2]), 0xff);
             else
             {
                 int id;
