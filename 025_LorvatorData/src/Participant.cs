@@ -67,6 +67,14 @@ namespace Lorvator.Data
             get { return (FirstName + " " + LastName).Trim(); }
         }
 
+        /// <summary>
+        /// The participant's name, as lists show it (023's MarkingGridForm names its rows so).
+        /// </summary>
+        public override string ToString()
+        {
+            return Name;
+        }
+
         public string OnlineID
         {
             get { return GetProperty("OnlineID"); }

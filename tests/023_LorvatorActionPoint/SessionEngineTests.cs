@@ -219,6 +219,7 @@ namespace Tests.ActionPoint
                     // Cleo's row (remote 4) scores her right answer; Dan's stays empty.
                     var rows = Field<Lorvator.ActionPoint.Controls.MarkingGridControl>(grid, "listView1");
                     WaitFor(() => rows.Find(2, "4").SubItems[4].Text == "1", "score");
+                    Assert.Equal("Cleo Ng", rows.Find(2, "4").Text);
                     Assert.Equal("", rows.Find(2, "5").SubItems[4].Text);
                 }
                 grid.Close();
