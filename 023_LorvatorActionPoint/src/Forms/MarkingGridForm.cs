@@ -517,8 +517,11 @@ namespace Lorvator.ActionPoint.Forms
 
         public void OnRemoteEvent(object sender, RemoteEventArgs e)
         {
-            // Events are only queued here; all grid work happens later in OnUpdateTimer.
-            updateQueue.Enqueue(e);
+            // Events are only queued here; all grid work happens later in OnUpdateTimer. They come
+            // from several threads (receivers, collaboration clients), so the queue is taken under
+            // the lock the timer drains it under.
+            lock (updateQueue)
+                updateQueue.Enqueue(e);
         }
 
 
