@@ -26,6 +26,8 @@ namespace Lorvator.ActionPoint
         private readonly List<Connection> connections = new List<Connection>();
         private readonly JavaScriptSerializer serializer = new JavaScriptSerializer() { MaxJsonLength = int.MaxValue };
         private Thread acceptThread;
+        /// <summary>Each client is served on its own thread; the session takes their messages one at a time.</summary>
+        private readonly object handling = new object();
 
         public event ClientConnectedHandler ClientConnected;
         public event ClientConnectedHandler ClientReconnected;
@@ -94,7 +96,8 @@ namespace Lorvator.ActionPoint
                 while ((line = c.Reader.ReadLine()) != null)
                 {
                     if (line.Trim().Length > 0)
-                        Handle(c, line);
+                        lock (handling)
+                            Handle(c, line);
                 }
             }
             catch (IOException) { }
