@@ -30,6 +30,8 @@ namespace Lorvator.ActionPoint
         private IPresentationSettings2 presentationSettings;
         private PresentationType presentationType;
         private ITestProgressForm TestProgress;
+        /// <summary>The self-paced session's marking grid while it is open.</summary>
+        private MarkingGridForm markingGrid;
         private Control parent;
         private bool running;
         private bool sessionStarted;
@@ -272,6 +274,7 @@ namespace Lorvator.ActionPoint
             IsPosing = true;
             QuestionPoseTime = DateTime.Now;
             SendQVRSlide(q, true, null);
+            ShowQuestionStatus(true);
         }
 
         /// <summary>
@@ -284,6 +287,7 @@ namespace Lorvator.ActionPoint
             if (vpm != null)
                 vpm.StopQuestion();
             IsPosing = false;
+            ShowQuestionStatus(false);
         }
 
         /// <summary>
@@ -405,6 +409,11 @@ namespace Lorvator.ActionPoint
                 if (LorvatorToolbar.IsHandleCreated)
                     LorvatorToolbar.Invoke(new Action(LorvatorToolbar.Hide));
             }
+            // The marking grid closes with the session, unless its closing stopped the session.
+            MarkingGridForm grid = markingGrid;
+            markingGrid = null;
+            if (grid != null && !testProgressIsClosing)
+                parent.Invoke(new Action(delegate() { grid.FormClosed -= MarkingGridForm_FormClosed; grid.Close(); ActionPoint.MarkingGridForm = null; }));
             SaveResults();
 
             PresentationEventArgs args = new PresentationEventArgs();
@@ -632,7 +641,8 @@ namespace Lorvator.ActionPoint
         }
 
         /// <summary>
-        /// Poses the current question (start) or closes it, and shows the state on the toolbar.
+        /// Poses the current question (start) or closes it; PoseQuestion and StopQuestion show the
+        /// state on the toolbar.
         /// </summary>
         private void ProcessStartStopToggle(bool start)
         {
@@ -640,8 +650,20 @@ namespace Lorvator.ActionPoint
                 PoseQuestion(CurrentQuestion);
             else
                 StopQuestion();
+        }
+
+        /// <summary>
+        /// The toolbar's pose/stop button shows whether a question is posed, wherever it was posed
+        /// or stopped, and the host's client applications are told (toolbar status QuestionStatus).
+        /// </summary>
+        private void ShowQuestionStatus(bool posing)
+        {
             if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated)
-                LorvatorToolbar.Invoke(new Action(delegate() { LorvatorToolbar.QuestionStatus = start; }));
+                LorvatorToolbar.Invoke(new Action(delegate() { LorvatorToolbar.QuestionStatus = posing; }));
+            LorvatorToolbarStatusEventArgs args = new LorvatorToolbarStatusEventArgs();
+            args.toolbarAction = LorvatorToolbarAction.QuestionStatus;
+            args.value = posing;
+            OnLorvatorToolbarStatusEvent(args);
         }
 
         /// <summary>
@@ -952,12 +974,14 @@ namespace Lorvator.ActionPoint
         }
 
         /// <summary>
-        /// Events made here (virtual remotes and collaboration clients in a self-paced test) are
-        /// handled as if a receiver had reported them.
+        /// Passes a remote event the engine has handled (a login, answer, help or test status of a
+        /// receiver's remote, a virtual remote or a collaboration client) to the open marking grid.
         /// </summary>
         private void OnRemoteEvent(RemoteEventArgs e)
         {
-            RemoteBase_RemoteEvent(this, e);
+            MarkingGridForm grid = markingGrid;
+            if (grid != null)
+                grid.OnRemoteEvent(this, e);
         }
 
         /// <summary>

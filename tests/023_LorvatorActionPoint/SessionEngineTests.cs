@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -130,6 +131,8 @@ namespace Tests.ActionPoint
                 Field<Button>(player.LorvatorToolbar, "buttonCollaborationDashboard").PerformClick();
                 var dashboard = Application.OpenForms.OfType<Lorvator.ActionPoint.Forms.Collaboration.CollaborationDashboard>().Single();
                 Assert.Same(player.ParticipantList, dashboard.ParticipantList);
+                // Its Collaboration tab lists the participant who joined on a collaboration client, not the remotes.
+                Assert.Equal(1, Field<Telerik.WinControls.UI.RadGridView>(dashboard, "radGridViewCollaborators").RowCount);
                 dashboard.Close();
             }
             finally
@@ -151,6 +154,82 @@ namespace Tests.ActionPoint
             finally
             {
                 File.Delete(saved.FilePath);
+            }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void AQuestionPosedByTheHostShowsOnTheToolbarAndOneClickStopsIt()
+        {
+            var question = new Question { QuestionID = 1, Type = QuestionType.MultipleChoice4, Answer = "A" };
+            var presentation = new BasePresentation();
+            presentation.AddQuestion(question);
+            var player = new PresentationPlayer(presentation) { PresentationSettings = new PresentationSettings() };
+            var statuses = new List<object>();
+            player.LorvatorToolbarStatusEvent += (s, e) => { if (e.toolbarAction == LorvatorToolbarAction.QuestionStatus) statuses.Add(e.value); };
+            player.Run();
+            try
+            {
+                // Posed as LorvatorTray's service poses for a client application, not from the toolbar.
+                player.PoseQuestion(question);
+                Field<Button>(player.LorvatorToolbar, "buttonStartStop").PerformClick();
+                Assert.False(player.IsPosing);
+                Assert.Equal(new object[] { true, false }, statuses);
+            }
+            finally
+            {
+                player.Stop();
+            }
+        }
+
+        [Fact]
+        public void ASelfPacedSessionsMarkingGridScoresTheAnswersAndClosingItEndsTheSession()
+        {
+            var presentation = new BasePresentation { ActivityName = "Quiz 7" };
+            presentation.AddQuestion(new Question { QuestionID = 1, SlideNumber = 1, Type = QuestionType.MultipleChoice4, Answer = "B", Points = 1 });
+            var settings = new PresentationSettings();
+            settings.SessionSettings.PresentationType = PresentationType.SelfPaced;
+            var list = new ParticipantList();
+            list.CreateParticipant(3001, 4, "Cleo", "Ng");
+            list.CreateParticipant(3002, 5, "Dan", "Ito");
+            settings.SessionSettings.ParticipantList = list;
+            settings.HardwareSettings.CollaborationEnabled = true;
+            settings.HardwareSettings.CollaborationServerPort = FreePort();
+            var player = new PresentationPlayer(presentation) { PresentationSettings = settings };
+            bool stopped = false;
+            player.PresentationEvent += (s, e) => stopped |= e.Command == PresentationCommand.Stop;
+            player.Run();
+            try
+            {
+                var grid = Application.OpenForms.OfType<Lorvator.ActionPoint.Forms.MarkingGridForm>().Single();
+                Assert.Equal("Quiz 7", Field<Label>(grid, "labelActivityName").Text);
+                using (var client = new TcpClient("127.0.0.1", settings.HardwareSettings.CollaborationServerPort))
+                {
+                    var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
+                    writer.WriteLine("{\"Type\":\"Join\",\"ParticipantID\":\"3001\",\"Name\":\"Cleo\"}");
+                    writer.WriteLine("{\"Type\":\"Answer\",\"SlideNumber\":1,\"QuestionId\":1,\"Answer\":\"B\"}");
+                    // Cleo's row (remote 4) scores her right answer; Dan's stays empty.
+                    var rows = Field<Lorvator.ActionPoint.Controls.MarkingGridControl>(grid, "listView1");
+                    WaitFor(() => rows.Find(2, "4").SubItems[4].Text == "1", "score");
+                    Assert.Equal("Cleo Ng", rows.Find(2, "4").Text);
+                    Assert.Equal("", rows.Find(2, "5").SubItems[4].Text);
+                }
+                grid.Close();
+                Assert.True(stopped);
+                Assert.False(player.Running);
+            }
+            finally
+            {
+                if (player.Running)
+                    player.Stop();
             }
         }
     }
