@@ -3,9 +3,12 @@ using System.Collections;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Lorvator.Data;
+using Lorvator.Shared;
 
 namespace BridgeHost
 {
@@ -13,8 +16,10 @@ namespace BridgeHost
     /// Does the host runtime's part for a native-extension bridge:
     /// BridgeHost.exe Bridge EntryPoint [arguments...] [-- EntryPoint [arguments...]]...
     /// creates the bridge, calls each entry point with its arguments (converted to the parameter types;
-    /// "null" is null), prints what each returns and every event the bridge sends, then keeps the
-    /// bridge alive until standard input ends.
+    /// "null" is null; a presentation is its questions' kinds, e.g. MultipleChoice4,TrueFalse; a call
+    /// whose argument does not convert is reported and skipped), prints what each returns (a returned
+    /// handle list is read and freed) and every event the bridge sends, then keeps the bridge alive
+    /// until standard input ends.
     /// </summary>
     static class Program
     {
@@ -80,7 +85,15 @@ namespace BridgeHost
             object[] arguments = new object[values.Length];
             for (int i = 0; i < values.Length; i++)
             {
-                arguments[i] = values[i] == "null" ? null : TypeDescriptor.GetConverter(parameters[i].ParameterType).ConvertFromInvariantString(values[i]);
+                try
+                {
+                    arguments[i] = values[i] == "null" ? null : ToArgument(values[i], parameters[i].ParameterType);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("error " + name + " argument \"" + values[i] + "\" is no " + parameters[i].ParameterType.Name + ": " + ex.Message);
+                    return true;
+                }
             }
             try
             {
@@ -98,8 +111,26 @@ namespace BridgeHost
             }
         }
 
-        static string Show(object value)
+        static object ToArgument(string value, Type type)
         {
+            if (type == typeof(BasePresentation))
+            {
+                return new BasePresentation(value.Split(',').Select((kind, i) => new Question { QuestionID = i + 1, SlideNumber = i + 1,
+                    Type = Enum.IsDefined(typeof(QuestionType), kind) ? (QuestionType)Enum.Parse(typeof(QuestionType), kind) : throw new FormatException("no question kind " + kind) }).ToList());
+            }
+            return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(value);
+        }
+
+        static unsafe string Show(object value)
+        {
+            if (value is Pointer pointer)
+            {
+                // A handle list (016's GetOnlineClasses, GetOnlineCourses): a GCHandle to an array, read and freed as the host does.
+                GCHandle handle = GCHandle.FromIntPtr((IntPtr)Pointer.Unbox(pointer));
+                IEnumerable items = (IEnumerable)handle.Target;
+                handle.Free();
+                return "[" + string.Join(", ", items.Cast<object>().Select(item => "{" + string.Join(", ", item.GetType().GetProperties().Select(p => p.Name + "=" + p.GetValue(item))) + "}")) + "]";
+            }
             if (value is byte[] bytes) return Encoding.UTF8.GetString(bytes);
             if (value is IEnumerable list && !(value is string)) return "[" + string.Join(", ", list.Cast<object>().Select(Show)) + "]";
             return value == null ? "null" : value.ToString();
