@@ -275,12 +275,23 @@ namespace Lorvator.Services.Client
             }
         }
 
+        /// <summary>
+        /// Runs on a thread-pool thread, so a failed close (under Mono, closing the tray's session
+        /// times out after a minute) is only traced: thrown, it would end the process.
+        /// </summary>
         void CloseFinished(object o)
         {
             ICommunicationObject ico = client as ICommunicationObject;
             IAsyncResult ar = o as IAsyncResult;
-            if (ico != null)
-                ico.EndClose(ar);
+            try
+            {
+                if (ico != null)
+                    ico.EndClose(ar);
+            }
+            catch (Exception e)
+            {
+                Trace.WriteLine(e.ToString());
+            }
         }
 
         /// <summary>
