@@ -91,7 +91,7 @@ namespace BridgeHost
                 }
                 catch (Exception ex)
                 {
-                    Console.WriteLine("error " + name + " argument \"" + values[i] + "\" is no " + parameters[i].ParameterType.Name + ": " + ex.Message);
+                    Console.WriteLine("error " + name + " argument \"" + values[i] + "\" is no " + parameters[i].ParameterType.Name + ": " + ex.Message.Replace(Environment.NewLine, " "));
                     return true;
                 }
             }
