@@ -886,19 +886,19 @@ namespace Lorvator.ActionPoint
                     type = QuestionType.Numeric;
                     break;
                 case "MULTIPLECHOICE 2":
-                    type = QuestionType.MultipleChoice_2;
+                    type = QuestionType.MultipleChoice2;
                     break;
                 case "MULTIPLECHOICE 3":
-                    type = QuestionType.MultipleChoice_3;
+                    type = QuestionType.MultipleChoice3;
                     break;
                 case "MULTIPLECHOICE 4":
-                    type = QuestionType.MultipleChoice_4;
+                    type = QuestionType.MultipleChoice4;
                     break;
                 case "MULTIPLECHOICE 5":
-                    type = QuestionType.MultipleChoice_5;
+                    type = QuestionType.MultipleChoice5;
                     break;
                 case "MULTIPLECHOICE 6":
-                    type = QuestionType.MultipleChoice_6;
+                    type = QuestionType.MultipleChoice6;
                     break;
                 case "MULTIPLEMARK 2":
                     type = QuestionType.MultipleMark_2;
@@ -1017,19 +1017,19 @@ namespace Lorvator.ActionPoint
                 case QuestionType.Ranking_5:
                     type = "Sequence 5";
                     break;
-                case QuestionType.MultipleChoice_2:
+                case QuestionType.MultipleChoice2:
                     type = "MultipleChoice 2";
                     break;
-                case QuestionType.MultipleChoice_3:
+                case QuestionType.MultipleChoice3:
                     type = "MultipleChoice 3";
                     break;
-                case QuestionType.MultipleChoice_4:
+                case QuestionType.MultipleChoice4:
                     type = "MultipleChoice 4";
                     break;
-                case QuestionType.MultipleChoice_5:
+                case QuestionType.MultipleChoice5:
                     type = "MultipleChoice 5";
                     break;
-                case QuestionType.MultipleChoice_6:
+                case QuestionType.MultipleChoice6:
                     type = "MultipleChoice 6";
                     break;
                 case QuestionType.MultipleMark_2:
@@ -1276,23 +1276,23 @@ namespace Lorvator.ActionPoint
                     break;
                 case "MULTIPLECHOICECAPITALSTWO":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.TwoChoice];
-                    type = QuestionType.MultipleChoice_2;
+                    type = QuestionType.MultipleChoice2;
                     break;
                 case "MULTIPLECHOICECAPITALSTHREE":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.ThreeChoice];
-                    type = QuestionType.MultipleChoice_3;
+                    type = QuestionType.MultipleChoice3;
                     break;
                 case "MULTIPLECHOICECAPITALSFOUR":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FourChoice];
-                    type = QuestionType.MultipleChoice_4;
+                    type = QuestionType.MultipleChoice4;
                     break;
                 case "MULTIPLECHOICECAPITALSFIVE":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FiveChoice];
-                    type = QuestionType.MultipleChoice_5;
+                    type = QuestionType.MultipleChoice5;
                     break;
                 case "MULTIPLECHOICECAPITALSSIX":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleChoice] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.SixChoice];
-                    type = QuestionType.MultipleChoice_6;
+                    type = QuestionType.MultipleChoice6;
                     break;
                 case "MULTIPLEMARKCAPITALSTWO":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.TwoChoice];
@@ -1379,20 +1379,20 @@ namespace Lorvator.ActionPoint
                     break;
                 case QuestionType.Numeric:
                     break;
-                case QuestionType.MultipleChoice_2:
+                case QuestionType.MultipleChoice2:
                 case QuestionType.Ranking_2:
                 case QuestionType.MultipleMark_2:
                     answers.Add("A");
                     answers.Add("B");
                     break;
-                case QuestionType.MultipleChoice_3:
+                case QuestionType.MultipleChoice3:
                 case QuestionType.Ranking_3:
                 case QuestionType.MultipleMark_3:
                     answers.Add("A");
                     answers.Add("B");
                     answers.Add("C");
                     break;
-                case QuestionType.MultipleChoice_4:
+                case QuestionType.MultipleChoice4:
                 case QuestionType.Ranking_4:
                 case QuestionType.MultipleMark_4:
                     answers.Add("A");
@@ -1400,7 +1400,7 @@ namespace Lorvator.ActionPoint
                     answers.Add("C");
                     answers.Add("D");
                     break;
-                case QuestionType.MultipleChoice_5:
+                case QuestionType.MultipleChoice5:
                 case QuestionType.Ranking_5:
                 case QuestionType.MultipleMark_5:
                     answers.Add("A");
@@ -1409,7 +1409,7 @@ namespace Lorvator.ActionPoint
                     answers.Add("D");
                     answers.Add("E");
                     break;
-                case QuestionType.MultipleChoice_6:
+                case QuestionType.MultipleChoice6:
                 case QuestionType.MultipleMark_6:
                     answers.Add("A");
                     answers.Add("B");

@@ -176,11 +176,11 @@ namespace Lorvator.ActionPoint
 						case QuestionType.PageOfPictures:
 							flashQuestion.QuestionType = "TextInput";
 							break;
-						case QuestionType.MultipleChoice_2:
-						case QuestionType.MultipleChoice_3:
-						case QuestionType.MultipleChoice_4:
-						case QuestionType.MultipleChoice_5:
-						case QuestionType.MultipleChoice_6:
+						case QuestionType.MultipleChoice2:
+						case QuestionType.MultipleChoice3:
+						case QuestionType.MultipleChoice4:
+						case QuestionType.MultipleChoice5:
+						case QuestionType.MultipleChoice6:
 						case QuestionType.MultipleChoice_2_OTO:
 						case QuestionType.MultipleChoice_3_OTO:
 						case QuestionType.MultipleChoice_4_OTO:
@@ -326,27 +326,27 @@ namespace Lorvator.ActionPoint
 								if (question.SplitAnswers)
 									flashQuestion.AnswerType = "ABCDEF";
 								break;
-							case QuestionType.MultipleChoice_2:
+							case QuestionType.MultipleChoice2:
 							case QuestionType.MultipleChoiceSplitForGraphs_2:
 							case QuestionType.MultipleChoice_2_OTO:
 								flashQuestion.AnswerType = "AB";
 								break;
-							case QuestionType.MultipleChoice_3:
+							case QuestionType.MultipleChoice3:
 							case QuestionType.MultipleChoiceSplitForGraphs_3:
 							case QuestionType.MultipleChoice_3_OTO:
 								flashQuestion.AnswerType = "ABC";
 								break;
-							case QuestionType.MultipleChoice_4:
+							case QuestionType.MultipleChoice4:
 							case QuestionType.MultipleChoiceSplitForGraphs_4:
 							case QuestionType.MultipleChoice_4_OTO:
 								flashQuestion.AnswerType = "ABCD";
 								break;
-							case QuestionType.MultipleChoice_5:
+							case QuestionType.MultipleChoice5:
 							case QuestionType.MultipleChoiceSplitForGraphs_5:
 							case QuestionType.MultipleChoice_5_OTO:
 								flashQuestion.AnswerType = "ABCDE";
 								break;
-							case QuestionType.MultipleChoice_6:
+							case QuestionType.MultipleChoice6:
 							case QuestionType.MultipleChoiceSplitForGraphs_6:
 							case QuestionType.MultipleChoice_6_OTO:
 								flashQuestion.AnswerType = "ABCDEF";

@@ -87,8 +87,8 @@ namespace Tests.ActionPoint
             list.CreateParticipant(2, 2, "Bob", "Ray");
             var presentation = new BasePresentation();
             presentation.TestNumber = 5;
-            presentation.AddQuestion(new Question { QuestionID = 1, SlideNumber = 1, Answer = "A", Points = 1, Type = Lorvator.Shared.QuestionType.MultipleChoice_4 });
-            presentation.AddQuestion(new Question { QuestionID = 2, SlideNumber = 2, Answer = "C", Points = 1, Type = Lorvator.Shared.QuestionType.MultipleChoice_4 });
+            presentation.AddQuestion(new Question { QuestionID = 1, SlideNumber = 1, Answer = "A", Points = 1, Type = Lorvator.Shared.QuestionType.MultipleChoice4 });
+            presentation.AddQuestion(new Question { QuestionID = 2, SlideNumber = 2, Answer = "C", Points = 1, Type = Lorvator.Shared.QuestionType.MultipleChoice4 });
             using (var form = new MarkingGridForm())
             {
                 form.Participants = list;

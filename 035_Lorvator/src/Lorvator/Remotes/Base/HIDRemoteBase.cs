@@ -742,7 +742,7 @@ namespace Lorvator.Remotes.Base
 				if( isQ2 )
 				{
 					//QZD-400	32-bit on for later remotes when sending answer, not simple multiple choice, not Y/N, e.g. Spontaneous...
-					if( answer == "Y" || answer == "N" || ( answer.Length > 0 && answer[0] >= 'A' && answer[0] <= 'J' && type != QuestionType.MultipleChoice_5 ) )
+					if( answer == "Y" || answer == "N" || ( answer.Length > 0 && answer[0] >= 'A' && answer[0] <= 'J' && type != QuestionType.MultipleChoice5 ) )
 						cmd[7] += 0x0010;
 				}
 				if( answer.Length == 0 )
@@ -750,7 +750,7 @@ namespace Lorvator.Remotes.Base
 					cmd[8] = 0x00;
 				else
 				{
-					if( type == QuestionType.MultipleChoice_5 || type == QuestionType.MultipleChoice_10 ||
+					if( type == QuestionType.MultipleChoice5 || type == QuestionType.MultipleChoice_10 ||
 						type == QuestionType.MultipleMark_5 || type == QuestionType.MultipleMark_10 ||
 						type == QuestionType.MultipleMark_20 )
 					{
