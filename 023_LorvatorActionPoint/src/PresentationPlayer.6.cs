@@ -145,10 +145,12 @@ namespace Lorvator.ActionPoint
 
         /// <summary>
         /// Queues the answer's points for the chart window, which adds them to the participant's
-        /// total.
+        /// total. The answer is a remote event: the question's chart and game points are saved when
+        /// it is stopped (SaveGraphXmlAndPoints).
         /// </summary>
         private void SendPointsToFlash(short remote, RemoteAnswer answer)
         {
+            flashGameController.IsRemoteEvent = true;
             if (flashGraphController == null || !presentationSettings.SessionSettings.UseFlashGraph)
                 return;
             Question q = AnsweredQuestion(answer);
@@ -265,6 +267,8 @@ namespace Lorvator.ActionPoint
             CurrentQuestionIndex = q.QuestionID;
             answers.Clear();
             ActionPoint.ChartManager.SetQuestionType(q.Type, q.Answer ?? string.Empty);
+            CreateFlashQuestion(q);
+            RefreshFlashGraphPicture(q.InputNumber, q.QuestionID, q.SlideNumber, q.IsSpontaneousQuestion, q.SpontaneousQuestionNumber);
             if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated)
                 LorvatorToolbar.Invoke(new Action(LorvatorToolbar.Clear));
             if (hostManager != null)
@@ -275,7 +279,8 @@ namespace Lorvator.ActionPoint
         }
 
         /// <summary>
-        /// Closes the posed question: the receivers go idle and answers are no longer recorded.
+        /// Closes the posed question: the receivers go idle and answers are no longer recorded; its
+        /// chart and game points are saved.
         /// </summary>
         public void StopQuestion()
         {
@@ -283,6 +288,8 @@ namespace Lorvator.ActionPoint
                 hostManager.Idle();
             if (vpm != null)
                 vpm.StopQuestion();
+            if (isPosing)
+                SaveGraphXmlAndPoints(CurrentQuestion.InputNumber, CurrentQuestion.QuestionID, CurrentQuestion.IsSpontaneousQuestion, CurrentQuestion.SpontaneousQuestionNumber);
             IsPosing = false;
         }
 
@@ -334,6 +341,11 @@ namespace Lorvator.ActionPoint
                 flashGameController = new FlashGameController(ClientScreen);
             flashGameController.FlashGameEvent += flashGameController_FlashGameEvent;
             flashGraphController = new FlashGraphController(ClientScreen);
+            ChartSettings chart = presentationSettings.ChartSettings;
+            if (session.UseFlashGraph)
+                flashGraphController.SetupFlashGraph(chart.SmallPicID, chart.SmallPicFilename, chart.HtmlFilename, chart.ScreenLayoutID, session.ResultsFile, chart.UseBackground ? chart.BackgroundFilename : null);
+            if (session.PresentationType == PresentationType.Game)
+                flashGameController.LoadFlashGameHtml(System.IO.Path.Combine(FlashPath.AssemblyDirectory, "Games", presentationSettings.GameSettings.GameTitle + ".html"), session.ResultsFile);
 
             // The engine is the toolbar's host: it reads the participants from here and its
             // buttons act on the session.

@@ -153,5 +153,68 @@ namespace Tests.ActionPoint
                 File.Delete(saved.FilePath);
             }
         }
+        // The chart XML the chart window saved for a question: its answer bars and each remote's choice.
+        private static System.Xml.Linq.XElement SavedChart(int question)
+        {
+            return System.Xml.Linq.XDocument.Load(Path.Combine(Path.GetTempPath(), "Lorvator", "Temp", "Flash", "GraphXml", "Q" + question + "_" + question + ".xml")).Root;
+        }
+
+        private static string Chosen(System.Xml.Linq.XElement chart)
+        {
+            return string.Join(",", chart.Descendants("Remote").Select(r => (string)r.Attribute("Selected")).OrderBy(a => a));
+        }
+
+        [Fact]
+        public void EachPosedQuestionGetsItsChartAndItsRemotesAnswersScoreTheGame()
+        {
+            var presentation = new BasePresentation { ActivityName = "Chart " + Guid.NewGuid().ToString("N") };
+            presentation.AddQuestion(new Question { QuestionID = 1, InputNumber = 1, SlideNumber = 1, Type = QuestionType.MultipleChoice4, Answer = "C", Points = 10 });
+            presentation.AddQuestion(new Question { QuestionID = 2, InputNumber = 2, SlideNumber = 2, Type = QuestionType.TrueFalse, Answer = "T", Points = 10 });
+            var host = (IRemoteBase)HostManager.FindHIDDevices()[0];
+            var settings = new PresentationSettings();
+            settings.SessionSettings.UseLogin = true;
+            settings.SessionSettings.AddParticipants = true;
+            settings.SessionSettings.UseFlashGraph = true;
+            settings.SessionSettings.PresentationType = PresentationType.Game;
+            settings.GameSettings.GameTitle = "FastTrack";
+            settings.ChartSettings.HtmlFilename = "lorvator.flash.graph.a1.html";
+            settings.HardwareSettings.Hosts.Add(new HostSettings { Active = true, HostInterface = host });
+            var player = new PresentationPlayer(presentation) { PresentationSettings = settings };
+            player.Run();
+            try
+            {
+                File.AppendAllText(feed, "11 login 2001\n12 login 2002\n");
+                WaitFor(() => player.ParticipantList.CurrentParticipants == 2, "logins");
+                Participant first = player.ParticipantList.FindParticipant("2001"), second = player.ParticipantList.FindParticipant("2002");
+
+                // A remote that never logged in is left out.
+                player.PoseQuestion(presentation.GetQuestion(1));
+                File.AppendAllText(feed, "11 C\n12 A\n13 B\n");
+                WaitFor(() => second.GetAnswer(1) != null, "answers to question 1");
+                player.StopQuestion();
+                Assert.Equal("ABCD", (string)SavedChart(1).Descendants("Question").Single().Attribute("AnswerType"));
+                Assert.Equal("A,C", Chosen(SavedChart(1)));
+
+                // The second question's answers are not taken for changed ones of the first.
+                player.PoseQuestion(presentation.GetQuestion(2));
+                File.AppendAllText(feed, "11 F\n12 T\n");
+                WaitFor(() => second.GetAnswer(2) != null, "answers to question 2");
+                byte[] tally = Lorvator.ActionPoint.ActionPoint.ChartManager.GetPrivateChart().Buffer;
+                player.StopQuestion();
+                Assert.Equal("F,T", Chosen(SavedChart(2)));
+                Assert.All(SavedChart(2).Descendants("Remote"), r => Assert.Equal("10", (string)r.Attribute("Points_Total")));
+                Assert.Equal(new byte[] { 2, 50 }, new[] { tally[4], tally[5] });
+
+                // The game's points are those the right answers scored.
+                Assert.Equal(10, first.GetAnswer(1).GamePoints);
+                Assert.Equal(0, first.GetAnswer(2).GamePoints);
+                Assert.Equal(10, second.GetAnswer(2).GamePoints);
+            }
+            finally
+            {
+                player.Stop();
+                host.Close();
+            }
+        }
     }
 }

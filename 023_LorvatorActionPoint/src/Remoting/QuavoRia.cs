@@ -369,9 +369,6 @@ namespace Lorvator.ActionPoint.Remoting
                                     question.Image = new Bitmap(image);
                                 }
                             }
-                            presentation.CreateFlashQuestion(question);
-
-                            presentation.RefreshFlashGraphPicture(question.InputNumber, question.QuestionID, question.SlideNumber, question.IsSpontaneousQuestion, question.SpontaneousQuestionNumber);
                             presentation.PoseQuestion(question);
                             break;
 
