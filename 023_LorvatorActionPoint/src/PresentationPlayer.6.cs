@@ -391,8 +391,9 @@ namespace Lorvator.ActionPoint
         }
 
         /// <summary>
-        /// Ends the session: the posed question is closed, the receivers stop reporting and the
-        /// collaboration server and virtual remotes are let go. Returns true once stopped.
+        /// Ends the session: the posed question is closed, the receivers stop reporting, the
+        /// collaboration server and virtual remotes are let go, the chart window closes and the
+        /// game window is hidden. Returns true once stopped.
         /// </summary>
         public bool Stop()
         {
@@ -411,6 +412,11 @@ namespace Lorvator.ActionPoint
             }
             if (vpm != null)
                 vpm.Stop();
+            if (flashGameController != null && flashGameController.IsFlashGameOn)
+                flashGameController.ShowFlashGame(false);
+            if (flashGraphController != null)
+                flashGraphController.Close();
+            flashGraphController = null;
             if (LorvatorToolbar != null)
             {
                 LorvatorToolbar.LorvatorToolBarEvent -= LorvatorToolbar_LorvatorToolBarEvent;
