@@ -150,7 +150,8 @@ namespace Lorvator.ActionPoint
         /// </summary>
         private void SendPointsToFlash(short remote, RemoteAnswer answer)
         {
-            flashGameController.IsRemoteEvent = true;
+            if (flashGameController != null)
+                flashGameController.IsRemoteEvent = true;
             if (flashGraphController == null || !presentationSettings.SessionSettings.UseFlashGraph)
                 return;
             Question q = AnsweredQuestion(answer);
@@ -392,8 +393,8 @@ namespace Lorvator.ActionPoint
 
         /// <summary>
         /// Ends the session: the posed question is closed, the receivers stop reporting, the
-        /// collaboration server and virtual remotes are let go, the chart window closes and the
-        /// game window is hidden. Returns true once stopped.
+        /// collaboration server and virtual remotes are let go, and the chart and game windows close.
+        /// Returns true once stopped.
         /// </summary>
         public bool Stop()
         {
@@ -412,8 +413,9 @@ namespace Lorvator.ActionPoint
             }
             if (vpm != null)
                 vpm.Stop();
-            if (flashGameController != null && flashGameController.IsFlashGameOn)
-                flashGameController.ShowFlashGame(false);
+            if (flashGameController != null)
+                flashGameController.Close();
+            flashGameController = null;
             if (flashGraphController != null)
                 flashGraphController.Close();
             flashGraphController = null;
