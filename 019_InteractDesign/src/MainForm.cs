@@ -28,7 +28,7 @@ namespace Interact.Design
 
         public MainForm(InteractDocument document)
         {
-            this.Size = new Size(1400, 800);
+            this.Size = new Size(Math.Min(1400, Screen.PrimaryScreen.WorkingArea.Width), Math.Min(800, Screen.PrimaryScreen.WorkingArea.Height));
             this.StartPosition = FormStartPosition.CenterScreen;
 
             documentWorkspace = new DocumentWorkspace();
