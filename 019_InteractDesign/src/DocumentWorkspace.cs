@@ -191,10 +191,16 @@ namespace Interact.Design
             {
                 if (slide == value)
                     return;
+                // Focus leaving a text object's edit box ends the edit (the box's Leave), so what was
+                // typed is kept before the box is disposed.
+                surfaceBox.Focus();
                 Deselect();
                 if (slide != null)
+                {
+                    slide.ScreenObjects.Changed -= ScreenObjects_Changed;
                     foreach (ScreenObject so in slide.ScreenObjects)
                         so.DisposeObjectcontrol();
+                }
                 slide = value;
                 if (slide != null)
                 {
@@ -203,13 +209,33 @@ namespace Interact.Design
                     foreach (ScreenObject so in slide.ScreenObjects)
                     {
                         so.Slide = slide;
-                        so.CreateScreenObjectcontrol();
+                        CreateScreenObjectControl(so);
                     }
+                    slide.ScreenObjects.Changed += ScreenObjects_Changed;
                 }
                 surfaceBox.Invalidate();
                 if (SlideChanged != null)
                     SlideChanged(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// An object on the surface gets its control (a text object's edit box, a media object's
+        /// player), placed over the object by the object's Bounds setter. An object that Redo puts
+        /// back keeps the control it has.
+        /// </summary>
+        private static void CreateScreenObjectControl(ScreenObject so)
+        {
+            if (so.ScreenObjectControl == null)
+                so.CreateScreenObjectcontrol();
+            so.Bounds = so.Bounds;
+        }
+
+        /// <summary>An object put on the slide on the surface (by a tool, Undo or Redo) gets its control.</summary>
+        private void ScreenObjects_Changed(object sender, System.ComponentModel.CollectionChangeEventArgs e)
+        {
+            if (e.Action == System.ComponentModel.CollectionChangeAction.Add)
+                CreateScreenObjectControl((ScreenObject)e.Element);
         }
 
         #region Coordinates

@@ -41,8 +41,7 @@ namespace Interact.Design
       base.OnMouseUp(e);
       if (screenObject != null)
       {
-        // The new box gets its editor and takes the typing at once.
-        screenObject.CreateScreenObjectcontrol();
+        // The new box (given its editor by the workspace as it joined the slide) takes the typing at once.
         Workspace.SelectScreenObject(screenObject);
         ((ScreenObjectText)screenObject).BeginEdit();
       }
