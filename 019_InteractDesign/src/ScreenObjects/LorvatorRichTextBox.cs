@@ -42,6 +42,15 @@ namespace Interact.Design.ScreenObjects
 		{
 		}
 
+		/// <summary>
+		/// A point past the last character gives the last character's index, as on Windows (Mono's
+		/// RichTextBox gives the text's length there).
+		/// </summary>
+		public override int GetCharIndexFromPosition(Point pt)
+		{
+			return Math.Min(base.GetCharIndexFromPosition(pt), Math.Max(0, TextLength - 1));
+		}
+
 		protected override void OnHandleCreated(EventArgs e)
 		{
 			base.OnHandleCreated(e);
