@@ -191,6 +191,8 @@ namespace Interact.Design
 			if (mouseDown & mouseMoving)
 			{
 				GetScreenObject();
+				// The new image reads its file and takes the picture's size, centred on the click.
+				screenObject.UpdateScreenObjectProperties();
 			}
 			// Cleared right after creation so the next drag cannot reuse a previous file.
 			this.fileLocation	=  "";

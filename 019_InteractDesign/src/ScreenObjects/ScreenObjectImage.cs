@@ -65,7 +65,7 @@ namespace Interact.Design.ScreenObjects
 		{
 		}
 
-		public ScreenObjectImage(string fileName, string fileLocation) : this(fileLocation + " \\" + fileName)
+		public ScreenObjectImage(string fileName, string fileLocation) : this(fileLocation + "\\" + fileName)
 		{
 		}
 
