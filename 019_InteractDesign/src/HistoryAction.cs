@@ -100,6 +100,12 @@ namespace Interact.Design
             get { return redoStack.Count > 0; }
         }
 
+        /// <summary>The steps Undo would undo, the latest first.</summary>
+        public IEnumerable<HistoryAction> UndoActions
+        {
+            get { return undoStack; }
+        }
+
         public void PushNewAction(HistoryAction action)
         {
             undoStack.Push(action);

@@ -95,6 +95,9 @@ namespace Interact.Design
             this.numericUpDownTime.Value = 20;
             this.numericUpDownPoints.Maximum = 1000000;
             this.numericUpDownPoints.Value = 0;
+            // A toolbar hosts a control at its preferred size, which Mono gives a NumericUpDown as
+            // its spinner alone (20 px); this width shows a seven-digit value.
+            this.numericUpDownTime.MinimumSize = this.numericUpDownPoints.MinimumSize = new System.Drawing.Size(70, 0);
 
             // The type combo shows the question-type context menu as its drop-down, so a choice is
             // made by clicking a tagged menu item rather than by picking from a list.

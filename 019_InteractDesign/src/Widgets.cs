@@ -171,6 +171,13 @@ namespace Interact.Design
             Toolbar.Dock = DockStyle.Top;
             Toolbar.Items.Add("Undo", null, delegate { history.Undo(); });
             Toolbar.Items.Add("Redo", null, delegate { history.Redo(); });
+            // The list shows the steps that can be undone, the first done at the top.
+            history.Changed += delegate
+            {
+                HistoryControl.Items.Clear();
+                foreach (HistoryAction action in history.UndoActions)
+                    HistoryControl.Items.Insert(0, action.Name);
+            };
             Controls.Add(HistoryControl);
             Controls.Add(Toolbar);
         }
