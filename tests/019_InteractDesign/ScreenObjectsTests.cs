@@ -169,5 +169,72 @@ namespace Tests.InteractDesign
                 Assert.Equal(equation.Bounds, loaded.Bounds);
             }
         }
+
+        [Fact]
+        public void TextTypedIsKeptWhenAnotherSlideIsShownAndUndoRedoWorkAfterIt()
+        {
+            InteractDocument doc = MainForm.NewActivity();
+            doc.SlideSets[0].AddSlide(new Slide());
+            using (MainForm form = new MainForm(doc))
+            {
+                form.Show();
+                DocumentWorkspace ws = form.DocumentWorkspace;
+                Slide first = ws.Slide;
+                ws.SetTool(typeof(RichTextBoxScreenObjectTool));
+                ws.PerformDocumentMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 50, 50, 0));
+                ws.PerformDocumentMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 250, 120, 0));
+                ws.SetTool(null);
+                ScreenObjectText text = (ScreenObjectText)first.ScreenObjects[0];
+                text.TextControl.SelectedText = "Typed";
+                ws.Slide = doc.SlideSets[0].Slides[1];   // as a click on the sorter does
+                ws.Slide = first;
+
+                Assert.Contains("Typed", text.Text);
+                Assert.True(ws.Widgets.HistoryForm.Toolbar.Enabled);
+                ws.History.Undo();
+                Assert.Equal(0, first.ScreenObjects.Count);
+                ws.History.Redo();
+                Assert.Contains("Typed", ((ScreenObjectText)first.ScreenObjects[0]).Text);
+                Assert.Contains("Typed", ((ScreenObjectText)SaveAndLoad(doc).SlideSets[0].Slides[0].ScreenObjects[0]).Text);
+            }
+        }
+
+        [Fact]
+        public void PressPastTheEndOfATextOrInAnEmptyOnePutsTheCaretThere()
+        {
+            using (MainForm form = new MainForm(MainForm.NewActivity()))
+            {
+                form.Show();
+                DocumentWorkspace ws = form.DocumentWorkspace;
+                ScreenObjectText text = new ScreenObjectText("Hi");
+                text.Bounds = new RectangleF(100, 100, 300, 100);
+                ws.Slide.AddScreenObject(text);
+                ws.PerformDocumentMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 350, 105, 0));
+                Assert.Same(ws.ScreenObjectsContainer, text.TextControl.Parent);
+                Assert.Equal(text.TextControl.TextLength, text.TextControl.SelectionStart);
+
+                // A box the text tool leaves empty: a press in it lands on its edit box.
+                ws.SetTool(typeof(RichTextBoxScreenObjectTool));
+                ws.PerformDocumentMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 100, 300, 0));
+                ws.PerformDocumentMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 400, 400, 0));
+                ScreenObjectText empty = (ScreenObjectText)ws.Slide.ScreenObjects[1];
+                Assert.Equal("", empty.TextControl.Text);
+                Assert.Same(empty.TextControl, ws.ScreenObjectsContainer.GetChildAtPoint(new Point(350, 310)));
+            }
+        }
+
+        [Fact]
+        public void ImageToolObjectReadsTheChosenFile()
+        {
+            string picture = Picture(40, 30);
+            using (MainForm form = new MainForm(MainForm.NewActivity()))
+            {
+                ScreenObjectImage image = new ScreenObjectImage(Path.GetFileName(picture), Path.GetDirectoryName(picture));
+                image.Bounds = new RectangleF(200, 100, 0, 0);
+                image.UpdateScreenObjectProperties();
+                Assert.Equal(new Size(40, 30), image.BitmapSize);
+            }
+            File.Delete(picture);
+        }
     }
 }
