@@ -165,6 +165,9 @@ namespace Lorvator.Services
         /// </summary>
         private void Run(PresentationSettings settings, List<IPresentation> presentations)
         {
+            // The receivers come without their devices (not serialized): found again by detection, as PresentationSettings.FromFile does.
+            if (settings.HardwareSettings.Hosts.Count > 0)
+                settings.DetectHosts();
             OnUI(delegate
             {
                 if (player != null && player.Running)

@@ -48,20 +48,26 @@ namespace Tests.Services
             return new Question { QuestionID = id, SlideNumber = id, InputNumber = id, Type = QuestionType.MultipleChoice4, Answer = answer, Points = 1 };
         }
 
+        // LorvatorTray serves on its default ports; its stand-in receiver reads the key feed given.
+        internal static Process StartTray(string feed, int port = 8732)
+        {
+            LocalPipe.TcpPort = 8731;
+            ProcessStartInfo start = new ProcessStartInfo(Path.Combine(Lorvator.ActionPoint.ActionPoint.AssemblyDirectory, "LorvatorTray.exe")) { UseShellExecute = false };
+            start.EnvironmentVariables["LORVATOR_RFHOST_FEED"] = feed;
+            Process tray = Process.Start(start);
+            for (DateTime end = DateTime.Now.AddSeconds(60); ; System.Threading.Thread.Sleep(200))
+            {
+                try { using (new TcpClient("localhost", port)) return tray; }
+                catch (SocketException) { Assert.True(DateTime.Now < end, "LorvatorTray did not start"); }
+            }
+        }
+
         [Fact]
         public void ClientRunsASessionThroughLorvatorTray()
         {
-            // LorvatorTray serves on its default ports.
-            LocalPipe.TcpPort = 8731;
-            Process tray = Process.Start(Path.Combine(Lorvator.ActionPoint.ActionPoint.AssemblyDirectory, "LorvatorTray.exe"));
+            Process tray = StartTray(Path.GetTempFileName());
             try
             {
-                for (DateTime end = DateTime.Now.AddSeconds(60); ; System.Threading.Thread.Sleep(200))
-                {
-                    try { using (new TcpClient("localhost", 8732)) break; }
-                    catch (SocketException) { Assert.True(DateTime.Now < end, "LorvatorTray did not start"); }
-                }
-
                 Callback callback = new Callback();
                 LorvatorServiceClientEx client = new LorvatorServiceClientEx();
                 Assert.True(client.Connect(callback));
@@ -103,6 +109,62 @@ namespace Tests.Services
                 Assert.Equal("true", (string)saved.Root.Elements("Participant").First().Attribute("Attended"));
                 File.Delete(results);
 
+                client.ReleaseHost();
+                client.Close();
+            }
+            finally
+            {
+                if (!tray.HasExited)
+                    tray.Kill();
+            }
+        }
+
+        private static void WaitFor(Func<bool> done, string what)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(30); !done(); System.Threading.Thread.Sleep(200))
+                Assert.True(DateTime.Now < end, what);
+        }
+
+        [Fact]
+        public void TheReceiverTheClientDetectedRecordsLoginsAndAnswersInLorvatorTray()
+        {
+            string feed = Path.GetTempFileName();
+            Process tray = StartTray(feed);
+            try
+            {
+                Callback callback = new Callback();
+                LorvatorServiceClientEx client = new LorvatorServiceClientEx();
+                Assert.True(client.Connect(callback));
+                Within(() => client.RequestHost(Guid.NewGuid(), "Test", ServiceAccessMode.Exclusive));
+
+                // The client finds the receiver; the settings reach LorvatorTray without its device.
+                PresentationSettings settings = new PresentationSettings();
+                settings.SessionSettings.UseLogin = true;
+                settings.SessionSettings.AddParticipants = true;
+                settings.DetectHosts();
+                Assert.Single(settings.HardwareSettings.Hosts);
+                Question q = Question(1, "C");
+                client.StartPresentation(settings);
+                client.InsertQuestion(q, 0);
+                Assert.Equal(PresentationCommand.Start, Next(callback));
+
+                File.AppendAllText(feed, "5 login 1001\n6 login 1002\n");
+                WaitFor(() => Within(() => client.GetPresentationStatus()).NumberOfLoggedInParticipants == 2, "logins");
+                client.PoseQuestion(q);
+                WaitFor(() => (Within(() => client.GetPresentationStatus()).PresentationState & PresentationState.Posing) != 0, "posed");
+                File.AppendAllText(feed, "5 C\n6 A\n");
+                WaitFor(() => Within(() => client.GetPresentationStatus()).NumberOfResponsesToCurrentQuestion == 2, "answers");
+
+                string results = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".QRX");
+                client.StopQuestion();
+                client.StopPresentation();
+                client.SaveResults(results);
+                Within(() => client.GetState());
+                ParticipantList saved = new ParticipantList(results);
+                File.Delete(results);
+                Assert.Equal(1, saved.GetParticipantScore(saved.Questions, "1001"));
+                Assert.Equal(0, saved.GetParticipantScore(saved.Questions, "1002"));
+                Assert.Equal("A", saved.FindParticipant("1002").GetAnswer(1).Text);
                 client.ReleaseHost();
                 client.Close();
             }
