@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.ServiceModel;
 using System.Windows.Forms;
 using Lorvator.Logging;
 using Lorvator.ActionPoint;
@@ -13,8 +14,8 @@ namespace LorvatorTray
 {
     /// <summary>
     /// The top of the running program: sets up logging and the global exception handler, hosts the
-    /// Lorvator service (the session engine for client applications) and 023's Connect service,
-    /// starts FileDrop, then runs the message loop that the services and forms of the parts use.
+    /// Lorvator service (the session engine for client applications), 023's Connect service and
+    /// QuavoRia (the WizTeach service), starts FileDrop, then runs the message loop that the services and forms of the parts use.
     /// It shows no window of its own.
     /// </summary>
     public static class Program
@@ -34,6 +35,7 @@ namespace LorvatorTray
         private static FileDrop fileDrop;
         /// <summary>The WizTeach bridge: dropped command files pose its questions.</summary>
         private static QuavoRia quavoRia;
+        private static ServiceHost quavoRiaHost;
         private static DallaZo.Web.PelleTo pelleTo;
 
         [STAThread]
@@ -74,6 +76,7 @@ namespace LorvatorTray
 
             quavoRia = new QuavoRia();
             quavoRia.Owner = invoker;
+            quavoRiaHost = HostQuavoRia();
             fileDrop = new FileDrop();
             fileDrop.FileDropEvent += delegate(object sender, System.Xml.XmlNode node) { OnUIThread(delegate { quavoRia.ProcessExternalCommand(node); }); };
 
@@ -82,6 +85,8 @@ namespace LorvatorTray
                 lorvatorService.Stop();
                 if (connectHost != null)
                     connectHost.Stop();
+                if (quavoRiaHost != null)
+                    quavoRiaHost.Close();
                 if (pelleTo != null)
                     pelleTo.Dispose();
             };
@@ -92,6 +97,29 @@ namespace LorvatorTray
         private static void OnUIThread(MethodInvoker action)
         {
             invoker.BeginInvoke(action);
+        }
+
+        /// <summary>
+        /// Serves QuavoRia at net.pipe://localhost/QuavoRia (net.tcp on localhost under Mono), as the
+        /// Connect service is served. Null when it cannot be opened.
+        /// </summary>
+        private static ServiceHost HostQuavoRia()
+        {
+            try
+            {
+                string url = LocalPipe.Address("net.pipe://localhost/QuavoRia");
+                ServiceHost host = new ServiceHost(quavoRia, new Uri(url));
+                NetNamedPipeBinding pipe = new NetNamedPipeBinding();
+                pipe.Security.Mode = NetNamedPipeSecurityMode.None;
+                host.AddServiceEndpoint(typeof(IQuavoRia), LocalPipe.Binding(pipe), url);
+                host.Open();
+                return host;
+            }
+            catch (Exception exc)
+            {
+                Trace.WriteLine(exc.ToString());
+                return null;
+            }
         }
 
         /// <summary>

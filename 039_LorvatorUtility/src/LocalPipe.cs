@@ -16,9 +16,9 @@ namespace Lorvator.Utility
 
         /// <summary>
         /// The pipe services, each on its own port from TcpPort on (a Mono process cannot open two
-        /// hosts on one port); any other path uses TcpPort.
+        /// hosts on one port); any other path uses TcpPort. The third port is 038's AcademicBenchmark service's (8733 by default).
         /// </summary>
-        private static readonly string[] Paths = { "ConnectService", "Lorvator.Services/LorvatorService" };
+        private static readonly string[] Paths = { "ConnectService", "Lorvator.Services/LorvatorService", "AcademicBenchmarkService", "QuavoRia" };
 
         public static string Address(string pipeUrl)
         {

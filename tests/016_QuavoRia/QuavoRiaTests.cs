@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using Lorvator.ActionPoint.Forms;
 using Lorvator.Data;
 using Lorvator.Shared;
-using Lorvator.Utility;
 using QuavoRia;
 using Xunit;
 
@@ -30,17 +28,10 @@ namespace Tests.QuavoRia
         [Fact]
         public void WrapperRunsAPresentationThroughLorvatorTrayAndReportsItsEvents()
         {
-            // LorvatorTray serves on its default ports.
-            LocalPipe.TcpPort = 8731;
-            Process tray = Process.Start(Path.Combine(Lorvator.ActionPoint.ActionPoint.AssemblyDirectory, "LorvatorTray.exe"));
+            // LorvatorTray opens the receiver the setup keeps: its stand-in reads a feed of its own.
+            Process tray = Tests.Services.LorvatorServiceTests.StartTray(Path.GetTempFileName());
             try
             {
-                for (DateTime end = DateTime.Now.AddSeconds(60); ; System.Threading.Thread.Sleep(200))
-                {
-                    try { using (new TcpClient("localhost", 8732)) break; }
-                    catch (SocketException) { Assert.True(DateTime.Now < end, "LorvatorTray did not start"); }
-                }
-
                 FREQuavoRiaClientWrapper wrapper = new FREQuavoRiaClientWrapper();
                 BlockingCollection<string> events = new BlockingCollection<string>();
                 wrapper.EventToFlash = (name, data) => events.Add(name);

@@ -1,11 +1,15 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.ServiceModel;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Lorvator.ActionPoint;
+using Lorvator.ActionPoint.Remoting;
 using Lorvator.Data;
+using Lorvator.Utility;
 using Xunit;
 
 namespace Tests.ActionPoint
@@ -76,6 +80,54 @@ namespace Tests.ActionPoint
                 if (player != null)
                     foreach (var host in player.PresentationSettings.HardwareSettings.GetSelectedHosts())
                         host.Close();
+            }
+        }
+
+        [Fact]
+        public void LorvatorTrayServesQuavoRiaAndPosesItsDroppedCommands()
+        {
+            string stored = File.Exists(PresentationSettings.DefaultPath) ? File.ReadAllText(PresentationSettings.DefaultPath) : null;
+            string results = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".QRX");
+            var settings = new PresentationSettings();
+            settings.SessionSettings.AddParticipants = true;
+            settings.HardwareSettings.Hosts.Add(new HostSettings { Host = "RF Host", Active = true });
+            settings.Save();
+            string trayFeed = Path.GetTempFileName();
+            Process tray = Tests.Services.LorvatorServiceTests.StartTray(trayFeed, 8734);
+            try
+            {
+                IQuavoRia wizTeach = ChannelFactory<IQuavoRia>.CreateChannel(LocalPipe.Binding(new NetNamedPipeBinding(NetNamedPipeSecurityMode.None)),
+                    new EndpointAddress(LocalPipe.Address("net.pipe://localhost/QuavoRia")));
+                wizTeach.StartService();
+                Assert.True(wizTeach.IsRunning());
+                wizTeach.ProcessExternalCommand(PoseQuestion("MULTIPLECHOICE 4", "B"));
+                // Nothing of the service tells of logins and answers: each is given time to arrive.
+                File.AppendAllText(trayFeed, "8 login\n");
+                Thread.Sleep(1500);
+                File.AppendAllText(trayFeed, "8 B\n");
+                Thread.Sleep(1500);
+
+                // A command dropped while the service runs is posed once.
+                string drop = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Lorvator", "FileDrop", "LorvatorCommandFileDrop.xml");
+                File.WriteAllText(drop, "<LorvatorCommand Command='PoseQuestion'><Type>TRUEFALSE</Type><Answer>T</Answer></LorvatorCommand>");
+                WaitFor(() => wizTeach.CountQuestions() == 2, "dropped question");
+                Thread.Sleep(1000);
+                Assert.Equal(2, wizTeach.CountQuestions());
+
+                wizTeach.StopService_WizTeach(results);
+                var list = new ParticipantList(results);
+                Assert.Equal(2, list.Questions.Count);
+                Assert.Contains(list.Participants, p => p.GetAnswer(1) != null && p.GetAnswer(1).Text == "B");
+            }
+            finally
+            {
+                if (!tray.HasExited)
+                    tray.Kill();
+                if (stored != null)
+                    File.WriteAllText(PresentationSettings.DefaultPath, stored);
+                else
+                    File.Delete(PresentationSettings.DefaultPath);
+                File.Delete(results);
             }
         }
     }

@@ -13,7 +13,9 @@ namespace Lorvator.ActionPoint.Remoting
         void StartService();
         [OperationContract]
         void ReleaseLock(string applicationName);
+        /// <summary>The command node goes as XML: the data contract serializer does not take an XmlNode.</summary>
         [OperationContract]
+        [XmlSerializerFormat]
         void ProcessExternalCommand(XmlNode node);
         [OperationContract]
         int CountQuestions();

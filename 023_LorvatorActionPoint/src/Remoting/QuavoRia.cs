@@ -164,6 +164,12 @@ namespace Lorvator.ActionPoint.Remoting
 
 		public void ProcessExternalCommand(XmlNode node)
 		{
+			// The engine runs on the owner's thread; under Mono a service call arrives on another (its WCF ignores the synchronization context).
+			if (owner != null && owner.InvokeRequired)
+			{
+				owner.Invoke(new Action<XmlNode>(ProcessExternalCommand), node);
+				return;
+			}
 			if (node != null)
 			{
 				if (presentation == null)
