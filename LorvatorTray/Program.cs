@@ -63,13 +63,13 @@ namespace LorvatorTray
             LorvatorConnectService connect = connectHost.Start();
             if (connect != null)
             {
-                connect.ShowWindowEvent += delegate { OnUIThread(delegate { ActionPoint.LorvatorToolbar.Show(); }); };
+                connect.ShowWindowEvent += delegate { OnUIThread(delegate { Lorvator.ActionPoint.ActionPoint.LorvatorToolbar.Show(); }); };
                 connect.ShowPreferencesEvent += delegate { OnUIThread(delegate { new PresentationSetup2().Show(); }); };
                 connect.ShowZalveDexEvent += delegate { OnUIThread(ShowZalveDex); };
-                connect.ShowContentManagerEvent += delegate { StartProgram("ContentManager.exe"); };
+                connect.ShowContentManagerEvent += delegate { OnUIThread(delegate { StartProgram("ContentManager.exe"); }); };
                 connect.ShowResultsEvent += delegate { OnUIThread(delegate { new ResultsMergerForm().Show(); }); };
                 connect.ShowParticipantsEvent += delegate { OnUIThread(delegate { new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer).Show(); }); };
-                connect.ShowSurveyBarEvent += delegate { StartProgram("Survey.exe"); };
+                connect.ShowSurveyBarEvent += delegate { OnUIThread(delegate { StartProgram("Survey.exe"); }); };
             }
             else
                 connectHost = null;
@@ -137,7 +137,7 @@ namespace LorvatorTray
         /// </summary>
         private static void StartProgram(string fileName)
         {
-            Helpers.StartProcess(Path.Combine(ActionPoint.AssemblyDirectory, fileName), null, true);
+            Helpers.StartProcess(Path.Combine(Lorvator.ActionPoint.ActionPoint.AssemblyDirectory, fileName), null, true);
         }
     }
 }
