@@ -574,7 +574,7 @@ namespace Lorvator.ActionPoint
                 GenericVoid doUpdate = new GenericVoid(UpdateToolbar);
                 ActionPoint.LorvatorToolbar.Invoke(doUpdate);
             }
-            else if (ActionPoint.LorvatorToolbar.Handle != IntPtr.Zero)
+            else if (ActionPoint.LorvatorToolbar.IsHandleCreated)
             {
                 GenericVoid update = new GenericVoid(ActionPoint.LorvatorToolbar.Refresh);
                 if ((ActionPoint.LorvatorToolbar != null) && ActionPoint.LorvatorToolbar.IsHandleCreated)

@@ -90,6 +90,7 @@ namespace Tests.ActionPoint
             string results = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".QRX");
             var settings = new PresentationSettings();
             settings.SessionSettings.AddParticipants = true;
+            settings.SessionSettings.UseLogin = true;
             settings.HardwareSettings.Hosts.Add(new HostSettings { Host = "RF Host", Active = true });
             settings.Save();
             string trayFeed = Path.GetTempFileName();
@@ -102,7 +103,7 @@ namespace Tests.ActionPoint
                 Assert.True(wizTeach.IsRunning());
                 wizTeach.ProcessExternalCommand(PoseQuestion("MULTIPLECHOICE 4", "B"));
                 // Nothing of the service tells of logins and answers: each is given time to arrive.
-                File.AppendAllText(trayFeed, "8 login\n");
+                File.AppendAllText(trayFeed, "8 login 2001\n");
                 Thread.Sleep(1500);
                 File.AppendAllText(trayFeed, "8 B\n");
                 Thread.Sleep(1500);
