@@ -68,7 +68,7 @@ namespace LorvatorTray
                 connect.ShowZalveDexEvent += delegate { OnUIThread(ShowZalveDex); };
                 connect.ShowContentManagerEvent += delegate { OnUIThread(delegate { StartProgram("ContentManager.exe"); }); };
                 connect.ShowResultsEvent += delegate { OnUIThread(delegate { new ResultsMergerForm().Show(); }); };
-                connect.ShowParticipantsEvent += delegate { OnUIThread(delegate { new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer).Show(); }); };
+                connect.ShowParticipantsEvent += delegate { OnUIThread(ShowParticipants); };
                 connect.ShowSurveyBarEvent += delegate { OnUIThread(delegate { StartProgram("Survey.exe"); }); };
             }
             else
@@ -120,6 +120,25 @@ namespace LorvatorTray
                 Trace.WriteLine(exc.ToString());
                 return null;
             }
+        }
+
+        /// <summary>
+        /// The participant wizard. A list it hands on in a temporary file (SavedQPLFilePath, when it
+        /// saves to the QPL manager) is filed with the participant lists, where QPLFileManager and the setup dialogs find them.
+        /// </summary>
+        private static void ShowParticipants()
+        {
+            ParticipantWizardForm wizard = new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer);
+            wizard.FormClosed += delegate
+            {
+                string made = wizard.SavedQPLFilePath;
+                if (wizard.DialogResult == DialogResult.OK && wizard.SaveToQPLManager && File.Exists(made))
+                {
+                    File.Copy(made, Path.Combine(Lorvator.IO.IO.RemotesFolder, Path.GetFileName(made)), true);
+                    File.Delete(made);
+                }
+            };
+            wizard.Show();
         }
 
         /// <summary>

@@ -93,11 +93,12 @@ namespace Lorvator.ActionPoint.Participants
             }
 
             this.pageInfo = new WizardPageInfo(qplFile, localizer);
-            this.pageInfo.ParentForm = this;
             this.pageTemplate = new WizardPageTemplate(localizer);
             this.pageFields = new WizardPageFields(localizer);
             this.pageData = new WizardPageData(localizer);
             this.pageData.LocalizedStringsAvailable = this.localizedStringsAvailable;
+            // Last: the info page hands its options to the wizard and, through it, to the data page.
+            this.pageInfo.ParentForm = this;
 
             ExecutingPath = ActionPoint.AssemblyDirectory;
 

@@ -28,9 +28,11 @@ namespace Lorvator.ActionPoint.Participants
 		private ReadCsv localizer;
 
 		/// <summary>
-		/// Hides the inherited Form.ParentForm with a settable wizard reference.
+		/// Hides the inherited Form.ParentForm with a settable wizard reference. The wizard takes the
+		/// options as checked when it opens (a new list goes to the QPL manager), as on a change of them.
 		/// </summary>
-		public ParticipantWizardForm ParentForm { get; set; }
+		public ParticipantWizardForm ParentForm { get { return parentForm; } set { parentForm = value; Options_CheckedChanged(this, EventArgs.Empty); } }
+		private ParticipantWizardForm parentForm;
 
 		public WizardPageInfo(ReadCsv pLocalizer) : this(string.Empty, pLocalizer)
 		{
