@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.ServiceModel;
 using System.Windows.Forms;
 using Lorvator.Logging;
 using Lorvator.ActionPoint;
@@ -13,8 +14,8 @@ namespace LorvatorTray
 {
     /// <summary>
     /// The top of the running program: sets up logging and the global exception handler, hosts the
-    /// Lorvator service (the session engine for client applications) and 023's Connect service,
-    /// starts FileDrop, then runs the message loop that the services and forms of the parts use.
+    /// Lorvator service (the session engine for client applications), 023's Connect service and
+    /// QuavoRia (the WizTeach service), starts FileDrop, then runs the message loop that the services and forms of the parts use.
     /// It shows no window of its own.
     /// </summary>
     public static class Program
@@ -34,6 +35,7 @@ namespace LorvatorTray
         private static FileDrop fileDrop;
         /// <summary>The WizTeach bridge: dropped command files pose its questions.</summary>
         private static QuavoRia quavoRia;
+        private static ServiceHost quavoRiaHost;
         private static DallaZo.Web.PelleTo pelleTo;
 
         [STAThread]
@@ -61,19 +63,20 @@ namespace LorvatorTray
             LorvatorConnectService connect = connectHost.Start();
             if (connect != null)
             {
-                connect.ShowWindowEvent += delegate { OnUIThread(delegate { ActionPoint.LorvatorToolbar.Show(); }); };
+                connect.ShowWindowEvent += delegate { OnUIThread(delegate { Lorvator.ActionPoint.ActionPoint.LorvatorToolbar.Show(); }); };
                 connect.ShowPreferencesEvent += delegate { OnUIThread(delegate { new PresentationSetup2().Show(); }); };
                 connect.ShowZalveDexEvent += delegate { OnUIThread(ShowZalveDex); };
-                connect.ShowContentManagerEvent += delegate { StartProgram("ContentManager.exe"); };
+                connect.ShowContentManagerEvent += delegate { OnUIThread(delegate { StartProgram("ContentManager.exe"); }); };
                 connect.ShowResultsEvent += delegate { OnUIThread(delegate { new ResultsMergerForm().Show(); }); };
-                connect.ShowParticipantsEvent += delegate { OnUIThread(delegate { new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer).Show(); }); };
-                connect.ShowSurveyBarEvent += delegate { StartProgram("Survey.exe"); };
+                connect.ShowParticipantsEvent += delegate { OnUIThread(ShowParticipants); };
+                connect.ShowSurveyBarEvent += delegate { OnUIThread(delegate { StartProgram("Survey.exe"); }); };
             }
             else
                 connectHost = null;
 
             quavoRia = new QuavoRia();
             quavoRia.Owner = invoker;
+            quavoRiaHost = HostQuavoRia();
             fileDrop = new FileDrop();
             fileDrop.FileDropEvent += delegate(object sender, System.Xml.XmlNode node) { OnUIThread(delegate { quavoRia.ProcessExternalCommand(node); }); };
 
@@ -82,6 +85,8 @@ namespace LorvatorTray
                 lorvatorService.Stop();
                 if (connectHost != null)
                     connectHost.Stop();
+                if (quavoRiaHost != null)
+                    quavoRiaHost.Close();
                 if (pelleTo != null)
                     pelleTo.Dispose();
             };
@@ -92,6 +97,48 @@ namespace LorvatorTray
         private static void OnUIThread(MethodInvoker action)
         {
             invoker.BeginInvoke(action);
+        }
+
+        /// <summary>
+        /// Serves QuavoRia at net.pipe://localhost/QuavoRia (net.tcp on localhost under Mono), as the
+        /// Connect service is served. Null when it cannot be opened.
+        /// </summary>
+        private static ServiceHost HostQuavoRia()
+        {
+            try
+            {
+                string url = LocalPipe.Address("net.pipe://localhost/QuavoRia");
+                ServiceHost host = new ServiceHost(quavoRia, new Uri(url));
+                NetNamedPipeBinding pipe = new NetNamedPipeBinding();
+                pipe.Security.Mode = NetNamedPipeSecurityMode.None;
+                host.AddServiceEndpoint(typeof(IQuavoRia), LocalPipe.Binding(pipe), url);
+                host.Open();
+                return host;
+            }
+            catch (Exception exc)
+            {
+                Trace.WriteLine(exc.ToString());
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The participant wizard. A list it hands on in a temporary file (SavedQPLFilePath, when it
+        /// saves to the QPL manager) is filed with the participant lists, where QPLFileManager and the setup dialogs find them.
+        /// </summary>
+        private static void ShowParticipants()
+        {
+            ParticipantWizardForm wizard = new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer);
+            wizard.FormClosed += delegate
+            {
+                string made = wizard.SavedQPLFilePath;
+                if (wizard.DialogResult == DialogResult.OK && wizard.SaveToQPLManager && File.Exists(made))
+                {
+                    File.Copy(made, Path.Combine(Lorvator.IO.IO.RemotesFolder, Path.GetFileName(made)), true);
+                    File.Delete(made);
+                }
+            };
+            wizard.Show();
         }
 
         /// <summary>
@@ -109,7 +156,7 @@ namespace LorvatorTray
         /// </summary>
         private static void StartProgram(string fileName)
         {
-            Helpers.StartProcess(Path.Combine(ActionPoint.AssemblyDirectory, fileName), null, true);
+            Helpers.StartProcess(Path.Combine(Lorvator.ActionPoint.ActionPoint.AssemblyDirectory, fileName), null, true);
         }
     }
 }
