@@ -1,7 +1,11 @@
 using System;
 using System.Drawing;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml;
+using Lorvator.Standards;
 
 namespace Interact.Design
 {
@@ -60,6 +64,41 @@ namespace Interact.Design
             documentWorkspace.SlideChanged += documentWorkspace_SlideChanged;
             palettes.Join(questionPropertiesWidget);
 
+            // The drawing tools: the pointer (selection) and one button per tool the workspace takes.
+            ToolStrip tools = new ToolStrip();
+            tools.Dock = DockStyle.Top;
+            Type[] toolTypes = { null, typeof(RectangleScreenObjectTool), typeof(RoundRectangleScreenObjectTool), typeof(EllipseScreenObjectTool),
+                typeof(LineScreenObjectTool), typeof(PenScreenObjectTool), typeof(RichTextBoxScreenObjectTool), typeof(EquationScreenObjectTool),
+                typeof(ImageScreenObjectTool), typeof(GraphicTemplateScreenObjectTool), typeof(MediaScreenObjectTool), typeof(SymbolScreenObjectTool) };
+            string[] toolNames = { "Pointer", "Rectangle", "Round Rectangle", "Ellipse", "Line", "Pen", "Text", "Equation", "Image", "Image Template", "Media", "Symbol" };
+            for (int i = 0; i < toolTypes.Length; i++)
+            {
+                ToolStripButton button = new ToolStripButton(toolNames[i]);
+                button.Tag = toolTypes[i];
+                button.Checked = toolTypes[i] == null;
+                button.Click += new EventHandler(tool_Click);
+                tools.Items.Add(button);
+            }
+
+            // The commands: file (with the file-format plug-ins' import and export), slides, standards and styles.
+            MenuItem import = new MenuItem("&Import");
+            MenuItem export = new MenuItem("&Export");
+            this.Menu = new MainMenu(new MenuItem[] {
+                new MenuItem("&File", new MenuItem[] {
+                    new MenuItem("&New", new EventHandler(fileNew_Click), Shortcut.CtrlN),
+                    new MenuItem("&Open...", new EventHandler(fileOpen_Click), Shortcut.CtrlO),
+                    new MenuItem("&Save", new EventHandler(fileSave_Click), Shortcut.CtrlS),
+                    new MenuItem("Save &As...", new EventHandler(fileSaveAs_Click)),
+                    new MenuItem("-"), import, export }),
+                new MenuItem("S&lides", new MenuItem[] {
+                    new MenuItem("Add Slide &Set", new EventHandler(addSlideSet_Click)),
+                    new MenuItem("&Add Slide", new EventHandler(addSlide_Click)),
+                    new MenuItem("&Delete Slide", new EventHandler(deleteSlide_Click)) }),
+                new MenuItem("S&tandards", new MenuItem[] {
+                    new MenuItem("&Standards...", new EventHandler(standards_Click)),
+                    new MenuItem("Standard &Mapping...", new EventHandler(standardMapping_Click)) }),
+                new MenuItem("St&yles...", new EventHandler(styles_Click)) });
+
             slideSetWindow = new SlideSetWindow();
             slideSetWindow.Dock = DockStyle.Left;
             slideSetWindow.Width = 230;
@@ -78,10 +117,13 @@ namespace Interact.Design
             this.Controls.Add(side);
             this.Controls.Add(templateSetWindow);
             this.Controls.Add(slideSetWindow);
+            this.Controls.Add(tools);
             this.Controls.Add(palettes);
 
             this.InteractDocument = document;
-            PluginManager.LoadPlugins();
+            PluginManager.LoadPlugins(import, export, null);
+            import.Enabled = import.MenuItems.Count > 0;
+            export.Enabled = export.MenuItems.Count > 0;
         }
 
         /// <summary>A new activity: one slide set with one slide.</summary>
@@ -312,6 +354,164 @@ namespace Interact.Design
                 if (QuestionPropertiesWidget.MapQuestionType(tag) == questionType)
                     return tag;
             return "Other";
+        }
+
+        /// <summary>A tool button makes its tool the workspace's (the pointer: none, selection).</summary>
+        private void tool_Click(object sender, EventArgs e)
+        {
+            ToolStripButton button = (ToolStripButton)sender;
+            foreach (ToolStripButton b in button.Owner.Items)
+                b.Checked = b == button;
+            documentWorkspace.SetTool((Type)button.Tag);
+        }
+
+        private void fileNew_Click(object sender, EventArgs e)
+        {
+            this.InteractDocument = NewActivity();
+        }
+
+        private void fileOpen_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = ActivityFilter;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    this.InteractDocument = new ScreenObjectDeserialize().LoadActivityFromFile(dialog.FileName);
+            }
+        }
+
+        /// <summary>Saves to the activity's file; one not saved before is saved as a file the user names.</summary>
+        private void fileSave_Click(object sender, EventArgs e)
+        {
+            if (interactDocument.FileName.Length == 0)
+                fileSaveAs_Click(sender, e);
+            else if (new ScreenObjectSerialize(interactDocument).SaveXmToFile(interactDocument.FileName))
+                interactDocument.Dirty = false;
+        }
+
+        private void fileSaveAs_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = ActivityFilter;
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                interactDocument.FileName = dialog.FileName;
+                this.Text = "Live Editor: " + Path.GetFileNameWithoutExtension(dialog.FileName);
+                fileSave_Click(sender, e);
+            }
+        }
+
+        private const string ActivityFilter = "Activities (*.xml)|*.xml|All files (*.*)|*.*";
+
+        /// <summary>A new slide set with one slide goes after the set on the surface, and its slide onto the surface.</summary>
+        private void addSlideSet_Click(object sender, EventArgs e)
+        {
+            SlideSet slideSet = new SlideSet(interactDocument);
+            slideSet.AddSlide(new Slide());
+            int index = interactDocument.SlideSets.IndexOf(documentWorkspace.Slide.SlideSet) + 1;
+            interactDocument.SlideSets.Add(slideSet, index);
+            // InsertSlideSet heads the new group with the first slide of the sorter's current set.
+            slideSetWindow.SlideSetControl.SlideSet = slideSet;
+            slideSetWindow.SlideSetControl.InsertSlideSet(slideSet, index);
+            documentWorkspace.Slide = slideSet.Slides[0];
+            interactDocument.Dirty = true;
+        }
+
+        /// <summary>A new slide goes after the slide on the surface, in its set, and onto the surface.</summary>
+        private void addSlide_Click(object sender, EventArgs e)
+        {
+            SlideSet slideSet = documentWorkspace.Slide.SlideSet;
+            Slide slide = new Slide();
+            slideSet.AddSlide(slide, slideSet.Slides.IndexOf(documentWorkspace.Slide) + 1);
+            slideSetWindow.SlideSetControl.InsertSlide(slideSet, slide);
+            interactDocument.Dirty = true;
+        }
+
+        /// <summary>
+        /// Deletes the slide on the surface; the set's next slide (or its last) comes onto the surface.
+        /// A set's only slide goes with its set, unless that is the activity's only set.
+        /// </summary>
+        private void deleteSlide_Click(object sender, EventArgs e)
+        {
+            Slide slide = documentWorkspace.Slide;
+            SlideSet slideSet = slide.SlideSet;
+            if (slideSet.Slides.Count > 1)
+            {
+                int index = slideSet.Slides.IndexOf(slide);
+                slideSet.Slides.Remove(slide);
+                slideSetWindow.SlideSetControl.DeleteSlide(index);
+            }
+            else if (interactDocument.SlideSets.Count > 1)
+            {
+                interactDocument.SlideSets.Remove(slideSet);
+                slideSetWindow.SlideSetControl.RemoveSelectedSlideSet();
+            }
+            else
+                return;
+            interactDocument.Dirty = true;
+        }
+
+        /// <summary>The standards browser, for the slide set on the surface: it shows the set's standards and assigns to it.</summary>
+        private void standards_Click(object sender, EventArgs e)
+        {
+            SlideSet slideSet = documentWorkspace.Slide.SlideSet;
+            StandardsForm form = new StandardsForm();
+            form.Selection = new ArrayList(StandardIDs(slideSet));
+            form.StandardEvent += delegate(object s, StandardEventArgs args) { AssignStandards(slideSet, args); };
+            ShowStandardsForm(form);
+        }
+
+        /// <summary>The standard mapping (the AcademicBenchmark search), from and to the standards of the slide set on the surface.</summary>
+        private void standardMapping_Click(object sender, EventArgs e)
+        {
+            SlideSet slideSet = documentWorkspace.Slide.SlideSet;
+            StandardMappingForm form = new StandardMappingForm();
+            form.StandardIDs.AddRange(StandardIDs(slideSet));
+            form.Keywords.AddRange(interactDocument.Keywords);
+            form.StandardEvent += delegate(object s, StandardEventArgs args) { AssignStandards(slideSet, args); };
+            ShowStandardsForm(form);
+        }
+
+        /// <summary>
+        /// Both standards forms hide themselves when closed (kept for reuse); shown modally they would
+        /// stay modal hidden (Mono), so each is shown beside the editor and let go once it hides.
+        /// </summary>
+        private void ShowStandardsForm(Form form)
+        {
+            form.VisibleChanged += delegate { if (!form.Visible) form.BeginInvoke(new MethodInvoker(form.Dispose)); };
+            form.Show(this);
+        }
+
+        private static List<string> StandardIDs(SlideSet slideSet)
+        {
+            List<string> ids = new List<string>();
+            foreach (KeyValuePair<string, List<string>> file in slideSet.Standards)
+                ids.AddRange(file.Value);
+            return ids;
+        }
+
+        /// <summary>
+        /// The standards assigned from a standards file become the ones the slide set (or, assigned
+        /// to the activity, every slide set) holds from that file.
+        /// </summary>
+        private void AssignStandards(SlideSet slideSet, StandardEventArgs e)
+        {
+            if (e.Type != StandardEventType.AssignStandards || e.Standards == null)
+                return;
+            StandardCollection assigned = new StandardCollection();
+            foreach (XmlNode standard in e.Standards.ChildNodes)
+                assigned.Add(e.StandardTable, standard.InnerText);
+            foreach (SlideSet set in interactDocument.SlideSets)
+                if (set == slideSet || e.Mode == StandardAssignMode.AssignToActivity)
+                    set.Standards.Merge(assigned, e.StandardTable);
+            interactDocument.Dirty = true;
+        }
+
+        private void styles_Click(object sender, EventArgs e)
+        {
+            using (Styles.StyleManagementForm form = new Styles.StyleManagementForm())
+                form.ShowDialog(this);
         }
     }
 }

@@ -1,8 +1,12 @@
+using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Interact.Design;
+using Interact.Design.ScreenObjects;
+using Lorvator.Standards;
 using Xunit;
 
 namespace Tests.InteractDesign
@@ -34,6 +38,53 @@ namespace Tests.InteractDesign
 
             Assert.StartsWith("Live Editor:", caption);
             Assert.Equal("Saved for ContentManager", name);
+        }
+
+        private static void Command(MainForm form, string menu, string item)
+        {
+            form.Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text == menu).MenuItems.Cast<MenuItem>().Single(m => m.Text == item).PerformClick();
+        }
+
+        [Fact]
+        public void WhatMainFormsCommandsMakeIsSavedAndReopens()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), topic = Guid.NewGuid().ToString().ToUpper();
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, "ca.qsf"), Lorvator.IO.IO.EncryptQSF("<STANDARDS id=\"" + Guid.NewGuid() + "\"><STATE code=\"CA\">CA</STATE>" +
+                "<STANDARD id=\"" + Guid.NewGuid() + "\"><GRADE>3</GRADE><TOPIC id=\"" + topic + "\">Add fractions</TOPIC></STANDARD></STANDARDS>"));
+            XmlStandards.StandardFolder = dir;
+            InteractDocument doc = MainForm.NewActivity();
+            doc.FileName = Path.Combine(dir, "activity.xml");
+            using (MainForm form = new MainForm(doc))
+            {
+                form.Show();
+                // a second set with two slides (a third added and deleted), a rectangle on its second
+                Command(form, "S&lides", "Add Slide &Set");
+                Command(form, "S&lides", "&Add Slide");
+                form.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "Rectangle").PerformClick();
+                Tool tool = form.DocumentWorkspace.Environment.Tool;
+                tool.PerformMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 20, 30, 0));
+                tool.PerformMouseMove(new MouseEventArgs(MouseButtons.Left, 0, 120, 90, 0));
+                tool.PerformMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 120, 90, 0));
+                Command(form, "S&lides", "&Add Slide");
+                Command(form, "S&lides", "&Delete Slide");
+                // the standards browser assigns its first topic to the set on the surface
+                Command(form, "S&tandards", "&Standards...");
+                Form standards = Application.OpenForms.OfType<StandardsForm>().Single();
+                foreach (string button in new[] { "buttonAdd", "buttonDone" })
+                    ((Button)typeof(StandardsForm).GetField(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(standards)).PerformClick();
+                Command(form, "&File", "&Save");
+            }
+            XmlStandards.StandardFolder = null;
+
+            InteractDocument saved = new ScreenObjectDeserialize().LoadActivityFromFile(doc.FileName);
+            Assert.Equal(2, saved.SlideSets.Count);
+            Assert.Empty(saved.SlideSets[0].Standards.StandardsCollection);
+            SlideSet set = saved.SlideSets[1];
+            Assert.Equal(2, set.Slides.Count);
+            Assert.Empty(set.Slides[0].ScreenObjects);
+            Assert.Equal(new RectangleF(20, 30, 100, 60), ((ScreenObjectRectangle)Assert.Single(set.Slides[1].ScreenObjects)).Bounds);
+            Assert.Equal(new[] { topic }, set.Standards["ca.qsf"]);
         }
     }
 }
