@@ -51,12 +51,13 @@ namespace Tests.QuavoRia
                 });
                 presentation.ActivityName = "Cells";
 
-                // The setup dialog is confirmed as soon as it shows.
+                // The setup dialog is confirmed as soon as it shows. Its Load runs Application.DoEvents
+                // (while it finds the receivers), which runs this tick too: not while it loads.
                 Timer ok = new Timer { Interval = 200 };
                 ok.Tick += delegate
                 {
                     PresentationSetup2 setup = Application.OpenForms.OfType<PresentationSetup2>().FirstOrDefault();
-                    if (setup != null && setup.Visible)
+                    if (setup != null && setup.Visible && !new StackTrace().GetFrames().Any(frame => frame.GetMethod().Name == "PresentationSetup2_Load"))
                         typeof(PresentationSetup2).GetMethod("radButtonOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setup, new object[] { null, EventArgs.Empty });
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                         if (f.Modal && !(f is PresentationSetup2))
