@@ -380,7 +380,9 @@ namespace Lorvator.ActionPoint
 
         /// <summary>
         /// Ends the session: the posed question is closed, the receivers stop reporting and the
-        /// collaboration server and virtual remotes are let go. Returns true once stopped.
+        /// collaboration server, virtual remotes and the game window Run made are let go (its
+        /// timer runs Application.DoEvents every 20 ms for as long as it lives). Returns true once
+        /// stopped.
         /// </summary>
         public bool Stop()
         {
@@ -399,6 +401,11 @@ namespace Lorvator.ActionPoint
             }
             if (vpm != null)
                 vpm.Stop();
+            if (flashGameController != null)
+            {
+                flashGameController.Close();
+                flashGameController = null;
+            }
             if (LorvatorToolbar != null)
             {
                 LorvatorToolbar.LorvatorToolBarEvent -= LorvatorToolbar_LorvatorToolBarEvent;

@@ -61,6 +61,8 @@ namespace Tests.ActionPoint
                 service.ProcessExternalCommand(PoseQuestion("TRUEFALSE", "T"));
                 Assert.Equal(2, service.CountQuestions());
                 service.StopService_WizTeach(results);
+                // The stopped session lets its game window go (its timer would pump messages on).
+                Assert.Null(typeof(PresentationPlayer).GetField("flashGameController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player));
 
                 var list = new ParticipantList(results);
                 Assert.Equal(2, list.Questions.Count);
