@@ -83,7 +83,14 @@ namespace Interact.Design
 		{
 			// Both fields are filled by the file dialog in BeforeMouseUp, so this only runs after
 			// a file was chosen; OnMouseUp clears them again once the object is made.
-			screenObject =	new ScreenObjectImage(this.fileName,this.fileLocation);
+			ScreenObjectImage image = new ScreenObjectImage(this.fileName,this.fileLocation);
+			// The chosen file goes into the media store, whose file the saved activity names (as
+			// ScreenObjectGraphicTemplate.DoChangeToImage); the object keeps the chosen file's name.
+			string storedPath = Lorvator.Media.MediaManager.SharedInstance.AddImage(image.FilePath, Workspace.InteractDocument.ID);
+			if (storedPath != null)
+				image.FilePath = storedPath;
+			image.FriendlyName = System.IO.Path.GetFileNameWithoutExtension(this.fileName);
+			screenObject = image;
 		}
 
 

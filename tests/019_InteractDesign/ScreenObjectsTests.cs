@@ -236,5 +236,27 @@ namespace Tests.InteractDesign
             }
             File.Delete(picture);
         }
+
+        [Fact]
+        public void ImageToolPictureIsStoredAndShownWhenReopened()
+        {
+            string picture = Picture(40, 30);
+            InteractDocument doc = MainForm.NewActivity();
+            using (MainForm form = new MainForm(doc))
+            {
+                form.DocumentWorkspace.SetTool(typeof(ImageScreenObjectTool));
+                Tool tool = form.DocumentWorkspace.Environment.Tool;
+                // what the tool's file dialog gives it
+                System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                typeof(ImageScreenObjectTool).GetField("fileName", flags).SetValue(tool, Path.GetFileName(picture));
+                typeof(ImageScreenObjectTool).GetField("fileLocation", flags).SetValue(tool, Path.GetDirectoryName(picture));
+                typeof(ImageScreenObjectTool).GetMethod("CreateScreenObject", flags).Invoke(tool, null);
+                doc.SlideSets[0].Slides[0].AddScreenObject(((ImageScreenObjectTool)tool).ScreenObject);
+                File.Delete(picture);
+                ScreenObjectImage loaded = (ScreenObjectImage)SaveAndLoad(doc).SlideSets[0].Slides[0].ScreenObjects[0];
+                Assert.Equal(new Size(40, 30), loaded.BitmapSize);
+                Assert.Equal(Path.GetFileNameWithoutExtension(picture), loaded.FriendlyName);
+            }
+        }
     }
 }

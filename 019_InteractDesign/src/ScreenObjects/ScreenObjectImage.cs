@@ -647,6 +647,7 @@ namespace Interact.Design.ScreenObjects
 				reference = reference + "." + extension;
 			}
 			filePath = MediaManager.SharedInstance.MediaPathForFileName(reference);
+			LoadImage();
 			
 			XmlElement shadow = ScreenObjectNode["Shadow"];
 			if ( shadow != null )
