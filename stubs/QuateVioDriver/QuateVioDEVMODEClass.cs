@@ -59,6 +59,11 @@ namespace QuaneTec
             Registry.SetValue(key, "InterfaceName", settings.InterfaceName);
             Registry.SetValue(key, "SessionID", settings.SessionID);
             Registry.SetValue(key, "UseWindowsSessionID", settings.UseWindowsSessionID ? 1 : 0);
+            // Mono writes a changed key to disk about 3 s later; the printing process reads it there.
+            using (RegistryKey written = Registry.CurrentUser.OpenSubKey(@"Software\QuaneTec\QuateVioDEVMODE\" + szPrinterName))
+            {
+                written.Flush();
+            }
             return true;
         }
 

@@ -52,6 +52,12 @@ namespace Win32
                 return Fail(ERROR_INVALID_PRINTER_NAME);
             }
             Registry.SetValue(WindowsKey, "Device", printerName + "," + Registry.GetValue(DevicesKey, printerName, null));
+            // Mono writes a changed key to disk about 3 s later; the reader, started next in its own
+            // process, reads the default from there.
+            using (RegistryKey windows = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion\Windows"))
+            {
+                windows.Flush();
+            }
             return true;
         }
 

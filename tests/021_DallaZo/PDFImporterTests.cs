@@ -24,6 +24,7 @@ namespace Tests.DallaZo
         {
             Registry.SetValue(Devices, "Lorvator Print Capture", "winspool,BiPipe:");
             Registry.SetValue(Devices, "Office Printer", "winspool,LPT1:");
+            Flush(Devices);
             Registry.SetValue(@"HKEY_CLASSES_ROOT\AcroExch.Document\AcrobatVersion", "", "DC");
             string reader = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AcroRd32.exe");
             Registry.SetValue(@"HKEY_CLASSES_ROOT\AcroExch.Document\shell\open\command", "", "\"" + reader + "\" \"%1\"");
@@ -33,6 +34,7 @@ namespace Tests.DallaZo
         public void ImportPDFSendsEachPageScaledInOrderThenConversionComplete()
         {
             Registry.SetValue(Windows, "Device", "Office Printer,winspool,LPT1:");
+            Flush(Windows);
             string pdf = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
             File.WriteAllText(pdf, "%PDF-1.4\n1 0 obj << /Type /Catalog /Pages 2 0 R >> endobj\n2 0 obj << /Type /Pages /Kids [3 0 R 4 0 R] /Count 2 >> endobj\n" +
                 "3 0 obj << /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] >> endobj\n4 0 obj << /Type /Page /Parent 2 0 R /MediaBox [0 0 792 612] >> endobj\ntrailer << /Root 1 0 R >>\n%%EOF\n");
@@ -88,6 +90,16 @@ namespace Tests.DallaZo
             var block = new byte[size];
             BitConverter.GetBytes(message).CopyTo(block, 0);
             return block;
+        }
+
+        // Mono writes a changed key to disk about 3 s later; the reader stand-in, another process,
+        // reads the printers from there.
+        private static void Flush(string key)
+        {
+            using (RegistryKey written = Registry.CurrentUser.OpenSubKey(key.Substring(@"HKEY_CURRENT_USER\".Length)))
+            {
+                written.Flush();
+            }
         }
 
         // The BiAutoPrint control cannot be created here, so the importer says so in a message
