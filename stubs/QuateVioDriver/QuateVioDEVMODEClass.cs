@@ -1,10 +1,11 @@
 // Stands in for the settings COM server of the capture printer driver ("Lorvator Print Capture"),
 // which these machines lack. Every installed printer (see stubs/Win32 Winspool) has settings; they
 // are kept under HKCU\Software\QuaneTec\QuateVioDEVMODE\<printer>. Unset values: interface name
-// "BiPipe", the Windows session ID (here the process's Unix session, which a process it starts
-// shares), data files "png" (the format the stand-in driver writes).
+// "BiPipe", the Windows session ID (here the process that first asks for it starts a session, and
+// the processes it starts share it), data files "png" (the format the stand-in driver writes).
+using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
+using System.Diagnostics;
 using Microsoft.Win32;
 
 namespace QuaneTec
@@ -76,11 +77,19 @@ namespace QuaneTec
         {
             Settings settings = Get(hDevmode);
             if (settings == null) return 0;
-            return settings.UseWindowsSessionID ? getsid(0) : settings.SessionID;
+            return settings.UseWindowsSessionID ? WindowsSessionID() : settings.SessionID;
         }
 
-        [DllImport("libc")]
-        private static extern int getsid(int pid);
+        // A session is the process's own ID, passed through the environment to the processes it
+        // starts (the reader printing for it), so two importers in one Unix session do not share a pipe.
+        private static int WindowsSessionID()
+        {
+            if (Environment.GetEnvironmentVariable("QUATEVIO_SESSION_ID") == null)
+            {
+                Environment.SetEnvironmentVariable("QUATEVIO_SESSION_ID", Process.GetCurrentProcess().Id.ToString());
+            }
+            return int.Parse(Environment.GetEnvironmentVariable("QUATEVIO_SESSION_ID"));
+        }
 
         public void SetSessionID(int hDevmode, int nSessionId)
         {
