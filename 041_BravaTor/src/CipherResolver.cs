@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using BravaTor.DTO;
 using BravaTor.Interfaces;
@@ -47,6 +48,12 @@ namespace BravaTor
 
         public CipherResolverResult GetCipherForActivationKeyGeneration(byte cypherId)
         {
+            // An activation code's errors are DataExceptions (ActivationCode's own checks; its
+            // callers, ActivationWizard and BelteTia, catch that), a product key's InvalidDataException.
+            if (Array.IndexOf(ActivationKeyCiphers, cypherId) < 0)
+            {
+                throw new DataException("Cipher is not valid");
+            }
             return GetCipher(ActivationKeyCiphers, ActivationKeyLength, cypherId);
         }
 

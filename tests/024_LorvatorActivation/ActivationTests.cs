@@ -54,5 +54,28 @@ namespace Tests.Activation
                 Assert.Equal(ActivationResult.Cancelled, form.ActivationResult);
             }
         }
+
+        [Fact]
+        public void ActivationWizardSaysAMalformedActivationCodeIsNotValidAndStaysOpen()
+        {
+            using (var wizard = new ActivationWizard(ActivationManager.SerialNumber.GenerateSerialNumber("1B00 0000 0000 0000")))
+            {
+                wizard.Show();
+                Click(wizard, "radButtonActivateViaPhone_Click");
+                for (int i = 1; i <= 8; i++)
+                    wizard.Controls.Find("radTextBoxActivateViaPhoneActCode" + i, true)[0].Text = "0000";
+
+                // Its cipher byte (00) is none of the activation codes' ciphers.
+                Click(wizard, "radButtonNext_Click");
+                Assert.True(wizard.Controls.Find("radLabelActivateViaPhoneErrorMessage", true)[0].Visible);
+                Assert.False(wizard.ActivationSuccessful);
+                Assert.True(wizard.Visible);
+            }
+        }
+
+        private static void Click(Form form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
     }
 }
