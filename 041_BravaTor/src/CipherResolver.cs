@@ -54,7 +54,7 @@ namespace BravaTor
             {
                 throw new DataException("Cipher is not valid");
             }
-            return GetCipher(ActivationKeyCiphers, ActivationKeyLength, cypherId);
+            return BuildCipher(cypherId, ActivationKeyLength);
         }
 
         #region Private static methods
