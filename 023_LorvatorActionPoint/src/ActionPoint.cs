@@ -901,19 +901,19 @@ namespace Lorvator.ActionPoint
                     type = QuestionType.MultipleChoice6;
                     break;
                 case "MULTIPLEMARK 2":
-                    type = QuestionType.MultipleMark_2;
+                    type = QuestionType.MultipleMark2;
                     break;
                 case "MULTIPLEMARK 3":
-                    type = QuestionType.MultipleMark_3;
+                    type = QuestionType.MultipleMark3;
                     break;
                 case "MULTIPLEMARK 4":
-                    type = QuestionType.MultipleMark_4;
+                    type = QuestionType.MultipleMark4;
                     break;
                 case "MULTIPLEMARK 5":
-                    type = QuestionType.MultipleMark_5;
+                    type = QuestionType.MultipleMark5;
                     break;
                 case "MULTIPLEMARK 6":
-                    type = QuestionType.MultipleMark_6;
+                    type = QuestionType.MultipleMark6;
                     break;
                 case "RATINGSCALE -5 TO 5":
                     type = QuestionType.MinToPlus5;
@@ -1032,19 +1032,19 @@ namespace Lorvator.ActionPoint
                 case QuestionType.MultipleChoice6:
                     type = "MultipleChoice 6";
                     break;
-                case QuestionType.MultipleMark_2:
+                case QuestionType.MultipleMark2:
                     type = "MultipleMark 2";
                     break;
-                case QuestionType.MultipleMark_3:
+                case QuestionType.MultipleMark3:
                     type = "MultipleMark 3";
                     break;
-                case QuestionType.MultipleMark_4:
+                case QuestionType.MultipleMark4:
                     type = "MultipleMark 4";
                     break;
-                case QuestionType.MultipleMark_5:
+                case QuestionType.MultipleMark5:
                     type = "MultipleMark 5";
                     break;
-                case QuestionType.MultipleMark_6:
+                case QuestionType.MultipleMark6:
                     type = "MultipleMark 6";
                     break;
                 case QuestionType.MinToPlus5:
@@ -1296,23 +1296,23 @@ namespace Lorvator.ActionPoint
                     break;
                 case "MULTIPLEMARKCAPITALSTWO":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.TwoChoice];
-                    type = QuestionType.MultipleMark_2;
+                    type = QuestionType.MultipleMark2;
                     break;
                 case "MULTIPLEMARKCAPITALSTHREE":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.ThreeChoice];
-                    type = QuestionType.MultipleMark_3;
+                    type = QuestionType.MultipleMark3;
                     break;
                 case "MULTIPLEMARKCAPITALSFOUR":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FourChoice];
-                    type = QuestionType.MultipleMark_4;
+                    type = QuestionType.MultipleMark4;
                     break;
                 case "MULTIPLEMARKCAPITALSFIVE":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.FiveChoice];
-                    type = QuestionType.MultipleMark_5;
+                    type = QuestionType.MultipleMark5;
                     break;
                 case "MULTIPLEMARKCAPITALSSIX":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.MultipleMark] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.SixChoice];
-                    type = QuestionType.MultipleMark_6;
+                    type = QuestionType.MultipleMark6;
                     break;
                 case "RATINGSCALEMIN5TOPLUS5":
                     toReturn = Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.RatingScale] + ": " + Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.QuestionType.Min5To5];
@@ -1381,20 +1381,20 @@ namespace Lorvator.ActionPoint
                     break;
                 case QuestionType.MultipleChoice2:
                 case QuestionType.Ranking_2:
-                case QuestionType.MultipleMark_2:
+                case QuestionType.MultipleMark2:
                     answers.Add("A");
                     answers.Add("B");
                     break;
                 case QuestionType.MultipleChoice3:
                 case QuestionType.Ranking_3:
-                case QuestionType.MultipleMark_3:
+                case QuestionType.MultipleMark3:
                     answers.Add("A");
                     answers.Add("B");
                     answers.Add("C");
                     break;
                 case QuestionType.MultipleChoice4:
                 case QuestionType.Ranking_4:
-                case QuestionType.MultipleMark_4:
+                case QuestionType.MultipleMark4:
                     answers.Add("A");
                     answers.Add("B");
                     answers.Add("C");
@@ -1402,7 +1402,7 @@ namespace Lorvator.ActionPoint
                     break;
                 case QuestionType.MultipleChoice5:
                 case QuestionType.Ranking_5:
-                case QuestionType.MultipleMark_5:
+                case QuestionType.MultipleMark5:
                     answers.Add("A");
                     answers.Add("B");
                     answers.Add("C");
@@ -1410,7 +1410,7 @@ namespace Lorvator.ActionPoint
                     answers.Add("E");
                     break;
                 case QuestionType.MultipleChoice6:
-                case QuestionType.MultipleMark_6:
+                case QuestionType.MultipleMark6:
                     answers.Add("A");
                     answers.Add("B");
                     answers.Add("C");

@@ -206,11 +206,11 @@ namespace Lorvator.ActionPoint
 						case QuestionType.ShortAnswerAlphaSingleLine:
 							flashQuestion.QuestionType = "TextInput";
 							break;
-						case QuestionType.MultipleMark_2:
-						case QuestionType.MultipleMark_3:
-						case QuestionType.MultipleMark_4:
-						case QuestionType.MultipleMark_5:
-						case QuestionType.MultipleMark_6:
+						case QuestionType.MultipleMark2:
+						case QuestionType.MultipleMark3:
+						case QuestionType.MultipleMark4:
+						case QuestionType.MultipleMark5:
+						case QuestionType.MultipleMark6:
 						case QuestionType.MultipleMark_2_OTO:
 						case QuestionType.MultipleMark_3_OTO:
 						case QuestionType.MultipleMark_4_OTO:
@@ -296,7 +296,7 @@ namespace Lorvator.ActionPoint
 						{
 							case QuestionType.MultipleMark_2_OTO:
 							case QuestionType.MultipleMarkSplitForGraphs_2:
-							case QuestionType.MultipleMark_2:
+							case QuestionType.MultipleMark2:
 								// Multiple-mark questions get option letters only when
 								// SplitAnswers is set; otherwise AnswerType stays empty.
 								if (question.SplitAnswers)
@@ -304,25 +304,25 @@ namespace Lorvator.ActionPoint
 								break;
 							case QuestionType.MultipleMark_3_OTO:
 							case QuestionType.MultipleMarkSplitForGraphs_3:
-							case QuestionType.MultipleMark_3:
+							case QuestionType.MultipleMark3:
 								if (question.SplitAnswers)
 									flashQuestion.AnswerType = "ABC";
 								break;
 							case QuestionType.MultipleMark_4_OTO:
 							case QuestionType.MultipleMarkSplitForGraphs_4:
-							case QuestionType.MultipleMark_4:
+							case QuestionType.MultipleMark4:
 								if (question.SplitAnswers)
 									flashQuestion.AnswerType = "ABCD";
 								break;
 							case QuestionType.MultipleMark_5_OTO:
 							case QuestionType.MultipleMarkSplitForGraphs_5:
-							case QuestionType.MultipleMark_5:
+							case QuestionType.MultipleMark5:
 								if (question.SplitAnswers)
 									flashQuestion.AnswerType = "ABCDE";
 								break;
 							case QuestionType.MultipleMark_6_OTO:
 							case QuestionType.MultipleMarkSplitForGraphs_6:
-							case QuestionType.MultipleMark_6:
+							case QuestionType.MultipleMark6:
 								if (question.SplitAnswers)
 									flashQuestion.AnswerType = "ABCDEF";
 								break;

@@ -268,6 +268,9 @@ namespace Lorvator.ActionPoint
         {
             CurrentQuestion = q;
             CurrentQuestionIndex = q.QuestionID;
+            questionNumber = q.QuestionID;
+            inputNumber = q.InputNumber;
+            isSpontaneousQuestion = q.IsSpontaneousQuestion;
             answers.Clear();
             ActionPoint.ChartManager.SetQuestionType(q.Type, q.Answer ?? string.Empty);
             CreateFlashQuestion(q);

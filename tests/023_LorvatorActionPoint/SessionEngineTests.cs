@@ -296,5 +296,80 @@ namespace Tests.ActionPoint
                 host.Close();
             }
         }
+
+        // A session with the stand-in receiver and the chart window.
+        private static PresentationPlayer ChartSession(BasePresentation presentation, IRemoteBase host)
+        {
+            var settings = new PresentationSettings();
+            settings.SessionSettings.UseLogin = true;
+            settings.SessionSettings.AddParticipants = true;
+            settings.SessionSettings.UseFlashGraph = true;
+            settings.ChartSettings.HtmlFilename = "lorvator.flash.graph.a1.html";
+            settings.HardwareSettings.Hosts.Add(new HostSettings { Active = true, HostInterface = host });
+            var player = new PresentationPlayer(presentation) { PresentationSettings = settings };
+            player.Run();
+            return player;
+        }
+
+        [Fact]
+        public void AnActivityQuestionPosedAfterASpontaneousOneRecordsScoresAndChartsItsAnswers()
+        {
+            var presentation = new BasePresentation();
+            presentation.AddQuestion(new Question { QuestionID = 4, InputNumber = 4, SlideNumber = 1, Type = QuestionType.MultipleChoice4, Answer = "A", Points = 10 });
+            var host = (IRemoteBase)HostManager.FindHIDDevices()[0];
+            var player = ChartSession(presentation, host);
+            try
+            {
+                File.AppendAllText(feed, "21 login 2101\n22 login 2102\n");
+                WaitFor(() => player.ParticipantList.CurrentParticipants == 2, "logins");
+                // A spontaneous question, posed as LorvatorTray's service poses one.
+                var spontaneous = new Question { Type = QuestionType.TrueFalse, Answer = "T", IsSpontaneousQuestion = true, SpontaneousQuestionNumber = ++player.SpontaneousQuestionNumber };
+                spontaneous.QuestionID = spontaneous.SpontaneousQuestionNumber;
+                player.IsSpontaneousQuestion = true;
+                player.PoseQuestion(spontaneous);
+                player.StopQuestion();
+
+                player.PoseQuestion(presentation.GetQuestion(4));
+                File.AppendAllText(feed, "21 A\n22 C\n");
+                Participant first = player.ParticipantList.FindParticipant("2101"), second = player.ParticipantList.FindParticipant("2102");
+                WaitFor(() => second.GetAnswer(4) != null, "answers");
+                player.StopQuestion();
+                Assert.Equal("A", first.GetAnswer(4).Text);
+                Assert.Equal("100", player.ParticipantList.GetScore(presentation, first.RemoteID));
+                Assert.Equal("0", player.ParticipantList.GetScore(presentation, second.RemoteID));
+                Assert.Equal("A,C", Chosen(SavedChart(4)));
+            }
+            finally
+            {
+                player.Stop();
+                host.Close();
+            }
+        }
+
+        [Fact]
+        public void AMultipleMarkQuestionGetsTheMultipleMarkChartWithItsAnswers()
+        {
+            var presentation = new BasePresentation();
+            presentation.AddQuestion(new Question { QuestionID = 5, InputNumber = 5, SlideNumber = 1, Type = QuestionType.MultipleMark4, Answer = "AC", Points = 10 });
+            var host = (IRemoteBase)HostManager.FindHIDDevices()[0];
+            var player = ChartSession(presentation, host);
+            try
+            {
+                File.AppendAllText(feed, "31 login 3101\n32 login 3102\n");
+                WaitFor(() => player.ParticipantList.CurrentParticipants == 2, "logins");
+                player.PoseQuestion(presentation.GetQuestion(5));
+                File.AppendAllText(feed, "31 AC\n32 B\n");
+                WaitFor(() => player.ParticipantList.FindParticipant("3102").GetAnswer(5) != null, "answers");
+                player.StopQuestion();
+                System.Xml.Linq.XElement chart = SavedChart(5);
+                Assert.Equal("MultipleMark", (string)chart.Descendants("Question").Single().Attribute("QuestionType"));
+                Assert.Equal("AC,B", Chosen(chart));
+            }
+            finally
+            {
+                player.Stop();
+                host.Close();
+            }
+        }
     }
 }

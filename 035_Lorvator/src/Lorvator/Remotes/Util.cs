@@ -16,7 +16,7 @@ namespace Lorvator.Remotes
 		public static bool IsMultipleMark(QuestionType type)
 		{
 			return (type >= QuestionType.MultipleMark2 && type <= QuestionType.MultipleMark6) ||
-				type == QuestionType.MultipleMark_5 || type == QuestionType.MultipleMark_10 || type == QuestionType.MultipleMark_20;
+				type == QuestionType.MultipleMark_10 || type == QuestionType.MultipleMark_20;
 		}
 
 		public static bool IsRatingScale(QuestionType type)

@@ -751,7 +751,7 @@ namespace Lorvator.Remotes.Base
 				else
 				{
 					if( type == QuestionType.MultipleChoice5 || type == QuestionType.MultipleChoice_10 ||
-						type == QuestionType.MultipleMark_5 || type == QuestionType.MultipleMark_10 ||
+						type == QuestionType.MultipleMark5 || type == QuestionType.MultipleMark_10 ||
 						type == QuestionType.MultipleMark_20 )
 					{
 						//single byte with 1-6 bits for A-F 
