@@ -63,6 +63,14 @@ namespace Interact.Design
             questionPropertiesWidget.PointsChanged += questionPropertiesWidget_Changed;
             documentWorkspace.SlideChanged += documentWorkspace_SlideChanged;
             palettes.Join(questionPropertiesWidget);
+            // Mono's ToolStripPanel gives a joined strip its preferred width only as it lays out the row: widening a
+            // strip there from its default 100 px re-enters that layout and leaves the strips at X=0, and a strip whose
+            // items grow (the answer button a question type adds) is not widened, so its last box goes to the overflow.
+            foreach (ToolStrip strip in palettes.Controls)
+            {
+                strip.Width = strip.PreferredSize.Width;
+                strip.Layout += delegate { strip.Width = strip.PreferredSize.Width; };
+            }
 
             // The drawing tools: the pointer (selection) and one button per tool the workspace takes.
             ToolStrip tools = new ToolStrip();

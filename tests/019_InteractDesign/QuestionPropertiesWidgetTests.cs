@@ -53,6 +53,28 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void TimeAndPointsBoxesStayOnTheToolbarOnceATypeIsChosenAndTakeTheirValues()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                QuestionPropertiesWidget widget = Widget(form);
+                // A click on True/False in the type menu sets the box to its tag; the answer button joins the toolbar,
+                // and the Time and Points boxes stay on it, 70 px wide.
+                widget.QuestionTypeCombo.Text = (string)MenuItem(widget.QuestionTypeCombo.Menu.Items, "TrueFalse").Tag;
+                ToolStripControlHost[] boxes = widget.Items.OfType<ToolStripControlHost>().Where(h => h.Control is NumericUpDown).ToArray();
+                Assert.All(boxes, h => Assert.Equal(ToolStripItemPlacement.Main, h.Placement));
+                Assert.All(boxes, h => Assert.True(h.Width >= 70));
+                ((NumericUpDown)boxes[0].Control).Value = 45;
+                ((NumericUpDown)boxes[1].Control).Value = 7;
+                SlideSet slideSet = form.DocumentWorkspace.Slide.SlideSet;
+                Assert.Equal(QuestionType.TrueOrFalse, slideSet.QuestionType);
+                Assert.Equal(45u, slideSet.TimeLimit);
+                Assert.Equal(7u, slideSet.Points);
+            }
+        }
+
+        [Fact]
         public void AnswerButtonEditsTheAnswerKeyInAnswerFormAndTheSlideSetKeepsIt()
         {
             using (MainForm form = new MainForm())
