@@ -376,7 +376,12 @@ namespace Interact.Design
             {
                 dialog.Filter = ActivityFilter;
                 if (dialog.ShowDialog(this) == DialogResult.OK)
-                    this.InteractDocument = new ScreenObjectDeserialize().LoadActivityFromFile(dialog.FileName);
+                {
+                    // A file that can't be loaded (the loader says why) gives a document with no slide set: the open activity stays.
+                    InteractDocument document = new ScreenObjectDeserialize().LoadActivityFromFile(dialog.FileName);
+                    if (document.SlideSets.Count > 0)
+                        this.InteractDocument = document;
+                }
             }
         }
 

@@ -40,6 +40,58 @@ namespace Tests.InteractDesign
             Assert.Equal("Saved for ContentManager", name);
         }
 
+        [Fact]
+        public void AFileThatIsNotAnActivityLeavesAnActivityToDrawOn()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
+            File.WriteAllText(path, "notes");
+            InteractDocument started = null, kept = null;
+            string caption = null;
+            int ticks = 0;
+            // Started with the file, then File > Open of it: each time the loader's messages are closed.
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                MainForm form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                if (modal != null && modal.Text == "Open")
+                {
+                    modal.ActiveControl.Text = path;
+                    modal.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+                }
+                else if (modal != null)
+                    modal.Close();
+                else if (form != null && started == null)
+                {
+                    started = form.InteractDocument;
+                    caption = form.Text;
+                    // Run after this tick, so the timer ticks again while the dialogs are up.
+                    form.BeginInvoke(new MethodInvoker(() =>
+                    {
+                        Command(form, "&File", "&Open...");
+                        kept = form.InteractDocument;
+                        form.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "Rectangle").PerformClick();
+                        Tool tool = form.DocumentWorkspace.Environment.Tool;
+                        tool.PerformMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 20, 30, 0));
+                        tool.PerformMouseMove(new MouseEventArgs(MouseButtons.Left, 0, 120, 90, 0));
+                        tool.PerformMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 120, 90, 0));
+                        form.Close();
+                    }));
+                }
+                else if (++ticks > 100)
+                    foreach (MainForm f in Application.OpenForms.OfType<MainForm>().ToList()) f.Close();
+            };
+            timer.Start();
+            MethodInfo main = System.Type.GetType("ContentManager.Program, ContentManager").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            main.Invoke(null, new object[] { new[] { path } });
+            timer.Dispose();
+            File.Delete(path);
+
+            Assert.Equal("Live Editor: Untitled", caption);
+            Assert.Same(started, kept);
+            Assert.IsType<ScreenObjectRectangle>(Assert.Single(kept.SlideSets[0].Slides[0].ScreenObjects));
+        }
+
         private static void Command(MainForm form, string menu, string item)
         {
             form.Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text == menu).MenuItems.Cast<MenuItem>().Single(m => m.Text == item).PerformClick();
