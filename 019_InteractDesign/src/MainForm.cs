@@ -463,8 +463,28 @@ namespace Interact.Design
             SlideSet slideSet = documentWorkspace.Slide.SlideSet;
             StandardsForm form = new StandardsForm();
             form.Selection = new ArrayList(StandardIDs(slideSet));
-            form.StandardEvent += delegate(object s, StandardEventArgs args) { AssignStandards(slideSet, args); };
+            form.StandardEvent += delegate(object s, StandardEventArgs args) { AssignStandards(slideSet, args); LoadStandards(form, slideSet, args); };
             ShowStandardsForm(form);
+        }
+
+        /// <summary>
+        /// The browser asks with LoadStandards when another file is picked; it is answered with the
+        /// slide set's standards from that file, which the browser then lists.
+        /// </summary>
+        private void LoadStandards(StandardsForm form, SlideSet slideSet, StandardEventArgs e)
+        {
+            if (e.Type != StandardEventType.LoadStandards || form.StandardsFile == null)
+                return;
+            StandardEventArgs answer = new StandardEventArgs();
+            answer.Type = StandardEventType.LoadStandards;
+            answer.StandardTable = form.StandardsFile.FileName;
+            XmlDocument doc = new XmlDocument();
+            answer.Standards = doc.CreateElement("Standards");
+            List<string> ids;
+            if (slideSet.Standards.StandardsCollection.TryGetValue(answer.StandardTable, out ids))
+                foreach (string id in ids)
+                    answer.Standards.AppendChild(doc.CreateElement("Standard")).InnerText = id;
+            form.OnStandardEvent(this, answer);
         }
 
         /// <summary>The standard mapping (the AcademicBenchmark search), from and to the standards of the slide set on the surface.</summary>

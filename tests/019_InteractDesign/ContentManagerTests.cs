@@ -92,6 +92,34 @@ namespace Tests.InteractDesign
             Assert.IsType<ScreenObjectRectangle>(Assert.Single(kept.SlideSets[0].Slides[0].ScreenObjects));
         }
 
+        [Fact]
+        public void TheStandardsBrowserListsTheSetsStandardsFromTheFilePicked()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), topic = Guid.NewGuid().ToString().ToUpper();
+            Directory.CreateDirectory(dir);
+            foreach (string state in new[] { "CA", "NY" })
+                File.WriteAllBytes(Path.Combine(dir, state.ToLower() + ".qsf"), Lorvator.IO.IO.EncryptQSF("<STANDARDS id=\"" + Guid.NewGuid() + "\"><STATE code=\"" + state + "\">" + state + "</STATE>" +
+                    "<STANDARD id=\"" + Guid.NewGuid() + "\"><GRADE>3</GRADE><TOPIC id=\"" + (state == "CA" ? topic : Guid.NewGuid().ToString()) + "\">Add fractions</TOPIC></STANDARD></STANDARDS>"));
+            XmlStandards.StandardFolder = dir;
+            InteractDocument doc = MainForm.NewActivity();
+            doc.SlideSets[0].Standards.Add("ca.qsf", topic);
+            Guid[] listed;
+            using (MainForm form = new MainForm(doc))
+            {
+                form.Show();
+                Command(form, "S&tandards", "&Standards...");
+                Form standards = Application.OpenForms.OfType<StandardsForm>().Single(f => f.Visible);
+                ComboBox files = (ComboBox)typeof(StandardsForm).GetField("comboStandards", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(standards);
+                foreach (string file in new[] { "ny.qsf", "ca.qsf" })
+                    files.SelectedItem = files.Items.Cast<StandardFile>().Single(f => f.FileName == file);
+                ListBox assigned = (ListBox)typeof(StandardsForm).GetField("AssignedStandards", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(standards);
+                listed = assigned.Items.Cast<TopicNode>().Select(n => n.ID).ToArray();
+            }
+            XmlStandards.StandardFolder = null;
+
+            Assert.Equal(new[] { new Guid(topic) }, listed);
+        }
+
         private static void Command(MainForm form, string menu, string item)
         {
             form.Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text == menu).MenuItems.Cast<MenuItem>().Single(m => m.Text == item).PerformClick();
