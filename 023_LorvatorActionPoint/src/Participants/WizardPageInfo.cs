@@ -84,7 +84,12 @@ namespace Lorvator.ActionPoint.Participants
 		{
 			// This runs for both the radio that unchecks and the one that checks. It reads the
 			// current state each time, so the last call leaves the controls consistent.
-			// SaveToQPLManager is only ever set to true here.
+			// SaveToQPLManager follows the choice: off for an existing list, which the data page
+			// does not write to a temporary file.
+			if (ParentForm != null)
+			{
+				ParentForm.SaveToQPLManager = !radioButtonModifyList.Checked;
+			}
 			if (radioButtonNewList.Checked)
 			{
 				TxtNewListName.Enabled = true;
@@ -92,10 +97,6 @@ namespace Lorvator.ActionPoint.Participants
                 BtnBrowse.Enabled = false;
 				comboBoxPlugins.Enabled = false;
 				checkBoxStructureOnly.Enabled = false;
-				if (ParentForm != null)
-				{
-					ParentForm.SaveToQPLManager = true;
-				}
 			}
 			else if (radioButtonModifyList.Checked)
 			{
