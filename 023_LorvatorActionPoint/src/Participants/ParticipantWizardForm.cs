@@ -317,8 +317,11 @@ namespace Lorvator.ActionPoint.Participants
                 buttonNext.Text = localizer.GetStringID(107);
                 pageData.FileName = pageInfo.FileName;
                 // Only the data page is resizable. buttonBack_Click restores FixedSingle and
-                // fixedSize.
+                // fixedSize. The client size is kept across the change: Mono without a window manager
+                // draws the tool window's caption inside the old window size, cutting off the buttons.
+                Size clientSize = ClientSize;
                 FormBorderStyle = FormBorderStyle.SizableToolWindow;
+                ClientSize = clientSize;
                 pageData.Show(true);
                 buttonNext.Enabled = true;
             }
