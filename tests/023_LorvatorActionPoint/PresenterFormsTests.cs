@@ -194,8 +194,7 @@ namespace Tests.ActionPoint
         [Fact]
         public void ParticipantWizardSavesAModifiedList()
         {
-            // A list in Documents, where the data page's save dialog opens with the list's own name.
-            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Modify" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".qpl");
+            string path = Path.Combine(Path.GetTempPath(), "Modify" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".qpl");
             var made = new ParticipantList();
             made.Participants.Add(new Participant { ParticipantID = "1", RemoteID = 1, FirstName = "Ann", LastName = "Lee" });
             made.Save(path);
@@ -212,13 +211,7 @@ namespace Tests.ActionPoint
                     wizard.Next();   // fields -> data
                     DataTable table = Field<DataView>(Field<WizardPageData>(wizard, "pageData"), "dataView").Table;
                     table.Rows[0]["FirstName"] = "Anna";
-                    // Finish asks where to save; a timer accepts the offered file and its overwrite, a second
-                    // after each opens (Mono's file dialog can hang when closed while it still reads the folder).
-                    var timer = new Timer { Interval = 1000 };
-                    timer.Tick += (s, e) => { Form f = Application.OpenForms.Cast<Form>().LastOrDefault(o => o.Modal); if (f != null) f.BeginInvoke((MethodInvoker)f.AcceptButton.PerformClick); };
-                    timer.Start();
-                    try { wizard.Next(); }
-                    finally { timer.Stop(); timer.Dispose(); }
+                    wizard.Next();   // Finish
                     Assert.Equal(DialogResult.OK, wizard.DialogResult);
                 }
                 Assert.Equal("Anna", new ParticipantList(path).Participants.Single().FirstName);

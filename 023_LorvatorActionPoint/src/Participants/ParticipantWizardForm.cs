@@ -316,6 +316,9 @@ namespace Lorvator.ActionPoint.Participants
                 buttonNext.Enabled = false;
                 buttonNext.Text = localizer.GetStringID(107);
                 pageData.FileName = pageInfo.FileName;
+                // A list chosen to modify is saved back to its own file (the data page's existing-list route).
+                if (pageInfo.Mode == WizardPageInfo.WizardMode.Edit || pageInfo.Mode == WizardPageInfo.WizardMode.EditStructure)
+                    pageData.ConfigureForExistingClass(pageInfo.FileName);
                 // Only the data page is resizable. buttonBack_Click restores FixedSingle and
                 // fixedSize. The client size is kept across the change: Mono without a window manager
                 // draws the tool window's caption inside the old window size, cutting off the buttons.
