@@ -190,5 +190,36 @@ namespace Tests.ActionPoint
                 File.Delete(listed);
             }
         }
+
+        [Fact]
+        public void ParticipantWizardSavesAModifiedList()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "Modify" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".qpl");
+            var made = new ParticipantList();
+            made.Participants.Add(new Participant { ParticipantID = "1", RemoteID = 1, FirstName = "Ann", LastName = "Lee" });
+            made.Save(path);
+            try
+            {
+                using (var wizard = new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer))
+                {
+                    wizard.Show();
+                    // The wizard opens with "new list" checked; the user then picks the existing list.
+                    var info = Field<WizardPageInfo>(wizard, "pageInfo");
+                    Field<RadioButton>(info, "radioButtonModifyList").Checked = true;
+                    Field<TextBox>(info, "TxtExistingList").Text = path;
+                    wizard.Next();   // info -> fields
+                    wizard.Next();   // fields -> data
+                    DataTable table = Field<DataView>(Field<WizardPageData>(wizard, "pageData"), "dataView").Table;
+                    table.Rows[0]["FirstName"] = "Anna";
+                    wizard.Next();   // Finish
+                    Assert.Equal(DialogResult.OK, wizard.DialogResult);
+                }
+                Assert.Equal("Anna", new ParticipantList(path).Participants.Single().FirstName);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
