@@ -352,7 +352,6 @@ namespace Lorvator.Services
                 q.IsSpontaneousQuestion = true;
                 q.SpontaneousQuestionNumber = p.SpontaneousQuestionNumber;
                 q.QuestionID = p.SpontaneousQuestionNumber;
-                p.IsSpontaneousQuestion = true;
                 p.PoseQuestion(q);
             });
             return true;

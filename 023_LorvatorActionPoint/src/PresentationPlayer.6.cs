@@ -704,7 +704,6 @@ namespace Lorvator.ActionPoint
             q.SpontaneousQuestionNumber = spontaneousQuestionNumber;
             q.QuestionID = spontaneousQuestionNumber;
             spontaneousQuestions.Add(q);
-            isSpontaneousQuestion = true;
             PoseQuestion(q);
 
             PresentationEventArgs args = new PresentationEventArgs();

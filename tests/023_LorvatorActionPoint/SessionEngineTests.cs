@@ -325,7 +325,6 @@ namespace Tests.ActionPoint
                 // A spontaneous question, posed as LorvatorTray's service poses one.
                 var spontaneous = new Question { Type = QuestionType.TrueFalse, Answer = "T", IsSpontaneousQuestion = true, SpontaneousQuestionNumber = ++player.SpontaneousQuestionNumber };
                 spontaneous.QuestionID = spontaneous.SpontaneousQuestionNumber;
-                player.IsSpontaneousQuestion = true;
                 player.PoseQuestion(spontaneous);
                 player.StopQuestion();
 
