@@ -457,8 +457,10 @@ namespace Lorvator.Services
                 status.QuestionNumber = p.QuestionNumber;
                 status.SpontaneousQuestionNumber = p.SpontaneousQuestionNumber;
                 status.NumberOfLoggedInParticipants = p.Student_Class.Participants.Count(x => x.LoginTime != null);
-                if (p.CurrentQuestion != null)
-                    status.NumberOfResponsesToCurrentQuestion = p.Student_Class.Participants.Count(x => x.GetAnswer(p.CurrentQuestion.QuestionID) != null);
+                Question q = p.CurrentQuestion;
+                if (q != null)
+                    status.NumberOfResponsesToCurrentQuestion = p.Student_Class.Participants.Count(x =>
+                        (q.IsSpontaneousQuestion ? x.GetSpontaneousAnswer(q.SpontaneousQuestionNumber) : x.GetAnswer(q.QuestionID)) != null);
                 return status;
             });
         }

@@ -248,9 +248,9 @@ namespace Lorvator.Standards
         {
             radGridViewResults.Rows.Clear();
 
-            if (idResults != null && idResults.Count > 0)
+            foreach (XElement idResponse in idResults ?? new List<XElement>())
             {
-                XElement idResult = idResults[0].Element("itms");
+                XElement idResult = idResponse.Element("itms");
 
                 if (idResult != null)
                 {

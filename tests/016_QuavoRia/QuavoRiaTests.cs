@@ -29,7 +29,7 @@ namespace Tests.QuavoRia
         public void WrapperRunsAPresentationThroughLorvatorTrayAndReportsItsEvents()
         {
             // LorvatorTray opens the receiver the setup keeps: its stand-in reads a feed of its own.
-            Process tray = Tests.Services.LorvatorServiceTests.StartTray(Path.GetTempFileName());
+            Tests.Services.LorvatorServiceTests.StartTray(Path.GetTempFileName());
             try
             {
                 FREQuavoRiaClientWrapper wrapper = new FREQuavoRiaClientWrapper();
@@ -70,8 +70,7 @@ namespace Tests.QuavoRia
             }
             finally
             {
-                if (!tray.HasExited)
-                    tray.Kill();
+                Tests.Services.LorvatorServiceTests.StopTrays();
             }
         }
     }

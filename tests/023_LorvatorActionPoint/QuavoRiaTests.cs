@@ -96,7 +96,7 @@ namespace Tests.ActionPoint
             settings.HardwareSettings.Hosts.Add(new HostSettings { Host = "RF Host", Active = true });
             settings.Save();
             string trayFeed = Path.GetTempFileName();
-            Process tray = Tests.Services.LorvatorServiceTests.StartTray(trayFeed, 8734);
+            Tests.Services.LorvatorServiceTests.StartTray(trayFeed, 8734);
             try
             {
                 IQuavoRia wizTeach = ChannelFactory<IQuavoRia>.CreateChannel(LocalPipe.Binding(new NetNamedPipeBinding(NetNamedPipeSecurityMode.None)),
@@ -124,8 +124,7 @@ namespace Tests.ActionPoint
             }
             finally
             {
-                if (!tray.HasExited)
-                    tray.Kill();
+                Tests.Services.LorvatorServiceTests.StopTrays();
                 if (stored != null)
                     File.WriteAllText(PresentationSettings.DefaultPath, stored);
                 else

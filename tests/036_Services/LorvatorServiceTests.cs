@@ -49,23 +49,41 @@ namespace Tests.Services
         }
 
         // LorvatorTray serves on its default ports; its stand-in receiver reads the key feed given.
-        internal static Process StartTray(string feed, int port = 8732)
+        internal static void StartTray(string feed, int port = 8732)
         {
+            StopTrays();
             LocalPipe.TcpPort = 8731;
             ProcessStartInfo start = new ProcessStartInfo(Path.Combine(Lorvator.ActionPoint.ActionPoint.AssemblyDirectory, "LorvatorTray.exe")) { UseShellExecute = false };
             start.EnvironmentVariables["LORVATOR_RFHOST_FEED"] = feed;
-            Process tray = Process.Start(start);
+            Process.Start(start);
             for (DateTime end = DateTime.Now.AddSeconds(60); ; System.Threading.Thread.Sleep(200))
             {
-                try { using (new TcpClient("localhost", port)) return tray; }
+                try { using (new TcpClient("localhost", port)) return; }
                 catch (SocketException) { Assert.True(DateTime.Now < end, "LorvatorTray did not start"); }
             }
+        }
+
+        // A client's Connect starts a tray of its own when it sees none running, which under Mono, the
+        // tray's process being mono's, is always; one left running would hold the ports and serve the
+        // next test, so no tray outlives a test and none is running when a test starts its own.
+        internal static void StopTrays()
+        {
+            foreach (Process p in Process.GetProcesses())
+                try
+                {
+                    if (File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains("LorvatorTray.exe"))
+                    {
+                        p.Kill();
+                        p.WaitForExit();
+                    }
+                }
+                catch (Exception) { }
         }
 
         [Fact]
         public void ClientRunsASessionThroughLorvatorTray()
         {
-            Process tray = StartTray(Path.GetTempFileName());
+            StartTray(Path.GetTempFileName());
             try
             {
                 Callback callback = new Callback();
@@ -114,8 +132,7 @@ namespace Tests.Services
             }
             finally
             {
-                if (!tray.HasExited)
-                    tray.Kill();
+                StopTrays();
             }
         }
 
@@ -129,13 +146,13 @@ namespace Tests.Services
         public void TheReceiverTheClientDetectedRecordsLoginsAndAnswersInLorvatorTray()
         {
             string feed = Path.GetTempFileName();
-            Process tray = StartTray(feed);
+            StartTray(feed);
             try
             {
                 Callback callback = new Callback();
                 LorvatorServiceClientEx client = new LorvatorServiceClientEx();
                 Assert.True(client.Connect(callback));
-                Within(() => client.RequestHost(Guid.NewGuid(), "Test", ServiceAccessMode.Exclusive));
+                Within(() => client.RequestHost(Guid.NewGuid(), "Test", ServiceAccessMode.AllowSpontaneous));
 
                 // The client finds the receiver; the settings reach LorvatorTray without its device.
                 PresentationSettings settings = new PresentationSettings();
@@ -146,6 +163,7 @@ namespace Tests.Services
                 Question q = Question(1, "C");
                 client.StartPresentation(settings);
                 client.InsertQuestion(q, 0);
+                client.InsertQuestion(Question(2, "A"), 1);
                 Assert.Equal(PresentationCommand.Start, Next(callback));
 
                 File.AppendAllText(feed, "5 login 1001\n6 login 1002\n");
@@ -154,6 +172,17 @@ namespace Tests.Services
                 WaitFor(() => (Within(() => client.GetPresentationStatus()).PresentationState & PresentationState.Posing) != 0, "posed");
                 File.AppendAllText(feed, "5 C\n6 A\n");
                 WaitFor(() => Within(() => client.GetPresentationStatus()).NumberOfResponsesToCurrentQuestion == 2, "answers");
+
+                // A spontaneous question, then the next activity question, count their own answers.
+                Assert.True(Within(() => client.PoseSpontaneousQuestion("Test", QuestionType.MultipleChoice4, "B")));
+                Assert.Equal(0, Within(() => client.GetPresentationStatus()).NumberOfResponsesToCurrentQuestion);
+                File.AppendAllText(feed, "5 B\n");
+                WaitFor(() => Within(() => client.GetPresentationStatus()).NumberOfResponsesToCurrentQuestion == 1, "spontaneous answer");
+                client.PoseQuestion(Question(2, "A"));
+                WaitFor(() => Within(() => client.GetPresentationStatus()).QuestionNumber == 2, "question 2 posed");
+                Assert.Equal(0, Within(() => client.GetPresentationStatus()).NumberOfResponsesToCurrentQuestion);
+                File.AppendAllText(feed, "6 D\n");
+                WaitFor(() => Within(() => client.GetPresentationStatus()).NumberOfResponsesToCurrentQuestion == 1, "activity answer");
 
                 string results = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".QRX");
                 client.StopQuestion();
@@ -170,8 +199,7 @@ namespace Tests.Services
             }
             finally
             {
-                if (!tray.HasExited)
-                    tray.Kill();
+                StopTrays();
             }
         }
     }

@@ -167,6 +167,8 @@ namespace Tests.LorvatorStandards
                 {
                     form.StandardEvent += (s, e) => raised = e;
                     form.Show();
+                    // CA's Count to 100 maps to nothing; the NY topic's match is still listed.
+                    form.StandardIDs.Add(count);
                     form.StandardIDs.Add(nyTopic);
                     form.Keywords.Add("compare");
                     form.CategoryIDs.Add("numbers");
