@@ -7,7 +7,8 @@ namespace Lorvator.Standards.Properties
 {
 	/// <summary>
 	/// Settings of this assembly: LastMapping is the standards file last mapped to, and
-	/// AcademicBenchmarkServiceUrl the address of the AcademicBenchmark service.
+	/// AcademicBenchmarkServiceUrl the address of the AcademicBenchmark service (an application
+	/// setting: Mono's Save writes an unchanged user setting back empty).
 	/// </summary>
 	internal sealed class Settings : ApplicationSettingsBase
 	{
@@ -26,7 +27,7 @@ namespace Lorvator.Standards.Properties
 			set { this["LastMapping"] = value; }
 		}
 
-		[UserScopedSetting]
+		[ApplicationScopedSetting]
 		[DefaultSettingValue("net.tcp://localhost:8733/AcademicBenchmarkService")]
 		public string AcademicBenchmarkServiceUrl
 		{
