@@ -57,6 +57,8 @@ namespace Tests.ActionPointServices
                 File.WriteAllText(file, "<LorvatorCommand Command=\"PoseQuestion\" Type=\"TrueFalse\" />");
                 raised.WaitOne(1000);
             }
+            // The watcher ends with the test: left watching, it would take LorvatorTray's drop in a later test.
+            ((FileSystemWatcher)typeof(FileDrop).GetField("watcher", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(drop)).Dispose();
             Assert.True(raised.WaitOne(0));
             Assert.Equal("TrueFalse", got.Attributes["Type"].Value);
         }
