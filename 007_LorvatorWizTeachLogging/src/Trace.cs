@@ -33,6 +33,7 @@ namespace Lorvator.WizTeach.Logging
                             Environment.NewLine + "Logs Path: " + path +
                             Environment.NewLine + "Message: " + exception.ToString();
                         WriteLine(msg, true);
+                        return;
                     }
                 }
 
