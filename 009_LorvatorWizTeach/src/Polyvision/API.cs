@@ -174,6 +174,7 @@ namespace Lorvator.WizTeach.Polyvision
 				mClient = new TcpClient("127.0.0.1", mPort);
 				mStream = mClient.GetStream();
 				mReadThread = new Thread(new ThreadStart(this.run));
+				mReadThread.IsBackground = true;
 			}
 			catch(Exception)
 			{
@@ -403,6 +404,24 @@ namespace Lorvator.WizTeach.Polyvision
 		}
 
 		/// <summary>
+		/// Reads from the stream until count bytes are in buffer or the stream ends.
+		/// </summary>
+		private int readFully(byte[] buffer, int count)
+		{
+			int total = 0;
+			while(total < count)
+			{
+				int n = mStream.Read(buffer, total, count - total);
+				if(n <= 0)
+				{
+					break;
+				}
+				total += n;
+			}
+			return total;
+		}
+
+		/// <summary>
 		/// This methods is executed in a separate thread in order to send and receive
 		/// communications with the pvserver without interupting the controling application.
 		/// </summary>
@@ -450,10 +469,10 @@ namespace Lorvator.WizTeach.Polyvision
 				// keep sending queued commands and keep checking mStop.
 				if(mStream.DataAvailable)
 				{
-					bytesRead = mStream.Read(responseBuffer, 0, responseBuffer.Length);
+					bytesRead = readFully(responseBuffer, responseBuffer.Length);
 				}
 
-				if(bytesRead > 0)
+				if(bytesRead == responseBuffer.Length)
 				{
 					//note: our copy is in little endian
 					PVAPI_RESPVAL val = (PVAPI_RESPVAL)rawDeserialise(responseBuffer, typeof(PVAPI_RESPVAL));
@@ -472,7 +491,7 @@ namespace Lorvator.WizTeach.Polyvision
 							if(val.DataLength > 0)
 							{
 								byte[] inkBuffer = new byte[val.DataLength];
-								bytesRead = mStream.Read(inkBuffer, 0, inkBuffer.Length);
+								bytesRead = readFully(inkBuffer, inkBuffer.Length);
 
 								if(bytesRead > 0)
 								{
@@ -497,7 +516,7 @@ namespace Lorvator.WizTeach.Polyvision
 									#region fill in data from command
 									//there is command data on the stream
 									byte[] cmdBuffer = new byte[val.DataLength];
-									bytesRead = mStream.Read(cmdBuffer, 0, cmdBuffer.Length);
+									bytesRead = readFully(cmdBuffer, cmdBuffer.Length);
 
 									if(bytesRead > 0)
 									{
@@ -614,6 +633,7 @@ namespace Lorvator.WizTeach.Polyvision
 					// Join return.
 					mStop = true;
 					mReadThread.Join();
+					mClient.Close();
 				}
 			}
 			catch(Exception)
