@@ -485,8 +485,8 @@ namespace Lorvator.WizTeach.Licensing
 
         /// <summary>
         /// Returns the langRef text from the per-user Settings.xml, or "en" when that file does not
-        /// exist. A file that is malformed, or that lacks an xml element or a langRef inside it,
-        /// throws here and so out of the constructor.
+        /// exist or lacks an xml element or a langRef inside it. A file that is malformed throws
+        /// here and so out of the constructor.
         /// </summary>
         private string GetWTLang()
         {
@@ -516,10 +516,13 @@ namespace Lorvator.WizTeach.Licensing
                 // descendant::xml finds the first element named xml at any depth, and langRef is
                 // then the first such element anywhere beneath it.
                 XmlNode settingsMainNode = settingsDoc.SelectSingleNode("descendant::xml");
-                XmlNode langRefNode = settingsMainNode.SelectSingleNode("descendant::langRef");
+                XmlNode langRefNode = settingsMainNode == null ? null : settingsMainNode.SelectSingleNode("descendant::langRef");
                 // InnerText is used untrimmed, so whitespace around the value in the file makes it
                 // miss every case in setLanguage.
-                result = langRefNode.InnerText;
+                if (langRefNode != null)
+                {
+                    result = langRefNode.InnerText;
+                }
             }
 
             return result;
