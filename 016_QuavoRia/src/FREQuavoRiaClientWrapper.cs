@@ -90,6 +90,7 @@ namespace QuavoRia
 
         void Cleanup()
         {
+            EndPresentationMode();
 
             var d1 = invoker as IDisposable;
 
