@@ -54,6 +54,7 @@ namespace Interact.Design
         #endregion
     }
 
+    [Serializable()]
     public class AnswerValue : ICloneable
     {
         #region Member Variables
