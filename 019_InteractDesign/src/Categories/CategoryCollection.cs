@@ -125,10 +125,11 @@ namespace Interact.Design.Categories
 						{
 							if (categoryNode.InnerText.Length > 0)
 							{
-								// A Category without a Level attribute throws here, and so does
-								// text that is not a Guid; XmlDoc output with level 0 omits Level
-								// and cannot be read back by this method.
-								Add(name, new Guid(categoryNode.InnerText), Convert.ToInt32(categoryNode.Attributes["Level"].Value));
+								// A Category without a Level attribute is read as level 0, since
+								// XmlDoc omits Level when it is zero; text that is not a Guid
+								// throws here.
+								XmlAttribute levelAttribute = categoryNode.Attributes["Level"];
+								Add(name, new Guid(categoryNode.InnerText), levelAttribute != null ? Convert.ToInt32(levelAttribute.Value) : 0);
 							}
 						}
 					}
