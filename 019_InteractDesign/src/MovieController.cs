@@ -60,8 +60,11 @@ namespace Interact.Design
 			StopAllTimers();
 
 			if (m_autoPlayMovie != null)
+			{
+				m_autoPlayMovie.ReachedEnd -= new EventHandler(media_ReachedEnd);
 				if (m_autoPlayMovie.Playing)
 					m_autoPlayMovie.Stop();
+			}
 
 			m_autoPlayMovie = null;
 		}
@@ -246,8 +249,8 @@ namespace Interact.Design
 					if (so is ScreenObjectMedia)
 					{
 						media = so as ScreenObjectMedia;
-						// Only the first media object on the slide is examined. A later item that
-						// is playing or paused is not found, and the result is null.
+						// Media objects are examined in order; the first that is playing or paused
+						// is returned, and if none is, the result is null.
 						if (media.MediaControl == null ||
 							(
 							!media.MediaControl.Playing &&
@@ -255,7 +258,7 @@ namespace Interact.Design
 							)
 						{
 							media = null;
-							break;
+							continue;
 						}
 						else
 						{
