@@ -186,7 +186,7 @@ namespace Interact.Design
         private ScreenObject ReadScreenObject(XmlNode screenObjectNode)
         {
             // A missing Type attribute gives null, so the caller skips the file.
-            XmlAttribute typeAttribute = screenObjectNode.Attributes["Type"];
+            XmlAttribute typeAttribute = screenObjectNode == null ? null : screenObjectNode.Attributes["Type"];
             if (typeAttribute == null)
                 return null;
             string type = typeAttribute.InnerText;
