@@ -224,6 +224,7 @@ namespace Interact.Design
 			new QZQuestionType( QuestionType.SimpleSequence6, "Sequence 6 Items" ),
 			new QZQuestionType( QuestionType.SimpleSequence7, "Sequence 7 Items" ),
 			new QZQuestionType( QuestionType.SimpleSequence8, "Sequence 8 Items" ),
+			new QZQuestionType( QuestionType.SimpleSequence9, "Sequence 9 Items" ),
 			new QZQuestionType( QuestionType.ShortAnswerSpecific, "Short Text Response" ),
 			new QZQuestionType( QuestionType.LongAnswer, "Text Response" ),
 			new QZQuestionType( QuestionType.TextEdit, "Text Edit" ),
