@@ -695,11 +695,11 @@ namespace Interact.Design
         /// </summary>
         public void LoadXmlFromFileUsingDataSet(string fileName,InteractDocument interactDocument)
         {
-            // Everything from the first dot onward is replaced by ".xml". For example, "lesson.qz"
-            // becomes "lesson.xml", and "lesson.v2.qz" also becomes "lesson.xml".
+            // Everything from the first dot of the file name onward is replaced by ".xml". For
+            // example, "lesson.qz" becomes "lesson.xml", and "lesson.v2.qz" also becomes "lesson.xml".
             char[] trimChar = {'.'};            
-            string[] fileNames = fileName.Split(trimChar);
-            string newFileName = fileNames[0];
+            string[] fileNames = Path.GetFileName(fileName).Split(trimChar);
+            string newFileName = Path.Combine(Path.GetDirectoryName(fileName), fileNames[0]);
             newFileName += ".xml";
             FileInfo inputFile = new FileInfo(newFileName);
             // If no such file exists, the method returns without a message, and the document is
@@ -734,7 +734,7 @@ namespace Interact.Design
             }
             //Get Activity's child properties
             DataRow[] activityProperties = activities[0].GetChildRows("Activity_Properties");
-            DataRow[] linkedActivity = activities[0].GetChildRows("Activity_LinkedActivities ");
+            DataRow[] linkedActivity = activities[0].GetChildRows("Activity_LinkedActivities");
             DataRow[] prerequisite = activities[0].GetChildRows("Activity_Prerequisites");
             DataRow[] slides = activities[0].GetChildRows("Activity_SlideSets");
             //Get Activitie's properties
@@ -1069,7 +1069,7 @@ namespace Interact.Design
 
                                 }
                             }
-                            if (printText != null)
+                            if (printText.Length > 0)
                             {
                                 // Question and answer are read but not stored in the document.
                                 string question = printText[0]["Question"].ToString();
