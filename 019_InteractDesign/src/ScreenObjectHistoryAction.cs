@@ -121,7 +121,7 @@ namespace Interact.Design
 
             ScreenObject screenObject = data.ScreenObject;
             // Retrieve a ScreenObject's information from the current presentation, if it exists.
-            ScreenObject currentScreenObject = ScreenObject.Workspace.Slide.GetScreenObject(screenObject.ID);
+            ScreenObject currentScreenObject = this.slide.GetScreenObject(screenObject.ID);
             bool ScreenObjectExistsInPresent = (currentScreenObject != null);
 
             // Undo logic based on ScreenObject action type:
