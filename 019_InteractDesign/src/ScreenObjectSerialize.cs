@@ -309,8 +309,8 @@ namespace Interact.Design
                                     screenObject.Shadow = screenObjectShadow;
                                     if (((ScreenObjectImage)screenObjectSC).Shadow != null)
                                     {
-                                        screenObject.Shadow.HOffset = ((ScreenObjectImage)screenObjectSC).Shadow.VerticalOffset.ToString();
-                                        screenObject.Shadow.VOffset = ((ScreenObjectImage)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                        screenObject.Shadow.HOffset = ((ScreenObjectImage)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                        screenObject.Shadow.VOffset = ((ScreenObjectImage)screenObjectSC).Shadow.VerticalOffset.ToString();
                                         screenObject.Shadow.Blur = ((ScreenObjectImage)screenObjectSC).Shadow.Blur.ToString();
                                         screenObject.Shadow.Color = ((ScreenObjectImage)screenObjectSC).Shadow.Color.ToArgb().ToString("x8");
                                     }
@@ -374,8 +374,8 @@ namespace Interact.Design
                                     screenObject.Shadow = screenObjectShadow;
                                     if (((ScreenObjectMedia)screenObjectSC).Shadow != null)
                                     {
-                                        screenObject.Shadow.HOffset = ((ScreenObjectMedia)screenObjectSC).Shadow.VerticalOffset.ToString();
-                                        screenObject.Shadow.VOffset = ((ScreenObjectMedia)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                        screenObject.Shadow.HOffset = ((ScreenObjectMedia)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                        screenObject.Shadow.VOffset = ((ScreenObjectMedia)screenObjectSC).Shadow.VerticalOffset.ToString();
                                         screenObject.Shadow.Blur = ((ScreenObjectMedia)screenObjectSC).Shadow.Blur.ToString();
                                         screenObject.Shadow.Color = ((ScreenObjectMedia)screenObjectSC).Shadow.Color.ToArgb().ToString("x8");
                                     }
@@ -418,8 +418,8 @@ namespace Interact.Design
                                             screenObject.Shadow = screenObjectShadow;
                                             if (((ScreenObjectRectangle)screenObjectSC).Shadow != null)
                                             {
-                                                screenObject.Shadow.HOffset = ((ScreenObjectRectangle)screenObjectSC).Shadow.VerticalOffset.ToString();
-                                                screenObject.Shadow.VOffset = ((ScreenObjectRectangle)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                                screenObject.Shadow.HOffset = ((ScreenObjectRectangle)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                                screenObject.Shadow.VOffset = ((ScreenObjectRectangle)screenObjectSC).Shadow.VerticalOffset.ToString();
                                                 screenObject.Shadow.Color = ((ScreenObjectRectangle)screenObjectSC).Shadow.Color.ToArgb().ToString("x8");
                                                 screenObject.Shadow.Blur = ((ScreenObjectRectangle)screenObjectSC).Shadow.Blur.ToString();
                                             }
@@ -455,8 +455,8 @@ namespace Interact.Design
                                             screenObject.Shadow = screenObjectShadow;
                                             if (((ScreenObjectRoundRectangle)screenObjectSC).Shadow != null)
                                             {
-                                                screenObject.Shadow.HOffset = ((ScreenObjectRoundRectangle)screenObjectSC).Shadow.VerticalOffset.ToString();
-                                                screenObject.Shadow.VOffset = ((ScreenObjectRoundRectangle)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                                screenObject.Shadow.HOffset = ((ScreenObjectRoundRectangle)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                                screenObject.Shadow.VOffset = ((ScreenObjectRoundRectangle)screenObjectSC).Shadow.VerticalOffset.ToString();
                                                 screenObject.Shadow.Color = ((ScreenObjectRoundRectangle)screenObjectSC).Shadow.Color.ToArgb().ToString("x8");
                                                 screenObject.Shadow.Blur = ((ScreenObjectRoundRectangle)screenObjectSC).Shadow.Blur.ToString();
                                             }
@@ -492,8 +492,8 @@ namespace Interact.Design
                                             screenObject.Shadow = screenObjectShadow;
                                             if (((ScreenObjectEllipse)screenObjectSC).Shadow != null)
                                             {
-                                                screenObject.Shadow.HOffset = ((ScreenObjectEllipse)screenObjectSC).Shadow.VerticalOffset.ToString();
-                                                screenObject.Shadow.VOffset = ((ScreenObjectEllipse)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                                screenObject.Shadow.HOffset = ((ScreenObjectEllipse)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                                screenObject.Shadow.VOffset = ((ScreenObjectEllipse)screenObjectSC).Shadow.VerticalOffset.ToString();
                                                 screenObject.Shadow.Color = ((ScreenObjectEllipse)screenObjectSC).Shadow.Color.ToArgb().ToString("x8");
                                                 screenObject.Shadow.Blur = ((ScreenObjectEllipse)screenObjectSC).Shadow.Blur.ToString();
                                             }
@@ -532,8 +532,8 @@ namespace Interact.Design
                                     screenObject.Shadow = screenObjectShadow;
                                     if (((ScreenObjectText)screenObjectSC).Shadow != null)
                                     {
-                                        screenObject.Shadow.HOffset = ((ScreenObjectText)screenObjectSC).Shadow.VerticalOffset.ToString();
-                                        screenObject.Shadow.VOffset = ((ScreenObjectText)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                        screenObject.Shadow.HOffset = ((ScreenObjectText)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                        screenObject.Shadow.VOffset = ((ScreenObjectText)screenObjectSC).Shadow.VerticalOffset.ToString();
                                         screenObject.Shadow.Blur = ((ScreenObjectText)screenObjectSC).Shadow.Blur.ToString();
                                         // This branch writes the shadow colour with Color.Name,
                                         // while the other object types write eight-digit ARGB hex.
@@ -570,8 +570,8 @@ namespace Interact.Design
                                     screenObject.Shadow = screenObjectShadow;
                                     if (((ScreenObjectEquation)screenObjectSC).Shadow != null)
                                     {
-                                        screenObject.Shadow.HOffset = ((ScreenObjectEquation)screenObjectSC).Shadow.VerticalOffset.ToString();
-                                        screenObject.Shadow.VOffset = ((ScreenObjectEquation)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                        screenObject.Shadow.HOffset = ((ScreenObjectEquation)screenObjectSC).Shadow.HorizontalOffset.ToString();
+                                        screenObject.Shadow.VOffset = ((ScreenObjectEquation)screenObjectSC).Shadow.VerticalOffset.ToString();
                                         screenObject.Shadow.Blur = ((ScreenObjectEquation)screenObjectSC).Shadow.Blur.ToString();
                                         screenObject.Shadow.Color = ((ScreenObjectEquation)screenObjectSC).Shadow.Color.ToArgb().ToString("x8");
                                     }
