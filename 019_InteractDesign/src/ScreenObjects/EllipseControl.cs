@@ -251,7 +251,10 @@ namespace Interact.Design.ScreenObjects
 
 			// The region is cleared before drawing so the clip from an earlier paint cannot cut
 			// off the new shape after a resize or a change of draw type.
+			Region oldRegion = this.Region;
 			this.Region = null;
+			if(oldRegion != null)
+				oldRegion.Dispose();
 
 			try
 			{
