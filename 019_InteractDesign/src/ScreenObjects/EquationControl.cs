@@ -96,7 +96,7 @@ namespace Interact.Design.ScreenObjects
                 Graphics g = pe.Graphics;
                 // The image is stretched to the full control size, ignoring its aspect ratio.
                 g.DrawImage(equationImage, 0, 0, this.Width, this.Height);
-                g.Dispose();
+
             }
         }
 
