@@ -163,7 +163,7 @@ namespace Interact.Design.ScreenObjects
                 newStream.Close();
                 image.Dispose();
             }
-            catch (System.IO.FileLoadException e)
+            catch (Exception e)
             {
                 Trace.WriteLine(e.ToString());
                 MessageBox.Show("Could not load " + FileLocation + "\\" + FileName +
@@ -221,11 +221,13 @@ namespace Interact.Design.ScreenObjects
 
         protected override void OnSizeChanged(EventArgs e)
         {
+            base.OnSizeChanged(e);
             RefreshControl();
         }
 
         protected override void OnLocationChanged(EventArgs e)
         {
+            base.OnLocationChanged(e);
             RefreshControl();
         }
 
@@ -246,6 +248,7 @@ namespace Interact.Design.ScreenObjects
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             this.Refresh();
         }
 
