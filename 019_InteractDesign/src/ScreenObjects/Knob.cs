@@ -94,6 +94,7 @@ namespace Interact.Design.ScreenObjects
 			if (m_rotationPath != null)
 			{
 				m_rotationPath.Dispose();
+				m_rotationPath = null;
 			}
 
 			m_path = new GraphicsPath();
