@@ -293,6 +293,7 @@ namespace Interact.Design.ScreenObjects
                     MediaContainerControlForExt(oldExt) != MediaContainerControlForExt(newExt))
                 {
                     createdOne = true;
+                    this.mediaContainerControl = null;
                     // Every extension that is not QuickTime, Flash or .qdo goes to Windows Media,
                     // including an empty one.
                     if (IsWMPExt(newExt))
@@ -348,10 +349,17 @@ namespace Interact.Design.ScreenObjects
                     }
                     else
                     {
-                        // When the constructor threw, the field still holds the previous player,
-                        // or null if there was none. createdOne is cleared here so the null
-                        // container is not docked.
+                        // When the constructor threw, the field is null and the previous player,
+                        // if any, is not given the new URL but released. createdOne is cleared here
+                        // so the null container is not docked.
                         createdOne = false;
+                        if (old_mc != null)
+                        {
+                            old_mc.ReachedEnd -= new EventHandler(mediaContainerControl_ReachedEnd);
+                            old_mc.MouseDown -= new MouseEventHandler(mediaContainerControl_MouseDown);
+                            old_mc.MouseUp -= new MouseEventHandler(mediaContainerControl_MouseUp);
+                            old_mc.Dispose();
+                        }
 
                         if (IsQTExt(newExt))
                         {
