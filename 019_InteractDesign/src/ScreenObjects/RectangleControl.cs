@@ -124,6 +124,7 @@ namespace Interact.Design.ScreenObjects
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			ForeColor = foreColor;
 
 			// The parameterless constructor skips InitializeComponent and leaves PreviousWidth and
 			// PreviousHeight at 0.
