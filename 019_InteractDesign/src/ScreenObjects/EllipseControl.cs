@@ -127,6 +127,7 @@ namespace Interact.Design.ScreenObjects
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			this.ForeColor = foreColor;
 
 			//Set to UserPaint to allow overriding OnPaint.
 			this.SetStyle(ControlStyles.UserPaint, true);
@@ -363,6 +364,7 @@ namespace Interact.Design.ScreenObjects
 		protected override void OnResize( EventArgs e )
 		{
 			Debug.WriteLine("-- EllipseControl.OnResize");
+			base.OnResize(e);
 			// A paint runs only when the size really changed, and the stored size is updated
 			// afterwards so the next resize compares against it.
 			if(this.Width != this.PreviousWidth | this.Height != this.PreviousHeight)

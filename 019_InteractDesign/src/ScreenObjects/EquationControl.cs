@@ -102,6 +102,7 @@ namespace Interact.Design.ScreenObjects
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             this.Refresh();
         }
 

@@ -142,6 +142,7 @@ namespace Interact.Design.ScreenObjects
 		public RoundRectangleControl(System.Drawing.Color foreColor)
 		{
 			InitializeComponent();
+			ForeColor = foreColor;
 			
 			SetStyle(ControlStyles.UserPaint, true);
 			SetStyle(ControlStyles.AllPaintingInWmPaint, true);
@@ -313,6 +314,7 @@ namespace Interact.Design.ScreenObjects
 			// Only the previous shape region is invalidated; area outside it is not repainted by
 			// this call.
 			Invalidate(this.region);
+			base.OnResize(e);
 
 			PreviousHeight = Height;
 			PreviousWidth = Width;
