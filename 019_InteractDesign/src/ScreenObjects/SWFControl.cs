@@ -284,7 +284,7 @@ namespace Interact.Design.ScreenObjects
             set
             {
             
-                if (flash.Visible)
+                if (flash.Visible && (value || this.flash.Owner == null))
                 {
                     this.flash.FlashProperty_Playing = value;
                     return;
