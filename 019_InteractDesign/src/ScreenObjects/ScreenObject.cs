@@ -376,10 +376,10 @@ namespace Interact.Design.ScreenObjects
 		public virtual ObjectSize ObjectSize
 		{
 			get { return this.objectSize; }
-			// Unlike Position, size is not checked against the surface and does not rebuild the
+			// Unlike Position, size is not checked against the surface, but it does rebuild the
 			// transforms.
 			set { this.objectSize = value; dummySize = objectSize.ToSize();
-			    
+				UpdateTransform();
 				if (m_tracker != null)
 					this.m_tracker.RepositionKnobs();
 			}
