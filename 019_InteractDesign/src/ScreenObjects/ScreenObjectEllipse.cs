@@ -244,7 +244,6 @@ namespace Interact.Design.ScreenObjects
                 if(!Filled) 
                 { 
                     myGraphicsPath.AddEllipse(rect1);
-                    myGraphicsPath.Widen(myPen);
                     myGraphics.DrawPath(myPen, myGraphicsPath);
                 } 
                 else if (Filled) 
