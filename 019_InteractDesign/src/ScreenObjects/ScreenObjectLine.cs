@@ -419,7 +419,7 @@ namespace Interact.Design.ScreenObjects
 				toNew.PixelOffsetMode = PixelOffsetMode.Half;
 				// The line is inset by thumbThickness + 5 at the left so the end caps stay inside
 				// the image.
-				toNew.DrawLine(linePen, thumbThickness + 5, thumbHeight / 2, EndPoint.X - thumbThickness - 5, thumbHeight / 2);
+				toNew.DrawLine(linePen, thumbThickness + 5, thumbHeight / 2, rect.Width - thumbThickness - 5, thumbHeight / 2);
 				gpContour.Dispose();
 				toNew.Dispose();
 
@@ -1123,14 +1123,13 @@ namespace Interact.Design.ScreenObjects
               if (e.ChangedItem.Label == "End Point")
                 {
                   OnScreenObjectChanging();
-                  // The grid reports the point as a Point, which is converted to PointF for the
-                  // new Position.
-                  EndPoint = new Position((PointF)(System.Drawing.Point)e.ChangedItem.Value);
+                  // The grid reports the point as a PointF, which is used for the new Position.
+                  EndPoint = new Position((PointF)e.ChangedItem.Value);
                   OnScreenObjectChanged();
                 }
               if (e.ChangedItem.Label == "Start Point")
                  {OnScreenObjectChanging();
-                   StartPoint = new Position((PointF)(System.Drawing.Point)e.ChangedItem.Value);
+                   StartPoint = new Position((PointF)e.ChangedItem.Value);
                  OnScreenObjectChanged();
                  }
             }
