@@ -538,11 +538,11 @@ namespace Interact.Design.ScreenObjects {
 					// for on this thread.
 					CreateScreenObjectcontrol();
 					InitializeControlProperties();
+					arePosterReady.Reset();
 					if (this.Loaded) {
 						UpdateScreenObjectProperties(true);
 					}
 					if (posterImage == null) {
-						arePosterReady.Reset();
 						// The wait can block for up to five minutes. On timeout the Flash worker
 						// is cancelled, its message loop is stopped, and it gets five more seconds
 						// to signal from its finally block.
@@ -1277,7 +1277,7 @@ namespace Interact.Design.ScreenObjects {
 				item.Enabled = this.Loaded;
 			}
 
-			if (mediaControl != null && mediaControl.Stopped) {
+			if (mediaControl != null && !mediaControl.Stopped) {
 				item = contextMenu.Items.Add("&Stop", null, new EventHandler(this.StopHandler));
 				item.Enabled = this.Loaded;
 			}
@@ -1384,7 +1384,9 @@ namespace Interact.Design.ScreenObjects {
 							// A change to transparency only affects .swf files. Their poster is
 							// rebuilt the same way as for a new file.
 							if (playTransparently != PlayTransparently && Path.GetExtension(url).ToLower() == ".swf") {
-								posterImage.Dispose();
+								if (posterImage != null) {
+									posterImage.Dispose();
+								}
 								posterImage = null;
 								documentWorkspace.ScreenObjectsContainer.Invalidate(SelectionDeviceBounds);
 								RectangleF oldBounds = Bounds;
