@@ -379,11 +379,13 @@ namespace Interact.Design.ScreenObjects
                             m_selectedKnob = FindKnob(TRACKER_KNOBS.KNOB_TOP_LEFT);
                             break;
                         case TRACKER_KNOBS.KNOB_LEFT:
-                            m_objectBounds.X += (float)m_objectBounds.Width;
+                            m_objectBounds.X += (float)(m_objectBounds.Width * c);
+                            m_objectBounds.Y += (float)(m_objectBounds.Width * s);
                             m_selectedKnob = FindKnob(TRACKER_KNOBS.KNOB_RIGHT);
                             break;
                         case TRACKER_KNOBS.KNOB_RIGHT:
-                            m_objectBounds.X -= (float)m_objectBounds.Width;
+                            m_objectBounds.X += (float)(-m_objectBounds.Width * c);
+                            m_objectBounds.Y += (float)(-m_objectBounds.Width * s);
                             m_selectedKnob = FindKnob(TRACKER_KNOBS.KNOB_LEFT);
                             break;
                         case TRACKER_KNOBS.KNOB_BOTTOM_LEFT:
