@@ -293,7 +293,7 @@ namespace Interact.Design.ScreenObjects
 		#endregion
 		public override int GetThumbnail(ThumbnailEditor thumbnailEditor)
 		{
-			// This overload draws ellipse paths rather than a rectangle and always returns 0.
+			// This overload always returns 0.
 			GraphicsPath path	= new GraphicsPath(FillMode.Winding);
 			Graphics g			= thumbnailEditor.Thumbnail.CreateGraphics();
 
@@ -305,7 +305,7 @@ namespace Interact.Design.ScreenObjects
 				pen				= new Pen(ForeColor, Thickness);
 				brush			= new SolidBrush(FillColor);
 
-				// Computed but unused below; the unfilled branch widens an empty path.
+				// Bounds of the stroked rectangle, inset by half the pen width.
 				RectangleF r	= new RectangleF((Thickness / 2), (Thickness / 2),
 					Width - Thickness, Height - Thickness);
 
@@ -314,8 +314,8 @@ namespace Interact.Design.ScreenObjects
 				// If the Filled property of the shape is set to false.
 				if (!Filled)
 				{
-					// Get the path of the stroked shape.
-					path.Widen(pen);
+					// add the rectangle to the graphics path.
+					path.AddRectangle(r);
 
 					// Draw the path.
 					g.DrawPath(pen, path);
@@ -325,12 +325,12 @@ namespace Interact.Design.ScreenObjects
 					// If the IsBorder propery of the shape is set to true.
 					if (IsBorder)
 					{
-						// Rectangle bounding the filled ellipse inside the border.
+						// Rectangle bounding the filled area inside the border.
 						RectangleF r1	= new RectangleF((float)(Thickness), (float)Thickness,
 							Width - (Thickness * 2), Height - (Thickness * 2));
 
-						// add the ellipse to the graphics path.
-						path.AddEllipse(r1);
+						// add the rectangle to the graphics path.
+						path.AddRectangle(r1);
 
 						// Fill the path to image.
 						g.FillPath(brush, path);
@@ -338,15 +338,15 @@ namespace Interact.Design.ScreenObjects
 						// Create a new path for the border.	
 						GraphicsPath thumbPath	= new GraphicsPath(FillMode.Winding);
 
-						// Add the border ellipse to the path.
-						thumbPath.AddEllipse(new RectangleF(0.0F, 0.0F, Width, Height));
+						// Add the border rectangle to the path.
+						thumbPath.AddRectangle(r);
 						// Draw the path.
 						g.DrawPath(pen, thumbPath);				
 					}
 					else if(!IsBorder)
 					{
-						// add the ellipse to the graphics path.
-						path.AddEllipse(new RectangleF(0.0F, 0.0F, Width, Height));
+						// add the rectangle to the graphics path.
+						path.AddRectangle(new RectangleF(0.0F, 0.0F, Width, Height));
 						// Fill the path to image.
 						g.FillPath(brush, path);
 					}	
