@@ -290,8 +290,7 @@ namespace Interact.Design.ScreenObjects
 				thumbGraphics.SmoothingMode = SmoothingMode.None;
 				if (!Filled)
 				{
-					ptPath.AddEllipse(outend);
-					ptPath.Widen(thumbEditorPen);
+					ptPath.AddPath(GetRoundedRect(outend, 2 * Thickness), false);
 					thumbGraphics.DrawPath(thumbEditorPen, ptPath);
 				}
 				else if (Filled)
@@ -299,17 +298,17 @@ namespace Interact.Design.ScreenObjects
 					if (IsBorder)
 					{
 						RectangleF inner = new RectangleF(Thickness, Thickness, Width - (Thickness * 2), Height - (Thickness * 2));
-						ptPath.AddEllipse(inner);
+						ptPath.AddPath(GetRoundedRect(inner, 2 * Thickness), false);
 						thumbGraphics.FillPath(thumbEditorBackBrush, ptPath);
 
 						//Pen is larger than FillColor brush
 						GraphicsPath ptPathOuter = new GraphicsPath(FillMode.Winding);
-						ptPathOuter.AddEllipse(new RectangleF(0, 0, Width, Height));
+						ptPathOuter.AddPath(GetRoundedRect(new RectangleF(0, 0, Width, Height), 2 * Thickness), false);
 						thumbGraphics.DrawPath(thumbEditorPen, ptPathOuter);
 					}
 					else
 					{
-						ptPath.AddEllipse(new RectangleF(0, 0, Width, Height));
+						ptPath.AddPath(GetRoundedRect(new RectangleF(0, 0, Width, Height), 2 * Thickness), false);
 						thumbGraphics.FillPath(thumbEditorBackBrush, ptPath);
 					}
 				}
@@ -391,7 +390,7 @@ namespace Interact.Design.ScreenObjects
 						thumbGraphics.FillPath(thumbSolidBrush, ptPathInner);
 
 						//Pen is larger than FillColor brush
-						GraphicsPath ptPathOuter = GetRoundedRect(filleExtendInner, 2 * thumbThickness);
+						GraphicsPath ptPathOuter = GetRoundedRect(filleExtend, 2 * thumbThickness);
 						thumbGraphics.DrawPath(thumbPen, ptPathOuter);
 						ptPathInner.Dispose();
 						ptPathOuter.Dispose();
