@@ -22,6 +22,8 @@ namespace Interact.Design.ScreenObjects
 		private Color color;
 		private Bitmap baseBitmap;
 		private Bitmap curBitmap;
+		[NonSerialized]
+		private string failedShapeName;
 		
 		public override object Clone()
 		{
@@ -143,6 +145,7 @@ namespace Interact.Design.ScreenObjects
                     LoadImage();
                 }
                 // Example: a 32x32 image at left 100 and top 50 gives bounds 84,34,32,32.
+                if (this.baseBitmap != null)
                 this.Bounds = new RectangleF(Bounds.Left - this.baseBitmap.Width / 2, Bounds.Top - this.baseBitmap.Height / 2, this.baseBitmap.Width, this.baseBitmap.Height);
             }
         }
@@ -441,7 +444,7 @@ namespace Interact.Design.ScreenObjects
 				curBitmap.Dispose();
                 curBitmap = null;
 			}
-            if ((ShapeName == null) || (ShapeName.Length == 0))
+            if ((ShapeName == null) || (ShapeName.Length == 0) || (ShapeName == failedShapeName))
             {
                 return;
             }
@@ -463,6 +466,7 @@ namespace Interact.Design.ScreenObjects
 			catch (Exception e)
 			{
                 Trace.WriteLine(e.ToString());
+				failedShapeName = ShapeName;
 				MessageBox.Show("Could not load " + ShapeName + ". Reason: " + e.ToString());
 			}
 		}
