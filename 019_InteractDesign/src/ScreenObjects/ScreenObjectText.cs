@@ -2289,7 +2289,7 @@ namespace Interact.Design.ScreenObjects
                 if (clearBullets)
                 {
                     string text = Text;
-                    string trimText = text.Trim();
+                    string trimText = text.TrimEnd();
 
                     int whitespaceLength = text.Length - trimText.Length;
                     if (whitespaceLength > 0)
@@ -2300,6 +2300,7 @@ namespace Interact.Design.ScreenObjects
                     }
                     if (subType == TextSubType.InfoBullets)
                     {
+                        rtb.SelectAll();
                         RichEditControl.SetBulletType(rtb, InteractBulletToRichEditBulletType(bulletType), m_nBulletStartIndex + 1);
                     }
                     else
@@ -2934,7 +2935,7 @@ namespace Interact.Design.ScreenObjects
 
         public override void OnMouseMove(object sender, MouseEventArgs e)
         {
-            base.OnMouseUp(sender, e);            
+            base.OnMouseMove(sender, e);            
             if (ScreenObject.Workspace == null ||
                     ScreenObject.Workspace.ScreenObjectsContainer == null)
                 return;
@@ -3593,6 +3594,8 @@ namespace Interact.Design.ScreenObjects
             string rtfString = this.RTF;
             string linkXml = link.XmlString;
             int indexOfLink = rtfString.IndexOf(linkXml);
+            if (indexOfLink == -1)
+                return;
             string target = "Reference=\"";
             int indexOfReference = rtfString.IndexOf(target, Math.Max(indexOfLink, 0));
             indexOfReference += target.Length;
@@ -5508,6 +5511,11 @@ namespace Interact.Design.ScreenObjects
             }
             #endregion
             UpdateLineWidths();
+            if (this.m_editTextControl != null)
+            {
+                this.m_editTextControl.LocationChanged -= m_editTextControl_LocationChanged;
+                this.m_editTextControl.SizeChanged -= m_editTextControl_SizeChanged;
+            }
             ScreenObject.Workspace.ScreenObjectsContainer.Controls.Remove(m_presentationScrollableControl);
 
             this.m_presentationScrollableControl.Dispose();
