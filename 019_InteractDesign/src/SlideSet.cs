@@ -63,6 +63,8 @@ namespace Interact.Design
 			Slide tmpSlide;
 
 			this.ProductCode = objectToClone.ProductCode;
+			this.TimeLimit = objectToClone.TimeLimit;
+			this.AnswerMarkOption = objectToClone.AnswerMarkOption;
 			this.Difficulty = objectToClone.Difficulty;
 			this.Style = objectToClone.Style;
 			this.Points = objectToClone.Points;
