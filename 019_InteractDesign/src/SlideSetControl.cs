@@ -616,12 +616,12 @@ namespace Interact.Design
 		/// </summary>
 		public void UpdateSlideThumbnails()
 		{
-			// Copies thumbnails by position, pairing the i-th slide of the current set with the
-			// i-th group in slideElements.
+			// Copies thumbnails for each slide of the current set from the element that shows
+			// that slide.
 			int i = 0;
 			foreach (Slide slide in this.SlideSet.Slides)
 			{
-				slide.ThumbnailBitmap = ((CollapsibleSlideElement)slideElements[i]).SlideElement.thumbnail.Image;
+				slide.ThumbnailBitmap = GetSlideElement(slide).thumbnail.Image;
 				i++;
 			}
 		}
