@@ -102,9 +102,15 @@ namespace Interact.Design
         {
             slideSet = (objectToCopy.SlideSet.Clone()) as SlideSet;
             isSelected = false;
-            // This replaces the thumbnail made by InitializeComponent, so the clone is not the
-            // control in Controls; the handlers below attach to the clone.
+            // This replaces the thumbnail made by InitializeComponent in Controls, keeping its
+            // bounds; the handlers below attach to the clone.
+            Thumbnail original = thumbnail;
             thumbnail = objectToCopy.thumbnail.Clone() as Thumbnail;
+            thumbnail.Location = original.Location;
+            thumbnail.Size = original.Size;
+            Controls.Remove(original);
+            original.Dispose();
+            Controls.Add(thumbnail);
             lblName.Text = objectToCopy.lblName.Text;
 
             thumbnail.MouseDown += new MouseEventHandler(OnElementMouseDown);
@@ -135,9 +141,10 @@ namespace Interact.Design
         {
             if (disposing)
             {
-                // The image may be a bitmap shared with the lead slide, which is then disposed as
-                // well.
-                if (thumbnail.Image != null)
+                // The image may be a bitmap shared with the lead slide, which the slide keeps.
+                if (thumbnail.Image != null
+                    && (slideSet == null || slideSet.Slides.Count == 0
+                        || !object.ReferenceEquals(thumbnail.Image, slideSet.Slides[0].ThumbnailBitmap)))
                 {
                     thumbnail.Image.Dispose();
                 }
@@ -196,7 +203,7 @@ namespace Interact.Design
             // the selection border.
             graphics.DrawRectangle(p, 0, 0, this.Width, this.Height);
             // The Graphics object belongs to the paint event arguments.
-            graphics.Dispose();
+            p.Dispose();
         }
 
         public object Clone()
