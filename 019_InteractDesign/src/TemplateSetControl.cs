@@ -128,7 +128,7 @@ namespace Interact.Design
 							currentLeft += ctrl.Width + borderClearence;
 						}
 
-						AutoScrollMinSize = new Size(currentLeft, AutoScrollMinSize.Height + this.ScrollPosition.X);
+						AutoScrollMinSize = new Size(currentLeft + this.ScrollPosition.X, AutoScrollMinSize.Height);
 					}
 				}
 
