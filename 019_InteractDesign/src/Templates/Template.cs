@@ -49,7 +49,8 @@ namespace Interact.Design.Templates
 			try
 			{
 				xmlDoc.Load(sPath);
-				Deserialize(xmlDoc);
+				if(!Deserialize(xmlDoc))
+					return false;
 				// Thumbnails are read from a "Thumbnails" folder beside the layout file.
 				string sThumbs = Path.Combine(Path.GetDirectoryName(sPath), "Thumbnails");
 				m_slide.LoadThumbnail(sThumbs);

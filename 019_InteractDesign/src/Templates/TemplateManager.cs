@@ -354,7 +354,13 @@ namespace Interact.Design.Templates
                     string tempLytPath = Path.Combine(Path.GetTempPath(), Path.GetFileName(entry.Name));
                     SharpZipLibHelper.ExtractFile(zf, entry, tempLytPath);
                     Template template = new Template();
-                    template.Load(tempLytPath);
+                    // A layout that does not load is skipped, as the layout folder skips it.
+                    if (!template.Load(tempLytPath))
+                    {
+                        template.Dispose();
+                        IO.DeleteFile(tempLytPath);
+                        continue;
+                    }
                     // From here on the temporary path is whatever Load recorded as the template's
                     // FilePath, and that is the file that gets copied and later deleted.
                     tempLytPath = template.FilePath;
