@@ -174,10 +174,9 @@ namespace Lorvator.ActionPoint
          static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
          {
              AssemblyName assemblyName = new AssemblyName(args.Name);
-             // Once currentPluginPath is set, either by an earlier resolve or by
-             // GetServicePlugin(string), the Plugins folder is not searched again. Requests are
-             // answered only if they match that one file.
-             if (currentPluginPath == null)
+             // currentPluginPath is set by an earlier resolve or by GetServicePlugin(string). The
+             // Plugins folder is searched again when the request does not match that file.
+             if (currentPluginPath == null || !currentPluginPath.Contains(assemblyName.Name))
              {
                  // FindPlugin returns an empty string, never null, when nothing matches, so
                  // reading Length is safe here.
@@ -1529,10 +1528,10 @@ namespace Lorvator.ActionPoint
                         Type[] Types = assembly.GetTypes();
                         foreach (Type type in Types)
                         {
-                            // Returns the first type, in GetTypes order, that implements the
+                            // Returns the first concrete type, in GetTypes order, that implements the
                             // interface. That type needs a public parameterless constructor. Any
                             // failure, including a type that cannot be created, ends with null.
-                            if (typeof(ILorvatorServicePlugin).IsAssignableFrom(type))
+                            if (typeof(ILorvatorServicePlugin).IsAssignableFrom(type) && !type.IsAbstract)
                             {
                                 ILorvatorServicePlugin plugin = (ILorvatorServicePlugin)Activator.CreateInstance(type);
                                 return plugin;
@@ -1589,10 +1588,18 @@ namespace Lorvator.ActionPoint
                 string[] files = Directory.GetFiles(pluginsFolderPath, "*.DLL");
                 foreach (string file in files)
                 {
-                    // LoadFrom is outside the inner try. A file in Plugins that is not a loadable
-                    // assembly throws to the outer catch and ends the scan, and plugins found in
-                    // earlier files are still returned.
-                    Assembly assembly = Assembly.LoadFrom(file);
+                    // A file in Plugins that is not a loadable assembly is traced and skipped, and
+                    // the scan goes on with the next file.
+                    Assembly assembly = null;
+                    try
+                    {
+                        assembly = Assembly.LoadFrom(file);
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine(file);
+                        Trace.WriteLine(ex.ToString());
+                    }
                     if (assembly != null)
                     {
                         try
@@ -1603,7 +1610,7 @@ namespace Lorvator.ActionPoint
                             Type[] Types = assembly.GetTypes();
                             foreach (Type type in Types)
                             {
-                                if (typeof(ILorvatorServicePlugin).IsAssignableFrom(type))
+                                if (typeof(ILorvatorServicePlugin).IsAssignableFrom(type) && !type.IsAbstract)
                                 {
                                     ILorvatorServicePlugin plugin = (ILorvatorServicePlugin)Activator.CreateInstance(type);
                                     toReturn.Add(plugin);
@@ -1646,9 +1653,18 @@ namespace Lorvator.ActionPoint
                 string[] files = Directory.GetFiles(pluginsFolderPath, "*.DLL");
                 foreach (string file in files)
                 {
-                    // Same loading rule as GetServicePlugins: a file that fails to load ends the
-                    // scan. Failures inside one assembly are dropped without any trace.
-                    Assembly assembly = Assembly.LoadFrom(file);
+                    // Same loading rule as GetServicePlugins: a file that fails to load is
+                    // skipped. Failures inside one assembly are dropped without any trace.
+                    Assembly assembly = null;
+                    try
+                    {
+                        assembly = Assembly.LoadFrom(file);
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine(file);
+                        Trace.WriteLine(ex.ToString());
+                    }
                     if (assembly != null)
                     {
                         try
@@ -1656,7 +1672,7 @@ namespace Lorvator.ActionPoint
                             Type[] Types = assembly.GetTypes();
                             foreach (Type type in Types)
                             {
-                                if (typeof(ILorvatorDataPlugin).IsAssignableFrom(type))
+                                if (typeof(ILorvatorDataPlugin).IsAssignableFrom(type) && !type.IsAbstract)
                                 {
                                     ILorvatorDataPlugin plugin = (ILorvatorDataPlugin)Activator.CreateInstance(type);
                                     toReturn.Add(plugin);
