@@ -93,6 +93,7 @@ namespace Lorvator.ActionPoint
             switch (questionType)
             {
                 case Shared.QuestionType.mcqText:
+                case Shared.QuestionType.shortAnswer:
                 case Shared.QuestionType.twoConsonants:
                 case QuestionType.twoVowels:
                 case QuestionType.oneVowelAndTwoConsonants:
@@ -355,19 +356,20 @@ namespace Lorvator.ActionPoint
             // The answers dictionary is the lock object shared with GetMode, GetMean and
             // GetPrivateChart. SetQuestionType replaces the dictionary, so later callers lock the
             // new instance.
-            Monitor.Enter(answers);
+            Dictionary<short, string> lockedAnswers = answers;
+            Monitor.Enter(lockedAnswers);
 
-            if (answers.ContainsKey(e.Remote))
+            if (lockedAnswers.ContainsKey(e.Remote))
             {
-                if (answerVal != answers[e.Remote])
-                    answers.Remove(e.Remote);
+                if (answerVal != lockedAnswers[e.Remote])
+                    lockedAnswers.Remove(e.Remote);
             }
 
-            if (!answers.ContainsKey(e.Remote)) // would be true only if the answer had a different value than a previously received answer had
+            if (!lockedAnswers.ContainsKey(e.Remote)) // would be true only if the answer had a different value than a previously received answer had
             {
-                answers.Add(e.Remote, answerVal);
+                lockedAnswers.Add(e.Remote, answerVal);
             }
-            Monitor.Exit(answers);
+            Monitor.Exit(lockedAnswers);
         }
 
         /// <summary>
@@ -449,7 +451,8 @@ namespace Lorvator.ActionPoint
             string modeVal = string.Empty;
             int modeCount = 0;
 
-            Monitor.Enter(answers); // lock resource
+            Dictionary<short, string> lockedAnswers = answers;
+            Monitor.Enter(lockedAnswers); // lock resource
             foreach (KeyValuePair<string, int> item in answerValues)
             {
                 int count = item.Value;
@@ -459,7 +462,7 @@ namespace Lorvator.ActionPoint
                     modeVal = item.Key.ToString();
                 }
             }
-            Monitor.Exit(answers); // release resource
+            Monitor.Exit(lockedAnswers); // release resource
 
             return modeVal;
         }
@@ -473,8 +476,9 @@ namespace Lorvator.ActionPoint
         {
             double total = 0;
 
-            Monitor.Enter(answers); // lock resource
-            foreach (KeyValuePair<short, string> item in answers)
+            Dictionary<short, string> lockedAnswers = answers;
+            Monitor.Enter(lockedAnswers); // lock resource
+            foreach (KeyValuePair<short, string> item in lockedAnswers)
             {
                 try
                 {
@@ -489,7 +493,7 @@ namespace Lorvator.ActionPoint
             if (ParticipantCount > 0)
                 total = total / ParticipantCount;
 
-            Monitor.Exit(answers); // release resource
+            Monitor.Exit(lockedAnswers); // release resource
 
             return total;
         }
@@ -652,9 +656,10 @@ namespace Lorvator.ActionPoint
         /// </summary>
         public RemoteGraph GetPrivateChart()
         {
-            Monitor.Enter(this.answers);
+            Dictionary<short, string> chartAnswers = this.answers;
+            Monitor.Enter(chartAnswers);
             UpdateAnswerData();
-            Monitor.Exit(this.answers);
+            Monitor.Exit(chartAnswers);
 
             RemoteGraph graph = new RemoteGraph();
             int correctResponse = 0;
@@ -833,8 +838,10 @@ namespace Lorvator.ActionPoint
                     // The mode is the first key after CalculateTop6, which is the most frequent
                     // answer with the lowest text on a tie.
                     double mode = 0.0;
+                    Dictionary<short, string> lockedAnswers = this.answers;
+                    Monitor.Enter(lockedAnswers);
                     CalculateTop6();
-                    string modeVal = answerValues.Keys.ElementAt(0);
+                    string modeVal = answerValues.Count > 0 ? answerValues.Keys.ElementAt(0) : string.Empty;
                     if (modeVal != string.Empty)
                         mode = Convert.ToDouble(modeVal);
 
@@ -844,6 +851,7 @@ namespace Lorvator.ActionPoint
                     int maxRange = 0;
 
                     CalculateRange(ref minRange, ref maxRange);
+                    Monitor.Exit(lockedAnswers);
 
                     double mean = GetMean();
 
