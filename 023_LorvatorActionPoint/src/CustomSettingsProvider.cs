@@ -256,7 +256,9 @@ namespace Lorvator.ActionPoint
 				{
 					try
 					{
-						SettingsXML.Load(AppSettingsFullPath);
+						ConfigXmlDocument reloaded = new ConfigXmlDocument();
+						reloaded.Load(AppSettingsFullPath);
+						_settingsXml = reloaded;
 					}
 					catch (Exception ex)
 					{
@@ -408,7 +410,7 @@ namespace Lorvator.ActionPoint
 					}
 					if (versionNode == null)
 					{
-						XmlNode rootNode = SettingsXML.SelectSingleNode("/Settings");
+						XmlNode rootNode = SettingsXML.SelectSingleNode("/" + XmlRoot);
 						XmlNode productNode = rootNode.SelectSingleNode(ProductName);
 						if (productNode == null) productNode = rootNode.AppendChild(SettingsXML.CreateNode(XmlNodeType.Element, ProductName, null));
 						versionNode = productNode.SelectSingleNode(version);
@@ -446,7 +448,7 @@ namespace Lorvator.ActionPoint
 						computerNode = SettingsXML.CreateElement(ComputerName);
 						try
 						{
-							XmlNode rootNode = SettingsXML.SelectSingleNode("/Settings");
+							XmlNode rootNode = SettingsXML.SelectSingleNode("/" + XmlRoot);
 							XmlNode productNode = rootNode.SelectSingleNode(ProductName);
 							if (productNode == null) productNode = rootNode.AppendChild(SettingsXML.CreateNode(XmlNodeType.Element, ProductName, null));
 							versionNode = productNode.SelectSingleNode(version);
