@@ -107,6 +107,14 @@ namespace Lorvator.ActionPoint
                 catch
                 {
                     // An unreadable or malformed file is dropped without raising anything.
+                    try
+                    {
+                        File.Delete(e.FullPath);
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine(ex.ToString());
+                    }
                     return;
                 }
 
