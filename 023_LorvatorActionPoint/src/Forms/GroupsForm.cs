@@ -309,6 +309,18 @@ namespace Lorvator.ActionPoint.Forms
                 MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.GroupSize], ReadCsv.SharedLocalizer[Strings.Error.Error]);
             else
             {
+                Lorvator.Global.ResultsFile pickedResult = radDropDownButton1.Tag as Lorvator.Global.ResultsFile;
+                if ((radRadioButtonGroupBalance.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On ||
+                    radRadioButtonGroupSimilar.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) &&
+                    radRadioButtonActivityScore.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On &&
+                    radDropDownButton1.Tag != null && !(radDropDownButton1.Tag is Lorvator.Global.QPLFile) &&
+                    (pickedResult == null || pickedResult.ID == Guid.Empty || !System.IO.File.Exists(pickedResult.FilePath)))
+                {
+                    // The placeholder entry (Guid.Empty) keeps its own message, as below.
+                    MessageBox.Show(ReadCsv.SharedLocalizer[pickedResult != null && pickedResult.ID == Guid.Empty ? Strings.Error.NoResultsForParticipants : Strings.Error.ResultsFile], ReadCsv.SharedLocalizer[Strings.Error.Error]);
+                    return;
+                }
+
                 // clear old groups
                 root.Nodes.Clear();
 
@@ -625,7 +637,7 @@ namespace Lorvator.ActionPoint.Forms
 
         private void contextMenuStrip1_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            renameToolStripMenuItem.Enabled = (radTreeViewGroups.SelectedNode.Tag == null);
+            renameToolStripMenuItem.Enabled = (radTreeViewGroups.SelectedNode != null && radTreeViewGroups.SelectedNode.Tag == null);
         }
 
         private void radTreeViewGroups_Edited(object sender, Telerik.WinControls.UI.TreeNodeEditedEventArgs e)
