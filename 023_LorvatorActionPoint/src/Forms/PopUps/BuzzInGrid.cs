@@ -69,7 +69,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
                 NewPoint.Offset(this.mouseOffset.X * -1, this.mouseOffset.Y * -1);
                 this.Location = NewPoint;
 
-                if (this.dockMode != GridDockMode.None)
+                if (this.dockMode != GridDockMode.None && this.DockParent != null)
                 {
                     // The toolbar follows, keeping the offset recorded at MouseDown, so toolbar
                     // and grid move as one.
@@ -95,7 +95,8 @@ namespace Lorvator.ActionPoint.Forms.PopUps
             {
                 this.mouseOffset = new Point(e.X, e.Y);
                 // Records where the toolbar sits relative to the grid when the drag starts.
-                mouseParentOffset = new Point(DockParent.Location.X - this.Location.X, DockParent.Location.Y - this.Location.Y);
+                if (DockParent != null)
+                    mouseParentOffset = new Point(DockParent.Location.X - this.Location.X, DockParent.Location.Y - this.Location.Y);
                 this.isMouseDown = true;
             }
         }
@@ -114,7 +115,10 @@ namespace Lorvator.ActionPoint.Forms.PopUps
                 // resized instead; UpdateSize already invalidates, hence the early return.
                 if (containsKey)
                 {
-                    this.participants[remoteID] = state;
+                    lock (this.participants)
+                    {
+                        this.participants[remoteID] = state;
+                    }
                 }
                 else
                 {
