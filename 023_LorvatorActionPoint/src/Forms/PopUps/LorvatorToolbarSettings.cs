@@ -210,7 +210,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
                 presentationSettings.GameSettings.GameTitle = null;
                 presentationSettings.GameSettings.IsQuandaryGameOn = false;
             }
-            else
+            else if (comboBoxPresentationType.SelectedIndex > 0)
             {
                 presentationSettings.SessionSettings.PresentationType = PresentationType.Game;
                 string presentation = comboBoxPresentationType.SelectedItem.ToString();
