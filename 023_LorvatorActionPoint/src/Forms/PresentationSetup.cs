@@ -498,7 +498,10 @@ namespace Lorvator.ActionPoint.Forms
             // login
             PresentationSettings.SessionSettings.UseLogin = checkBoxUseLogin.Checked;
             PresentationSettings.SessionSettings.UseLoginTimeOut = checkBoxDenyLoginTimout.Checked;
-            PresentationSettings.SessionSettings.LoginTimeOut = Convert.ToInt32(textBoxDenyLoginMinutes.Text);
+            // Timeout text that is not an integer keeps the previous timeout.
+            int loginTimeOut;
+            if (int.TryParse(textBoxDenyLoginMinutes.Text, out loginTimeOut))
+                PresentationSettings.SessionSettings.LoginTimeOut = loginTimeOut;
 
             // advanced dialog
             if (isSpontaneous)

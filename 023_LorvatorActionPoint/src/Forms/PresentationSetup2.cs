@@ -2124,8 +2124,10 @@ namespace Lorvator.ActionPoint.Forms
             
             this.PresentationSettings.SessionSettings.UseLogin = this.radCheckBoxUseLogin.Checked;
             this.PresentationSettings.SessionSettings.UseLoginTimeOut = this.radCheckBoxDenyLoginTimeout.Checked;
-            // Throws if the timeout text is not an integer.
-            this.PresentationSettings.SessionSettings.LoginTimeOut = Convert.ToInt32(this.radTextBoxLoginTimeout.Text);
+            // Timeout text that is not an integer keeps the previous timeout.
+            int loginTimeOut;
+            if (int.TryParse(this.radTextBoxLoginTimeout.Text, out loginTimeOut))
+                this.PresentationSettings.SessionSettings.LoginTimeOut = loginTimeOut;
             
             this.PresentationSettings.SessionSettings.HideAnswersInSelfPaced = this.radCheckBoxSelfPacedShowAnswers.Checked;
             this.PresentationSettings.SessionSettings.RandomizeQuestionOrder = this.radCheckBoxRandomizeQuestions.Checked;

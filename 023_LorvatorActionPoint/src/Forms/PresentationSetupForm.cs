@@ -827,7 +827,10 @@ namespace Lorvator.ActionPoint.Forms
 			presentationSettings.SessionSettings.AllowChangedAnswers = radCheckBoxAllowChangeAnswer.Checked;
 			presentationSettings.SessionSettings.UseLogin = radCheckBoxUseLogin.Checked;
 			presentationSettings.SessionSettings.UseLoginTimeOut = radCheckBoxDenyLoginTimeout.Checked;
-			presentationSettings.SessionSettings.LoginTimeOut = Convert.ToInt32(radTextBoxLoginTimeout.Text);
+			// Timeout text that is not an integer keeps the previous timeout.
+			int loginTimeOut;
+			if (int.TryParse(radTextBoxLoginTimeout.Text, out loginTimeOut))
+				presentationSettings.SessionSettings.LoginTimeOut = loginTimeOut;
 
 
 			presentationSettings.AdvancedSettings.AllowPreviousSlide = radCheckBoxAllowPreviousSlide.Checked;
