@@ -171,6 +171,7 @@ namespace Lorvator.ActionPoint.Forms
                 host.ClearTxBuffer();
                 host.ClearRxBuffer();
                 
+                host.RemoteEvent -= new RemoteEventHandler(host_RemoteEvent);
                 host.Close();
                 // Clearing the field is what marks the host as closed.
                 host = null;
@@ -219,6 +220,10 @@ namespace Lorvator.ActionPoint.Forms
         #region Dispose
         protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				CloseHost();
+			}
 			if (disposing && components != null)
 			{
 				components.Dispose();
