@@ -137,7 +137,7 @@ namespace Lorvator.ActionPoint.Forms
         private void PptToolBar_Load(object sender, EventArgs e)
         {
             Settings.Reload();
-            Location = Settings.ToolBarPosition;
+            SetThePosition();
         }
 
         /// <summary>
