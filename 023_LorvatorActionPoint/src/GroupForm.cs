@@ -321,6 +321,8 @@ namespace Lorvator.ActionPoint
             // Renaming the root renames the class itself.
             if (e.Node == root)
             {
+                if (str == null)
+                    return;
                 participantList.ClassName = str;
                 e.Node.Text = str;
                 return;
@@ -382,6 +384,24 @@ namespace Lorvator.ActionPoint
                 MessageBox.Show("Incorrect value for number of groups", "Error");
                 return;
             }
+            if (radioButtonBalance.Checked || radioButtonGroup.Checked)
+            {
+                if (comboBox1.SelectedItem is ResultsFile)
+                {
+                    // Only Balance and Group Similar check for the placeholder entry with an empty
+                    // ID, which Load adds when no results file is found.
+                    if ((comboBox1.SelectedItem as ResultsFile).ID == Guid.Empty)
+                    {
+                        MessageBox.Show("No result files were found for this participant list.", "Missing Results Files", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        return;
+                    }
+                }
+                if (radioButtonByScore.Checked && !(comboBox1.SelectedItem is QPLFile) && File.Exists(comboBox1.Text) == false)
+                {
+                    MessageBox.Show("Results file does not exist");
+                    return;
+                }
+            }
             // Generating discards every group and every ungrouped node, then builds the tree again
             // from the full participant list.
             root.Nodes.Clear();
@@ -400,17 +420,6 @@ namespace Lorvator.ActionPoint
             }
             if (radioButtonBalance.Checked || radioButtonGroup.Checked)
             {
-                if (comboBox1.SelectedItem is ResultsFile)
-                {
-                    // Only Balance and Group Similar check for the placeholder entry with an empty
-                    // ID, which Load adds when no results file is found.
-                    if ((comboBox1.SelectedItem as ResultsFile).ID == Guid.Empty)
-                    {
-                        MessageBox.Show("No result files were found for this participant list.", "Missing Results Files", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        return;
-                    }
-                }
-
                 // The arguments swap roles here: the group count goes in as numGroups and the
                 // typed value as groupSize.
                 BuildAdvancedGroups(plist, groupSize, numGroups);
@@ -538,7 +547,7 @@ namespace Lorvator.ActionPoint
                     {
                         if (bDown)
                         {
-                            if (nTop >= List.Count)
+                            if (nTop > i)
                                 return;
                             Participant p = List[nTop];
                             TreeNode newNode = new TreeNode(p.Name, 2, 2);
@@ -548,7 +557,7 @@ namespace Lorvator.ActionPoint
                         }
                         else
                         {
-                            if (i < 0)
+                            if (nTop > i)
                                 return;
                             Participant p = List[i];
                             TreeNode newNode = new TreeNode(p.Name, 2, 2);
