@@ -201,7 +201,7 @@ namespace Lorvator.ActionPoint.Participants {
                             }
 
                             // make sure empty fields are empty strings rather than NULL.
-                            row[i] = String.Empty;
+                            row[i] = row.Table.Columns[i].DataType == typeof(string) ? (object)String.Empty : row.Table.Columns[i].DefaultValue;
                         }
                     }
                 }
@@ -448,10 +448,12 @@ namespace Lorvator.ActionPoint.Participants {
                 DataRow tempRow = ClassData.Tables[0].NewRow();
                 tempRow["ParticipantID"] = p.ParticipantID;
 
-                // A RemoteID of 0 gets the next number counted from 1, and the new value is
+                // A RemoteID of 0 gets the next unused number counted from 1, and the new value is
                 // written back to the participant. For example, remotes 0, 5 and 0 become 1, 5 and
                 // 2.
                 if (p.RemoteID == 0) {
+                    while (RemoteIDInUse(newRemoteID))
+                        newRemoteID++;
                     p.RemoteID = newRemoteID++;
                 }
                 tempRow["RemoteID"] = p.RemoteID;
@@ -468,6 +470,14 @@ namespace Lorvator.ActionPoint.Participants {
 
                 ClassData.Tables[0].Rows.Add(tempRow);
             }
+        }
+
+        private bool RemoteIDInUse(short id) {
+            foreach (Participant q in ParticipantWizardForm.ParticipantList.Participants) {
+                if (q.RemoteID == id)
+                    return true;
+            }
+            return false;
         }
 
         private void GenerateDataSet() {
