@@ -158,8 +158,8 @@ namespace Lorvator.ActionPoint.Participants
 		private void BtnCustomField_Click(object sender, EventArgs e)
 		{
 			string newItem = TxtCustomField.Text.Trim();
-			// Compared by display text against the trimmed input, before any cleaning is applied.
-			if (IsDuplicate(ListUsed, newItem, false))
+			// Compared by display text against the input cleaned the same way as when it is added.
+			if (IsDuplicate(ListUsed, Utility.LorvatorExtensions.LorvatorExtensions.CleanedString(newItem.Replace(" ", "_")), false))
 			{
 				MessageBox.Show(localizer.GetStringID(258), localizer.GetStringID(278));
 			}
