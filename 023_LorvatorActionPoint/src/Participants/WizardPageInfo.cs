@@ -230,7 +230,7 @@ namespace Lorvator.ActionPoint.Participants
 				string[] files = (string[])e.Data.GetData(DataFormats.FileDrop);
 				// Only the first dropped file counts. Its extension is matched case-insensitively
 				// against .csv or .txt, and any other file is ignored.
-				if( files[0].ToLower().EndsWith(".csv") || files[0].ToLower().EndsWith(".txt") ){
+				if( this.radioButtonCSV.Enabled && (files[0].ToLower().EndsWith(".csv") || files[0].ToLower().EndsWith(".txt")) ){
 					this.radioButtonCSV.Checked = true;
                     this.DropFile = files[0];
 					// DropFile is set before Next so the following page can read it. ParentForm
