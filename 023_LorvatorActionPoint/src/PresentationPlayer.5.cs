@@ -230,7 +230,7 @@ namespace Lorvator.ActionPoint
 
                                     if (!IsSelfPaced())
                                     {
-                                        PresentationPlayer.GenericVoid del1 = new PresentationPlayer.GenericVoid(LorvatorToolbar.Refresh);
+                                        PresentationPlayer.GenericVoid del1 = LorvatorToolbar != null ? new PresentationPlayer.GenericVoid(LorvatorToolbar.Refresh) : null;
                                         if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated) LorvatorToolbar.Invoke(del1);
                                     }
 
@@ -268,7 +268,7 @@ namespace Lorvator.ActionPoint
                                     flashGraphController.UpdateQuestionXml_TotalRemotes(Student_Class.CurrentParticipants);
                                 if (!IsSelfPaced())
                                 {
-                                    PresentationPlayer.GenericVoid del1 = new PresentationPlayer.GenericVoid(LorvatorToolbar.Refresh);
+                                    PresentationPlayer.GenericVoid del1 = LorvatorToolbar != null ? new PresentationPlayer.GenericVoid(LorvatorToolbar.Refresh) : null;
                                     if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated) LorvatorToolbar.Invoke(del1);
                                 }
                                 
@@ -329,7 +329,7 @@ namespace Lorvator.ActionPoint
                             
                             if (!IsSelfPaced())
                             {
-                                PresentationPlayer.GenericVoid del1 = new PresentationPlayer.GenericVoid(LorvatorToolbar.Refresh);
+                                PresentationPlayer.GenericVoid del1 = LorvatorToolbar != null ? new PresentationPlayer.GenericVoid(LorvatorToolbar.Refresh) : null;
                                 if (LorvatorToolbar != null && LorvatorToolbar.IsHandleCreated && !LorvatorToolbar.IsDisposed) LorvatorToolbar.Invoke(del1);
                             }
                             
@@ -871,7 +871,7 @@ namespace Lorvator.ActionPoint
                                 // for answers starting with a letter A to J. Y and N inputs are
                                 // excluded.
                                 if (!(response.Answer == "Y" || response.Answer == "N") && //filter out Q2 input strings
-                                 (response.Answer[0] >= 'A' && response.Answer[0] <= 'J'  ) )  //filter other optional QuestionTypes like MultiTest..
+                                 (response.Answer.Length > 0 && response.Answer[0] >= 'A' && response.Answer[0] <= 'J'  ) )  //filter other optional QuestionTypes like MultiTest..
                                 {
                                         if (bIsRemoteControl)
                                             ShowCorrect = true;                            
@@ -960,6 +960,9 @@ namespace Lorvator.ActionPoint
                     // HelpRemotes is locked while it and the participants' help flags change. The
                     // lock is released before the keypad update is sent.
                     System.Threading.Monitor.Enter(HelpRemotes);
+                    short[] remotes;
+                    try
+                    {
                     RemoteHelp helpState = (RemoteHelp)Convert.ToInt32(e.Value);
                     // Valid and Unknown both cancel this remote's own help request.
                     if (helpState == RemoteHelp.RemoteClearHelp || helpState == RemoteHelp.SoftwareClearHelp)
@@ -1022,8 +1025,12 @@ namespace Lorvator.ActionPoint
                     }
 
                     // The snapshot is taken under the lock, so the keypads get a consistent list.
-                    short[] remotes = GetHelpRemoteIDs();
-                    System.Threading.Monitor.Exit(HelpRemotes);
+                    remotes = GetHelpRemoteIDs();
+                    }
+                    finally
+                    {
+                        System.Threading.Monitor.Exit(HelpRemotes);
+                    }
                     Base.SendDataHelpUpdate(ref remotes);
 
                     // sent the remote event if we are in remote module
