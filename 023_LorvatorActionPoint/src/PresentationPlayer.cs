@@ -729,14 +729,19 @@ namespace Lorvator.ActionPoint
                 Win32API.DeleteDC(destDC);
                 Win32API.ReleaseDC(Win32API.GetDesktopWindow(), hDC);
 
-                // FromHbitmap makes a managed copy; the GDI bitmap kept in newBMP is not deleted
-                // here.
+                // FromHbitmap makes a managed copy; the GDI bitmap kept in newBMP is deleted
+                // afterwards.
                 Bitmap bmp = System.Drawing.Image.FromHbitmap(newBMP);
+                DeleteGdiObject(newBMP);
+                newBMP = IntPtr.Zero;
 
                 return bmp;
             }
             else return null;
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint = "DeleteObject")]
+        private static extern bool DeleteGdiObject(IntPtr hObject);
 
         #endregion STREAMING
 
