@@ -65,11 +65,12 @@ namespace Lorvator.ActionPoint
                 Trace.WriteLine("------------RemoteMap--------------");
                 for (int i = 0; i < remotes.Count; i++)
                 {
+                    if (remotes[i].Attributes["Serial"] == null || remotes[i].Attributes["ID"] == null)
+                        continue;
                     int serial = Convert.ToInt32(remotes[i].Attributes["Serial"].Value);
                     int id = Convert.ToInt32(remotes[i].Attributes["ID"].Value);
-                    // Hashtable.Add throws on a repeated Serial, which drops into the catch and
-                    // skips the rest of the file and the increment below.
-                    remoteMapping.Add(serial, id);
+                    // A repeated Serial keeps the last ID read for it.
+                    remoteMapping[serial] = id;
                     // Tracks the highest ID read so new keypads are numbered past it, e.g. IDs 3
                     // and 7 leave the counter at 7, then 8 after the loop.
                     if (remoteCounter < id)
@@ -86,6 +87,7 @@ namespace Lorvator.ActionPoint
                     MessageBox.Show(exp.ToString(), "LoadRemoteMapping");
                 }
                 Trace.WriteLine(exp.ToString());
+                remoteCounter++;
                 return;
             }
             // Reached only after a full load; the early returns leave the counter at 1.
@@ -155,6 +157,8 @@ namespace Lorvator.ActionPoint
                     remoteID = p.RemoteID; //Use set remote number from NPC List
                 else if (addNew)
                     exists = true; // switch to adding remote if enabled
+                else
+                    return -1;
             }
 
             // if remoteID was passed as an parameter and not found (new remote button pushed in with changer) use the next one.
