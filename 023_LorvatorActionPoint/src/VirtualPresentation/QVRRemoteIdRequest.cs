@@ -226,6 +226,13 @@ namespace Lorvator.ActionPoint.VirtualPresentation {
             {
                 request.UserData = userDataElt.Value;
             }
+            var loginResultElt = remoteIDRequestElt.Element("loginResult");
+            if (loginResultElt != null)
+            {
+                int loginResult;
+                if (int.TryParse(loginResultElt.Value, out loginResult))
+                    request.LoginResult = (Lorvator.Shared.LoginResult)loginResult;
+            }
             return request;
         }
 
