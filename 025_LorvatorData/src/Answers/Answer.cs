@@ -400,6 +400,7 @@ namespace Lorvator.Data.Answers
 
             // Answers are tried in list order and the first match returns, so an earlier,
             // lower-value answer can win over a later one.
+            string strippedAnswer = null;
             foreach (Answer a in Answers)
             {
                 switch (AnswerType)
@@ -457,7 +458,9 @@ namespace Lorvator.Data.Answers
 
                         if (IgnoreEndingS)
                         {
-                            answer = StripEndingS(answer);
+                            if (strippedAnswer == null)
+                                strippedAnswer = StripEndingS(answer);
+                            answer = strippedAnswer;
                             correctAnswer = StripEndingS(correctAnswer);
                         }
 
