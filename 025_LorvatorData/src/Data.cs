@@ -306,13 +306,20 @@ namespace Lorvator.Data
         public static string EquationText(string answer)
         {
             // Hexadecimal character references are resolved by parsing the answer as XML content.
-            // An answer that is not well-formed XML makes the InnerXml assignment throw.
+            // An answer that is not well-formed XML still has its character references resolved.
             if (answer.Contains("&#x"))
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 XmlNode node = xmlDoc.CreateElement("answer");
-                node.InnerXml = answer;
-                answer = node.InnerText;
+                try
+                {
+                    node.InnerXml = answer;
+                    answer = node.InnerText;
+                }
+                catch (XmlException)
+                {
+                    answer = System.Net.WebUtility.HtmlDecode(answer);
+                }
             }
 
             string val = answer;

@@ -104,8 +104,16 @@ namespace Lorvator.Data.Answers
             {
                 XmlDocument document = new XmlDocument();
                 XmlNode node = document.CreateElement("answer");
-                node.InnerXml = answer;
-                answer = node.InnerText;
+                try
+                {
+                    node.InnerXml = answer;
+                    answer = node.InnerText;
+                }
+                catch (XmlException)
+                {
+                    // Text that is not well-formed XML still has its character references resolved.
+                    answer = System.Net.WebUtility.HtmlDecode(answer);
+                }
             }
 
             int max = MaxPoints();
