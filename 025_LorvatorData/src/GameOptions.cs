@@ -42,7 +42,7 @@ namespace Lorvator.Data
             writer.WriteElementString("skipOptionScreen", SkipOptionScreen.ToString());
             writer.WriteElementString("scoringOption", ScoringOption.ToString());
             writer.WriteElementString("questionPerGame", QuestionsPerGame.ToString());
-            writer.WriteElementString("loopGame", "off");
+            writer.WriteElementString("loopGame", LoopGame ? "on" : "off");
             writer.WriteElementString("timeBetweenGames", TimeBetweenGames.ToString());
             writer.WriteElementString("skipWelcomeMovie", SkipWelcomeMovie.ToString());
             writer.WriteElementString("gameMode", GameMode.ToString());
