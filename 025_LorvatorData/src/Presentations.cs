@@ -393,8 +393,9 @@ namespace Lorvator.Data
             else
             {
                 // In a shuffled order a new question goes just after the current one and becomes
-                // current; on an empty list index 0 becomes 1 and Insert throws.
-                this.index++;
+                // current; on an empty list it goes at index 0.
+                if (presentationList.Count > 0)
+                    this.index++;
                 presentationList.Insert(this.index, q);
             }
 
@@ -408,8 +409,9 @@ namespace Lorvator.Data
             else
             {
                 // The index argument applies only to questionList here; presentationList gets the
-                // question after the current slide instead.
-                this.index++;
+                // question after the current slide instead, or at index 0 on an empty list.
+                if (presentationList.Count > 0)
+                    this.index++;
                 presentationList.Insert(this.index, q);
             }
         }
