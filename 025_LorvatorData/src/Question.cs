@@ -188,7 +188,7 @@ namespace Lorvator.Data
 				highQualityImageString = Data.ConvertImageToBase64String(HighQualityImage, ImageFormat.Jpeg, 100);
 			}
 
-			if(!string.IsNullOrEmpty(highQualityImageString))
+			if(!string.IsNullOrEmpty(highQualityImageString) && this.Image != null)
 			{
 				Size s = Lorvator.Utility.GraphicsUtils.ResizeSizeProportionallyToSize(this.Image.Size,new Size(160,120));
 				this.Image = Interact.Design.Utility.ReSizeImage(s.Height, s.Width, this.Image);
@@ -199,6 +199,7 @@ namespace Lorvator.Data
 			XElement q = ToXElement(includeAnswerSlides);
 			if(!string.IsNullOrEmpty(highQualityImageString))
 			{
+				q.Elements("LargeImage").Remove();
 				q.Add(new XElement("LargeImage", highQualityImageString));
 			}
 
@@ -676,6 +677,8 @@ namespace Lorvator.Data
 			}
 			if (image != null)
 			{
+				if (ReferenceEquals(highQualityImage, image))
+					highQualityImage = null;
 				image.Dispose();
 				image = null;
 			}
