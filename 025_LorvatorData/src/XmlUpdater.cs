@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml;
 
 namespace Lorvator.Data
@@ -37,7 +38,7 @@ namespace Lorvator.Data
                         if (questionsNode != null)                        //Check every question
                         {
                             XmlNodeList qList = questionsNode.SelectNodes("Question");
-                            foreach (XmlNode q in qList)
+                            foreach (XmlNode q in qList.Cast<XmlNode>().ToList())
                             {                              
                                 string QID = "-99";
                                 // A question without an ID attribute throws here, and the catch
@@ -69,6 +70,11 @@ namespace Lorvator.Data
                                     if (QID == "-99")
                                     {
                                         //Could not find in master.  Move it to Spontaneous
+                                        if (spontNode == null)
+                                        {
+                                            spontNode = doc.CreateElement("SpontaneousQuestions");
+                                            part.AppendChild(spontNode);
+                                        }
                                         spontNode.AppendChild(q);
                                     }
                                     else
