@@ -235,7 +235,8 @@ namespace Lorvator.Data
 
                         string newxmlfilelocation = dirq.ToString() + "\\" + server_fileId + ".xml";
 
-                        //move xml file to new name
+                        //move xml file to new name, replacing any earlier file with that name
+                        File.Delete(newxmlfilelocation);
                         fi.MoveTo(newxmlfilelocation);
                         fileName = newxmlfilelocation;
                     }
