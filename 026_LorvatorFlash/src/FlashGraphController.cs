@@ -401,6 +401,7 @@ namespace Lorvator.Flash
             }
             catch (Exception ee)
             {
+                this.timer_scoring.Enabled = true;
                 // The flag is static, so only the first exception is ever logged, across all
                 // instances and for the life of the process.
                 if (!FlashGraphController.loggedTimerScoringException)
