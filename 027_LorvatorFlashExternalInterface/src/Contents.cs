@@ -99,11 +99,11 @@ namespace Lorvator.Flash.ExternalInterface
                         topiclists[i].IsUpdateAvailable = false;
                     }
                 }
-                // The guard below counts every file in the folder, not only .xml files. If they
+                // The guard below counts only .xml files that yield a topic ID. If they
                 // outnumber the slots, nothing is read and the cleared list is returned.
                 int icount = 0;
                 // Get a listing of files in the directory.
-                if (Directory.GetFiles(pContentXmlPath).Length <= topiclists.Length)
+                if (CountTopicXmlFiles(pContentXmlPath) <= topiclists.Length)
                 {
                     // The progress maximum is the slot count, while the value advances once per
                     // .xml file, so progress can stop short of the maximum.
@@ -112,7 +112,7 @@ namespace Lorvator.Flash.ExternalInterface
                     {
                         FileInfo fileinfo = new FileInfo(file);
                         string file_ext = fileinfo.Extension;
-                        if (file_ext.ToLower() == ".xml")
+                        if (file_ext.ToLower() == ".xml" && GetXML_Topic_ID(file).Length > 0)
                         {
                             // Each call may claim a null slot or overwrite the entry with the same
                             // TopicID.
@@ -176,6 +176,20 @@ namespace Lorvator.Flash.ExternalInterface
             {
             }
             return tid;
+        }
+
+        /// <summary>
+        /// Counts .xml files in the folder that yield a non-empty topic ID.
+        /// </summary>
+        private int CountTopicXmlFiles(string pContentXmlPath)
+        {
+            int count = 0;
+            foreach (var file in Directory.GetFiles(pContentXmlPath))
+            {
+                if (new FileInfo(file).Extension.ToLower() == ".xml" && GetXML_Topic_ID(file).Length > 0)
+                    count = count + 1;
+            }
+            return count;
         }
 
         /// <summary>
@@ -484,7 +498,7 @@ namespace Lorvator.Flash.ExternalInterface
                 }
                 System.Diagnostics.Trace.WriteLine("CheckUpdateAvailable (Value of icount): " + icount.ToString());
             }
-            else
+            if (!IsConnected || topiclists == null)
             {
                 // Counts .xml files that yield a non-empty topic ID. A missing folder gives an
                 // empty array, so the later read finds nothing to fill.
