@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Collections;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 
@@ -106,7 +107,7 @@ namespace Lorvator.Flash.ExternalInterface
 				// All number types share one element, and the reader always returns a Double, so
 				// int 3 comes back as 3.0.
 				writer.WriteStartElement("number");
-				writer.WriteString(value.ToString());
+				writer.WriteString(Convert.ToString(value, CultureInfo.InvariantCulture));
 				writer.WriteEndElement();
 			} 
 			else if(value is ArrayList)
@@ -233,6 +234,12 @@ namespace Lorvator.Flash.ExternalInterface
 			arguments	 = new ArrayList();
 			
 			reader.ReadStartElement("invoke");
+			if(reader.IsStartElement("arguments") && reader.IsEmptyElement)
+			{
+				reader.Read();
+				reader.ReadEndElement();
+				return;
+			}
 			reader.ReadStartElement("arguments");
 			// Each ReadElement leaves the reader on the next sibling, so the loop ends at the
 			// closing arguments tag.
@@ -340,21 +347,23 @@ namespace Lorvator.Flash.ExternalInterface
 				reader.ReadStartElement("number");
 				// The reader is now on the text node, so Value holds the digits. Read and
 				// ReadEndElement then step past the text and the closing tag.
-				Double number = (Double) double.Parse(reader.Value);
+				Double number = (Double) double.Parse(reader.Value, CultureInfo.InvariantCulture);
 				reader.Read();
 				reader.ReadEndElement();
 				return number;
 			}
 			else if(reader.IsStartElement("string"))
 			{
-				reader.ReadStartElement("string");
-				string value = reader.Value;
-				reader.Read();
-				reader.ReadEndElement();
-				return value;
+				// Reads <string/>, <string></string> and <string>text</string> alike.
+				return reader.ReadElementString("string");
 			}
 			else if(reader.IsStartElement("array"))
 			{
+				if(reader.IsEmptyElement)
+				{
+					reader.Read();
+					return new ArrayList();
+				}
 				reader.ReadStartElement("array");
 				// ReadArray stops on the closing array tag without consuming it, so it is consumed
 				// here.
@@ -364,6 +373,11 @@ namespace Lorvator.Flash.ExternalInterface
 			}
 			else if(reader.IsStartElement("object"))
 			{
+				if(reader.IsEmptyElement)
+				{
+					reader.Read();
+					return new Hashtable();
+				}
 				reader.ReadStartElement("object");
 				Hashtable t = ReadObject(reader);
 				reader.ReadEndElement();
