@@ -184,7 +184,8 @@ namespace Lorvator.Flash.Games.Html
             // order.
             timer_remotes.Enabled = false;
 
-            if (myQueue_GameData.Count > 0)
+            if (myQueue_GameData.Count > 0 && webBrowser1.Document != null
+                && webBrowser1.ReadyState == WebBrowserReadyState.Complete)
             {
                 // Only one message goes out per tick. At the 20 ms interval that is at most about
                 // 50 messages a second, so a burst of commands takes a while to drain.

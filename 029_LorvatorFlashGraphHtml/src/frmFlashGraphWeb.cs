@@ -273,7 +273,7 @@ namespace Lorvator.Flash.Graph.Html
                 return;
             timer_graph.Enabled = false;
 
-            if (myQueue_GraphData.Count > 0 && webBrowser1.Document != null)
+            if (myQueue_GraphData.Count > 0 && webBrowser1.Document != null && webBrowser1.ReadyState == WebBrowserReadyState.Complete)
                 webBrowser1.Document.InvokeScript("sendMessage", new String[] { myQueue_GraphData.Dequeue() });
 
             if (timer_graph != null)

@@ -68,7 +68,7 @@ namespace Lorvator.Flash.Graph.Html
 
         private void timer_pick_Tick(object sender, EventArgs e)
         {
-            if (myQueue_PickData.Count > 0 && webBrowser1.Document != null)
+            if (myQueue_PickData.Count > 0 && webBrowser1.Document != null && webBrowser1.ReadyState == WebBrowserReadyState.Complete)
                 webBrowser1.Document.InvokeScript("sendMessage", new String[] { myQueue_PickData.Dequeue() });
         }
 
