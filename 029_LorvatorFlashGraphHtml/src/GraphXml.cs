@@ -195,9 +195,9 @@ namespace Lorvator.Flash.Graph.Html
                     XmlAttribute xDemographic = xQuestion.Attributes["Demographic"];
                     if (pQuestion.Demographic != null)
                     {
-                        // This writes the node's ToString text, while CreateXml writes the
-                        // Description attribute through getDemographicDescription.
-                        xDemographic.Value = pQuestion.Demographic.ToString();
+                        // Writes the Description attribute through getDemographicDescription,
+                        // as CreateXml does.
+                        xDemographic.Value = this.getDemographicDescription(pQuestion.Demographic);
                     }
                     else
                     {
@@ -1039,7 +1039,7 @@ namespace Lorvator.Flash.Graph.Html
 			string text = chartSet.Label;
 			// Labels under 10 characters are sent as one JSON string; longer ones become an array
 			// of lines.
-			if(text.Length < 10) return "\"" + text + "\"";
+			if(text.Length < 10) return "\"" + EscapeJsonString(text) + "\"";
 			string[] words = text.Split(new[] { ' ' });
 			StringBuilder lines = new StringBuilder("[");
 			StringBuilder line = new StringBuilder();
@@ -1051,21 +1051,31 @@ namespace Lorvator.Flash.Graph.Html
 					line.AppendFormat(" {0}", w);
 				} else {
 					if(lines.Length > 1)
-						lines.AppendFormat(",\" {0}\"", line);
+						lines.AppendFormat(",\" {0}\"", EscapeJsonString(line.ToString()));
 					else
-						lines.AppendFormat("\" {0}\"", line);
+						lines.AppendFormat("\" {0}\"", EscapeJsonString(line.ToString()));
 					line.Clear();
 					line.Append(w);
 				}
 			}
 			if(line.Length > 0) {
 				if(lines.Length > 1)
-					lines.AppendFormat(",\" {0}\"", line);
+					lines.AppendFormat(",\" {0}\"", EscapeJsonString(line.ToString()));
 				else
-					lines.AppendFormat("\" {0}\"", line);
+					lines.AppendFormat("\" {0}\"", EscapeJsonString(line.ToString()));
 			}
 			lines.Append("]");
 			return lines.ToString();
+		}
+
+		private static string EscapeJsonString(string s) {
+			StringBuilder sb = new StringBuilder();
+			foreach(char c in s) {
+				if(c == '"' || c == '\\') sb.Append('\\').Append(c);
+				else if(c < ' ') sb.AppendFormat("\\u{0:x4}", (int)c);
+				else sb.Append(c);
+			}
+			return sb.ToString();
 		}
 
 		private string ChartTranslationsJSONFromChartXML(XmlDocument pXmlDoc) {
