@@ -44,10 +44,12 @@ namespace Lorvator.Global
 
                     pendingSubmissions = this.resultsManager.GetPendingOnlineSubmissions();
 
-                    // Any exception ends the whole pass, leaving the remaining files for the next
-                    // pass.
+                    // An exception for one file is logged and the pass moves on to the next file;
+                    // the failed file is retried on the next pass.
                     foreach (ResultsFile resultsFile in pendingSubmissions)
                     {
+                        try
+                        {
                         if (resultsFile.ResultSubmissionID.HasValue && resultsFile.ResultSubmissionID.HasValue && resultsFile.ResultSubmissionID != Guid.Empty)
                         {
                             ResultsFileStatus status = ResultsFileStatus.Failed;
@@ -92,10 +94,18 @@ namespace Lorvator.Global
                                     break;
                             }
                         }
+                        }
+                        catch (Exception ex)
+                        {
+                            System.Diagnostics.Trace.TraceError("Results submission check failed for file {0}: {1}", resultsFile.ID, ex);
+                        }
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError("Results submission check failed: {0}", ex);
+            }
             finally
             {
                 //restart the timer after 30s and start the next iteration of the Timer procedure
