@@ -1005,7 +1005,8 @@ namespace Lorvator.IO
                         // Sadly, there is no way to find out the encoding unless you read it.
                         if (!success)
                         {
-                            using (XmlReader reader = XmlReader.Create(fileStream, null, new XmlParserContext(null, null, null, XmlSpace.None, System.Text.Encoding.Default)))
+                            using (LorvatorCryptoFileStream retryStream = new LorvatorCryptoFileStream(filePath, FileMode.Open, FileAccess.Read))
+                            using (XmlReader reader = XmlReader.Create(retryStream, null, new XmlParserContext(null, null, null, XmlSpace.None, System.Text.Encoding.Default)))
                             {
                                 xmlDoc.Load(reader);
                                 success = true;
