@@ -90,7 +90,7 @@ namespace Lorvator.Logging
 				if (useDefaultListener)
 					(listener as DefaultTraceListener).LogFileName = newLogFile;
 				else
-					listener = new TextWriterTraceListener(newLogFile, pProductName);
+					System.Diagnostics.Trace.Listeners.Add(listener = new TextWriterTraceListener(newLogFile, pProductName));
 
 				// Log a message identifying which application we are logging
 				if (logProductName)
