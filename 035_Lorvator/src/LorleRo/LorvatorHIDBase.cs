@@ -299,8 +299,8 @@ namespace LorleRo
 					else
 					{
 						// With no ready device, a read that already finished is still delivered
-						// before its slot is removed.
-						if (ar != null && ar.IsCompleted)
+						// while its port remains, and any pending read is dropped with its slot.
+						if (ar != null && ar.IsCompleted && _CurrentRFHostHID != null)
 						{
 							// Transfer was completed before we got here
 							HandleUSBInputReport(ar);
@@ -309,6 +309,7 @@ namespace LorleRo
 
 						if (m_WaitHandles.Length > (int)WaitHandleIDs.USBDataRecd)
 							Array.Resize<WaitHandle>(ref m_WaitHandles, (int)WaitHandleIDs.USBDataRecd);
+						ar = null;
 					}
 
 					// When several handles are signalled, WaitAny returns the lowest index, so a
@@ -484,6 +485,7 @@ namespace LorleRo
 				_outputReportQueue.Clear();
 				_txInProgress = false;
 				_CurrentRFHostHID = null;
+				bAttached = false;
                 Trace.WriteLine(": Bootloader HID device removed!");
                       // force the loop to wake up and handle this
 					AutoResetEvent e1 = (AutoResetEvent)m_WaitHandles[(int)WaitHandleIDs.MessageQueue];
