@@ -1833,6 +1833,7 @@ namespace Lorvator.Remotes.Base
 			{
 				byte[] cmd = new byte[2] { 0x7a, 0x01 };
 				//check the device so we get notification of the attach...
+				mre.Reset();
 				hidPort.Write( cmd );
 				// Check() makes the HID layer notice the device coming back as a bootloader. The
 				// return value reports whether that happened within the wait.
@@ -2057,7 +2058,7 @@ namespace Lorvator.Remotes.Base
 					if( e.disconnected )
 					{
 						arg.Type = RemoteEventType.HIDHostDisconnect;
-						hardwareQueue.Enqueue( arg );
+						lock( hardwareQueue ) hardwareQueue.Enqueue( arg );
 					}
 					else
 					{
@@ -2084,7 +2085,7 @@ namespace Lorvator.Remotes.Base
 							}
 						}
 						else 
-							hardwareQueue.Enqueue( arg );
+							lock( hardwareQueue ) hardwareQueue.Enqueue( arg );
 					}
 					return;
 				}
@@ -2176,7 +2177,7 @@ namespace Lorvator.Remotes.Base
                     // The chunk is merged only when the question and type match the stored partial
                     // answer. Otherwise the chunk is dropped and the same startByte is
                     // acknowledged again, so the keypad resends from that point.
-                    if ((currAnswer.Question == answer.Question) && (currAnswer.Type == answer.Type) && (answer.TimeStamp != startByte))
+                    if ((currAnswer.Question == answer.Question) && (currAnswer.Type == answer.Type) && (currAnswer.TimeStamp != startByte))
                     {
                         // Got the next segment.
                         byte[] tempByteArr = MergeResponses(currAnswer.Response, answer.Response);
@@ -2189,7 +2190,7 @@ namespace Lorvator.Remotes.Base
                         else
                         {
                             currAnswer.Response = tempByteArr;
-                            answer.TimeStamp = (int) startByte; // Update the time stamp
+                            currAnswer.TimeStamp = (int) startByte; // Update the time stamp
                             partialAnswers[remoteNum] = currAnswer;
                             //Next number that we are waiting for...
                             SendLongAnswerFeedback(remoteNum, startByte, TestFeedback.Received);
@@ -2226,7 +2227,7 @@ namespace Lorvator.Remotes.Base
 
 			// Answers go to the participant queue as raw bytes. OnParticipantTimer turns them into
 			// text before raising the event.
-			participantQueue.Enqueue( eventArgs );
+			lock( participantQueue ) participantQueue.Enqueue( eventArgs );
 		}
         }
 
@@ -2331,7 +2332,7 @@ namespace Lorvator.Remotes.Base
 						command.KeyPress = (KeyPress)valueB;
 						eventArgs.Value = command;
 					}
-					instructorQueue.Enqueue( eventArgs );
+					lock( instructorQueue ) instructorQueue.Enqueue( eventArgs );
 				}
 			}
 			else
@@ -2348,7 +2349,7 @@ namespace Lorvator.Remotes.Base
 				float msTicks = ms * 2.23f;
 				answer.TimeStamp = System.Convert.ToInt32(msTicks);
 				eventArgs.Value = answer;
-				participantQueue.Enqueue( eventArgs );
+				lock( participantQueue ) participantQueue.Enqueue( eventArgs );
 			}
 		}
 
@@ -2503,7 +2504,7 @@ namespace Lorvator.Remotes.Base
                 return;
             }
 
-			instructorQueue.Enqueue( eventArgs );
+			lock( instructorQueue ) instructorQueue.Enqueue( eventArgs );
 		}
 
 		private void ReceiveStatus( InputReport report )
@@ -2533,7 +2534,7 @@ namespace Lorvator.Remotes.Base
 			eventArgs.Type = RemoteEventType.Status;
 			eventArgs.Value = status;
 
-			instructorQueue.Enqueue( eventArgs );
+			lock( instructorQueue ) instructorQueue.Enqueue( eventArgs );
 		}
 
         private void ReceiveTest(InputReport report)
@@ -2582,7 +2583,7 @@ namespace Lorvator.Remotes.Base
 			testArgs.TestNumber = testNumber;
 			testArgs.Type = TestEventType.InfoRequest;
 			args.Value = testArgs;
-			participantQueue.Enqueue( args );
+			lock( participantQueue ) participantQueue.Enqueue( args );
 		}
 
 		private void RxTestQuestionRequest( InputReport report )
@@ -2623,7 +2624,7 @@ namespace Lorvator.Remotes.Base
 			testArgs.Value = response;
 			args.Remote = remoteID;
 			args.Value = testArgs;
-			participantQueue.Enqueue( args );
+			lock( participantQueue ) participantQueue.Enqueue( args );
 		}
 
         // N/A because the base is the one that cares about the Test Status.
@@ -2679,7 +2680,7 @@ namespace Lorvator.Remotes.Base
 			response.IsLongAnswer = false;
 			testArgs.Value = response;
 			args.Value = testArgs;
-			participantQueue.Enqueue( args );
+			lock( participantQueue ) participantQueue.Enqueue( args );
 		}
 
         // Process that a unit has compeleted the test package and is not waiting any additional content.
@@ -2710,7 +2711,7 @@ namespace Lorvator.Remotes.Base
 			testArgs.TestNumber = testNumber;
 			testArgs.ActivityID = activityID;
 			args.Value = testArgs;
-			participantQueue.Enqueue( args );
+			lock( participantQueue ) participantQueue.Enqueue( args );
 		}
 
 		private void RxTestLongAnswerData( InputReport report )
@@ -2747,10 +2748,10 @@ namespace Lorvator.Remotes.Base
             if (totalLen > 48)
                 returnToApp = false;
 
-            // This counts the remaining length from startByte without the 1-based adjustment that
-            // ReceiveLongAnswer uses. Example: totalLen 100 with startByte 49 leaves 51, which is
-            // not final, and startByte 97 leaves 3, which is final.
-            bool finalSegment = ((totalLen - startByte) <= 48) ? true : false;
+            // This counts the remaining length from the 1-based startByte, as ReceiveLongAnswer
+            // does. Example: totalLen 100 with startByte 49 leaves 52, which is not final, and
+            // startByte 97 leaves 4, which is final.
+            bool finalSegment = ((totalLen - (startByte - 1)) <= 48) ? true : false;
 
             int count = 0;
             byte b = 0x00;
@@ -2828,7 +2829,7 @@ namespace Lorvator.Remotes.Base
             args.Type = RemoteEventType.Test;
             args.Remote = remoteNum;
             args.Value = testArgs;
-                participantQueue.Enqueue(args);
+                lock (participantQueue) participantQueue.Enqueue(args);
         }
         }
 
@@ -2845,7 +2846,7 @@ namespace Lorvator.Remotes.Base
 			eventArgs.Remote = remoteNum;
 			eventArgs.Type = RemoteEventType.Level;
 			eventArgs.Value = level;
-			participantQueue.Enqueue( eventArgs );
+			lock( participantQueue ) participantQueue.Enqueue( eventArgs );
 		}
 
 		private void ReceiveKill( InputReport report )
@@ -2859,7 +2860,7 @@ namespace Lorvator.Remotes.Base
 			RemoteEventArgs eventArgs = new RemoteEventArgs();
 			eventArgs.Remote = remoteNum;
 			eventArgs.Type = RemoteEventType.Kill;
-			participantQueue.Enqueue( eventArgs );
+			lock( participantQueue ) participantQueue.Enqueue( eventArgs );
 		}
 
 		private void ReceiveHelp( InputReport report, LorleRo.LorvatorHIDBase port )
@@ -2898,7 +2899,7 @@ namespace Lorvator.Remotes.Base
 			eventArgs.Remote = remote;
 			eventArgs.Type = RemoteEventType.Help;
 			eventArgs.Value = help;
-			participantQueue.Enqueue( eventArgs );
+			lock( participantQueue ) participantQueue.Enqueue( eventArgs );
 		}
 
 		private void ReceiveTabletMode( InputReport report, LorleRo.LorvatorHIDBase port )
@@ -2922,7 +2923,7 @@ namespace Lorvator.Remotes.Base
 				RemoteEventArgs eventArgs = new RemoteEventArgs();
 				eventArgs.Type = RemoteEventType.TabletModeExit;
 				eventArgs.Value = temp;
-				instructorQueue.Enqueue( eventArgs );
+				lock( instructorQueue ) instructorQueue.Enqueue( eventArgs );
 			}
 		}
 
@@ -2939,7 +2940,7 @@ namespace Lorvator.Remotes.Base
                     RemoteEventArgs eventArgs3 = new RemoteEventArgs();
                     eventArgs3.Type = RemoteEventType.TabletRequestListInfo;
                     eventArgs3.Value = temp3;
-                    instructorQueue.Enqueue( eventArgs3 );
+                    lock( instructorQueue ) instructorQueue.Enqueue( eventArgs3 );
                     break;
 
                 case MenuSubCommand.RequestItemData:
@@ -2949,7 +2950,7 @@ namespace Lorvator.Remotes.Base
                     RemoteEventArgs eventArgs = new RemoteEventArgs();
                     eventArgs.Type = RemoteEventType.TabletRequestListData;
                     eventArgs.Value = temp;
-                    instructorQueue.Enqueue( eventArgs );
+                    lock( instructorQueue ) instructorQueue.Enqueue( eventArgs );
                     break;
 
                 case MenuSubCommand.ItemSelect:
@@ -2964,7 +2965,7 @@ namespace Lorvator.Remotes.Base
                     RemoteEventArgs eventArgs2 = new RemoteEventArgs();
                     eventArgs2.Type = RemoteEventType.TabletListItemSelected;
                     eventArgs2.Value = byteValue2;
-                    instructorQueue.Enqueue( eventArgs2 );
+                    lock( instructorQueue ) instructorQueue.Enqueue( eventArgs2 );
                     break;
 
                 //extended list item
@@ -2975,7 +2976,7 @@ namespace Lorvator.Remotes.Base
                     RemoteEventArgs eventArgs4 = new RemoteEventArgs();
                     eventArgs4.Type = RemoteEventType.InstructorRequestExtendedListData;
                     eventArgs4.Value = temp2;
-                    instructorQueue.Enqueue( eventArgs4 );
+                    lock( instructorQueue ) instructorQueue.Enqueue( eventArgs4 );
                     break;
 
                 case MenuSubCommand.ShowNewList:
@@ -3058,7 +3059,7 @@ namespace Lorvator.Remotes.Base
 			eventArgs.RemoteSerial = BitConverter.ToInt32( temp, 0 );
 			eventArgs.Value = login;
 
-			participantQueue.Enqueue( eventArgs );
+			lock( participantQueue ) participantQueue.Enqueue( eventArgs );
 		}
 
 		private void RxNetworkRemoteLoginASCII( InputReport report, LorleRo.LorvatorHIDBase port )
@@ -3082,7 +3083,7 @@ namespace Lorvator.Remotes.Base
 			typeVal[0] = report.Buffer[pos++];
 			int typeLen = report.Buffer[pos++];
 			// Up to 15 ID bytes are read, and fewer if the report is shorter. Unused bytes stay
-			// zero, and the decoded UserID keeps them as '\0' characters.
+			// zero, and are trimmed from the decoded UserID.
 			if( typeLen > ascii.Length )
 				typeLen = ascii.Length;
 			if( typeLen > report.Buffer.Length - pos )
@@ -3101,7 +3102,7 @@ namespace Lorvator.Remotes.Base
 
 			RemoteLogin login = new RemoteLogin();
 			login.LoginType = (LoginType)loginType;
-			login.UserID = System.Text.Encoding.GetEncoding(encoding).GetString(ascii);
+			login.UserID = System.Text.Encoding.GetEncoding(encoding).GetString(ascii).TrimEnd('\0');
 			login.TypeValue = BitConverter.ToInt16( typeVal, 0 );
 			RemoteEventArgs eventArgs = new RemoteEventArgs();
 			eventArgs.Type = RemoteEventType.NetworkLogin;
@@ -3109,7 +3110,7 @@ namespace Lorvator.Remotes.Base
 			eventArgs.RemoteSerial = BitConverter.ToInt32( temp, 0 );
 			eventArgs.Value = login;
 
-			participantQueue.Enqueue( eventArgs );
+			lock( participantQueue ) participantQueue.Enqueue( eventArgs );
 		}
 
 		private void RxNetworkDenyLogin( InputReport report )
@@ -3172,7 +3173,7 @@ namespace Lorvator.Remotes.Base
 			eventArgs.RemoteSerial = remoteUID;
 			eventArgs.Value = otherHostID;
 
-			hardwareQueue.Enqueue( eventArgs );
+			lock( hardwareQueue ) hardwareQueue.Enqueue( eventArgs );
 		}
 
 		private void RxNetworkUserInfo( InputReport report )
