@@ -63,6 +63,8 @@ namespace Lorvator.Remotes.Bootloader
        
        private void FlashDevice()
        {
+          try
+          {
           bool error = device.StartProgramming();
           if (!error)
           {
@@ -109,6 +111,13 @@ namespace Lorvator.Remotes.Bootloader
            e.Progress = 100;
            e.Text = "Complete";
            OnProgressEvent(this, e);
+          }
+          catch (Exception ex)
+          {
+              ProgressEventArgs err = new ProgressEventArgs();
+              err.Text = ex.Message;
+              OnProgressEvent(this, err);
+          }
        }
 
         public void Close()
@@ -139,7 +148,10 @@ namespace Lorvator.Remotes.Bootloader
             device = new HIDRemoteBase(_type);
             if (!device.Open())
             {
-                throw new Exception(_type.ToString() + " Device not found");
+                ProgressEventArgs err = new ProgressEventArgs();
+                err.Text = _type.ToString() + " Device not found";
+                OnProgressEvent(this, err);
+                return;
             }
 
             bool error = false;
