@@ -305,6 +305,7 @@ namespace Lorvator.Remotes
 
             // Size is the header, two bytes per count plus one per percentage, then correct answer
             // and end byte. With 3 bars: 7 + 9 + 2 + 1 = 19 bytes.
+            if (NumBars < 1) NumBars = 1;
             int numBytes = (7 + (3 * NumBars) + 2 + 1);
             this.buffer = new byte[numBytes];
 
@@ -316,8 +317,8 @@ namespace Lorvator.Remotes
             if (Bar5 < 0) Bar5 = 0;
             if (Bar6 < 0) Bar6 = 0;
             if (CorrectAnswer < 0) CorrectAnswer = 0;
-            // The buffer size was already computed from the unclamped NumBars, so this clamp does
-            // not change the packet length.
+            // NumBars was already clamped to at least 1 before the buffer was sized, so this clamp
+            // does not change the packet length.
             if (NumBars < 0) NumBars = 1;
 
             // A zero total is replaced by 1 only to avoid dividing by zero; all percentages then
