@@ -61,7 +61,13 @@ namespace Lorvator.Remotes.Networked
             int bytesRead = 0;
             // bytesRead limits what the handler takes from buffer. Bytes past it are left over
             // from earlier, longer datagrams.
-            bytesRead = state.responseSocket.EndReceiveFrom(result, ref ep);            
+            try {
+                bytesRead = state.responseSocket.EndReceiveFrom(result, ref ep);
+            } catch (ObjectDisposedException) {
+                return;
+            } catch (SocketException) {
+                return;
+            }
 			
 			state.packetHandler.Add(state.buffer,bytesRead);
 			// The count is read once, so the loop dequeues exactly the messages that were complete
