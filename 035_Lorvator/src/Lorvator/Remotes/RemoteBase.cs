@@ -183,6 +183,8 @@ namespace Lorvator.Remotes
             // rather than blocking the timer thread.
             if (Monitor.TryEnter(instructorQueue))
             {
+                try
+                {
                 // Only the number of events counted on entry is dequeued, so events added during
                 // this loop are raised on the next tick.
                 int numRecords = instructorQueue.Count;
@@ -193,7 +195,15 @@ namespace Lorvator.Remotes
                     // that touches Windows Forms controls must marshal the call itself.
                     OnRemoteEvent(state, e);
                 }
-                Monitor.Exit(instructorQueue);
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine(ex.ToString());
+                }
+                finally
+                {
+                    Monitor.Exit(instructorQueue);
+                }
             }
         }
 
@@ -205,6 +215,8 @@ namespace Lorvator.Remotes
             // Uses the same skip-when-busy rule as the instructor timer.
             if (Monitor.TryEnter(participantQueue))
             {
+                try
+                {
                 int numRecords = participantQueue.Count;
                 if (numRecords > 0)
                 {
@@ -227,7 +239,15 @@ namespace Lorvator.Remotes
                         OnRemoteEvent(state, e);
                     }
                 }
-                Monitor.Exit(participantQueue);
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine(ex.ToString());
+                }
+                finally
+                {
+                    Monitor.Exit(participantQueue);
+                }
             }
         }
         #endregion
@@ -569,7 +589,10 @@ namespace Lorvator.Remotes
             }
             
             //queue up the response.
-            instructorQueue.Enqueue( e );
+            lock (instructorQueue)
+            {
+                instructorQueue.Enqueue( e );
+            }
         
         }
         /// <summary>
@@ -584,7 +607,7 @@ namespace Lorvator.Remotes
 
             byte[] s = port.Read(5);
 
-            BaseStatus status = new BaseStatus();
+            status = new BaseStatus();
 
             status.Remotes = Convert.ToInt32(s[0]);
             status.Status = (Status)s[1];
@@ -599,7 +622,7 @@ namespace Lorvator.Remotes
             e.Value = status;
 
             // add to queue.
-            instructorQueue.Enqueue( e );
+            lock (instructorQueue) instructorQueue.Enqueue( e );
         }
         /// <summary>
         /// Receives Test event.
@@ -688,7 +711,7 @@ namespace Lorvator.Remotes
                                     
             e.Value = tea;
 
-            participantQueue.Enqueue(e);
+            lock (participantQueue) participantQueue.Enqueue(e);
         }
         /// <summary>
         /// Receives Test Question Request.
@@ -738,7 +761,7 @@ namespace Lorvator.Remotes
             e.Remote = (Int16)remote;
             e.Value = tea;
 
-            participantQueue.Enqueue(e);
+            lock (participantQueue) participantQueue.Enqueue(e);
         }
         /// <summary>
         /// Receives Test Status.
@@ -815,7 +838,7 @@ namespace Lorvator.Remotes
 
             e.Value = tea;
 
-            participantQueue.Enqueue(e);
+            lock (participantQueue) participantQueue.Enqueue(e);
         }
         /// <summary>
         /// Receives Test Completed.
@@ -858,7 +881,7 @@ namespace Lorvator.Remotes
 
             e.Value = tea;
 
-            participantQueue.Enqueue( e );
+            lock (participantQueue) participantQueue.Enqueue( e );
         }
         /// <summary>
         /// Receives Level.
@@ -881,7 +904,7 @@ namespace Lorvator.Remotes
             e.Type = RemoteEventType.Level;
             e.Value = level;
 
-            participantQueue.Enqueue(e);
+            lock (participantQueue) participantQueue.Enqueue(e);
         }
         /// <summary>
         /// Receives Kill.
@@ -901,7 +924,7 @@ namespace Lorvator.Remotes
             e.Remote = r;
             e.Type = RemoteEventType.Kill;
 
-            participantQueue.Enqueue(e);
+            lock (participantQueue) participantQueue.Enqueue(e);
         }
         /// <summary>
         /// Receives Help.
@@ -957,7 +980,7 @@ namespace Lorvator.Remotes
             e.Type = RemoteEventType.Help;
             e.Value = type;
 
-            participantQueue.Enqueue(e);
+            lock (participantQueue) participantQueue.Enqueue(e);
         }
         /// <summary>
         /// Receives Network commands.
@@ -1086,7 +1109,7 @@ namespace Lorvator.Remotes
             e.RemoteSerial = BitConverter.ToInt32( hID, 0 );
             e.Value = login;
 
-            participantQueue.Enqueue( e );
+            lock (participantQueue) participantQueue.Enqueue( e );
         }
         /// <summary>
         /// Receives login Deny.
@@ -1262,7 +1285,7 @@ namespace Lorvator.Remotes
                     byte tmp = response[0];
                     InstructorCom.KeyPress = (KeyPress)tmp;
                     e.Value = InstructorCom;
-                    instructorQueue.Enqueue( e ); 
+                    lock (instructorQueue) instructorQueue.Enqueue( e ); 
                 }
 
                 return;
@@ -1285,7 +1308,7 @@ namespace Lorvator.Remotes
             eve.Value = answer;
             // The answer text is left empty here. OnParticipantTimer fills it in by calling
             // GetAnswerString.
-            participantQueue.Enqueue( eve );
+            lock (participantQueue) participantQueue.Enqueue( eve );
         }
         /// <summary>
         /// Receives Feedback event.

@@ -1966,6 +1966,7 @@ namespace Lorvator.Remotes.Base
 						OnHardwareEvent( state, eventArgs );
 					}
 				}
+				catch( Exception ex ) { Trace.WriteLine( ex.ToString() ); }
 				finally
 				{
 					System.Threading.Monitor.Exit( hardwareQueue );
@@ -1993,6 +1994,7 @@ namespace Lorvator.Remotes.Base
 						}
 					}
 				}
+				catch( Exception ex ) { Trace.WriteLine( ex.ToString() ); }
 				finally
 				{
 					System.Threading.Monitor.Exit( instructorQueue );
@@ -2029,6 +2031,7 @@ namespace Lorvator.Remotes.Base
 						}
 					}
 				}
+				catch( Exception ex ) { Trace.WriteLine( ex.ToString() ); }
 				finally
 				{
 					System.Threading.Monitor.Exit( participantQueue );
