@@ -131,6 +131,7 @@ namespace UsbLibrary
                 this.device_id = this.specified_device.ID;
 
                 // Attach the specified device's event handler for removal to our event handler
+                this.specified_device.OnDeviceRemoved -= new EventHandler(this.specified_device_OnDeviceRemoved);
                 this.specified_device.OnDeviceRemoved += new EventHandler(this.specified_device_OnDeviceRemoved);
             }
 
