@@ -761,7 +761,7 @@ namespace Lorvator.Standards
 					"Do you want to apply your changes?",
 					"Save Changes?",
 					MessageBoxButtons.YesNo))
-					this.buttonApply.PerformClick();
+					buttonApply_Click(this, null);
 				else
 					this.bChanged = false;
 			}
@@ -814,7 +814,7 @@ namespace Lorvator.Standards
 		{
 			// DONE is a slide level Apply
             this.bChanged = true;
-            this.buttonApply.PerformClick();
+            buttonApply_Click(this, null);
 
 			// The file and topic are saved only after Apply has sent the list. A null file or
 			// topic leaves its saved value unchanged.
@@ -864,7 +864,7 @@ namespace Lorvator.Standards
 				{
 					if (DialogResult.Yes == 
 						MessageBox.Show(this, "Do you want to apply your changes?", "Save Changes?", MessageBoxButtons.YesNo))
-						this.buttonApply.PerformClick();
+						buttonApply_Click(this, null);
 					else
 						this.bChanged = false;
 				}
@@ -898,7 +898,7 @@ namespace Lorvator.Standards
 			{
 				if (DialogResult.Yes == 
                     MessageBox.Show(this, "Do you want to apply your changes?", "Save Changes?", MessageBoxButtons.YesNo))
-					this.buttonApply.PerformClick();
+					buttonApply_Click(this, null);
 				else
 					this.bChanged = false;
 			}
