@@ -416,7 +416,7 @@ namespace Lorvator.Standards
 				item.SubItems[0].Text = State;
 				for (int i = 0; i < nodes.Length; i++)
 				{
-					item.SubItems.Add(nodes[i].Text);
+					item.SubItems.Add(nodes[i] != null ? nodes[i].Text : String.Empty);
 				}
 				return item;
 			}
