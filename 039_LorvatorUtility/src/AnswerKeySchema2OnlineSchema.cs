@@ -161,9 +161,9 @@ namespace Lorvator.Utility
                 }
 
                 StringBuilder xml = new StringBuilder();
-                xml.AppendFormat(@"<ClassDataSet Date='{0}' ActivityID='{1}' ClassID='{2}' TeacherID='{3}' CourseID='{4}' CourseTreeID='{5}' ContentItemID='{6}'>", date, activityID, classID, teacherID, courseID, courseTreeID, contentItemID);
+                xml.AppendFormat(@"<ClassDataSet Date='{0}' ActivityID='{1}' ClassID='{2}' TeacherID='{3}' CourseID='{4}' CourseTreeID='{5}' ContentItemID='{6}'>", System.Security.SecurityElement.Escape(date), System.Security.SecurityElement.Escape(activityID), System.Security.SecurityElement.Escape(classID), System.Security.SecurityElement.Escape(teacherID), System.Security.SecurityElement.Escape(courseID), System.Security.SecurityElement.Escape(courseTreeID), System.Security.SecurityElement.Escape(contentItemID));
                 xml.Append(@"<ActivityInfo>");
-                xml.AppendFormat(@"<Name>{0}</Name>", activityName);
+                xml.AppendFormat(@"<Name>{0}</Name>", System.Security.SecurityElement.Escape(activityName));
                 xml.AppendFormat(@"<TestNumber>{0}</TestNumber>", "1");
                 xml.AppendFormat(@"<CreationDate>{0}</CreationDate>", "1/1/2006");
                 xml.AppendFormat(@"<Description>{0}</Description>", "No Description");
