@@ -320,9 +320,12 @@ namespace Lorvator.Utility
             try
             {
                 XmlSerializer s = new XmlSerializer(typeof(ConnectSettings));
-                TextReader r = new StreamReader(filename);
-                ConnectSettings settings = (ConnectSettings)s.Deserialize(r);
-                r.Close();
+                ConnectSettings settings;
+                using (TextReader r = new StreamReader(filename))
+                {
+                    settings = (ConnectSettings)s.Deserialize(r);
+                    r.Close();
+                }
 
                 #region Version Check
                 if (settings.Version != currentVersion)
