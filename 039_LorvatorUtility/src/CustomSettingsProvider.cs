@@ -196,7 +196,9 @@ namespace Lorvator.Utility
 				{
 					try
 					{
-						SettingsXML.Load(AppSettingsFullPath);
+						ConfigXmlDocument reloaded = new ConfigXmlDocument();
+						reloaded.Load(AppSettingsFullPath);
+						_settingsXml = reloaded;
 					}
 					catch (Exception ex)
 					{
@@ -390,7 +392,7 @@ namespace Lorvator.Utility
 					// be written without Upgrade.
 					if (verNode == null)
 					{
-						XmlNode root = SettingsXML.SelectSingleNode("/Settings");
+						XmlNode root = SettingsXML.SelectSingleNode("/" + this.XmlRoot);
 						XmlNode product = root.SelectSingleNode(ProductName);
 
 						// Verify the ApplicationName node;
@@ -436,7 +438,7 @@ namespace Lorvator.Utility
 						machineElement = SettingsXML.CreateElement(this.ComputerName);
 						try
 						{
-							XmlNode root = SettingsXML.SelectSingleNode("/Settings");
+							XmlNode root = SettingsXML.SelectSingleNode("/" + this.XmlRoot);
 							XmlNode product = root.SelectSingleNode(ProductName);
 
 							// Verify the ApplicationName node;
