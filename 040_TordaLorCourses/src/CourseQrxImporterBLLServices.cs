@@ -11,6 +11,7 @@ namespace TordaLor.Courses
     public class CourseQrxImporterBLLServices
     {
         public static Guid LiveSessionsTreeID = new Guid("{00000000-0000-0000-0000-000000000001}");
+        [ThreadStatic]
         private static MD5 _md5;
 
         public static XDocument GenerateContentXmlFromQRX(XDocument sourceDoc, bool includeImageElements = false)
@@ -52,7 +53,7 @@ namespace TordaLor.Courses
             foreach (var qrxQuestionNode in qrxQuestionNodes)
             {
                 var questionNode = new XElement("Question");
-                questionNode.Add(new XAttribute("IML_ID", (string)qrxQuestionNode.Attribute("ID")));
+                questionNode.Add(new XAttribute("IML_ID", (string)qrxQuestionNode.Attribute("ID") ?? ""));
                 questionNode.Add(new XAttribute("ID", iNewQuestionId));
                 questionNode.Add(new XAttribute("Points", 1));
 
@@ -357,7 +358,7 @@ namespace TordaLor.Courses
         {
             get
             {
-                // The hasher is created lazily on first use and then shared by all later calls.
+                // The hasher is created lazily on first use in each thread and then shared by later calls on that thread.
                 return _md5 ?? (_md5 = MD5.Create());
             }
         }
