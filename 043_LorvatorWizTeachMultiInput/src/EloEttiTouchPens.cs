@@ -40,8 +40,8 @@ namespace Lorvator.WizTeach.MultiInput
         private IntPtr hPCAPPointer = IntPtr.Zero;
         private IntPtr hPCAPRawTouch = IntPtr.Zero;
         /// <summary>
-        /// false means mode 0 was last written to the controller from InitDevice. Only that code
-        /// sets this value.
+        /// false means mode 0 was last written to the controller. InitDevice and the two
+        /// SetTouchMode methods set this value.
         /// </summary>
         private bool inputType;       
 
@@ -217,9 +217,9 @@ namespace Lorvator.WizTeach.MultiInput
 
 			GCHandle gch = GCHandle.FromIntPtr(hHidDevice);
 			EloHidExdApi.MY_HID_DEVICE hidDevice = gch.Target as EloHidExdApi.MY_HID_DEVICE;
-			// The name is upper-cased with the current culture. A blank name becomes the empty
+			// The name is upper-cased with the invariant culture. A blank name becomes the empty
 			// string, which still passes the length check here.
-			string processedDeviceName = !string.IsNullOrWhiteSpace(szDeviceName) ? szDeviceName.ToUpper(CultureInfo.CurrentCulture) : string.Empty;
+			string processedDeviceName = !string.IsNullOrWhiteSpace(szDeviceName) ? szDeviceName.ToUpper(CultureInfo.InvariantCulture) : string.Empty;
 			// Only a device whose input and output report lengths are both 64 bytes is accepted.
 			// Any other device is skipped, so if none qualifies strDeviceName stays unset and
 			// InitDevice reports failure on this tick.
@@ -394,6 +394,7 @@ namespace Lorvator.WizTeach.MultiInput
 		{
 			//Windows指令顯示點位(不送Report)，觸發windows_pointer_callback----->DisplayWindowsPoint(ref struct vendor_rwp RWPRecord)及DisplayHidTouch進一步處理訊息
 			EloHidExdApi.EX5960SoftRestart(hidDevice.m_hDeviceHandle, 0);
+			inputType = false;
 		}
 
 		/// <summary>
@@ -405,6 +406,7 @@ namespace Lorvator.WizTeach.MultiInput
 		{
 			//Vendor指定 Y/N mode(送Raw Point Report)，觸發touch_callback----->導引Windows Message(ETMSG_RAW_POINT)--->MultiTouch.DefWindowProc(ETMSG_RAW_POINT)
 			EloHidExdApi.EX5960SoftRestart(hidDevice.m_hDeviceHandle, 0x2000);
+			inputType = true;
 		}
 
 		private void LogTouchData(EloHidExdApi.MTOUCH_POINT[] RawInput, int CountOfPoints)
