@@ -258,7 +258,7 @@ namespace DallaZo.Web
 				}
 			}
 
-			return true;
+			return authInfo != null;
 		}
 
 		public void AttemptAutoLogin()
@@ -548,6 +548,9 @@ namespace DallaZo.Web
 			{
 				if (disposing)
 				{
+					APOWSManager.OnlineAuthentication -= APOWSManager_OnlineAuthentication;
+					APOWSManager.OnlineDisconnect -= APOWSManager_OnlineDisconnect;
+
 					if (webSiteFormSearch != null)
 					{
 						webSiteFormSearch.Close();
