@@ -79,7 +79,7 @@ namespace ZalveDex
 
         public void AuthenticateUser(string username, string password, Guid? districtID)
         {
-            string loginUrl = String.Format(_loginUrl, username, password, districtID);
+            string loginUrl = String.Format(_loginUrl, Uri.EscapeDataString(username ?? String.Empty), Uri.EscapeDataString(password ?? String.Empty), districtID);
             Uri uri = new Uri(loginUrl);
             NameValueCollection parameters = SplitQueryString(uri.Query);
             string uriPath = loginUrl.Substring(0, loginUrl.Length - uri.Query.Length);
@@ -103,7 +103,7 @@ namespace ZalveDex
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         #endregion
@@ -113,11 +113,11 @@ namespace ZalveDex
             string[] pairs = query.Split('&');
             foreach (string pair in pairs)
             {
-                string[] data = pair.Split('=');
+                string[] data = pair.Split(new char[] { '=' }, 2);
                 if (data.Any()) // parameters may have no values
                 {
-                    string name = data[0].Trim(new char[] { '?', ' ' });
-                    string value = data.Length > 1 ? data[1].Trim() : String.Empty;
+                    string name = Uri.UnescapeDataString(data[0].Trim(new char[] { '?', ' ' }));
+                    string value = data.Length > 1 ? Uri.UnescapeDataString(data[1]) : String.Empty;
                     parameters.Add(name, value);
                 }
             }

@@ -48,7 +48,7 @@ namespace ZalveDex
 
         public void AuthenticateUser(string loginUrl, string username, string password, string districtID)
         {
-            loginUrl = String.Format(loginUrl, username, password, districtID);
+            loginUrl = String.Format(loginUrl, Uri.EscapeDataString(username ?? String.Empty), Uri.EscapeDataString(password ?? String.Empty), districtID);
             Uri uri = new Uri(loginUrl);
             NameValueCollection parameters = SplitQueryString(uri.Query);
             string uriPath = loginUrl.Substring(0, loginUrl.Length - uri.Query.Length);
@@ -74,11 +74,11 @@ namespace ZalveDex
             string[] pairs = query.Split('&');
             foreach (string pair in pairs)
             {
-                string[] data = pair.Split('=');
+                string[] data = pair.Split(new char[] { '=' }, 2);
                 if(data.Any()) // parameters may have no values
                 {
-                    string name = data[0].Trim(new char[] { '?', ' ' });
-                    string value = data.Length > 1 ? data[1].Trim() : String.Empty;
+                    string name = Uri.UnescapeDataString(data[0].Trim(new char[] { '?', ' ' }));
+                    string value = data.Length > 1 ? Uri.UnescapeDataString(data[1]) : String.Empty;
                     parameters.Add(name, value);
                 }
             }
