@@ -346,6 +346,10 @@ namespace ZalveDex.UI
             {
                 OnTransferComplete(details);
             }
+            else if (!this.IsDisposed)
+            {
+                this.Invoke(new Action(() => ContentSite_TransferComplete(details)));
+            }
             //we want to make sure we release the worker details from the Dicitionary otherwise we hit an exception for having 3 active downloads open
             if (uploadWorkerDetails.ContainsKey(client))
             {
@@ -429,6 +433,10 @@ namespace ZalveDex.UI
             }
             else
             {
+                if (!this.IsDisposed)
+                {
+                    this.Invoke(new Action(() => ContentSite_TransferComplete(details)));
+                }
                 try
                 {
                     File.Delete(details.FilePath);
