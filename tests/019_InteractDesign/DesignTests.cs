@@ -64,6 +64,25 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void AMoveIsUndoneOnItsOwnSlideAfterAnotherSlideIsShown()
+        {
+            using (MainForm form = new MainForm(ActivityWithTwoSets()))
+            {
+                DocumentWorkspace ws = form.DocumentWorkspace;
+                Slide first = ws.Slide;
+                ScreenObject rect = (ScreenObject)first.ScreenObjects[1];
+                HistoryAction action = new ScreenObjectHistoryAction("Move", null, ws, ws.ActiveLayerIndex,
+                    ScreenObjectActionTypes.Modified, (ScreenObject)rect.Clone(), first, rect.ZOrder);
+                rect.Position = new Position(300, 300);
+                ws.History.PushNewAction(action);
+
+                ws.Slide = form.InteractDocument.SlideSets[1].Slides[0];
+                ws.History.Undo();
+                Assert.Equal(new PointF(100, 150), ((ScreenObject)first.ScreenObjects[1]).Bounds.Location);
+            }
+        }
+
+        [Fact]
         public void MainFormShowsTheActivityInTheWorkspace()
         {
             using (MainForm form = new MainForm(ActivityWithTwoSets()))
