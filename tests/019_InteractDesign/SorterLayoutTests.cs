@@ -160,6 +160,20 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void ALayoutFileThatDoesNotReadIsNotLoadedAndStaysAsItIs()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "Title.lyt");
+            string xml = "<Template ID=\"" + Guid.NewGuid() + "\" Name=\"Title\"><QuestionTypes><Type>NoSuchType</Type></QuestionTypes><Slide /></Template>";
+            File.WriteAllText(path, xml);
+
+            Assert.False(new Template().Load(path));
+            Assert.Equal(xml, File.ReadAllText(path));
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
         public void PluginManagerFindsNoPluginsInAFolderWithoutThem()
         {
             Assert.Empty(Directory.GetFiles(Application.StartupPath, "QI*Format.dll"));
