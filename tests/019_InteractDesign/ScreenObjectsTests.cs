@@ -258,5 +258,42 @@ namespace Tests.InteractDesign
                 Assert.Equal(Path.GetFileNameWithoutExtension(picture), loaded.FriendlyName);
             }
         }
+
+        // A grid row as the property grid hands it to PropertyValueChanged.
+        private class Row : GridItem
+        {
+            private readonly string label;
+            private readonly object value;
+            public Row(string label, object value) { this.label = label; this.value = value; }
+            public override GridItemCollection GridItems { get { return GridItemCollection.Empty; } }
+            public override GridItemType GridItemType { get { return GridItemType.Property; } }
+            public override string Label { get { return label; } }
+            public override GridItem Parent { get { return null; } }
+            public override System.ComponentModel.PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public override object Value { get { return value; } }
+            public override bool Select() { return false; }
+        }
+
+        [Fact]
+        public void LineEndPointEditedInThePropertyGridMovesTheLine()
+        {
+            using (MainForm form = new MainForm(MainForm.NewActivity()))
+            {
+                form.Show();
+                DocumentWorkspace ws = form.DocumentWorkspace;
+                ScreenObjectLine line = new ScreenObjectLine();
+                line.StartPoint = new Position(new PointF(50, 50));
+                line.EndPoint = new Position(new PointF(150, 80));
+                ws.Slide.AddScreenObject(line);
+                line.DocumentWorkspace = ws;   // hooks the object to the workspace's property grid
+                ws.SelectScreenObject(line);
+
+                // the grid shows the end point as a PointF (DummyEndPoint)
+                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(ws.propertyGrid1, new object[] { new PropertyValueChangedEventArgs(new Row("End Point", new PointF(200, 120)), new PointF(150, 80)) });
+                Assert.Equal(new PointF(200, 120), line.EndPoint.ToPoint());
+                Assert.Equal(new PointF(50, 50), line.StartPoint.ToPoint());
+            }
+        }
     }
 }
