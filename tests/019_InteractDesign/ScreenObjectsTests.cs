@@ -295,5 +295,23 @@ namespace Tests.InteractDesign
                 Assert.Equal(new PointF(50, 50), line.StartPoint.ToPoint());
             }
         }
+
+        [Fact]
+        public void ResizedRotatedObjectIsHitAroundItsNewCentre()
+        {
+            using (MainForm form = new MainForm(MainForm.NewActivity()))
+            {
+                ScreenObjectRectangle shape = new ScreenObjectRectangle();
+                form.DocumentWorkspace.Slide.AddScreenObject(shape);
+                shape.Bounds = new RectangleF(100, 100, 100, 20);
+                shape.Rotation = 90;
+                shape.ObjectSize = new ObjectSize(200, 20);   // as the grid's Size row sets it
+                using (Region region = shape.BoundsRegion)
+                {
+                    Assert.True(region.IsVisible(200, 200));   // turned about (200,110): x 190..210, y 10..210
+                    Assert.False(region.IsVisible(150, 240));
+                }
+            }
+        }
     }
 }
