@@ -346,6 +346,22 @@ namespace Tests.ActionPoint
         }
 
         [Fact]
+        public void TheKeypadChartCountsShortAnswersAndShowsARatingScaleWithNoAnswersYet()
+        {
+            var charts = new ChartManager();
+            charts.SetQuestionType(QuestionType.shortAnswer, "cat");
+            string[] given = { "cat", "dog", "cat" };
+            for (short remote = 1; remote <= given.Length; remote++)
+                charts.OnAnswerEvent(this, new AnswerEventArgs { Remote = remote, Answer = new RemoteAnswer { Answer = given[remote - 1] } });
+            byte[] chart = charts.GetPrivateChart().Buffer;
+            // Three answers: "cat" (the right one) twice on the first bar, "dog" once.
+            Assert.Equal(new byte[] { 3, 0, 2 }, new[] { chart[4], chart[7], chart[8] });
+
+            charts.SetQuestionType(QuestionType.ratingScale, "");
+            Assert.Equal(0, charts.GetPrivateChart().Buffer[4]);
+        }
+
+        [Fact]
         public void AMultipleMarkQuestionGetsTheMultipleMarkChartWithItsAnswers()
         {
             var presentation = new BasePresentation();
