@@ -221,5 +221,36 @@ namespace Tests.ActionPoint
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void ParticipantWizardSavesAListWhoseAbilityWasLeftBlank()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "Blank" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".qpl");
+            var made = new ParticipantList();
+            made.Participants.Add(new Participant { ParticipantID = "1", RemoteID = 1, FirstName = "Ann", LastName = "Lee", Ability = 3 });
+            made.Save(path);
+            try
+            {
+                using (var wizard = new ParticipantWizardForm(Lorvator.Languages.ReadCsv.SharedLocalizer))
+                {
+                    wizard.Show();
+                    var info = Field<WizardPageInfo>(wizard, "pageInfo");
+                    Field<RadioButton>(info, "radioButtonModifyList").Checked = true;
+                    Field<TextBox>(info, "TxtExistingList").Text = path;
+                    wizard.Next();   // info -> fields
+                    wizard.Next();   // fields -> data
+                    DataTable table = Field<DataView>(Field<WizardPageData>(wizard, "pageData"), "dataView").Table;
+                    table.Rows[0]["Ability"] = DBNull.Value;
+                    wizard.Next();   // Finish
+                    Assert.Equal(DialogResult.OK, wizard.DialogResult);
+                }
+                // The blank number takes the column's default.
+                Assert.Equal(1u, new ParticipantList(path).Participants.Single().Ability);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
