@@ -89,6 +89,27 @@ namespace Tests.ActionPoint
         }
 
         [Fact]
+        public void GroupsFormKeepsItsGroupsWhenThePickedResultsFileIsGone()
+        {
+            ParticipantList list = Results(Guid.NewGuid(), 4, 0);
+            var reds = new Group("Reds", 1);
+            reds.Participants.Add(list.Participants[0]);
+            list.Groups.Add(reds);
+            using (var form = new GroupsForm(list))
+            {
+                form.Show();
+                Field<RadioButton>(form, "radRadioButtonGroupSimilar").Checked = true;
+                Field<RadioButton>(form, "radRadioButtonActivityScore").Checked = true;
+                Field<Control>(form, "radDropDownButton1").Tag = new Lorvator.Global.ResultsFile { ID = Guid.NewGuid(), FilePath = TempFile(".QRX") };
+                Field<Control>(form, "radTextBoxGroupSize").Text = "2";
+                CloseMessageBoxes(() => Click(form, "radButtonGenerate_Click"));
+                Click(form, "radButtonOK_Click");
+            }
+            Assert.Equal("Reds", list.Groups.Single().Name);
+            Assert.Equal(new[] { "1" }, list.Groups[0].Participants.Select(p => p.ParticipantID));
+        }
+
+        [Fact]
         public void ResultsMergerFormMergesTwoResultsFiles()
         {
             Guid activity = Guid.NewGuid();
