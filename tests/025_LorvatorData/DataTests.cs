@@ -43,6 +43,17 @@ namespace Tests.LorvatorData
         }
 
         [Fact]
+        public void TextReplyIgnoringEndingSMatchesALaterAnswer()
+        {
+            Lorvator.Data.Answers.AdvancedAnswer key = new Lorvator.Data.Answers.AdvancedAnswer { AnswerType = Lorvator.Data.Answers.AnswerType.Text, IgnoreEndingS = true };
+            key.Answers.Add(new Lorvator.Data.Answers.Answer(Lorvator.Data.Answers.AnswerType.Text) { Text = "dog", Points = 5 });
+            key.Answers.Add(new Lorvator.Data.Answers.Answer(Lorvator.Data.Answers.AnswerType.Text) { Text = "glass", Points = 5 });
+            int points;
+            Assert.Equal(AnswerStatus.Correct, key.CheckAnswer("glass", out points));
+            Assert.Equal(5, points);
+        }
+
+        [Fact]
         public void BasePresentationStepsNextAndPreviousWithinItsQuestions()
         {
             BasePresentation p = new BasePresentation(new List<Question> { Load(1, "NumericEntry", "1"), Load(2, "NumericEntry", "2") });
