@@ -54,6 +54,15 @@ namespace Tests.LorvatorData
         }
 
         [Fact]
+        public void EquationReplyWithACharacterReferenceAndALessThanSignIsGraded()
+        {
+            Lorvator.Data.Answers.MathAnswer key = new Lorvator.Data.Answers.MathAnswer();
+            key.Answers.Add(new Lorvator.Data.Answers.Answer(Lorvator.Data.Answers.AnswerType.Equation) { Text = "1<2\u22643", Points = 5 });
+            int points;
+            Assert.Equal(AnswerStatus.Correct, key.CheckAnswer("1<2&#x2264;3", out points));
+        }
+
+        [Fact]
         public void BasePresentationStepsNextAndPreviousWithinItsQuestions()
         {
             BasePresentation p = new BasePresentation(new List<Question> { Load(1, "NumericEntry", "1"), Load(2, "NumericEntry", "2") });
