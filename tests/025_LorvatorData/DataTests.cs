@@ -63,6 +63,15 @@ namespace Tests.LorvatorData
         }
 
         [Fact]
+        public void QuestionAddedToAnEmptyShuffledPresentationBecomesItsFirst()
+        {
+            BasePresentation p = new BasePresentation();
+            p.RandomizeQuestions();
+            p.AddQuestion(Load(1, "NumericEntry", "1"));
+            Assert.Equal(1, p.CurrentQuestion.QuestionID);
+        }
+
+        [Fact]
         public void BasePresentationStepsNextAndPreviousWithinItsQuestions()
         {
             BasePresentation p = new BasePresentation(new List<Question> { Load(1, "NumericEntry", "1"), Load(2, "NumericEntry", "2") });
