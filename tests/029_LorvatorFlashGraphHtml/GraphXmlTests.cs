@@ -43,5 +43,14 @@ namespace Tests.FlashGraphHtml
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void ChartJsonEscapesAQuoteInATextAnswer()
+        {
+            GraphXml graphXml = new GraphXml();
+            FlashQuestion question = new FlashQuestion { QuestionNumber = 1, SlideNumber = 1, InputNumber = 1, Name = "Q", QuestionType = "TextInput", QuestionTypeMode = "", AnswerType = "", CorrectAnswer = "", ToggleAnswer = "False", TotalRemotes = 1 };
+            XmlDocument doc = graphXml.AppendXml_Remotes(graphXml.CreateXml(question), new ArrayList { Remote(1, "\"hi\"", 0) });
+            Assert.Contains("{\"label\":\"\\\"hi\\\"\",\"value\":1,", graphXml.GetchartDataJSONStringFromChartXML(doc));
+        }
     }
 }
