@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Lorvator.Flash;
 using Lorvator.Flash.ExternalInterface;
 using Lorvator.Flash.Graph.Html;
@@ -22,6 +23,23 @@ namespace Tests.Flash
                 Assert.Equal("3", received.XmlDoc.SelectSingleNode("//QuestionNumber").InnerText);
 
                 Assert.Throws<ArgumentException>(() => controller.FlashGameWindow.BackFromFlash("<lorvator><flashplayer version=\"2.0\"><event name=\"Dance\"/></flashplayer></lorvator>"));
+            }
+            finally
+            {
+                controller.Close();
+            }
+        }
+
+        [Fact]
+        public void GameCommandWaitsWhileNoPageIsLoaded()
+        {
+            FlashGameController controller = new FlashGameController(null);
+            try
+            {
+                controller.FlashGameWindow.SendFlashCommand("<lorvator />");
+                controller.FlashGameWindow.GetType().GetMethod("timer_remotes_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller.FlashGameWindow, new object[] { null, EventArgs.Empty });
+                object queue = controller.FlashGameWindow.GetType().GetField("myQueue_GameData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller.FlashGameWindow);
+                Assert.Equal(1, ((System.Collections.Generic.Queue<string>)queue).Count);
             }
             finally
             {
