@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Lorvator.WizTeach.Polyvision;
 using PVServer;
@@ -51,6 +54,43 @@ namespace Tests.WizTeachPolyvision
             Assert.Equal(new[] { 120, 340, 25 }, new[] { points[0].x, points[0].y, points[0].pressure });
             Assert.False(points[0].penUp);
             Assert.True(points[1].penUp);
+        }
+
+        [Fact]
+        public void BoardListReplyThatArrivesInPiecesKeepsEveryBoard()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var responses = new List<ResponseEventArgs>();
+                var api = new API(((IPEndPoint)listener.LocalEndpoint).Port);
+                api.responseEvent += (sender, e) => { lock (responses) responses.Add(e); };
+                using (var client = listener.AcceptTcpClient())
+                {
+                    api.getBoardList();
+                    NetworkStream stream = client.GetStream();
+                    stream.Read(new byte[64], 0, 64);
+                    // Reply {type RESPONSE, OK, 28 data bytes}, then two 14-byte boards; the second comes later.
+                    var reply = new MemoryStream();
+                    var w = new BinaryWriter(reply);
+                    w.Write(0); w.Write(0); w.Write(28);
+                    w.Write(11); w.Write((short)BoardType.WNT); w.Write(60000); w.Write(45000);
+                    stream.Write(reply.ToArray(), 0, (int)reply.Length);
+                    Thread.Sleep(300);
+                    reply.SetLength(0);
+                    w.Write(12); w.Write((short)BoardType.IP17); w.Write(48000); w.Write(36000);
+                    stream.Write(reply.ToArray(), 0, (int)reply.Length);
+
+                    WaitFor(() => responses.Count == 1);
+                    Assert.Equal(new[] { 11, 12 }, api.getBoards().ConvertAll(b => b.handle));
+                    api.stopThread();
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }
