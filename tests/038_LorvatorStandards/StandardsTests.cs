@@ -134,6 +134,30 @@ namespace Tests.LorvatorStandards
         }
 
         [Fact]
+        public void StandardsFormDoneAppliesTheAssignedList()
+        {
+            string dir = TempDir();
+            WriteQsf(Path.Combine(dir, "ca.qsf"), Standards("CA", Guid.NewGuid().ToString(), Topic, "Add fractions"));
+            XmlStandards.StandardFolder = dir;
+            StandardEventArgs raised = null;
+            try
+            {
+                using (StandardsForm form = new StandardsForm())
+                {
+                    form.StandardEvent += (s, e) => raised = e;
+                    form.Show();
+                    Field<Button>(form, "buttonDone").PerformClick();
+                }
+            }
+            finally
+            {
+                XmlStandards.StandardFolder = null;
+            }
+            Assert.Equal(StandardEventType.AssignStandards, raised.Type);
+            Assert.Equal("ca.qsf", raised.StandardTable);
+        }
+
+        [Fact]
         public void StandardMappingFormSearchesTheServiceAndAssigns()
         {
             string dir = TempDir(), caID = Guid.NewGuid().ToString(), nyTopic = Guid.NewGuid().ToString().ToUpper();
