@@ -103,6 +103,23 @@ namespace Tests.LorvatorUtility
         }
 
         [Fact]
+        public void AnswerKeyActivityNameWithAmpersandIsKept()
+        {
+            string key = TempPath(".xml"), online = TempPath(".xml");
+            File.WriteAllText(key, "<ClassDataSet Date='1/2/2020' OnlineClassID='C1' OnlineTeacherID='T1'>" +
+                "<QuestionList ActivityName='Fractions &amp; Decimals'><Question ID='1' SlideNumber='1' Points='1' Type='TrueOrFalse'>" +
+                "<Answer>T</Answer></Question></QuestionList></ClassDataSet>");
+
+            AnswerKeySchema2OnlineSchema.ConvertXML(key, online);
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(online);
+            Assert.Equal("Fractions & Decimals", doc.SelectSingleNode("//ActivityInfo/Name").InnerText);
+            File.Delete(key);
+            File.Delete(online);
+        }
+
+        [Fact]
         public void StatesAreLookedUpByNameAndGuidsChecked()
         {
             Assert.Contains("New York", Helpers.States);
