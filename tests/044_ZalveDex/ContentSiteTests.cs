@@ -107,5 +107,26 @@ namespace Tests.Content
             }
             File.Delete(package);
         }
+
+        [Fact]
+        public void ClientsSignInWithAPasswordHoldingQueryCharacters()
+        {
+            string package = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".qap");
+            File.WriteAllBytes(package, new byte[] { 7, 8, 9 });
+            string login = Root + "Account/Login?UN={0}&PW={1}&DID={2}";
+            using (new ContentServer.ContentServer(OnlineSettings.ContentPort))
+            {
+                new WebClient().UploadString(Root + "feed", "<Feed><Account UN='ann' PW='p&amp;w=1 %' /></Feed>");
+                var client = new ZalveDex.CookieAwareWebClient(new System.Xml.Linq.XElement("ClientAPI",
+                    new System.Xml.Linq.XElement("Login", login), new System.Xml.Linq.XElement("Upload", ""), new System.Xml.Linq.XElement("AddFile", "")));
+                client.AuthenticateUser("ann", "p&w=1 %", null);
+                client.UploadFile(Root + "Content/AddFile", package);
+                var clientV2 = new ZalveDex.CookieAwareWebClientV2(null);
+                clientV2.AuthenticateUser(login, "ann", "p&w=1 %", "");
+                clientV2.UploadFile(Root + "Content/AddFile", package);
+                Assert.Equal(new byte[] { 7, 8, 9 }, new WebClient().DownloadData(Root + "files/" + Path.GetFileName(package)));
+            }
+            File.Delete(package);
+        }
     }
 }
