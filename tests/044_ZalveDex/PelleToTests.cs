@@ -61,5 +61,11 @@ namespace Tests.Content
             using (new APOWSStandIn(OnlineSettings.ApoPort))
                 Assert.False(pelleTo.LogIn("ann", "wrong"));
         }
+
+        [Fact]
+        public void LogInIsRefusedWhenTheServiceCannotBeReached()
+        {
+            Assert.False(pelleTo.LogIn("ann", "pw1"));
+        }
     }
 }
