@@ -27,9 +27,6 @@ namespace Tests.Content
 
         public void Dispose()
         {
-            // PelleTo stays subscribed to the sign-in events of APOWSManager after Dispose: unsubscribe it for the later tests.
-            APOWSManager.OnlineAuthentication -= (OnlineAuthentication)Delegate.CreateDelegate(typeof(OnlineAuthentication), pelleTo, "APOWSManager_OnlineAuthentication");
-            APOWSManager.OnlineDisconnect -= (OnlineAuthentication)Delegate.CreateDelegate(typeof(OnlineAuthentication), pelleTo, "APOWSManager_OnlineDisconnect");
             pelleTo.Dispose();
             SynchronizationContext.SetSynchronizationContext(previous);
         }
