@@ -62,6 +62,9 @@ namespace Tests.Content
         [Fact]
         public void LogInIsRefusedWhenTheServiceCannotBeReached()
         {
+            // The settings point at the APOWS stand-in's loopback port (so the shared client made here serves the later
+            // tests), where nothing listens during this test.
+            Assert.NotEqual(0, OnlineSettings.ApoPort);
             Assert.False(pelleTo.LogIn("ann", "pw1"));
         }
     }
