@@ -355,7 +355,6 @@ namespace Interact.Design.ScreenObjects
 			base.Name = "QTControl";
 			base.Location = new System.Drawing.Point(15, 15);
 			Size = new System.Drawing.Size(200, 200);
-			Size = new System.Drawing.Size(200, 200);
 			((System.ComponentModel.ISupportInitialize)axQTControl1).EndInit();
 			ResumeLayout();
 		}

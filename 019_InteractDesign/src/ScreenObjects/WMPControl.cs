@@ -450,7 +450,6 @@ namespace Interact.Design.ScreenObjects
 				this.Name = "WMPControl";
 		this.Location = new System.Drawing.Point(15,15);
 				this.Size = new System.Drawing.Size(200,200);
-				this.Size = new System.Drawing.Size(200,200);
 				((System.ComponentModel.ISupportInitialize)(this.axWindowsMediaPlayer1)).EndInit();
 				this.ResumeLayout(false);
 				axWindowsMediaPlayer1.enableContextMenu = false;
