@@ -96,7 +96,7 @@ namespace Interact.Design
         /// <returns>The inverse history action for the undone action or null if the inverse action cannot be formed.</returns>
         protected override HistoryAction OnUndo()
         {
-            ScreenObjectHistoryActionData data = (ScreenObjectHistoryActionData)this.data;
+            ScreenObjectHistoryActionData data = this.data;
 
             ScreenObjectActionTypes screenObjectActionType;
 

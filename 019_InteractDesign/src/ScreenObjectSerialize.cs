@@ -205,7 +205,7 @@ namespace Interact.Design
                 slideSet = new LorvatorInteractActivitySlideSetsSlideSet();
                 // The "as" cast yields null for an entry that is not a SlideSet, and the next line
                 // would then throw into the outer catch.
-                SlideSet interactSlideSet = interactDocument.SlideSets[i] as SlideSet;
+                SlideSet interactSlideSet = interactDocument.SlideSets[i];
                 slideSet.TimeLimit = interactSlideSet.TimeLimit.ToString();
                 slideSet.Points = interactSlideSet.Points.ToString();
                 slideSet.Difficulty = interactSlideSet.Difficulty.ToString();
@@ -233,7 +233,7 @@ namespace Interact.Design
                    
                     // Slide header fields and screen objects are handled in separate steps. If the
                     // header block below fails, the slide's objects are still exported.
-                    Slide interactSlide = interactSlideSet.Slides[j] as Slide;
+                    Slide interactSlide = interactSlideSet.Slides[j];
 					try
                         {
                         // The same round trip through Enum.Parse as for QuestionType, this time

@@ -108,7 +108,7 @@ namespace Interact.Design
 
 		public object Clone()
 		{
-			return new SlideSet((SlideSet)this);
+			return new SlideSet(this);
 		}
 
 		public InteractDocument Activity

@@ -668,7 +668,7 @@ namespace Interact.Design
 
 			if(m_templates.Count > 0)
 			{
-				this.Select(m_templates[origIndex] as Template);
+				this.Select(m_templates[origIndex]);
 			}
 
 			Update();
@@ -762,7 +762,7 @@ namespace Interact.Design
 			ReloadTemplates();
 
 			//find the new template placed
-			index = m_templates.IndexOf(Interact.Design.Templates.TemplateManager.Templates[index] as Template);
+			index = m_templates.IndexOf(Interact.Design.Templates.TemplateManager.Templates[index]);
 
 			//select it
 			Select(index);

@@ -173,8 +173,8 @@ namespace Interact.Design.ScreenObjects
 		        (
 		            0,
 		            0,
-		            (int)this.Width,
-		            (int)this.Height    
+		            this.Width,
+		            this.Height    
 		        );
 		        
 		        GraphicsPath outerPath = new GraphicsPath();

@@ -176,7 +176,7 @@ namespace Interact.Design.ScreenObjects
 				m_knobSize = value; 
 				// The offset is a tenth of the size, so 10 gives 1. Only this setter updates it,
 				// and the constructors keep the default of 1.
-				m_shadowOffset = (float)(m_knobSize/10.0f);
+				m_shadowOffset = m_knobSize/10.0f;
 			}
 		}
 

@@ -128,8 +128,8 @@ namespace Interact.Design.ScreenObjects
 
 			// The parameterless constructor skips InitializeComponent and leaves PreviousWidth and
 			// PreviousHeight at 0.
-			PreviousHeight = (int) this.Height;
-			PreviousWidth = (int) this.Width;
+			PreviousHeight = this.Height;
+			PreviousWidth = this.Width;
 		}
 
         /// <summary>
@@ -305,8 +305,8 @@ namespace Interact.Design.ScreenObjects
 		{
             // base.OnResize is not called, so Resize handlers on this control are not raised.
             Invalidate(region);
-			PreviousHeight = (int) this.Height;
-			PreviousWidth = (int) this.Width;
+			PreviousHeight = this.Height;
+			PreviousWidth = this.Width;
 		}
 
 		public void OnThicknesschange(EventArgs e)

@@ -49,7 +49,7 @@ namespace Interact.Design.ScreenObjects
 
 		protected void ReadStyleModified(XmlNode ScreenObjectNode)
 			{
-				XmlElement sm = (XmlElement)ScreenObjectNode["StyleModified"];
+				XmlElement sm = ScreenObjectNode["StyleModified"];
 				if (sm != null)
 				{
 					m_styleModified = Convert.ToBoolean(sm.InnerText);

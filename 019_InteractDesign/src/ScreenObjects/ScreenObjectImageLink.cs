@@ -101,7 +101,7 @@ namespace Interact.Design.ScreenObjects
                 destRect.Offset(drawingOffset);
                 g.DrawImage(curBitmap, destRect);
                 
-                if (((ScreenObject)this).IsSelected)
+                if (this.IsSelected)
                 {
                     this.m_tracker.Draw(g);
                 }

@@ -883,25 +883,25 @@ namespace Interact.Design.ScreenObjects
 		{
 			
 			ReadStyleModified(ScreenObjectNode);
-			XmlElement DashStyleNode = (XmlElement) ScreenObjectNode["DashStyle"];
+			XmlElement DashStyleNode = ScreenObjectNode["DashStyle"];
 			
 			if (DashStyleNode != null)
 			 DashStyle = (DashStyle) Enum.Parse(typeof(DashStyle), DashStyleNode.InnerText);
 			
-			XmlElement StartCapNode = ((XmlElement) (ScreenObjectNode["StartCap"]));
+			XmlElement StartCapNode = ScreenObjectNode["StartCap"];
 
 			// StartCap, EndCap, LineWidth, Color and Vector are required, and a missing one fails
 			// the load. DashStyle is optional and keeps its current value when absent.
 			if (StartCapNode == null) return false;
 			StartLineCap = (LineCap)Enum.Parse(typeof(LineCap), StartCapNode.InnerText);
 
-			XmlElement EndCapNode = ((XmlElement) (ScreenObjectNode["EndCap"]));
+			XmlElement EndCapNode = ScreenObjectNode["EndCap"];
 
 			if (EndCapNode == null) return false;
 			EndLineCap = (LineCap) Enum.Parse(typeof(LineCap), EndCapNode.InnerText);
 
 			
-			XmlElement LineWidthNode = ((XmlElement) (ScreenObjectNode["LineWidth"]));
+			XmlElement LineWidthNode = ScreenObjectNode["LineWidth"];
 
 			if (LineWidthNode == null) return false; 
 			// The saved width is rounded to the nearest integer before scaling. Example: "3.6"
@@ -909,12 +909,12 @@ namespace Interact.Design.ScreenObjects
 			thickness = (int) (float.Parse(LineWidthNode.InnerText) + 0.5);
 			Thickness = Utility.ScaleLoad(thickness);
 			
-			XmlElement LineColorNode = ((XmlElement) (ScreenObjectNode["Color"]));
+			XmlElement LineColorNode = ScreenObjectNode["Color"];
 
 			if (LineColorNode == null) return false;
 			LineColor = Color.FromArgb(Convert.ToInt32(LineColorNode.InnerText,16));
 
-			XmlElement VectorNode = ((XmlElement) (ScreenObjectNode["Vector"]));
+			XmlElement VectorNode = ScreenObjectNode["Vector"];
 			if (VectorNode == null) return false;
 			XmlAttributeCollection att = VectorNode.Attributes;
 			
@@ -940,7 +940,7 @@ namespace Interact.Design.ScreenObjects
 			StartPoint = new Position(x1, y1);
 			EndPoint = new Position(x2, y2);
 			
-			XmlElement ShadowNode = ((XmlElement) (ScreenObjectNode["Shadow"]));
+			XmlElement ShadowNode = ScreenObjectNode["Shadow"];
 			if (ShadowNode != null)
 			    shadow.Deserialize(ShadowNode);
 	

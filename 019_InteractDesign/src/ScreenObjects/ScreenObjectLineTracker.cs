@@ -53,7 +53,7 @@ namespace Interact.Design.ScreenObjects
 
 				for (int i = 0; i < this.m_Knobs.Count; i++)
 				{
-					RectangleF knobRect = ((Knob)(m_Knobs[i])).DirtyRectangle;
+					RectangleF knobRect = m_Knobs[i].DirtyRectangle;
 
                     //Multiply by three to account for the shadow that may be drawn as well.
                     knobRect.Inflate(((ScreenObjectLine)m_targetObject).Thickness * 3, ((ScreenObjectLine)m_targetObject).Thickness * 3);

@@ -142,7 +142,7 @@ namespace Interact.Design.ScreenObjects
             Pen pgMoveBorderPen = new Pen(pgBrush, 5);
             // Anchoring the hatch origin to the border's corner keeps the stripes fixed to the
             // item as it moves, instead of sliding with the canvas.
-            g.RenderingOrigin = new Point((int)bbRect.Left, (int)bbRect.Top);
+            g.RenderingOrigin = new Point(bbRect.Left, bbRect.Top);
             g.DrawRectangle(pgMoveBorderPen, bbRect);
 
             pgMoveBorderPen.Dispose();

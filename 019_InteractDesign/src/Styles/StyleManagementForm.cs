@@ -870,13 +870,13 @@ namespace Interact.Design.Styles
 
                 // "All" is recognised only as the first entry. Names that are no longer in the
                 // list are skipped without error.
-                bool bAll = ((String)value[0]).Equals("All");
+                bool bAll = value[0].Equals("All");
 
                 if (bAll == false)
                 {
                     for (int i = 0; i < value.Count; i++)
                     {
-                        String item = (String)value[i];
+                        String item = value[i];
                         int index = this.checkedListBoxCategories.Items.IndexOf(item);
                         if (index != -1)
                             this.checkedListBoxCategories.SetItemChecked(index, true);

@@ -228,7 +228,7 @@ namespace Interact.Design.Templates
 			w.WriteStartElement("Categories");
 			for(int index = 0; index < m_lCategories.Count; ++index)
 			{
-				string category = (string)m_lCategories[index];
+				string category = m_lCategories[index];
 				w.WriteElementString("Category", category);
 			}
 			w.WriteEndElement();

@@ -204,7 +204,7 @@ namespace Interact.Design.Templates
 				{
 					for (int nIndex = 0; nIndex < value.Count; ++nIndex)
 					{
-						string item = (string)value[nIndex];
+						string item = value[nIndex];
 						// Categories not loaded by the constructor are skipped.
 						int nValueIndex = checkedListBoxCategories.Items.IndexOf(item);
 						if (nValueIndex != -1)

@@ -104,7 +104,7 @@ namespace Interact.Design.Tools.ObjectPalettes
                do
                {
                    handle1 = handle2;
-                   EventHandler handle3 = (EventHandler)(Delegate)Delegate.Combine(handle1, value);
+                   EventHandler handle3 = (EventHandler)Delegate.Combine(handle1, value);
                    handle2 = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.he, handle3, handle1);
                }
                while (handle2 != handle1);
@@ -118,7 +118,7 @@ namespace Interact.Design.Tools.ObjectPalettes
                do
                {
                    handle1 = handle2;
-                   EventHandler handle3 = (EventHandler)(Delegate)Delegate.Remove(handle1, value);
+                   EventHandler handle3 = (EventHandler)Delegate.Remove(handle1, value);
                    handle2 = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.he, handle3, handle1);
                }
                while (handle2 != handle1);
