@@ -616,116 +616,116 @@ namespace Interact.Design
             QuestionType type = QuestionType.Information;
             switch (questionType)
             {
-                case (Lorvator.Shared.QuestionType)0:
+                case Lorvator.Shared.QuestionType.Information:
                     type = QuestionType.Information;
                     break;
-                case (Lorvator.Shared.QuestionType)17:
+                case Lorvator.Shared.QuestionType.YesNo:
                     type = QuestionType.YesNo;
                     break;
-                case (Lorvator.Shared.QuestionType)16:
+                case Lorvator.Shared.QuestionType.TrueFalse:
                     type = QuestionType.TrueOrFalse;
                     break;
-                case (Lorvator.Shared.QuestionType)32:
+                case Lorvator.Shared.QuestionType.Numeric:
                     type = QuestionType.ShortAnswerNumeric;
                     break;
-                case (Lorvator.Shared.QuestionType)162:
+                case Lorvator.Shared.QuestionType.Sequence2:
                     type = QuestionType.Sequence2;
                     break;
-                case (Lorvator.Shared.QuestionType)163:
+                case Lorvator.Shared.QuestionType.Sequence3:
                     type = QuestionType.Sequence3;
                     break;
-                case (Lorvator.Shared.QuestionType)164:
+                case Lorvator.Shared.QuestionType.Sequence4:
                     type = QuestionType.Sequence4;
                     break;
-                case (Lorvator.Shared.QuestionType)165:
+                case Lorvator.Shared.QuestionType.Sequence5:
                     type = QuestionType.Sequence5;
                     break;
-                case (Lorvator.Shared.QuestionType)34:
+                case Lorvator.Shared.QuestionType.SimpleSequence2:
                     type = QuestionType.SimpleSequence2;
                     break;
-                case (Lorvator.Shared.QuestionType)35:
+                case Lorvator.Shared.QuestionType.SimpleSequence3:
                     type = QuestionType.SimpleSequence3;
                     break;
-                case (Lorvator.Shared.QuestionType)36:
+                case Lorvator.Shared.QuestionType.SimpleSequence4:
                     type = QuestionType.SimpleSequence4;
                     break;
-                case (Lorvator.Shared.QuestionType)37:
+                case Lorvator.Shared.QuestionType.SimpleSequence5:
                     type = QuestionType.SimpleSequence5;
                     break;
-                case (Lorvator.Shared.QuestionType)38:
+                case Lorvator.Shared.QuestionType.SimpleSequence6:
                     type = QuestionType.SimpleSequence6;
                     break;
-                case (Lorvator.Shared.QuestionType)39:
+                case Lorvator.Shared.QuestionType.SimpleSequence7:
                     type = QuestionType.SimpleSequence7;
                     break;
-                case (Lorvator.Shared.QuestionType)40:
+                case Lorvator.Shared.QuestionType.SimpleSequence8:
                     type = QuestionType.SimpleSequence8;
                     break;
-                case (Lorvator.Shared.QuestionType)41:
+                case Lorvator.Shared.QuestionType.SimpleSequence9:
                     type = QuestionType.SimpleSequence9;
                     break;
-                case (Lorvator.Shared.QuestionType)66:
+                case Lorvator.Shared.QuestionType.MultipleChoice2:
                     type = QuestionType.MultipleChoice2Answer;
                     break;
-                case (Lorvator.Shared.QuestionType)67:
+                case Lorvator.Shared.QuestionType.MultipleChoice3:
                     type = QuestionType.MultipleChoice3Answer;
                     break;
-                case (Lorvator.Shared.QuestionType)68:
+                case Lorvator.Shared.QuestionType.MultipleChoice4:
                     type = QuestionType.MultipleChoice4Answer;
                     break;
-                case (Lorvator.Shared.QuestionType)69:
+                case Lorvator.Shared.QuestionType.MultipleChoice5:
                     type = QuestionType.MultipleChoice5Answer;
                     break;
-                case (Lorvator.Shared.QuestionType)70:
+                case Lorvator.Shared.QuestionType.MultipleChoice6:
                     type = QuestionType.MultipleChoice6Answer;
                     break;
-                case(Lorvator.Shared.QuestionType)74:
+                case Lorvator.Shared.QuestionType.MultipleMark2:
                     type = QuestionType.MultipleMark2;
                     break;
-                case (Lorvator.Shared.QuestionType)75:
+                case Lorvator.Shared.QuestionType.MultipleMark3:
                     type = QuestionType.MultipleMark3;
                     break;
-                case (Lorvator.Shared.QuestionType)76:
+                case Lorvator.Shared.QuestionType.MultipleMark4:
                     type = QuestionType.MultipleMark4;
                     break;
-                case (Lorvator.Shared.QuestionType)77:
+                case Lorvator.Shared.QuestionType.MultipleMark5:
                     type = QuestionType.MultipleMark5;
                     break;
-                case (Lorvator.Shared.QuestionType)78:
+                case Lorvator.Shared.QuestionType.MultipleMark6:
                     type = QuestionType.MultipleMark6;
                     break;
-                case (Lorvator.Shared.QuestionType)145:
+                case Lorvator.Shared.QuestionType.RatingScaleMinus5To5:
                     type = QuestionType.RatingScaleMin5toPlus5;
                     break;
-                case (Lorvator.Shared.QuestionType)146:
+                case Lorvator.Shared.QuestionType.RatingScaleMinus3To3:
                     type = QuestionType.RatingScaleMin3toPlus3;
                     break;
-                case (Lorvator.Shared.QuestionType)147:
+                case Lorvator.Shared.QuestionType.RatingScale1To5:
                     type = QuestionType.RatingScale1to5;
                     break;
-                case (Lorvator.Shared.QuestionType)148:
+                case Lorvator.Shared.QuestionType.RatingScale1To7:
                     type = QuestionType.RatingScale1to7;
                     break;
-                case (Lorvator.Shared.QuestionType)144:
+                case Lorvator.Shared.QuestionType.RatingScale1To10:
                     type = QuestionType.RatingScale1to10;
                     break;
-                case (Lorvator.Shared.QuestionType)129:
+                case Lorvator.Shared.QuestionType.FillInBlank1:
                     type = QuestionType.ShortAnswerSpecific;
                     break;
-                case (Lorvator.Shared.QuestionType)130:
+                case Lorvator.Shared.QuestionType.FillInBlank2:
                     type = QuestionType.Completion2;
                     break;
-                case (Lorvator.Shared.QuestionType)131:
+                case Lorvator.Shared.QuestionType.FillInBlank3:
                     type = QuestionType.Completion3;
                     break;
                 case (Lorvator.Shared.QuestionType)49:
-                case (Lorvator.Shared.QuestionType)48:
+                case Lorvator.Shared.QuestionType.ShortAnswer:
                     type = QuestionType.ShortAnswerSpecific;
                     break;
-                case (Lorvator.Shared.QuestionType)50:
+                case Lorvator.Shared.QuestionType.LongAnswer:
                     type = QuestionType.LongAnswer;
                     break;
-                case (Lorvator.Shared.QuestionType)113:
+                case Lorvator.Shared.QuestionType.Equation:
                     type = QuestionType.Equation;
                     break;
             }
@@ -740,129 +740,129 @@ namespace Interact.Design
         /// </summary>
         public static Lorvator.Shared.QuestionType MapInteractQuestionTypeToRemotesQuestionType(QuestionType questionType)
         {
-            Lorvator.Shared.QuestionType type = (Lorvator.Shared.QuestionType)0;
+            Lorvator.Shared.QuestionType type = Lorvator.Shared.QuestionType.Information;
             switch (questionType)
             {
                 // The default label shares the Information case, so any type not listed is sent as
                 // code 0.
                 default:
                 case QuestionType.Information:
-                    type = (Lorvator.Shared.QuestionType)0;
+                    type = Lorvator.Shared.QuestionType.Information;
                     break;
                 case QuestionType.YesNo:
-                    type = (Lorvator.Shared.QuestionType)17;
+                    type = Lorvator.Shared.QuestionType.YesNo;
                     break;
                 case QuestionType.TrueOrFalse:
-                    type = (Lorvator.Shared.QuestionType)16;
+                    type = Lorvator.Shared.QuestionType.TrueFalse;
                     break;
                 case QuestionType.ShortAnswerNumeric:
-                    type = (Lorvator.Shared.QuestionType)32;
+                    type = Lorvator.Shared.QuestionType.Numeric;
                     break;
                 case QuestionType.Sequence2:
-                    type = (Lorvator.Shared.QuestionType)32;
+                    type = Lorvator.Shared.QuestionType.Numeric;
                     break;
                 case QuestionType.Sequence3:
-                    type = (Lorvator.Shared.QuestionType)32;
+                    type = Lorvator.Shared.QuestionType.Numeric;
                     break;
                 case QuestionType.Sequence4:
-                    type = (Lorvator.Shared.QuestionType)32;
+                    type = Lorvator.Shared.QuestionType.Numeric;
                     break;
                 case QuestionType.Sequence5:
-                    type = (Lorvator.Shared.QuestionType)32;
+                    type = Lorvator.Shared.QuestionType.Numeric;
                     break;
                 case QuestionType.SimpleSequence2:
-                    type = (Lorvator.Shared.QuestionType)34;
+                    type = Lorvator.Shared.QuestionType.SimpleSequence2;
                     break;
                 case QuestionType.SimpleSequence3:
-                    type = (Lorvator.Shared.QuestionType)35;
+                    type = Lorvator.Shared.QuestionType.SimpleSequence3;
                     break;
                 case QuestionType.SimpleSequence4:
-                    type = (Lorvator.Shared.QuestionType)36;
+                    type = Lorvator.Shared.QuestionType.SimpleSequence4;
                     break;
                 case QuestionType.SimpleSequence5:
-                    type = (Lorvator.Shared.QuestionType)37;
+                    type = Lorvator.Shared.QuestionType.SimpleSequence5;
                     break;
                 case QuestionType.SimpleSequence6:
-                    type = (Lorvator.Shared.QuestionType)38;
+                    type = Lorvator.Shared.QuestionType.SimpleSequence6;
                     break;
                 case QuestionType.SimpleSequence7:
-                    type = (Lorvator.Shared.QuestionType)39;
+                    type = Lorvator.Shared.QuestionType.SimpleSequence7;
                     break;
                 case QuestionType.SimpleSequence8:
-                    type = (Lorvator.Shared.QuestionType)40;
+                    type = Lorvator.Shared.QuestionType.SimpleSequence8;
                     break;
                 case QuestionType.SimpleSequence9:
-                    type = (Lorvator.Shared.QuestionType)41;
+                    type = Lorvator.Shared.QuestionType.SimpleSequence9;
                     break;
                 case QuestionType.MultipleChoice2Answer:
-                    type = (Lorvator.Shared.QuestionType)66;
+                    type = Lorvator.Shared.QuestionType.MultipleChoice2;
                     break;
                 case QuestionType.MultipleChoice3Answer:
-                    type = (Lorvator.Shared.QuestionType)67;
+                    type = Lorvator.Shared.QuestionType.MultipleChoice3;
                     break;
                 case QuestionType.MultipleChoice4Answer:
-                    type = (Lorvator.Shared.QuestionType)68;
+                    type = Lorvator.Shared.QuestionType.MultipleChoice4;
                     break;
                 case QuestionType.MultipleChoice5Answer:
-                    type = (Lorvator.Shared.QuestionType)69;
+                    type = Lorvator.Shared.QuestionType.MultipleChoice5;
                     break;
                 case QuestionType.MultipleChoice6Answer:
-                    type = (Lorvator.Shared.QuestionType)70;
+                    type = Lorvator.Shared.QuestionType.MultipleChoice6;
                     break;
                 case QuestionType.MultipleMark2:
-                    type = (Lorvator.Shared.QuestionType)74;
+                    type = Lorvator.Shared.QuestionType.MultipleMark2;
                     break;
                 case QuestionType.MultipleMark3:
-                    type = (Lorvator.Shared.QuestionType)75;
+                    type = Lorvator.Shared.QuestionType.MultipleMark3;
                     break;
                 case QuestionType.MultipleMark4:
-                    type = (Lorvator.Shared.QuestionType)76;
+                    type = Lorvator.Shared.QuestionType.MultipleMark4;
                     break;
                 case QuestionType.MultipleMark5:
-                    type = (Lorvator.Shared.QuestionType)77;
+                    type = Lorvator.Shared.QuestionType.MultipleMark5;
                     break;
                 case QuestionType.MultipleMark6:
-                    type = (Lorvator.Shared.QuestionType)78;
+                    type = Lorvator.Shared.QuestionType.MultipleMark6;
                     break;
                 case QuestionType.Range:
-                    type = (Lorvator.Shared.QuestionType)144;
+                    type = Lorvator.Shared.QuestionType.RatingScale1To10;
                     break;
                 case QuestionType.RatingScale1to10:
-                    type = (Lorvator.Shared.QuestionType)144;
+                    type = Lorvator.Shared.QuestionType.RatingScale1To10;
                     break;
                 case QuestionType.RatingScale1to100:
-                    type = (Lorvator.Shared.QuestionType)149;
+                    type = Lorvator.Shared.QuestionType.RatingScale_1_100;
                     break;
                 case QuestionType.RatingScale1to5:
-                    type = (Lorvator.Shared.QuestionType)147;
+                    type = Lorvator.Shared.QuestionType.RatingScale1To5;
                     break;
                 case QuestionType.RatingScale1to7:
-                    type = (Lorvator.Shared.QuestionType)148;
+                    type = Lorvator.Shared.QuestionType.RatingScale1To7;
                     break;
                 case Design.QuestionType.RatingScaleMin3toPlus3:
-                    type = (Lorvator.Shared.QuestionType)146;
+                    type = Lorvator.Shared.QuestionType.RatingScaleMinus3To3;
                     break;
                 case Design.QuestionType.RatingScaleMin5toPlus5:
-                    type = (Lorvator.Shared.QuestionType)145;
+                    type = Lorvator.Shared.QuestionType.RatingScaleMinus5To5;
                     break;
                 case QuestionType.Completion1:
-                    type = (Lorvator.Shared.QuestionType)129;
+                    type = Lorvator.Shared.QuestionType.FillInBlank1;
                     break;
                 case QuestionType.Completion2:
-                    type = (Lorvator.Shared.QuestionType)130;
+                    type = Lorvator.Shared.QuestionType.FillInBlank2;
                     break;
                 case QuestionType.Completion3:
-                    type = (Lorvator.Shared.QuestionType)131;
+                    type = Lorvator.Shared.QuestionType.FillInBlank3;
                     break;
                 case QuestionType.ShortAnswerSpecific:
                     type = (Lorvator.Shared.QuestionType)49;
                     break;
                 case QuestionType.TextEdit:
                 case QuestionType.LongAnswer:
-                    type = (Lorvator.Shared.QuestionType)50;
+                    type = Lorvator.Shared.QuestionType.LongAnswer;
                     break;
                 case QuestionType.Equation:
-                    type = (Lorvator.Shared.QuestionType)113;
+                    type = Lorvator.Shared.QuestionType.Equation;
                     break;
             }
             return type;
