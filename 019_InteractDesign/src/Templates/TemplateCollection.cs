@@ -127,12 +127,12 @@ namespace Interact.Design.Templates
             string sourceStyleVersionFilename = Path.Combine(Application.StartupPath, @"Templates\Version.txt");
 
             bool localStyleVersionExists = File.Exists(localStyleVersionFilename);
-            bool servoyStyleVersionExists = File.Exists(sourceStyleVersionFilename);
+            bool sourceStyleVersionExists = File.Exists(sourceStyleVersionFilename);
 
-            if (!localStyleVersionExists && !servoyStyleVersionExists)
+            if (!localStyleVersionExists && !sourceStyleVersionExists)
                 return false;
 
-            if(!localStyleVersionExists || !servoyStyleVersionExists)
+            if(!localStyleVersionExists || !sourceStyleVersionExists)
                 return true;
 
             try
