@@ -77,9 +77,6 @@ namespace Lorvator.ActionPoint.Forms.Collaboration
             Participant participant = ((ParticipantRadListDataItem)Data).Participant;
             labelParticipantName.Text = participant.Name;
             labelParticipantName.BackColor = participant.IsCollaborating ? Color.CornflowerBlue : labelDefaultColor;
-            // Only collaborating participants end up CornflowerBlue; others keep the default
-            // colour picked on the line above.
-            if (participant.IsCollaborating) labelParticipantName.BackColor = Color.CornflowerBlue;
         }
 
     }
