@@ -246,7 +246,7 @@ namespace Lorvator.ActionPoint
                 Point pt = treeView1.PointToClient(new Point(e.X, e.Y));
                 TreeNode node = treeView1.GetNodeAt(pt);
                 TreeNode child = (((System.Windows.Forms.TreeNode)(e.Data.GetData(
-                    typeof(System.Windows.Forms.TreeNode))))) as TreeNode;
+                    typeof(System.Windows.Forms.TreeNode)))));
                 if (node == null || child == null)
                     return;
                 // Dropping onto a participant puts the dragged node into that participant's

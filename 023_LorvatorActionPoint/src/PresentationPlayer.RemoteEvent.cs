@@ -806,7 +806,7 @@ namespace Lorvator.ActionPoint
                         }
                         else if (args.Type == TestEventType.AnswerData) // answer submitted
                         {                            
-                            TestModeAnswerResponse response = ((TestEventArgs)args).Value as TestModeAnswerResponse;
+                            TestModeAnswerResponse response = args.Value as TestModeAnswerResponse;
 
                             Question current = _presentation.GetQuestion((int)response.QuestionNumber);
                             if (current != null)

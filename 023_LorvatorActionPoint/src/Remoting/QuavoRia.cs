@@ -502,12 +502,12 @@ namespace Lorvator.ActionPoint.Remoting
 
 		private void presentation_PresentationEvent(object sender, PresentationEventArgs e)
 		{
-            if ((PresentationCommand)e.Command == PresentationCommand.SpontaneousQuestion)
+            if (e.Command == PresentationCommand.SpontaneousQuestion)
 			{
 				Lorvator.Data.Question question = e.Value as Lorvator.Data.Question;
 				ProcessQuestion(question.QuestionID.ToString("D3"), "Instructor Remote Question", question);
 			}
-			else if ((PresentationCommand)e.Command == PresentationCommand.StopPoseQuestion)
+			else if (e.Command == PresentationCommand.StopPoseQuestion)
 			{
 				presentation.StopQuestion();
 			}

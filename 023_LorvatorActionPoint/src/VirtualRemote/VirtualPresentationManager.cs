@@ -80,7 +80,7 @@ namespace Lorvator.ActionPoint.VirtualRemote
                 WS_Binding.MaxBufferPoolSize = 104857699;
                 WS_Binding.MaxReceivedMessageSize = 104857699;
                 WS_Binding.MessageEncoding = System.ServiceModel.WSMessageEncoding.Text;
-                WS_Binding.TextEncoding = ((System.Text.Encoding)(System.Text.Encoding.UTF8));
+                WS_Binding.TextEncoding = System.Text.Encoding.UTF8;
                 WS_Binding.TransferMode = System.ServiceModel.TransferMode.Buffered;
                 WS_Binding.UseDefaultWebProxy = true;
                 WS_Binding.ReaderQuotas.MaxDepth = 32;

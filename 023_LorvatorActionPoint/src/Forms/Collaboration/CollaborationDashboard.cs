@@ -295,9 +295,8 @@ namespace Lorvator.ActionPoint.Forms.Collaboration
 
 		private void BindToParticipantList()
 		{
-			// Both grids share one list instance and differ only by filter. If Participants is not
-			// a BindingList, the cast yields null and both grids bind to nothing.
-			BindingList<Participant> participantBindingList = ParticipantList.Participants as BindingList<Participant>;
+			// Both grids share one list instance and differ only by filter.
+			BindingList<Participant> participantBindingList = ParticipantList.Participants;
 			this.radGridViewCollaborators.DataSource = participantBindingList;
 			this.radGridViewHelp.DataSource = participantBindingList;
 
