@@ -347,7 +347,7 @@ namespace Lorvator.Flash.ExternalInterface
 				reader.ReadStartElement("number");
 				// The reader is now on the text node, so Value holds the digits. Read and
 				// ReadEndElement then step past the text and the closing tag.
-				Double number = (Double) double.Parse(reader.Value, CultureInfo.InvariantCulture);
+				Double number = double.Parse(reader.Value, CultureInfo.InvariantCulture);
 				reader.Read();
 				reader.ReadEndElement();
 				return number;

@@ -17,9 +17,9 @@ namespace Lorvator.Shared
         {
             MemoryStream ms = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(ms);
-            bw.Write((int)this.Length);
+            bw.Write(this.Length);
             bw.Write((byte)this.Type);
-            bw.Write((int)this.DeviceID);
+            bw.Write(this.DeviceID);
             bw.Close();
             return ms.ToArray();
         }

@@ -25,7 +25,7 @@ namespace Lorvator.Shared
             byte[] b = base.Serialize();
             MemoryStream ms = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(ms);
-            bw.Write((short)this.QuestionNumber);
+            bw.Write(this.QuestionNumber);
             bw.Write((byte)this.Feedback);
             bw.Close();
             byte[] rb = IMessage.Combine(b, ms.ToArray());
