@@ -1240,7 +1240,7 @@ namespace Lorvator.Remotes
             }
 
             // Type 0xE1 marks an instructor key press, not a student answer.
-            if (0xE1 == type) // it's an instructor response...
+            if ((int)QuestionType.TeacherResponse == type) // it's an instructor response...
             {
                 // Flashes remote 0 to acknowledge the key press before anything else is done.
                 Flash(0);
