@@ -249,8 +249,7 @@ namespace Lorvator.Data.Answers
                             if (AnswerType == AnswerType.Equation)
                             {
                                 byte[] decb = Convert.FromBase64String((string)element);
-                                string u8str = System.Text.Encoding.UTF8.GetString(decb);
-                                a.Text = u8str;
+                                a.Text = System.Text.Encoding.UTF8.GetString(decb);
                             }
                             else
                                 a.Text = (string)element;

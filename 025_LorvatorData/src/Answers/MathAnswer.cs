@@ -307,8 +307,7 @@ namespace Lorvator.Data.Answers
                 // Encode symbols
                 EncodeSymbol(c, ref list);
             }
-            string result = new string(list.ToArray());
-            return result;
+            return new string(list.ToArray());
         }
 
         /// <summary>
