@@ -70,7 +70,6 @@ namespace Lorvator.Flash
         TextWriter textWriter = new StreamWriter(lFileNameGames);
         string pathFastTrack = Path.Combine(ExternalInterface.FlashPath.AssemblyDirectory, @"Games\FastTrack.html");
         string pathMissionToMars = Path.Combine(ExternalInterface.FlashPath.AssemblyDirectory, @"Games\MissionToMars.html");
-        // These paths are written exactly as built.
         string pathBaseball = Path.Combine(ExternalInterface.FlashPath.AssemblyDirectory, @"Games\Baseball.html");
         string pathQuandary = Path.Combine(ExternalInterface.FlashPath.AssemblyDirectory, @"Games\Quandary.html");
         textWriter.WriteLine(pathFastTrack);
