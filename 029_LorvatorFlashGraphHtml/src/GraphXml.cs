@@ -1125,7 +1125,7 @@ namespace Lorvator.Flash.Graph.Html
             XmlNode xFlashcharts = xmlFile.SelectSingleNode("descendant::flashchart");
             if (xFlashcharts != null)
             {
-                XmlAttribute flashchartAttr = (XmlAttribute)xFlashcharts.Attributes["version"];
+                XmlAttribute flashchartAttr = xFlashcharts.Attributes["version"];
                 rtn = flashchartAttr.Value.ToString();
             }
 

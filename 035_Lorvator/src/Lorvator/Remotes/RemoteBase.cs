@@ -758,7 +758,7 @@ namespace Lorvator.Remotes
 
             tea.Value = tmqr;
 
-            e.Remote = (Int16)remote;
+            e.Remote = remote;
             e.Value = tea;
 
             lock (participantQueue) participantQueue.Enqueue(e);
@@ -822,7 +822,7 @@ namespace Lorvator.Remotes
                         
             RemoteEventArgs e = new RemoteEventArgs();
             e.Type = RemoteEventType.Test;
-            e.Remote = (Int16)remote;
+            e.Remote = remote;
 
             TestEventArgs tea = new TestEventArgs();
             tea.Type = TestEventType.AnswerData;
@@ -872,7 +872,7 @@ namespace Lorvator.Remotes
 
             RemoteEventArgs e = new RemoteEventArgs();
             e.Type = RemoteEventType.Test;
-            e.Remote = (Int16)remote;
+            e.Remote = remote;
 
             TestEventArgs tea = new TestEventArgs();
             tea.Type = TestEventType.Completed;

@@ -178,7 +178,7 @@ namespace Lorvator.Remotes.Base
 			catch( Exception ex )
 			{
 				Trace.WriteLine( ex.ToString() );
-				return (int)0;
+				return 0;
 			}
 
 			return sessionID;

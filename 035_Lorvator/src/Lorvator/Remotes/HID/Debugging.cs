@@ -18,7 +18,7 @@ namespace Lorvator.Remotes.HID
             {
                 //Get the error code.
                 ResultText = new String((char)0x00, 129);
-                LastError = (Int32)Marshal.GetLastWin32Error();
+                LastError = Marshal.GetLastWin32Error();
 
                 //Get the corresponding error message text and add it with the function name.
                 Int64 pointerAfterFormatting = 0;
