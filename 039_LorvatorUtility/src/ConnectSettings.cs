@@ -324,7 +324,6 @@ namespace Lorvator.Utility
                 using (TextReader r = new StreamReader(filename))
                 {
                     settings = (ConnectSettings)s.Deserialize(r);
-                    r.Close();
                 }
 
                 #region Version Check
