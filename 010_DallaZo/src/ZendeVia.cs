@@ -18,13 +18,13 @@ namespace DallaZo
         }
         private void DisposeManaged()
         {
-            Lorvator.Ane.Zip.LorvatorZip zip = (Lorvator.Ane.Zip.LorvatorZip)this.lorvatorZip;
+            Lorvator.Ane.Zip.LorvatorZip zip = this.lorvatorZip;
             {
                 // The field is public and may be set to null from outside, so this check is
                 // needed.
                 if ((object)zip != null)
                 {
-                    ((IDisposable)zip).Dispose();
+                    zip.Dispose();
                 }
             }
         }

@@ -187,7 +187,7 @@ namespace Lorvator.Standards
 
             //get a streamreader containing the response from the web service
             StreamReader sr = new StreamReader(((HttpWebResponse)((HttpWebRequest)WebRequest.Create(url + data)).GetResponse()).GetResponseStream());
-            result = (string)sr.ReadToEnd();
+            result = sr.ReadToEnd();
 
             //parse the response
             if (result != null) return XElement.Parse(result);
@@ -221,7 +221,7 @@ namespace Lorvator.Standards
 
                 //get a streamreader containing the response from the web service
                 StreamReader sr = new StreamReader(((HttpWebResponse) request.GetResponse()).GetResponseStream());
-                result = (string) sr.ReadToEnd();
+                result = sr.ReadToEnd();
                 
             }
             catch (Exception e)
