@@ -330,7 +330,7 @@ namespace ZalveDex.UI
             details.PercentageComplete = 100;
             details.Status = TransferStatus.FINISHED;
 
-            bool cancelled = e.Error == null && !e.Cancelled;
+            bool completed = e.Error == null && !e.Cancelled;
 
             //for the log
             if (e.Error != null)
@@ -342,7 +342,7 @@ namespace ZalveDex.UI
                 }
             }
 
-            if (cancelled)
+            if (completed)
             {
                 OnTransferComplete(details);
             }
@@ -356,7 +356,7 @@ namespace ZalveDex.UI
                 uploadWorkerDetails.Remove(client);
             }
             //cancelled uploads usually mean the website closed
-            if (cancelled && !webBrowser.IsDisposed)
+            if (completed && !webBrowser.IsDisposed)
             {
                 #region Wait for webBrowser Document to Load
                 //wait for the web control to settle down
@@ -417,7 +417,7 @@ namespace ZalveDex.UI
                     workerDetails.Remove(client);
                 }
             }
-            bool cancelled = e.Error == null && !e.Cancelled;
+            bool completed = e.Error == null && !e.Cancelled;
             if (e.Error != null)
             {
                 var ex = e.Error as WebException;
@@ -427,7 +427,7 @@ namespace ZalveDex.UI
                 }
             }
 
-            if (cancelled)
+            if (completed)
             {
                 OnTransferComplete(details);
             }
