@@ -71,12 +71,12 @@ namespace DallaZo
                 fAppendPage = v1.fAppendPage;
                 fPortrait = v1.fPortrait;
                 dwJobID = 0;
-                if (dwMessage == 1 || dwMessage == 4)
+                if (dwMessage == QUATEVIO_MESSAGE_STARTDOC || dwMessage == QUATEVIO_MESSAGE_ENDDOC)
                 {
                     szOutputFileName = "";
                     szGroupFileName = v1.szFileName;
                 }
-                else if (dwMessage == 2 || dwMessage == 3)
+                else if (dwMessage == QUATEVIO_MESSAGE_STARTPAGE || dwMessage == QUATEVIO_MESSAGE_ENDPAGE)
                 {
                     szOutputFileName = v1.szFileName;
                     szGroupFileName = "";
