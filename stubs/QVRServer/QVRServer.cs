@@ -46,7 +46,7 @@ namespace QVRServer
             }
         }
 
-        /// <summary>Answers at a loopback address such as http://localhost:8734/QVR/v1_0/qvr.svc.</summary>
+        /// <summary>Answers at a loopback address such as http://localhost:8742/QVR/v1_0/qvr.svc.</summary>
         public QVRServer(string url)
         {
             host = new ServiceHost(this);
