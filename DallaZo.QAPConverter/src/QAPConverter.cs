@@ -167,14 +167,14 @@ namespace DallaZo
                 //
                 InitRichTextBoxProperties(textControl);
 
-                // Setting Rtf triggers layout, which raises ContentsResized and updates
-                // contentRect.
-                textControl.Rtf = rtf;
-
             //
             // Handle the resize event
             //
             textControl.ContentsResized += new ContentsResizedEventHandler(textControl_ContentsResized);
+
+                // Setting Rtf triggers layout, which raises ContentsResized and updates
+                // contentRect.
+                textControl.Rtf = rtf;
 
             //
             // Set border style
