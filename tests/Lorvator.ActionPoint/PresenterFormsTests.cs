@@ -47,6 +47,27 @@ namespace Tests.ActionPoint
             }
         }
 
+        private class ListHost : Lorvator.ActionPoint.ILorvatorToolbarHost
+        {
+            public ParticipantList ParticipantList { get; set; }
+        }
+
+        [Fact]
+        public void BuzzInGridClearsTheCellOfARemovedParticipant()
+        {
+            var list = new ParticipantList();
+            Participant ann = list.CreateParticipant(1, 4, "Ann", "Lee");
+            using (var toolbar = new LorvatorToolbar())
+            {
+                toolbar.Host = new ListHost { ParticipantList = list };
+                toolbar.TotalParticipants = 10;
+                toolbar.LorvatorToolbar_ParticipantListEvent(new ParticipantEventArgs { Action = ParticipantAction.Login, Participant = ann });
+                Assert.Equal(BuzzInGrid.CellState.Present, toolbar.BuzzInGrid.GetParticipantState(4));
+                toolbar.LorvatorToolbar_ParticipantListEvent(new ParticipantEventArgs { Action = ParticipantAction.Remove, Participant = ann });
+                Assert.Equal(BuzzInGrid.CellState.None, toolbar.BuzzInGrid.GetParticipantState(4));
+            }
+        }
+
         [Fact]
         public void ToolbarTimerCountsDownAndStartStopRaisesTheToolbarEvent()
         {

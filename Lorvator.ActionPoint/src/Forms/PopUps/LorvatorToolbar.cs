@@ -706,7 +706,7 @@ namespace Lorvator.ActionPoint.Forms.PopUps
                             activeParticipants = participantList.CurrentParticipants;
                             if (e.Participant != null)
                             {
-                                this.buzzInGrid.SetParticipantState(e.Participant.RemoteID, BuzzInGrid.CellState.Present);
+                                this.buzzInGrid.SetParticipantState(e.Participant.RemoteID, e.Action == ParticipantAction.Remove ? BuzzInGrid.CellState.None : BuzzInGrid.CellState.Present);
                             }
                             this.DisplayResult();
                         }
