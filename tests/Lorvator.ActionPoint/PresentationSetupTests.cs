@@ -100,6 +100,23 @@ namespace Tests.ActionPoint
         }
 
         [Fact]
+        public void PresentationSetup2KeepsTheSessionIDOfEveryHostRow()
+        {
+            using (var dlg = new PresentationSetup2())
+            {
+                CloseModals(() =>
+                {
+                    dlg.Show();
+                    RadGridView hosts = Field<RadGridView>(dlg, "radGridViewHosts");
+                    hosts.Rows[0].Cells[3].Value = "5";
+                    hosts.Rows.AddNew().Cells[3].Value = "6";
+                    Call(dlg, "radButtonOK_Click", null, EventArgs.Empty);
+                });
+                Assert.Equal(new[] { 5, 6 }, dlg.PresentationSettings.HardwareSettings.UserSessionIDs);
+            }
+        }
+
+        [Fact]
         public void PresentationSetup2OpensAgainWithTheReceiverItSaved()
         {
             using (var first = new PresentationSetup2())
@@ -193,6 +210,25 @@ namespace Tests.ActionPoint
             }
         }
     
+        [Fact]
+        public void PresentationSetupFormKeepsTheSessionIDOfEveryHostRow()
+        {
+            var settings = new PresentationSettings();
+            using (var dlg = new PresentationSetupForm())
+            {
+                CloseModals(() =>
+                {
+                    dlg.PresentationSettings = settings;
+                    dlg.Show();
+                    RadGridView hosts = Field<RadGridView>(dlg, "radGridViewHosts");
+                    hosts.Rows[0].Cells[3].Value = "5";
+                    hosts.Rows.AddNew().Cells[3].Value = "6";
+                    Call(dlg, "radButtonOK_Click", null, EventArgs.Empty);
+                });
+                Assert.Equal(new[] { 5, 6 }, settings.HardwareSettings.UserSessionIDs);
+            }
+        }
+
         [Fact]
         public void PresentationSetupShowsTheReceiverAndAppliesTheChosenSettings()
         {

@@ -2144,12 +2144,10 @@ namespace Lorvator.ActionPoint.Forms
                 this.PresentationSettings.GameSettings.GameTitle = null;
 
             this.PresentationSettings.HardwareSettings.Hosts = new List<Lorvator.Data.HostSettings>();
+            this.PresentationSettings.HardwareSettings.UserSessionIDs.Clear();
             foreach (Telerik.WinControls.UI.GridViewDataRowInfo gvrow in radGridViewHosts.Rows)
             {
             	var hostSetting = gvrow.Tag as Lorvator.Data.HostSettings;
-            	// The list is cleared on every row, so only the last row with a session ID is left
-            	// in UserSessionIDs after the loop.
-            	this.PresentationSettings.HardwareSettings.UserSessionIDs.Clear();
 				if (gvrow.Cells[3].Value != null && gvrow.Cells[3].Value.ToString().Length > 0)
 				{
 					var id = System.Convert.ToInt32(gvrow.Cells[3].Value.ToString());

@@ -850,14 +850,14 @@ namespace Lorvator.ActionPoint.Forms
 				presentationSettings.GameSettings.GameTitle = null;
 
             presentationSettings.HardwareSettings.Hosts = new List<HostSettings>();
+			if (PresentationSettings.HardwareSettings.UserSessionIDs != null)
+				PresentationSettings.HardwareSettings.UserSessionIDs.Clear();
 
 			//storing all the hosts in the hosts
             foreach (GridViewDataRowInfo row in radGridViewHosts.Rows)
             {
                 HostSettings h = row.Tag as HostSettings;
 
-				if (PresentationSettings.HardwareSettings.UserSessionIDs != null)
-					PresentationSettings.HardwareSettings.UserSessionIDs.Clear();
 				if (row.Cells[3].Value != null && row.Cells[3].Value.ToString().Length > 0)
 				{
 					int sessionID = Convert.ToInt32(row.Cells[3].Value.ToString());
