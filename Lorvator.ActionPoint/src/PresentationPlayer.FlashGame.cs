@@ -112,7 +112,7 @@ namespace Lorvator.ActionPoint
                         if (nonInfoCount == 0 || presentationType == PresentationType.LiveTesting)
                             nonInfoCount = 9999; //no limit - go forever
 
-                        flashGameController.SetupFlashGame(FlashPlayMode.eQuandaryGame, Student_Class.ClassName, CurrentPresentation.ActivityName, nonInfoCount, allParticipants, null, null);
+                        flashGameController.SetupFlashGame(FlashPlayMode.Auto, Student_Class.ClassName, CurrentPresentation.ActivityName, nonInfoCount, allParticipants, null, null);
                     }
                 }
                 else

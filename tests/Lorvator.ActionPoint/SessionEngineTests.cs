@@ -297,6 +297,33 @@ namespace Tests.ActionPoint
             }
         }
 
+        [Fact]
+        public void AGameThatIsNotQuandaryIsSetUpInItsOwnPlayMode()
+        {
+            var presentation = new BasePresentation { ActivityName = "Game " + Guid.NewGuid().ToString("N") };
+            presentation.AddQuestion(new Question { QuestionID = 1, InputNumber = 1, SlideNumber = 1, Type = QuestionType.MultipleChoice4, Answer = "C", Points = 10 });
+            var host = (IRemoteBase)HostManager.FindHIDDevices()[0];
+            var settings = new PresentationSettings();
+            settings.SessionSettings.PresentationType = PresentationType.Game;
+            settings.GameSettings.GameTitle = "FastTrack";
+            settings.HardwareSettings.Hosts.Add(new HostSettings { Active = true, HostInterface = host });
+            var player = new PresentationPlayer(presentation) { PresentationSettings = settings };
+            player.Run();
+            try
+            {
+                // The game page asks for its data; the engine's answer is queued for the page.
+                var game = Field<Lorvator.Flash.FlashGameController>(player, "flashGameController").FlashGameWindow;
+                game.BackFromFlash("<lorvator><flashplayer><event name=\"SetupGame\"/></flashplayer></lorvator>");
+                string setup = Field<Queue<string>>(game, "myQueue_GameData").Last();
+                Assert.Equal("Auto", System.Xml.Linq.XDocument.Parse(setup).Descendants("playmode").Single().Value);
+            }
+            finally
+            {
+                player.Stop();
+                host.Close();
+            }
+        }
+
         // A session with the stand-in receiver and the chart window.
         private static PresentationPlayer ChartSession(BasePresentation presentation, IRemoteBase host)
         {
