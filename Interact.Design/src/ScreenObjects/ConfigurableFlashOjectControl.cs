@@ -78,14 +78,14 @@ namespace Interact.Design.ScreenObjects
             // created.
             FileStream stream = File.OpenRead(url);
             flash = (f_in_box__form)host.CreateFlashObject(stream, size);
-            flash.FlashMethod_Stop();
-            flash.FlashMethod_Rewind();
 
             
             stream.Dispose();
 
             if (flash == null)
                 return;
+            flash.FlashMethod_Stop();
+            flash.FlashMethod_Rewind();
 
             // Assigning Data even when unchanged pushes the current data to the new movie.
             if (!string.IsNullOrEmpty(screenObject.ConfigurationData))
