@@ -350,13 +350,13 @@ namespace Interact.Design.ScreenObjects
 		{
 
 			if(axWindowsMediaPlayer1 == null) return;
-			if(m_imgPoster != null)
-				m_imgPoster.Dispose();
 
 			// Capture needs the control hosted under a MainForm; otherwise no new poster is made.
 			MainForm mForm = this.TopLevelControl as MainForm;
 			if(mForm == null) return;
 
+			if(m_imgPoster != null)
+				m_imgPoster.Dispose();
 			m_imgPoster = (Bitmap)mForm.CaptureControl(axWindowsMediaPlayer1);
 			loadingPoster = false;
 		}
