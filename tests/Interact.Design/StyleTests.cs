@@ -83,5 +83,27 @@ namespace Tests.InteractDesign
             }
             StyleManager.DeleteStyle(StyleManager.Styles.SelectedItem);
         }
+
+        [Fact]
+        public void TextEditsAreSavedWhenAnotherStyleIsSelected()
+        {
+            string name = "Style " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            using (StyleManagementForm form = new StyleManagementForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                NewStyle(form, name);
+                SlideStyle style = StyleManager.Styles.SelectedItem;
+                Field<ListBox>(form, "listBoxTextTypes").SelectedIndex = 0;   // Heading
+                Field<CheckBox>(form, "checkBoldH").Checked = true;
+                Field<Control>(form, "lorvatorColorPickerTextColor").BackColor = Color.Red;
+                Field<ComboBox>(form, "StylesCombo").SelectedIndex = 0;
+
+                SlideStyle saved = SlideStyle.ReadSlideStyle(style.FullPath);
+                Assert.Equal(Color.Red.ToArgb(), saved.Heading.Color.ToArgb());
+                Assert.Equal(FontStyle.Bold, saved.Heading.FontStyle & FontStyle.Bold);
+                StyleManager.DeleteStyle(style);
+            }
+        }
     }
 }

@@ -177,6 +177,10 @@ namespace Interact.Design.Styles
 		{
 			if ( bInitialized )
 			{
+				// save the previous text style
+				if( m_selectedTextStyle != null )
+					UpdateSlideTextStyle( ref m_selectedTextStyle );
+
 				SlideStyle pStyle = StyleManager.Styles.SelectedItem;
 				if( pStyle != null)
 				{
