@@ -105,5 +105,28 @@ namespace Tests.InteractDesign
                 StyleManager.DeleteStyle(style);
             }
         }
+
+        [Fact]
+        public void AThicknessThatIsNoNumberKeepsTheStoredThicknessAndTheDialogCloses()
+        {
+            string name = "Style " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            using (StyleManagementForm form = new StyleManagementForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                NewStyle(form, name);
+                SlideStyle style = StyleManager.Styles.SelectedItem;
+                int width = style.Shapes.Width;
+                Field<TextBox>(form, "ShapeSize").Text = "";
+                Field<ComboBox>(form, "StylesCombo").SelectedIndex = 0;
+                Assert.Equal(width, SlideStyle.ReadSlideStyle(style.FullPath).Shapes.Width);
+
+                Field<ComboBox>(form, "StylesCombo").SelectedItem = style;
+                Field<TextBox>(form, "ShapeSize").Text = "thick";
+                Click(form, "buttonDone_Click");
+                Assert.Equal(width, SlideStyle.ReadSlideStyle(style.FullPath).Shapes.Width);
+                StyleManager.DeleteStyle(style);
+            }
+        }
     }
 }

@@ -249,9 +249,11 @@ namespace Interact.Design.Styles
 			//
 
 			pStyle.Shapes.ApplyThickness = checkBoxShapeThickness.Checked;
-			// Convert.ToInt32 throws FormatException unless the text is a whole number, including
-			// when it is empty.
-			pStyle.Shapes.Width = Convert.ToInt32(ShapeSize.Text);
+			// Text that is not a whole number, an empty box included, leaves the stored width as
+			// it is.
+			int width;
+			if( int.TryParse(ShapeSize.Text, out width) )
+				pStyle.Shapes.Width = width;
 			pStyle.Shapes.ApplyColor = checkBoxShapeColor.Checked;
 			pStyle.Shapes.Color = ColorShape.BackColor;
 			pStyle.Shapes.BorderColor = ColorBorder.BackColor;
