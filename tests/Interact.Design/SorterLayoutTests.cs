@@ -160,6 +160,42 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void ALayoutAlreadyThereIsReplacedWhenTheImportIsToldToOverwrite()
+        {
+            ClearLayoutFolder();
+            Template saved = SaveLayout("Exported");
+            TemplateManager.Reload();
+            string package = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".qwt");
+            TemplateManager.PackageTemplates(package);
+            saved.Name = "Renamed";
+            saved.Save();
+            TemplateManager.Reload();
+
+            // Answers the Overwrite or Skip question.
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                    if (open is Lorvator.Utility.Dialogs.AskDlg)
+                    {
+                        timer.Stop();
+                        foreach (Control c in open.Controls)
+                            if (c.Text == "Overwrite")
+                                ((Button)c).PerformClick();
+                        break;
+                    }
+            };
+            timer.Start();
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zf = new ICSharpCode.SharpZipLib.Zip.ZipFile(package))
+                TemplateManager.ImportTemplates(zf, new System.Collections.Generic.Dictionary<string, bool>());
+            timer.Dispose();
+            File.Delete(package);
+            Assert.Equal("Exported", Assert.Single(TemplateManager.Templates).Name);
+            ClearLayoutFolder();
+            TemplateManager.Reload();
+        }
+
+        [Fact]
         public void ALayoutFileThatDoesNotReadIsNotLoadedAndStaysAsItIs()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

@@ -386,9 +386,10 @@ namespace Interact.Design.Templates
                                     bGotResponseOverwriteTemplates = true;
                                 }
 
-                                // Any answer other than NO_RESPONSE skips the incoming template,
-                                // disposing it and deleting its temporary copy before moving on.
-                                if (ar_overwritetemplates != ASK_RESPONSE.NO_RESPONSE)
+                                // Any answer other than Overwrite (RESP_DEFAULT) or NO_RESPONSE
+                                // skips the incoming template, disposing it and deleting its
+                                // temporary copy before moving on.
+                                if (ar_overwritetemplates != ASK_RESPONSE.NO_RESPONSE && ar_overwritetemplates != ASK_RESPONSE.RESP_DEFAULT)
                                 {
                                     template.Dispose();
                                     IO.DeleteFile(tempLytPath);
