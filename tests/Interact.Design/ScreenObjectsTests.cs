@@ -238,6 +238,16 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void ImageObjectWhoseFileIsMissingIsPlacedWithoutASize()
+        {
+            ScreenObjectImage image = new ScreenObjectImage(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png"));
+            image.Bounds = new RectangleF(200, 100, 0, 0);
+            image.UpdateScreenObjectProperties();
+            Assert.Equal(Size.Empty, image.BitmapSize);
+            Assert.Equal(new RectangleF(200, 100, 0, 0), image.Bounds);
+        }
+
+        [Fact]
         public void ImageToolPictureIsStoredAndShownWhenReopened()
         {
             string picture = Picture(40, 30);

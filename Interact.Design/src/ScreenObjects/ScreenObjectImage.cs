@@ -291,8 +291,8 @@ namespace Interact.Design.ScreenObjects
 		   int width, height;
 			// Zero width or height marks a freshly placed or freshly swapped image. It takes the
 			// bitmap's own size, scaled down to fit the one-to-one limits with its aspect ratio
-			// kept.
-			if ( curBounds.Height == 0 || curBounds.Width == 0 )
+			// kept. With no bitmap loaded the bounds stay as they are.
+			if ( ( curBounds.Height == 0 || curBounds.Width == 0 ) && curBitmap != null )
 			{
 				width = curBitmap.Width;
 				height = curBitmap.Height;
