@@ -248,6 +248,16 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void MediaObjectWithAWindowsMediaFileGetsItsPlayer()
+        {
+            using (MediaControl media = new MediaControl())
+            {
+                media.URL = Path.Combine(Path.GetTempPath(), "clip.wmv");
+                Assert.IsType<WMPControl>(media.MediaContainer);
+            }
+        }
+
+        [Fact]
         public void ImageToolPictureIsStoredAndShownWhenReopened()
         {
             string picture = Picture(40, 30);
