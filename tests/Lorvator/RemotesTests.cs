@@ -115,6 +115,33 @@ namespace Tests.Remotes
         }
 
         [Fact]
+        public void ProgramDeviceReportsAFailureWhenTheBootloaderRefusesARecord()
+        {
+            string path = Path.GetTempFileName();
+            // The record's checksum is well formed but wrong, so the bootloader never acknowledges it.
+            File.WriteAllLines(path, new[] { "S00600004844521B", "S30900004000AABBCCDDA9", "S70500004000BA" });
+            var failed = new System.Threading.ManualResetEvent(false);
+            var done = new System.Threading.ManualResetEvent(false);
+            string text = null;
+            var bootloader = new Bootloader();
+            bootloader.ProgressEvent += (s, e) => { if (e.Progress == 0) { text = e.Text; failed.Set(); } else if (e.Progress == 100) done.Set(); };
+
+            bootloader.ProgramDevice(LorvatorDevice.Host, path);
+
+            Assert.True(failed.WaitOne(30000));
+            Assert.Equal("Timeout programming host", text);
+            // The receiver stays in its bootloader: a good file brings it back for the other tests.
+            bootloader.Close();
+            File.WriteAllLines(path, new[] { "S00600004844521B", "S30900004000AABBCCDDA8", "S70500004000BA" });
+            bootloader.ProgramDevice(LorvatorDevice.Host, path);
+            Assert.True(done.WaitOne(30000));
+            for (int i = 0; i < 100 && HostManager.FindHIDDevices().Count == 0; i++)
+                System.Threading.Thread.Sleep(50);
+            System.Threading.Thread.Sleep(500);
+            File.Delete(path);
+        }
+
+        [Fact]
         public void S19FileReadsDataRecordsAndRejectsAMalformedChecksum()
         {
             string path = Path.GetTempFileName();

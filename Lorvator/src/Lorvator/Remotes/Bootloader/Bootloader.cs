@@ -169,7 +169,7 @@ namespace Lorvator.Remotes.Bootloader
                     System.Windows.Forms.Application.DoEvents();
                     if (DateTime.Now - start > delay)
                     {
-                        this.ThreadProc();
+                        OnProgressEvent(this, new ProgressEventArgs { Text = "Time-Out switching to Bootloader" });
                         return;
                     }
                 }
@@ -180,7 +180,7 @@ namespace Lorvator.Remotes.Bootloader
             error = device.StartProgramming();
             if (!error)
             {
-                this.ThreadProc();
+                OnProgressEvent(this, new ProgressEventArgs { Text = "Bootloader: Error wiping Flash Memory" });
                 return;
             }
             // open input handle
@@ -200,14 +200,16 @@ namespace Lorvator.Remotes.Bootloader
                     catch (Exception ex)
                     {
                         System.Diagnostics.Trace.WriteLine(ex.ToString());
-                        this.ThreadProc();
+                        f.Close();
+                        OnProgressEvent(this, new ProgressEventArgs { Text = ex.Message });
                         return;
                     }
                 }
 
                 if (!error)
                 {
-                    this.ThreadProc();
+                    f.Close();
+                    OnProgressEvent(this, new ProgressEventArgs { Text = "Timeout programming host" });
                     return;
                 }
                 if (f.CurrentLine % increment == 0)
