@@ -454,6 +454,9 @@ namespace Lorvator.WizTeach.MultiInput
             {
                 tbEvents = new TeamBoardEventData();
                 teamboardStyluses.Add(e.Id, tbEvents);
+            }
+            if (!teamBoardMap.ContainsKey((uint)e.Id))
+            {
                 teamBoardMap.Add((uint)e.Id, nextDeviceID++);
             }
             uint deviceID = teamBoardMap[(uint)e.Id];

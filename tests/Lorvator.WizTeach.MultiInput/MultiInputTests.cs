@@ -10,6 +10,7 @@ using EloHidExd;
 using Lorvator.WizTeach.MultiInput;
 using Lorvator.WizTeach.MultiPoint;
 using PenSync;
+using TBMT;
 using Xunit;
 
 namespace Tests.WizTeachMultiInput
@@ -54,6 +55,26 @@ namespace Tests.WizTeachMultiInput
                 "inputEvent:inputType=MouseMove;penNumber=0;x=12;y=22;z=0;xTilt=0;yTilt=0",
                 "inputEvent:inputType=MouseUp;penNumber=0;x=12;y=22;z=0;xTilt=0;yTilt=0",
             }, events);
+        }
+
+        // The stylus table outlives an instance, and each instance numbers its own pens from 0.
+        [Fact]
+        public void ASecondMellaViaGivesAStylusTheFirstOneSawAPenNumber()
+        {
+            var pens = new List<uint>();
+            TBMTDriver.Attach(0, 100);
+            for (int i = 1; i <= 2; i++)
+                using (var mellaVia = new MellaVia())
+                {
+                    mellaVia.InputEvent += (sender, args) => pens.Add(args.PenNumber);
+                    mellaVia.Init();
+                    mellaVia.Start();
+                    TBMTDriver.Touch(0, 20000 * i, 20000, 10, 0);
+                    mellaVia.Suspend();
+                    Pump(() => false, SuspendDelay);
+                }
+
+            Assert.Equal(new uint[] { 0, 0 }, pens);
         }
 
         [Fact]
