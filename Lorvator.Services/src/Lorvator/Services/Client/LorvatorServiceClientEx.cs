@@ -32,8 +32,8 @@ namespace Lorvator.Services.Client
 
             string endPointAddr = "net.pipe://localhost/Lorvator.Services/LorvatorService";
 
-            // This also replaces the static icc, so the Faulted handler always acts on the most
-            // recently created channel, whichever path created it.
+            // This also replaces the static icc; the Faulted handler acts on the channel that
+            // faulted, whichever path created it.
             ILorvatorService client = CreateLorvatorServiceChannel(instanceContext, endPointAddr);
 
             icc = client as IContextChannel;
@@ -46,9 +46,9 @@ namespace Lorvator.Services.Client
         }
 
         /// <summary>
-        /// Shared by every channel because icc is static. It aborts whatever channel icc points to
-        /// at that moment, which may not be the sender. A faulted channel cannot be closed
-        /// gracefully, only aborted.
+        /// Shared by every channel. It aborts the channel that faulted (the sender), not whatever
+        /// channel icc points to at that moment. A faulted channel cannot be closed gracefully,
+        /// only aborted.
         /// </summary>
         static void icc_Faulted(object sender, EventArgs e)
         {
@@ -58,7 +58,7 @@ namespace Lorvator.Services.Client
 
                 Trace.WriteLine(e.ToString());
 
-                icc.Abort();
+                ((ICommunicationObject)sender).Abort();
             }
             catch (Exception err)
             {
@@ -91,8 +91,8 @@ namespace Lorvator.Services.Client
 
                         client = CreateLorvatorServiceChannel(instanceContext, endPointAddr);
                         icc = client as IContextChannel;
-                        // Each attempt subscribes the same static handler, so channels from failed
-                        // attempts can still trigger an abort of the current icc.
+                        // Each attempt subscribes the same static handler, which aborts only the
+                        // channel that faulted.
                         icc.Faulted += new EventHandler(icc_Faulted);
                         // Each attempt waits at most 5 seconds, so the 20-second window allows
                         // roughly four attempts when Open times out. It allows many more when Open
