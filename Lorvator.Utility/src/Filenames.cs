@@ -9,8 +9,8 @@ namespace Lorvator.Utility
 	public static class Filenames
 	{
 		/// <summary>
-		/// Checked after the system lists, so the single quote is rejected too, and path checks
-		/// also reject these characters.
+		/// Checked after the system lists, so the single quote is rejected too; path checks
+		/// reject these characters except the separators and the drive colon.
 		/// </summary>
 		public const string InvalidChars = "\\/:*?\"<>|'";
 
@@ -154,7 +154,7 @@ namespace Lorvator.Utility
 
 			if (!b)
 			{
-				cChars = InvalidChars.ToCharArray();
+				cChars = InvalidChars.Replace("\\/:", "").ToCharArray();
 				i = sName.IndexOfAny(cChars);
 				b = (i != -1);
 			}

@@ -134,6 +134,8 @@ namespace Tests.LorvatorUtility
         {
             Assert.True(Filenames.HasInvalidChars("What's new?"));
             Assert.False(Filenames.HasInvalidChars("Quiz 1"));
+            Assert.False(Filenames.HasInvalidPathChars(@"C:\Quizzes\Quiz 1.qwt"));
+            Assert.True(Filenames.HasInvalidPathChars(@"C:\Quizzes\Quiz*.qwt"));
         }
     }
 }
