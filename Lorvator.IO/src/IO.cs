@@ -1112,7 +1112,11 @@ namespace Lorvator.IO
         public static string GenerateKey()
         {
             DESCryptoServiceProvider desCrypto = (DESCryptoServiceProvider)DESCryptoServiceProvider.Create();
-            return ASCIIEncoding.ASCII.GetString(desCrypto.Key);
+            // EncryptFile reads the key back as ASCII, so each byte keeps to 7 bits rather than become '?'.
+            byte[] key = desCrypto.Key;
+            for (int i = 0; i < key.Length; i++)
+                key[i] &= 0x7F;
+            return ASCIIEncoding.ASCII.GetString(key);
         }
 
         public static void EncryptFile(string sInputFilename, string sOutputFilename, string sKey)

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using Lorvator.IO;
 using Xunit;
@@ -38,6 +39,8 @@ namespace Tests.LorvatorIO
             Assert.NotEqual(File.ReadAllBytes(plain), File.ReadAllBytes(encrypted));
             IO.DecryptFile(encrypted, decrypted, key);
             Assert.Equal("results of the session", File.ReadAllText(decrypted).TrimEnd('\0'));
+            // A byte above 127 would come back from ASCII as '?': nearly every key would hold one.
+            Assert.True(Enumerable.Range(0, 16).Count(i => IO.GenerateKey().Contains("?")) < 8);
         }
     }
 }
