@@ -254,10 +254,10 @@ namespace Lorvator.Services.Client
                 {
                     try
                     {
-                        // The close is asynchronous and this method returns before it completes.
-                        // CloseFinished reads the client field, so replacing client before the
-                        // callback runs would end the wrong channel.
-                        ico.BeginClose(CloseFinished, null);
+                        // The close is asynchronous and this method returns before it completes;
+                        // the channel goes with it, so a Connect before the callback runs does not
+                        // change the channel it ends.
+                        ico.BeginClose(CloseFinished, ico);
                     }
                     catch (Exception e)
                     {
@@ -281,8 +281,8 @@ namespace Lorvator.Services.Client
         /// </summary>
         void CloseFinished(object o)
         {
-            ICommunicationObject ico = client as ICommunicationObject;
             IAsyncResult ar = o as IAsyncResult;
+            ICommunicationObject ico = ar.AsyncState as ICommunicationObject;
             try
             {
                 if (ico != null)
