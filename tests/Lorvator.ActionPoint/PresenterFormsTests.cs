@@ -130,6 +130,36 @@ namespace Tests.ActionPoint
             }
         }
 
+        // A shown, editable grid: Ann (remote 1) and Bob (remote 2) in rows 0 and 1, the averages row 2;
+        // columns Name, ID, Remote, TestNumber, Score, then questions 1 and 2 (columns 5 and 6).
+        private static MarkingGridForm EditableGrid()
+        {
+            var list = new ParticipantList();
+            list.CreateParticipant(1, 1, "Ann", "Lee");
+            list.CreateParticipant(2, 2, "Bob", "Ray");
+            var presentation = new BasePresentation { TestNumber = 5 };
+            presentation.AddQuestion(new Question { QuestionID = 1, SlideNumber = 1, Answer = "A", Points = 1, Type = Lorvator.Shared.QuestionType.MultipleChoice4 });
+            presentation.AddQuestion(new Question { QuestionID = 2, SlideNumber = 2, Answer = "C", Points = 1, Type = Lorvator.Shared.QuestionType.MultipleChoice4 });
+            var form = new MarkingGridForm { ReadOnly = false };
+            form.Participants = list;
+            form.Presentations = new List<IPresentation> { presentation };
+            form.Show();
+            return form;
+        }
+
+        [Fact]
+        public void MarkingGridFormTakesNoQueuedEventOnceClosed()
+        {
+            using (var form = EditableGrid())
+            {
+                form.Close();
+                form.OnRemoteEvent(null, new RemoteEventArgs { Type = RemoteEventType.Status, Remote = 1 });
+                System.Threading.Thread.Sleep(1500);
+                // The update timer went with the form, so nothing drains the queue into the closed grid.
+                Assert.Single(Field<Queue<RemoteEventArgs>>(form, "updateQueue"));
+            }
+        }
+
         [Fact]
         public void WindowBlindCoversTheScreenAndUncovers()
         {

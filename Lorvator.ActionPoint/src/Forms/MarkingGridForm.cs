@@ -875,9 +875,12 @@ namespace Lorvator.ActionPoint.Forms
 
         private void MarkingGridForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Stopping the timer keeps Elapsed from calling Invoke on a form that is closing.
+            // Stopping the timers keeps Elapsed and OnUpdateTimer from calling Invoke on a form
+            // that is closing.
             if (fadeTimer != null)
                 fadeTimer.Stop();
+            if (updateTimer != null)
+                updateTimer.Dispose();
         }
 
         private void buttonEndSession_Click(object sender, EventArgs e)
