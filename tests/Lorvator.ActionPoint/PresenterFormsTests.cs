@@ -147,6 +147,11 @@ namespace Tests.ActionPoint
             return form;
         }
 
+        private static void Call(MarkingGridForm form, string handler, EventArgs e)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, e });
+        }
+
         [Fact]
         public void MarkingGridFormTakesNoQueuedEventOnceClosed()
         {
@@ -157,6 +162,23 @@ namespace Tests.ActionPoint
                 System.Threading.Thread.Sleep(1500);
                 // The update timer went with the form, so nothing drains the queue into the closed grid.
                 Assert.Single(Field<Queue<RemoteEventArgs>>(form, "updateQueue"));
+            }
+        }
+
+        [Fact]
+        public void MarkingGridFormsColumnToggleMarksARowAddedAfterTheAveragesRow()
+        {
+            using (var form = EditableGrid())
+            {
+                var grid = Field<MarkingGridControl>(form, "listView1");
+                form.OnRemoteEvent(null, new RemoteEventArgs { Type = RemoteEventType.ParticipantID, Remote = 3, Value = "3" });
+                for (DateTime end = DateTime.Now.AddSeconds(10); DateTime.Now < end && grid.Find(2, "3") == null; Application.DoEvents())
+                    System.Threading.Thread.Sleep(50);
+                Call(form, "listView1_ColumnClick", new ColumnClickEventArgs(5));
+                // The three participants are marked in question 1, the averages row (row 2) is not.
+                Assert.Equal(new[] { 1, 1, -1, 1 }, Enumerable.Range(0, 4).Select(r => grid.GetImage(r, 5)));
+                Assert.Equal("1", grid.Find(2, "3").SubItems[4].Text);
+                Assert.Equal("100%", grid.Items[2].SubItems[5].Text);
             }
         }
 

@@ -790,13 +790,16 @@ namespace Lorvator.ActionPoint.Forms
             // Columns 0 and 1 are name and ID, so clicking those headers toggles nothing.
             if (e.Column > 1)
             {
-                // The first row's state decides the new value, and every row in the column is then
-                // set to it.
-                int score = listView1.GetImage(0, e.Column);
+                // The first participant row's state decides the new value, and every participant row
+                // in the column is then set to it.
+                int score = listView1.GetImage(avgRow.Index == 0 ? 1 : 0, e.Column);
                 int val = ToggleScoreValue(score);
-                // Count-1 leaves out the last row, where the averages row is added.
-                for (int i = 0; i < listView1.Items.Count-1; i++)
+                // The averages row is left out wherever it is: participants that log in later are
+                // added after it.
+                for (int i = 0; i < listView1.Items.Count; i++)
                 {
+                    if (i == avgRow.Index)
+                        continue;
                     listView1.SetImage(i, e.Column, val);
                     listView1.UpdateScore(i, null);
                 }
