@@ -152,6 +152,12 @@ namespace Tests.ActionPoint
             form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, e });
         }
 
+        private static void ClickCell(MarkingGridForm form, int row, int column)
+        {
+            System.Drawing.Rectangle r = Field<MarkingGridControl>(form, "listView1").Items[row].SubItems[column].Bounds;
+            Call(form, "listView1_MouseDown", new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+        }
+
         [Fact]
         public void MarkingGridFormTakesNoQueuedEventOnceClosed()
         {
@@ -179,6 +185,23 @@ namespace Tests.ActionPoint
                 Assert.Equal(new[] { 1, 1, -1, 1 }, Enumerable.Range(0, 4).Select(r => grid.GetImage(r, 5)));
                 Assert.Equal("1", grid.Find(2, "3").SubItems[4].Text);
                 Assert.Equal("100%", grid.Items[2].SubItems[5].Text);
+            }
+        }
+
+        [Fact]
+        public void MarkingGridFormTogglesTheQuestionCellsUpToTheLastColumnAndNoOther()
+        {
+            using (var form = EditableGrid())
+            {
+                var grid = Field<MarkingGridControl>(form, "listView1");
+                ClickCell(form, 0, 6);   // Ann's last question
+                ClickCell(form, 0, 2);   // Ann's remote
+                ClickCell(form, 1, 0);   // Bob's name: his whole row
+                Call(form, "listView1_ColumnClick", new ColumnClickEventArgs(4));   // the Score header
+                Assert.Equal(new[] { -1, -1, -1, -1, 1 }, Enumerable.Range(2, 5).Select(c => grid.GetImage(0, c)));
+                Assert.Equal(new[] { -1, -1, -1, 1, 1 }, Enumerable.Range(2, 5).Select(c => grid.GetImage(1, c)));
+                Assert.Equal(new[] { "1", "2" }, new[] { grid.Items[0].SubItems[4].Text, grid.Items[1].SubItems[4].Text });
+                Assert.Equal(new[] { "Averages:", "50%", "100%" }, new[] { grid.Items[2].SubItems[4].Text, grid.Items[2].SubItems[5].Text, grid.Items[2].SubItems[6].Text });
             }
         }
 

@@ -787,8 +787,9 @@ namespace Lorvator.ActionPoint.Forms
                 return;
 
 
-            // Columns 0 and 1 are name and ID, so clicking those headers toggles nothing.
-            if (e.Column > 1)
+            // Only question columns toggle; the name, ID, remote, test number and score headers
+            // change nothing.
+            if (e.Column >= listView1.QuestionOffset)
             {
                 // The first participant row's state decides the new value, and every participant row
                 // in the column is then set to it.
@@ -822,8 +823,9 @@ namespace Lorvator.ActionPoint.Forms
             // wherever the click falls and not just in the first column.
             listView1.FullRowSelect = true;
             int columnIndex = listView1.GetSubItemAt(p);
-            // A click outside any cell or in the last column changes nothing.
-            if (columnIndex == -1 || columnIndex == listView1.Columns.Count-1)
+            // A click outside any cell or in the Score column (the last one before the questions)
+            // changes nothing.
+            if (columnIndex == -1 || columnIndex == listView1.QuestionOffset-1)
                 return;
             
             ListViewItem currentItem = listView1.GetItemAt(p.X, p.Y);
@@ -838,7 +840,7 @@ namespace Lorvator.ActionPoint.Forms
             if (i == avgRow.Index)
                 return;
 
-            if (columnIndex > 1)
+            if (columnIndex >= listView1.QuestionOffset)
             {
                 int sv = 1;
                 sv = ToggleScoreValue(listView1.GetImage(i, columnIndex));
@@ -854,7 +856,7 @@ namespace Lorvator.ActionPoint.Forms
                 // Clicking the name cell toggles the whole row, using the first question cell's
                 // state as the reference.
                 sv = ToggleScoreValue(listView1.GetImage(i, listView1.QuestionOffset));
-                for (int j = listView1.QuestionOffset; j < listView1.Columns.Count-1; j++)
+                for (int j = listView1.QuestionOffset; j < listView1.Columns.Count; j++)
                 {
                     listView1.SetImage(i, j, sv);
                     listView1.UpdateColumnAverage(j, avgRow);
