@@ -200,7 +200,8 @@ namespace Lorvator.WizTeach.MultiInput
 
         /// <summary>
         /// Handlers and the message filter are detached from the old controller before it is
-        /// replaced, so only the new controller feeds MPmouseMoved and MPDeviceRemoved.
+        /// replaced, so only the new controller feeds MPmouseMoved and MPDeviceRemoved. They are
+        /// attached to it only while multipoint is enabled; else EnableMultiPoint attaches them.
         /// </summary>
         private void RecreateMultiPointController(Point prevCursorOffset)
         {
@@ -210,13 +211,20 @@ namespace Lorvator.WizTeach.MultiInput
             mp = new MultiPointController(multiPointForm);
             numberOfDevices = mp.EnumerateDevices().Count;
 
-            mp.mouseMoved += MPmouseMoved;
-            mp.deviceRemoved += MPDeviceRemoved;
-            mp.addmsgfilter();
+            if (multiPointForm.MultipointEnabled)
+            {
+                mp.mouseMoved += MPmouseMoved;
+                mp.deviceRemoved += MPDeviceRemoved;
+                mp.addmsgfilter();
+            }
 
             Cursor.Position = new Point(multiPointForm.Location.X + prevCursorOffset.X, multiPointForm.Location.Y + prevCursorOffset.Y);
-            // The clip is reapplied because the form has moved to the new monitor's bounds.
-            Cursor.Clip = new Rectangle(multiPointForm.Location, multiPointForm.Size);
+            // The clip is reapplied because the form has moved to the new monitor's bounds; while
+            // multipoint is disabled the cursor stays free.
+            if (multiPointForm.MultipointEnabled)
+            {
+                Cursor.Clip = new Rectangle(multiPointForm.Location, multiPointForm.Size);
+            }
         }
 
         void disableMultiPoint_Tick(object sender, EventArgs e)

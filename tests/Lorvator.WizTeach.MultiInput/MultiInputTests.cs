@@ -92,6 +92,32 @@ namespace Tests.WizTeachMultiInput
             }
         }
 
+        // A monitor change while suspended leaves the mouse handlers to the next Start, so a move is raised once.
+        [Fact]
+        public void AMonitorChangeWhileSuspendedRaisesEachMouseMoveOnceAfterStart()
+        {
+            int moves = 0;
+            IntPtr mouse = Win32.RawInput.AttachMouse();
+            using (var mellaVia = new MellaVia())
+            {
+                mellaVia.InputEvent += (sender, args) => moves++;
+                mellaVia.Init();
+                mellaVia.Start();
+                mellaVia.Suspend();
+                Pump(() => false, SuspendDelay);
+                mellaVia.MonitorChanged(0);
+                mellaVia.Start();
+
+                Win32.RawInput.MoveMouse(mouse, 1, 1, 0);
+                Pump(() => moves > 1, 1000);
+                mellaVia.Suspend();
+                Pump(() => false, SuspendDelay);
+            }
+            Win32.RawInput.DetachMouse(mouse);
+
+            Assert.Equal(1, moves);
+        }
+
         // Pen numbers come from one counter for all devices: an Elo pen after ten others is pen 10.
         [Fact]
         public void EloPenAfterTenOtherPensGetsItsOwnPoint()
