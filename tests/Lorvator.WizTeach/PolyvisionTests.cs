@@ -56,6 +56,41 @@ namespace Tests.WizTeachPolyvision
             Assert.True(points[1].penUp);
         }
 
+        // Two requests sent before any reply: each reply is credited to its own command, in the order asked.
+        [Fact]
+        public void RepliesToQueuedRequestsAreCreditedToTheirCommandsInOrder()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var responses = new List<ResponseEventArgs>();
+                var api = new API(((IPEndPoint)listener.LocalEndpoint).Port);
+                api.responseEvent += (sender, e) => { lock (responses) responses.Add(e); };
+                using (var client = listener.AcceptTcpClient())
+                {
+                    api.getBoardList();
+                    api.openBoard(new APIBoard { handle = 11 }, false);
+                    var reader = new BinaryReader(client.GetStream());
+                    reader.ReadBytes(6 + 6 + 8);
+                    // The board list {RESPONSE, OK, one 14-byte board}, then the open {RESPONSE, OK, no data}.
+                    var w = new BinaryWriter(client.GetStream());
+                    w.Write(0); w.Write(0); w.Write(14);
+                    w.Write(11); w.Write((short)BoardType.WNT); w.Write(60000); w.Write(45000);
+                    w.Write(0); w.Write(0); w.Write(0);
+
+                    WaitFor(() => responses.Count == 2);
+                    api.stopThread();
+                }
+                Assert.Equal(new[] { API.API_GET_BOARD_LIST, 2 }, responses.ConvertAll(r => r.value));
+                Assert.Equal(new[] { 11 }, api.getBoards().ConvertAll(b => b.handle));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
         [Fact]
         public void BoardListReplyThatArrivesInPiecesKeepsEveryBoard()
         {

@@ -150,10 +150,10 @@ namespace Lorvator.WizTeach.Polyvision
 		private TcpClient						mClient;
 		private NetworkStream					mStream;
 		/// <summary>
-		/// A Stack hands out the command pushed last first. When several requests are queued, they
-		/// are sent newest first.
+		/// A Queue hands out the commands in the order they were queued, so several requests are
+		/// sent oldest first.
 		/// </summary>
-		private Stack<PVAPI_CMD_PAYLOAD>		mCmds;
+		private Queue<PVAPI_CMD_PAYLOAD>		mCmds;
 		private List<APIBoard>					mBoards = new List<APIBoard>();
 		private Thread							mReadThread;
 		private volatile bool					mStop = false;
@@ -166,7 +166,7 @@ namespace Lorvator.WizTeach.Polyvision
 		public API(int port)
 		{
 			mPort = port;
-			mCmds = new Stack<PVAPI_CMD_PAYLOAD>();
+			mCmds = new Queue<PVAPI_CMD_PAYLOAD>();
 
 			try
 			{
@@ -208,7 +208,7 @@ namespace Lorvator.WizTeach.Polyvision
 
 				lock(mCmds)
 				{
-					mCmds.Push(pd);
+					mCmds.Enqueue(pd);
 				}
 			}
 		}
@@ -230,7 +230,7 @@ namespace Lorvator.WizTeach.Polyvision
 
 				lock(mCmds)
 				{
-					mCmds.Push(pd);
+					mCmds.Enqueue(pd);
 				}
 			}
 		}
@@ -270,7 +270,7 @@ namespace Lorvator.WizTeach.Polyvision
 
 				lock(mCmds)
 				{
-					mCmds.Push(pd);
+					mCmds.Enqueue(pd);
 				}
 			}
 		}
@@ -300,7 +300,7 @@ namespace Lorvator.WizTeach.Polyvision
 
 				lock(mCmds)
 				{
-					mCmds.Push(pd);
+					mCmds.Enqueue(pd);
 				}
 			}
 		}
@@ -324,7 +324,7 @@ namespace Lorvator.WizTeach.Polyvision
 				
 				lock(mCmds)
 				{
-					mCmds.Push(pd);
+					mCmds.Enqueue(pd);
 				}
 			}
 		}
@@ -347,7 +347,7 @@ namespace Lorvator.WizTeach.Polyvision
 
 				lock(mCmds)
 				{
-					mCmds.Push(pd);
+					mCmds.Enqueue(pd);
 				}
 			}
 		}
@@ -428,9 +428,12 @@ namespace Lorvator.WizTeach.Polyvision
 		protected void run()
 		{
 			mStop = false;
-			// Holds the last command sent, so the next RESPONSE can be reported against it and the
-			// board list reply can be recognised.
+			// Holds the command a RESPONSE answers, so it can be reported against it and the board
+			// list reply can be recognised.
 			int cmd = API_NO_COMMAND;
+			// The commands sent and not yet answered, oldest first: the server answers them in
+			// order, each with a RESPONSE except a version request, which VERSION answers.
+			Queue<int> sentCmds = new Queue<int>();
 			while(!mStop)
 			{
 				PVAPI_CMD_PAYLOAD payload;
@@ -440,8 +443,7 @@ namespace Lorvator.WizTeach.Polyvision
 				{
 					if(mCmds.Count > 0)
 					{
-						payload = mCmds.Pop();
-						cmd = payload.pvapi_cmd.cmd;
+						payload = mCmds.Dequeue();
 
 						//send the command to the server
 						byte[] b = rawSerialise(payload.pvapi_cmd);
@@ -452,6 +454,10 @@ namespace Lorvator.WizTeach.Polyvision
 							if(payload.buffer != null)//should be there for most commands
 							{
 								mStream.Write(payload.buffer, 0, payload.buffer.Length);
+							}
+							if(payload.pvapi_cmd.cmd != API_GET_VERSION)
+							{
+								sentCmds.Enqueue(payload.pvapi_cmd.cmd);
 							}
 						}
 						catch(Exception)
@@ -506,6 +512,7 @@ namespace Lorvator.WizTeach.Polyvision
 							break;
 						case ResponseEventType.RESPONSE:
 							//a response from a command
+							cmd = sentCmds.Count > 0 ? sentCmds.Dequeue() : API_NO_COMMAND;
 							//note: this code is processing everything except API_HOOK_INK_MSGS
 
 							//test if the response val is a valid ErrorCode
