@@ -323,7 +323,7 @@ namespace LorleRo
 						break;
 
 						case WaitHandleIDs.USBWriteTimeout:
-                            if(_CurrentRFHostHID.DeviceReady)
+                            if(_CurrentRFHostHID != null && _CurrentRFHostHID.DeviceReady)
                                 Trace.WriteLine(": USB Timeout!");
                             //We need to get back to the queue rather than
                             // hanging indefinitely.
@@ -364,11 +364,11 @@ namespace LorleRo
             {
                 Trace.WriteLine(ex.ToString());
             }
-            catch
+            catch (Exception ex)
             {
-                //Ignore this error.  It is occurring while the thread is
-                //shutting down, however it should not be thrown to the main
-                //thread.
+                //It should not be thrown to the main thread, but it ends this
+                //worker, so it is traced.
+                Trace.WriteLine(ex.ToString());
             }
 		}
 		
@@ -426,7 +426,10 @@ namespace LorleRo
 		}
 
 		private void HandleUSBInputReport(IAsyncResult result) {
-			InputReport ir = _CurrentRFHostHID.EndRead(result);
+			// Read once: a removal on another thread may clear the current device meanwhile, and
+			// then the read's result is dropped.
+			UsbHidPort port = _CurrentRFHostHID;
+			InputReport ir = port != null ? port.EndRead(result) : null;
 			if(ir != null) {
 				if(HIDEvent != null){
 					HIDEventArgs args = new HIDEventArgs();
