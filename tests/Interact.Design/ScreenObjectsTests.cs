@@ -144,6 +144,19 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void LinkWhoseProgramEndsAtOnceOpensWithoutAnError()
+        {
+            string target = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sh");
+            File.WriteAllText(target, "#!/bin/sh\n# " + target + "\n");
+            Process.Start("chmod", "+x " + target).WaitForExit();
+            string stored = Lorvator.Media.MediaManager.SharedInstance.AddImage(target, Guid.NewGuid().ToString());
+            ScreenObjectImageLink link = new ScreenObjectImageLink(new ExternalDocumentLink
+                { LinkType = ExternalDocumentLinkType.Document, Reference = Path.GetFileNameWithoutExtension(stored) });
+            Assert.Null(Record.Exception(() => link.OnMouseDown(null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0))));
+            File.Delete(target);
+        }
+
+        [Fact]
         public void EquationObjectKeepsItsEquationText()
         {
             const string math = "<math><mi>x</mi><mo>+</mo><mn>1</mn></math>";

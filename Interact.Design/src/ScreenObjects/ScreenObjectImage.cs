@@ -1041,20 +1041,28 @@ namespace Interact.Design.ScreenObjects
 					}
 					if (process != null)
 					{
-						Process[] priorInstances = Process.GetProcessesByName(process.ProcessName);
-						// The new window is brought to front only when no other process with the
-						// same name is running. Up to 5 seconds are allowed for it to become idle
-						// first.
-						if (priorInstances.Length <= 1)
+						try
 						{
-							process.WaitForInputIdle(5000);
-							Lorvator.Utility.WIN32Helpers.BringWindowToFront(process.MainWindowHandle);
+							Process[] priorInstances = Process.GetProcessesByName(process.ProcessName);
+							// The new window is brought to front only when no other process with the
+							// same name is running. Up to 5 seconds are allowed for it to become idle
+							// first.
+							if (priorInstances.Length <= 1)
+							{
+								process.WaitForInputIdle(5000);
+								Lorvator.Utility.WIN32Helpers.BringWindowToFront(process.MainWindowHandle);
+							}
+							// Every Process returned by GetProcessesByName is disposed, since each one
+							// holds a handle.
+							foreach (Process process2 in priorInstances)
+							{
+								process2.Dispose();
+							}
 						}
-						// Every Process returned by GetProcessesByName is disposed, since each one
-						// holds a handle.
-						foreach (Process process2 in priorInstances)
+						catch (InvalidOperationException)
 						{
-							process2.Dispose();
+							// The viewer has already exited, e.g. after handing the document to a
+							// running instance, so it has no window to bring to front.
 						}
 					}
 				}

@@ -589,19 +589,27 @@ namespace Interact.Design.ScreenObjects
                     }
                     if (p != null)
                     {
-                        // The window is brought forward only when this is the sole process with
-                        // that name, as when the viewer was just launched.
-                        Process[] procs = Process.GetProcessesByName(p.ProcessName);
-                        if (procs.Length <= 1)
+                        try
                         {
-                            // Waits up to five seconds for the new process to become idle so its
-                            // main window handle exists.
-                            p.WaitForInputIdle(5000);
-                            Lorvator.Utility.WIN32Helpers.BringWindowToFront(p.MainWindowHandle);
+                            // The window is brought forward only when this is the sole process with
+                            // that name, as when the viewer was just launched.
+                            Process[] procs = Process.GetProcessesByName(p.ProcessName);
+                            if (procs.Length <= 1)
+                            {
+                                // Waits up to five seconds for the new process to become idle so its
+                                // main window handle exists.
+                                p.WaitForInputIdle(5000);
+                                Lorvator.Utility.WIN32Helpers.BringWindowToFront(p.MainWindowHandle);
+                            }
+                            foreach (Process proc in procs)
+                            {
+                                proc.Dispose();
+                            }
                         }
-                        foreach (Process proc in procs)
+                        catch (InvalidOperationException)
                         {
-                            proc.Dispose();
+                            // The viewer has already exited, e.g. after handing the document to a
+                            // running instance, so it has no window to bring forward.
                         }
                     }
                 }

@@ -3078,15 +3078,23 @@ namespace Interact.Design.ScreenObjects
             }
             if (process != null)
             {
-                Process[] runningProcesses = Process.GetProcessesByName(process.ProcessName);
-                if (runningProcesses.Length <= 1)
+                try
                 {
-                    process.WaitForInputIdle(5000);
-                    Lorvator.Utility.WIN32Helpers.BringWindowToFront(process.MainWindowHandle);
+                    Process[] runningProcesses = Process.GetProcessesByName(process.ProcessName);
+                    if (runningProcesses.Length <= 1)
+                    {
+                        process.WaitForInputIdle(5000);
+                        Lorvator.Utility.WIN32Helpers.BringWindowToFront(process.MainWindowHandle);
+                    }
+                    foreach (Process runningProcess in runningProcesses)
+                    {
+                        runningProcess.Dispose();
+                    }
                 }
-                foreach (Process runningProcess in runningProcesses)
+                catch (InvalidOperationException)
                 {
-                    runningProcess.Dispose();
+                    // The viewer has already exited, e.g. after handing the document to a running
+                    // instance, so it has no window to bring to the front.
                 }
             }
         }
