@@ -271,6 +271,19 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void FlashObjectControlMadeWithoutItsObjectTakesAMovie()
+        {
+            string movie = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".qdo");
+            File.WriteAllText(movie, "");
+            using (ConfigurableFlashOjectControl control = new ConfigurableFlashOjectControl())
+            {
+                control.URL = movie;
+                Assert.Equal(movie, control.URL);
+            }
+            File.Delete(movie);
+        }
+
+        [Fact]
         public void ImageToolPictureIsStoredAndShownWhenReopened()
         {
             string picture = Picture(40, 30);

@@ -66,7 +66,8 @@ namespace Interact.Design.ScreenObjects
         {
             ScreenObjectConfigurableFlashObject screenObject = this.screenObject as ScreenObjectConfigurableFlashObject;
 
-            FlashObjectHost host = screenObject.ConfigurableFlashObjectHost;
+            // A control made without its screen object has no host, so it gets no flash form.
+            FlashObjectHost host = screenObject != null ? screenObject.ConfigurableFlashObjectHost : null;
             Size size = Size.Empty;
             if (this.screenObject != null)
             {
@@ -77,7 +78,7 @@ namespace Interact.Design.ScreenObjects
             // The host reads the movie from the stream, which is closed once the form has been
             // created.
             FileStream stream = File.OpenRead(url);
-            flash = (f_in_box__form)host.CreateFlashObject(stream, size);
+            flash = host != null ? (f_in_box__form)host.CreateFlashObject(stream, size) : null;
 
             
             stream.Dispose();
