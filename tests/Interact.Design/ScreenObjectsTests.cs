@@ -271,6 +271,26 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void FullScreenModeOfMediaAtRestPlaysItFullScreen()
+        {
+            string clip = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".mp3");
+            File.WriteAllText(clip, "");
+            using (MainForm form = new MainForm(MainForm.NewActivity()))
+            {
+                form.Show();
+                ScreenObjectMedia media = new ScreenObjectMedia(clip);
+                media.Bounds = new RectangleF(100, 100, 160, 120);
+                media.CreateScreenObjectcontrol();
+                media.InitializeControlProperties();
+                media.UnloadMovie();   // at rest: loaded, with no player
+                media.FullScreenHandler(null, EventArgs.Empty);
+                Assert.True(media.MediaControl != null && media.MediaControl.FullScreenMode);
+                media.UnloadMovie();
+            }
+            File.Delete(clip);
+        }
+
+        [Fact]
         public void FlashObjectControlMadeWithoutItsObjectTakesAMovie()
         {
             string movie = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".qdo");

@@ -1436,6 +1436,11 @@ namespace Interact.Design.ScreenObjects {
 
 		public void FullScreenHandler(object sender, EventArgs e) {
 			try {
+				// Media at rest has no control; it is played, as Play makes one, and then goes full
+				// screen.
+				if (mediaControl == null) {
+					Play();
+				}
 				if (mediaControl.Parent != null) {
 					ScreenObject.Workspace.ScreenObjectsContainer.Controls.Remove(mediaControl);
 				}
