@@ -237,6 +237,21 @@ namespace Tests.InteractDesign
         }
 
         [Fact]
+        public void TextMadeAStateTitleKeepsItsSelectedWords()
+        {
+            using (MainForm form = new MainForm(MainForm.NewActivity()))
+            {
+                form.Show();
+                ScreenObjectText text = new ScreenObjectText("Hello world");
+                text.Bounds = new RectangleF(100, 100, 300, 100);
+                form.DocumentWorkspace.Slide.AddScreenObject(text);
+                text.TextControl.Select(6, 5);
+                text.TemplateType = TextSubType.StateTitle;
+                Assert.Contains("Hello world", text.Text);
+            }
+        }
+
+        [Fact]
         public void ImageToolObjectReadsTheChosenFile()
         {
             string picture = Picture(40, 30);

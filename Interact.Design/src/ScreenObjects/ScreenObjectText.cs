@@ -1504,7 +1504,8 @@ namespace Interact.Design.ScreenObjects
                     rtb.Invalidate();
                     m_editTextControl.Focus();
                     // Dynamic types restore the selection before SwitchToDynamicTemplateType,
-                    // which edits the selected text. Other types restore it after focusing.
+                    // which sets it itself as it rewrites the text. Other types restore it after
+                    // focusing.
                     if (!IsDynamicTextSubType())
                     {
                         m_editTextControl.SelectionStart = selStart;
@@ -5826,7 +5827,7 @@ namespace Interact.Design.ScreenObjects
             {
                 state = state.CapitalizeWords();
             }
-            this.m_editTextControl.SelectedText = "";
+            this.m_editTextControl.SelectionLength = 0;
             if (!Text.StartsWith(state) || state.Length == 0)
             {
                 string templateText = Text;
