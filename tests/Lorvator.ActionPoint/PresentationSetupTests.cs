@@ -268,5 +268,28 @@ namespace Tests.ActionPoint
                 File.Delete(qpl);
             }
         }
+
+        [Fact]
+        public void PresentationSetupFormRefusesAClassSizeThatIsNoNumberOrOver16000()
+        {
+            foreach (string size in new[] { "", "20000" })
+            {
+                var settings = new PresentationSettings();
+                using (var dlg = new PresentationSetupForm())
+                {
+                    List<Form> modals = CloseModals(() =>
+                    {
+                        dlg.PresentationSettings = settings;
+                        dlg.Show();
+                        Field<Control>(dlg, "radTextBoxAnon").Text = size;
+                        Call(dlg, "radButtonOK_Click", null, EventArgs.Empty);
+                    });
+                    // The message is shown, the dialog stays open and the size is not saved.
+                    Assert.Single(modals);
+                    Assert.Equal(DialogResult.None, dlg.DialogResult);
+                    Assert.Equal(0, settings.SessionSettings.AnonymousClassSize);
+                }
+            }
+        }
     }
 }

@@ -792,7 +792,7 @@ namespace Lorvator.ActionPoint.Forms
 
 			presentationSettings.SessionSettings.ParticipantListType = loadAction;
             // The class size text must be numeric. Convert.ToInt32 throws on other text and on
-            // empty text.
+            // empty text, so the OK handler checks it first.
             if (loadAction == ParticipantListType.SelfPopulating)
                 presentationSettings.SessionSettings.AnonymousClassSize = Convert.ToInt32(radTextBoxSelfForming.Text);
             else
@@ -1909,12 +1909,19 @@ namespace Lorvator.ActionPoint.Forms
 				return;
 			}
 
+			// ApplySettings copies the class size from the self-forming box or else the anonymous
+			// box, so that text must be a number.
+			int size;
+			if (!int.TryParse(loadAction == ParticipantListType.SelfPopulating ? radTextBoxSelfForming.Text : radTextBoxAnon.Text, out size))
+			{
+				MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.Invalid], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+				return;
+			}
+
 			if (this.radRadioButtonParticipantsAnonymous.ToggleState == ToggleState.On)
 			{
-				int size = this.presentationSettings.SessionSettings.AnonymousClassSize;
-
 				// Anonymous sessions are limited to 16000 participants. The value checked is the
-				// stored class size, not the current text in the box.
+				// class size typed in the box, which ApplySettings saves.
 				if (size > 16000)
 				{
 					MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Request.RQ_ANONYMOUS_16K_ACCUMULATOR_WARNING], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
