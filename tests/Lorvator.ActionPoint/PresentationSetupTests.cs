@@ -291,5 +291,47 @@ namespace Tests.ActionPoint
                 }
             }
         }
+
+        [Fact]
+        public void PresentationSetupRefusesAClassSizeThatIsNoNumberOrOver16000()
+        {
+            foreach (string size in new[] { "", "20000" })
+            {
+                var settings = new PresentationSettings();
+                using (var dlg = new PresentationSetup())
+                {
+                    List<Form> modals = CloseModals(() =>
+                    {
+                        dlg.PresentationSettings = settings;
+                        dlg.Show();
+                        Field<Control>(dlg, "textBoxAnonSize").Text = size;
+                        Call(dlg, "buttonOK_Click", null, EventArgs.Empty);
+                    });
+                    Assert.Single(modals);
+                    Assert.Equal(DialogResult.None, dlg.DialogResult);
+                    Assert.Equal(0, settings.SessionSettings.AnonymousClassSize);
+                }
+            }
+        }
+
+        [Fact]
+        public void PresentationSetupExportChecksTheTimerAndTheClassSizeFirst()
+        {
+            using (var dlg = new PresentationSetup())
+            {
+                Control timer = Field<Control>(dlg, "textBoxGlobalTimer");
+                List<Form> modals = CloseModals(() =>
+                {
+                    dlg.Show();
+                    timer.Text = "ten";
+                    Field<Control>(dlg, "textBoxAnonSize").Text = "";
+                    Call(dlg, "buttonSave_Click", null, EventArgs.Empty);
+                });
+                // The timer falls back to 10 as on leaving the box, and the class size message
+                // comes instead of the file dialog.
+                Assert.Equal("10", timer.Text);
+                Assert.Equal(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Error], Assert.Single(modals).Text);
+            }
+        }
     }
 }

@@ -457,7 +457,7 @@ namespace Lorvator.ActionPoint.Forms
 
         /// <summary>
         /// Copies every control into PresentationSettings and saves it. It is called by the OK
-        /// button after its checks and by the export menu.
+        /// button and by the export menu, each after its checks.
         /// </summary>
         public void ApplySettings()
         {
@@ -466,8 +466,7 @@ namespace Lorvator.ActionPoint.Forms
             // for participants
             PresentationSettings.SessionSettings.ParticipantListType = loadAction;
             // Convert.ToInt32 throws FormatException for empty or non-numeric text and
-            // OverflowException past Int32 range. Nothing here catches it, so the calling click
-            // handler gets the exception with some fields already copied and no Save done.
+            // OverflowException past Int32 range, so OK and the export menu check the text first.
             PresentationSettings.SessionSettings.AnonymousClassSize = Convert.ToInt32(textBoxAnonSize.Text);
             PresentationSettings.SessionSettings.ParticipantListFile = comboBoxParticipantList.Text;
             PresentationSettings.SessionSettings.AddParticipants = checkBoxAddParticipants.Checked;
@@ -1026,11 +1025,18 @@ namespace Lorvator.ActionPoint.Forms
 
                 // check if participant list has been selected
                 ToolStripItem selItem = comboBoxParticipantList.Tag as ToolStripMenuItem;
+                // ApplySettings copies the class size box for every list type, so its text must
+                // be a number.
+                int anon;
+                if (!int.TryParse(textBoxAnonSize.Text, out anon))
+                {
+                    MessageBox.Show(SharedLocalizer.GetStringID((int)Strings.Error.Invalid), SharedLocalizer.GetStringID(StringID.Error));
+                    return;
+                }
                 if (selItem == anonymousToolStripMenuItem)
                 {
-                    int anon = presentationSettings.SessionSettings.AnonymousClassSize;
-                    // The check uses the size held in PresentationSettings; 16000 passes and 16001
-                    // is refused.
+                    // The check uses the size typed in the box, which ApplySettings saves; 16000
+                    // passes and 16001 is refused.
                     if (anon > 16000)
                     {
                         MessageBox.Show(SharedLocalizer.GetStringID(StringID.ErrorMsgStringAnonymousClassSize), SharedLocalizer.GetStringID(StringID.Error));
@@ -1243,6 +1249,15 @@ namespace Lorvator.ActionPoint.Forms
 
         private void buttonSave_Click(object sender, EventArgs e)
         {
+            // ApplySettings needs what OK makes sure of: a timer and class size that are numbers.
+            // A menu click takes no focus, so the timer box is checked here as leaving it would.
+            textBoxGlobalTimer_Validating(this, null);
+            int anon;
+            if (!int.TryParse(textBoxAnonSize.Text, out anon))
+            {
+                MessageBox.Show(SharedLocalizer.GetStringID((int)Strings.Error.Invalid), SharedLocalizer.GetStringID(StringID.Error));
+                return;
+            }
             using (SaveFileDialog dlg = new SaveFileDialog())
             {
                 dlg.Filter = "ActionPoint Configuration (*.Config)|*.Config||";
