@@ -333,5 +333,25 @@ namespace Tests.ActionPoint
                 Assert.Equal(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Error], Assert.Single(modals).Text);
             }
         }
+
+        [Fact]
+        public void PresentationSetupExportAsksForTheAutoSaveFolderFirst()
+        {
+            var settings = new PresentationSettings();
+            settings.SessionSettings.ResultsType = ResultsFileType.AutoName;
+            settings.SessionSettings.ResultsFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "r.QRX");
+            using (var dlg = new PresentationSetup())
+            {
+                List<Form> modals = CloseModals(() =>
+                {
+                    dlg.PresentationSettings = settings;
+                    dlg.Show();
+                    Call(dlg, "buttonSave_Click", null, EventArgs.Empty);
+                });
+                // The folder is gone, so auto save has no path: the message comes instead of the
+                // file dialog.
+                Assert.Equal(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Error], Assert.Single(modals).Text);
+            }
+        }
     }
 }

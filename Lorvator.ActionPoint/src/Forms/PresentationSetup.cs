@@ -1249,13 +1249,19 @@ namespace Lorvator.ActionPoint.Forms
 
         private void buttonSave_Click(object sender, EventArgs e)
         {
-            // ApplySettings needs what OK makes sure of: a timer and class size that are numbers.
-            // A menu click takes no focus, so the timer box is checked here as leaving it would.
+            // ApplySettings needs what OK makes sure of: a timer and class size that are numbers
+            // and, for auto save, a chosen folder. A menu click takes no focus, so the timer box
+            // is checked here as leaving it would.
             textBoxGlobalTimer_Validating(this, null);
             int anon;
             if (!int.TryParse(textBoxAnonSize.Text, out anon))
             {
                 MessageBox.Show(SharedLocalizer.GetStringID((int)Strings.Error.Invalid), SharedLocalizer.GetStringID(StringID.Error));
+                return;
+            }
+            if ((saveAction == ResultsFileType.AutoName || saveAction == ResultsFileType.LiveClassAutoSave) && labelAutoSave.Tag == null)
+            {
+                MessageBox.Show(SharedLocalizer.GetStringID(StringID.Setup_WrongDirectory), SharedLocalizer.GetStringID(StringID.Error));
                 return;
             }
             using (SaveFileDialog dlg = new SaveFileDialog())
