@@ -353,5 +353,30 @@ namespace Tests.ActionPoint
                 Assert.Equal(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Error], Assert.Single(modals).Text);
             }
         }
+
+        [Fact]
+        public void PresentationSetupFormStaysOpenWhenTheOnlineClassDoesNotDownload()
+        {
+            // Nobody is signed in online, so the download of the class's participants fails.
+            var settings = new PresentationSettings();
+            using (var dlg = new PresentationSetupForm())
+            {
+                List<Form> modals = CloseModals(() =>
+                {
+                    dlg.PresentationSettings = settings;
+                    dlg.Show();
+                    Field<RadRadioButton>(dlg, "radRadioButtonParticipantsLorvatorConnect").ToggleState = Telerik.WinControls.Enumerations.ToggleState.On;
+                    Field<Control>(dlg, "radComboBoxLorvatorConnect").Tag = new Lorvator.Global.QPLFile { ClassName = "Online", OnlineClassID = Guid.NewGuid(), OnlineEnabled = true };
+                    Call(dlg, "radButtonOK_Click", null, EventArgs.Empty);
+                });
+                Assert.Single(modals);
+                Assert.Equal(DialogResult.None, dlg.DialogResult);
+                Assert.Null(settings.SessionSettings.ParticipantList);
+            }
+            using (var setup = new PresentationSetup())
+                Assert.Null(setup.CreateParticipantListOnline(Guid.NewGuid(), "Online"));
+            using (var setup2 = new PresentationSetup2())
+                Assert.Null(setup2.CreateParticipantListOnline(Guid.NewGuid(), "Online"));
+        }
     }
 }

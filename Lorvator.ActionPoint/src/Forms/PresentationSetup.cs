@@ -847,9 +847,10 @@ namespace Lorvator.ActionPoint.Forms
             }
             catch (Exception)
             {
+                // Any failure, a missing signed-in account included, would leave a partly built
+                // list, so null is returned.
+                return null;
             }
-            // Any failure, a missing signed-in account included, is swallowed and the list built
-            // so far is returned. The result is never null but may hold no participants.
             return pl;
         }
 
@@ -1141,7 +1142,14 @@ namespace Lorvator.ActionPoint.Forms
                         {
                             if (qplFile.OnlineClassID != null)
                             {
-                                PresentationSettings.SessionSettings.ParticipantList = CreateParticipantListOnline(qplFile.OnlineClassID.Value, qplFile.ClassName);
+                                ParticipantList online = CreateParticipantListOnline(qplFile.OnlineClassID.Value, qplFile.ClassName);
+                                // A failed download is reported, and the dialog stays open.
+                                if (online == null)
+                                {
+                                    MessageBox.Show(SharedLocalizer.GetStringID((int)Strings.Error.ParticipantFile), SharedLocalizer.GetStringID(StringID.Error));
+                                    return;
+                                }
+                                PresentationSettings.SessionSettings.ParticipantList = online;
                                 PresentationSettings.SessionSettings.ParticipantList.ClassID = qplFile.OnlineClassID.Value.ToString();
                             }
                         }
@@ -1905,7 +1913,8 @@ namespace Lorvator.ActionPoint.Forms
                     if (myClass.OnlineClassID != null)
                         this.PresentationSettings.SessionSettings.ParticipantList = CreateParticipantListOnline((Guid)myClass.OnlineClassID, myClass.ClassName);
                 }
-                if (myClass.OnlineEnabled)
+                // A failed download leaves no list; OK downloads it again and reports a failure.
+                if (myClass.OnlineEnabled && PresentationSettings.SessionSettings.ParticipantList != null)
                 {
                     PresentationSettings.SessionSettings.ParticipantList.AutoUpload = true;
                 }

@@ -1039,7 +1039,7 @@ namespace Lorvator.ActionPoint.Forms
 		
 		/// <summary>
 		/// Builds a list from the online class roster. Participant indexes start at 1. Any failure,
-		/// including a missing online user, returns the partly filled list.
+		/// including a missing online user, returns null rather than a partly filled list.
 		/// </summary>
 		public ParticipantList CreateParticipantListOnline(Guid onlineID, string name)
         {
@@ -1062,6 +1062,7 @@ namespace Lorvator.ActionPoint.Forms
             }
             catch (Exception)
             {
+            	return null;
             }
             return pList;
         }
@@ -1134,8 +1135,9 @@ namespace Lorvator.ActionPoint.Forms
                     if (myClass.OnlineClassID != null)
                         this.PresentationSettings.SessionSettings.ParticipantList = this.CreateParticipantListOnline(myClass.OnlineClassID.Value, myClass.ClassName);
                 }
-                // The list can still be null here, for a QPL with no path and no online ID.
-                if (myClass.OnlineEnabled && this.PresentationSettings.SessionSettings.ParticipantList.OnlineClassIDNumber != 0)
+                // The list can still be null here, for a QPL with no path and no online ID or a
+                // failed download; OK downloads it again and reports a failure.
+                if (myClass.OnlineEnabled && this.PresentationSettings.SessionSettings.ParticipantList != null && this.PresentationSettings.SessionSettings.ParticipantList.OnlineClassIDNumber != 0)
                 {
 
                     this.PresentationSettings.SessionSettings.ParticipantList.AutoUpload = true;
@@ -2497,7 +2499,14 @@ namespace Lorvator.ActionPoint.Forms
 					        {
 					            if (onlineQPLFile.OnlineClassID != null)
 					            {
-					                this.PresentationSettings.SessionSettings.ParticipantList = this.CreateParticipantListOnline(onlineQPLFile.OnlineClassID.Value, onlineQPLFile.ClassName);
+					                var online = this.CreateParticipantListOnline(onlineQPLFile.OnlineClassID.Value, onlineQPLFile.ClassName);
+					                // A failed download is reported, and the dialog stays open.
+					                if (online == null)
+					                {
+					                    MessageBox.Show(Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.ParticipantFile], Lorvator.Languages.ReadCsv.SharedLocalizer[Lorvator.Languages.Strings.Error.Error]);
+					                    return;
+					                }
+					                this.PresentationSettings.SessionSettings.ParticipantList = online;
 					                this.PresentationSettings.SessionSettings.ParticipantList.ClassID = onlineQPLFile.OnlineClassID.Value.ToString();
 					            }
 					        }

@@ -1850,14 +1850,14 @@ namespace Lorvator.ActionPoint.Forms
 				foreach (Interact.WebServices.APOWS.Participant p in parts)
 				{
 					// Participants from the online class are numbered from 1 in the order
-					// returned. Any failure leaves a partly filled list, which is still returned.
+					// returned. Any failure would leave a partly filled list, so null is returned.
 					Lorvator.Data.Participant part = list.CreateParticipant(Convert.ToInt32(p.ParticipantID), index++, p.FirstName, p.LastName);
 					part.OnlineID = p.SystemID;
 				}
 			}
 			catch (Exception)
 			{
-
+				return null;
 			}
 
 			return list;
@@ -2043,7 +2043,14 @@ namespace Lorvator.ActionPoint.Forms
 						// the class only exists online, so it has to be downloaded.
 						if (qplFile.OnlineClassID != null)
 						{
-							presentationSettings.SessionSettings.ParticipantList = CreateParticipantListOnline(qplFile.OnlineClassID.Value, qplFile.ClassName);
+							ParticipantList online = CreateParticipantListOnline(qplFile.OnlineClassID.Value, qplFile.ClassName);
+							// A failed download is reported, and the dialog stays open.
+							if (online == null)
+							{
+								MessageBox.Show(ReadCsv.SharedLocalizer[Strings.Error.ParticipantFile], ReadCsv.SharedLocalizer[Strings.Error.ER_APO_TITLE]);
+								return;
+							}
+							presentationSettings.SessionSettings.ParticipantList = online;
 							presentationSettings.SessionSettings.ParticipantList.ClassID = qplFile.OnlineClassID.Value.ToString();
 						}
 					}
