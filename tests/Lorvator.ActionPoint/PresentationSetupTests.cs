@@ -378,5 +378,36 @@ namespace Tests.ActionPoint
             using (var setup2 = new PresentationSetup2())
                 Assert.Null(setup2.CreateParticipantListOnline(Guid.NewGuid(), "Online"));
         }
+
+        [Fact]
+        public void EverySetupFormIgnoresASessionIDThatIsNoNumber()
+        {
+            using (var dlg = new PresentationSetup())
+            {
+                CloseModals(() =>
+                {
+                    dlg.PresentationSettings = new PresentationSettings();
+                    dlg.Show();
+                    Field<ListView>(dlg, "listViewHosts").Items[0].SubItems[2].Text = "x";
+                    Call(dlg, "buttonOK_Click", null, EventArgs.Empty);
+                });
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                Assert.Empty(dlg.PresentationSettings.HardwareSettings.UserSessionIDs);
+            }
+            foreach (Form form in new Form[] { new PresentationSetupForm(), new PresentationSetup2() })
+                using (form)
+                {
+                    var dlg = (IPresentationSetupForm)form;
+                    CloseModals(() =>
+                    {
+                        dlg.PresentationSettings = new PresentationSettings();
+                        form.Show();
+                        Field<RadGridView>(form, "radGridViewHosts").Rows[0].Cells[3].Value = "x";
+                        Call(form, "radButtonOK_Click", null, EventArgs.Empty);
+                    });
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                    Assert.Empty(dlg.PresentationSettings.HardwareSettings.UserSessionIDs);
+                }
+        }
     }
 }

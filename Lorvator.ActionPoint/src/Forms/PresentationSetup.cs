@@ -535,12 +535,12 @@ namespace Lorvator.ActionPoint.Forms
                 ListViewItem item = listViewHosts.Items[i];
                 HostSettings settings = item.Tag as HostSettings;
 
-                if (item.SubItems[2].Text.Length > 0)
+                int val;
+                if (int.TryParse(item.SubItems[2].Text, out val))
                 {
-                    // The cell is parsed strictly, so text that is not an integer throws here,
-                    // while GetSelectedHosts ignores it. Repeated IDs are stored once (rows 5 and
-                    // 5 give [5]), but every row's host still gets its value.
-                    int val = Convert.ToInt32(item.SubItems[2].Text);
+                    // Text that is not an integer is ignored here, as GetSelectedHosts ignores it.
+                    // Repeated IDs are stored once (rows 5 and 5 give [5]), but every row's host
+                    // still gets its value.
                     if (!PresentationSettings.HardwareSettings.UserSessionIDs.Contains(val))
                         PresentationSettings.HardwareSettings.UserSessionIDs.Add(val);
                     if (settings != null)
@@ -1159,8 +1159,8 @@ namespace Lorvator.ActionPoint.Forms
                         }
                     }
                 }
-                // ApplySettings can throw on non-numeric fields, and DialogResult is set only
-                // after it returns.
+                // ApplySettings runs after the checks above, and DialogResult is set only after it
+                // returns.
                 ApplySettings();
                 this.DialogResult = DialogResult.OK;
                 this.Close();

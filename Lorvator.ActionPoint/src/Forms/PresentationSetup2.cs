@@ -2150,9 +2150,10 @@ namespace Lorvator.ActionPoint.Forms
             foreach (Telerik.WinControls.UI.GridViewDataRowInfo gvrow in radGridViewHosts.Rows)
             {
             	var hostSetting = gvrow.Tag as Lorvator.Data.HostSettings;
-				if (gvrow.Cells[3].Value != null && gvrow.Cells[3].Value.ToString().Length > 0)
+				// A session ID that is not a number is ignored, as GetSelectedHosts ignores it.
+				int id;
+				if (gvrow.Cells[3].Value != null && int.TryParse(gvrow.Cells[3].Value.ToString(), out id))
 				{
-					var id = System.Convert.ToInt32(gvrow.Cells[3].Value.ToString());
 					if (!this.PresentationSettings.HardwareSettings.UserSessionIDs.Contains(id))
 						this.PresentationSettings.HardwareSettings.UserSessionIDs.Add(id);
 					if (hostSetting != null)

@@ -858,9 +858,10 @@ namespace Lorvator.ActionPoint.Forms
             {
                 HostSettings h = row.Tag as HostSettings;
 
-				if (row.Cells[3].Value != null && row.Cells[3].Value.ToString().Length > 0)
+				// A session ID that is not a number is ignored, as GetSelectedHosts ignores it.
+				int sessionID;
+				if (row.Cells[3].Value != null && int.TryParse(row.Cells[3].Value.ToString(), out sessionID))
 				{
-					int sessionID = Convert.ToInt32(row.Cells[3].Value.ToString());
 					if (!PresentationSettings.HardwareSettings.UserSessionIDs.Contains(sessionID))
 						PresentationSettings.HardwareSettings.UserSessionIDs.Add(sessionID);
 
