@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using Interact.Design;
 using Interact.Design.ScreenObjects;
 using Interact.Design.ScreenObjects.Links;
@@ -154,6 +155,20 @@ namespace Tests.InteractDesign
                 { LinkType = ExternalDocumentLinkType.Document, Reference = Path.GetFileNameWithoutExtension(stored) });
             Assert.Null(Record.Exception(() => link.OnMouseDown(null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0))));
             File.Delete(target);
+        }
+
+        [Fact]
+        public void TextLinkToAStoredFileKeepsItsNameInTheTextsLinkXml()
+        {
+            // The text box keeps each link as its XmlString and reads it back with Deserialize (GetLinks).
+            TextExternalDocumentLink link = new TextExternalDocumentLink(new ExternalDocumentLink
+                { LinkType = ExternalDocumentLinkType.Document, Reference = "ab12", FriendlyName = "notes.txt" });
+            XmlDocument stored = new XmlDocument();
+            stored.LoadXml(link.XmlString);
+            TextExternalDocumentLink read = new TextExternalDocumentLink();
+            Assert.True(read.Deserialize(stored["Link"]));
+            Assert.Equal("notes.txt", read.FriendlyName);   // a template export takes only named media
+            Assert.Equal("ab12.txt", read.MD5Name);
         }
 
         [Fact]

@@ -76,9 +76,9 @@ namespace Interact.Design.ScreenObjects.Links
             w.WriteAttributeString("ID", this.id.ToString());
             w.WriteAttributeString("Type", this.LinkType.ToString());
             w.WriteAttributeString("Reference", this.Reference);
-            // The friendly name is written only for web links, so it is lost for other link types
-            // on a round trip.
-            if (this.linkType == ExternalDocumentLinkType.URL)
+            // The friendly name is written for web and document links; a document link's MD5Name
+            // takes its extension from it.
+            if (this.linkType == ExternalDocumentLinkType.URL || this.linkType == ExternalDocumentLinkType.Document)
                 w.WriteAttributeString("FriendlyName", this.FriendlyName);
             w.WriteEndElement();
         }
@@ -89,7 +89,7 @@ namespace Interact.Design.ScreenObjects.Links
             w.WriteAttributeString("ID", this.id.ToString());
             w.WriteAttributeString("Type", this.LinkType.ToString());
             w.WriteAttributeString("Reference", this.Reference);
-            if (this.linkType == ExternalDocumentLinkType.URL)
+            if (this.linkType == ExternalDocumentLinkType.URL || this.linkType == ExternalDocumentLinkType.Document)
                 w.WriteAttributeString("FriendlyName", this.FriendlyName);
             w.WriteAttributeString("Start", this.Start.ToString());
             w.WriteAttributeString("Length", this.Length.ToString());
@@ -182,7 +182,7 @@ namespace Interact.Design.ScreenObjects.Links
                 referenceAtt.Value = this.reference;
                 l.Attributes.Append(referenceAtt);
 
-                if (this.linkType == ExternalDocumentLinkType.URL)
+                if (this.linkType == ExternalDocumentLinkType.URL || this.linkType == ExternalDocumentLinkType.Document)
                 {
                     XmlAttribute friendlyNameAtt = d.CreateAttribute("FriendlyName");
                     friendlyNameAtt.Value = this.FriendlyName;
